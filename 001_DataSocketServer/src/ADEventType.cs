@@ -1,0 +1,5 @@
+public enum ADEventType
+{
+	Stage = 1,
+	Sweep = 2,
+}

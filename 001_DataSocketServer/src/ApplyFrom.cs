@@ -1,0 +1,8 @@
+public enum ApplyFrom
+{
+	Normal,
+	Strong,
+	Combine,
+	Stage,
+	Evolve,
+}

@@ -1,0 +1,4 @@
+public enum AtkTargetCount {
+    ONE, //單攻
+    ALL, //全攻
+}

@@ -1,0 +1,5 @@
+public enum AuraLife {
+    HOLD,
+    ACTIVE,
+    DEAD,
+}

@@ -1,0 +1,9 @@
+public enum BStat {
+    WAVE_IDX,
+    HP,
+    SHIELD,
+    SP,
+    AP,
+    QI,
+    LENGTH
+}

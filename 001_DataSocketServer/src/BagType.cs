@@ -1,0 +1,6 @@
+public enum BagType
+{
+	NormalItem,
+	RandomItem,
+	StoneItem,
+}

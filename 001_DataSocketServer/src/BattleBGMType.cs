@@ -1,0 +1,7 @@
+public enum BattleBGMType
+{
+	NORMAL_01,
+	SMALL_BOSS,
+	BIG_BOSS,
+	NORMAL_02,
+}

@@ -1,0 +1,11 @@
+public enum BattlePlugType {
+    CHECK_FOUR_COLOR,
+    HERO_TIMER,
+    TAP_COLOR_IN_ROW,
+    TAP_IMAGE_IN_ROW,
+    MOB_TIMER,
+	TAP_COLOR_IN_ROW_EX,
+	TAP_IMAGE_IN_ROW_EX,
+	TAP_IN_SERIES,
+	TAP_IN_SET,	
+}

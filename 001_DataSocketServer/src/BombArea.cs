@@ -1,0 +1,7 @@
+public enum BombArea {
+	UP,
+    LEFT,
+	DOWM,
+	RIGHT,
+    ALL,
+}

@@ -1,0 +1,9 @@
+public enum BombColorCondition {
+    NONE,
+    SAME_FAITH,
+    RED, 
+    GREEN, 
+    BLUE, 
+    YELLOW, 
+    FOUR,
+}

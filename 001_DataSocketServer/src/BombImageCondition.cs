@@ -1,0 +1,7 @@
+public enum BombImageCondition {
+    NONE,
+    SWORD,
+    GIFT,
+    CLOCK, 
+    HEART, 
+}

@@ -1,0 +1,4 @@
+public enum Camp {
+    GOOD = 1,
+    BAD = -1,
+}

@@ -1,0 +1,1 @@
+public delegate void CancelAura( HeroParam owner, int templateId );

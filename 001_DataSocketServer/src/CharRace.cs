@@ -1,0 +1,8 @@
+public enum CharRace
+{
+    HUMAN,
+    GOD,
+    ELF,
+    LENGTH,
+	NO_CARE,
+}

@@ -1,0 +1,8 @@
+public enum CharType {
+    ATTACK,
+    TANK,
+    HEAL,
+    TIME,
+    SUPPORT,
+    LENGTH,
+}

@@ -1,0 +1,6 @@
+public enum ChatType
+{
+	SYSTEM,
+	CHAT,
+	All,
+}

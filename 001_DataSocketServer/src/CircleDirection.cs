@@ -1,0 +1,4 @@
+public enum CircleDirection {
+    CLOCKWISE = -1,
+    COUNTER_CLOCKWISE = 1,
+}

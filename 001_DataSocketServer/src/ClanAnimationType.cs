@@ -1,0 +1,9 @@
+public enum ClanAnimationType 
+{
+	MAP,
+	HALL,
+	CREATE,
+	DONATE,
+	MISSION,
+	ROULETTE,
+}

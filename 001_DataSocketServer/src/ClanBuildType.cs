@@ -1,0 +1,6 @@
+public enum ClanBuildType 
+{
+	MISSION,
+	ROULETTE,
+	DONATE,
+}

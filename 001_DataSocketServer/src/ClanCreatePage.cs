@@ -1,0 +1,6 @@
+public enum ClanCreatePage 
+{
+	CREATE,
+	SEARCH,
+	APPLY,
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public struct ClanGuildResourcePacket
+{
+	public int money;
+	public List<int> sub;
+}

@@ -1,0 +1,8 @@
+public enum ClanHallPage 
+{
+	INFO,
+	MEMBER,
+	MANAGE,
+	APPLY,
+	LEVELUP,
+}

@@ -1,0 +1,7 @@
+public enum ClanInviteType
+{
+	FREE,
+	VERIFY,
+	PASSWORD,
+	CLOSE,
+}

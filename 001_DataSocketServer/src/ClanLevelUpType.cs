@@ -1,0 +1,6 @@
+public enum ClanLevelUpType
+{
+	HALL,
+	MISSION,
+	ROULETTE,
+}

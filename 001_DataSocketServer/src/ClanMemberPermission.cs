@@ -1,0 +1,6 @@
+public enum ClanMemberPermission
+{
+	NONE,
+	MASTER,
+	SUB,
+}

@@ -1,0 +1,8 @@
+public enum ClanMemberStatus
+{
+	NULL,
+	INAPPLY,
+	REJECT,
+	NORMAL,
+	KICK,
+}

@@ -1,0 +1,7 @@
+public enum ClanMissionFilter 
+{
+	STAR,
+	RACE,
+	TYPE,
+	FAITH,
+}

@@ -1,0 +1,10 @@
+public enum ClanMissionItemType 
+{
+	ITEM,
+	CHAR,
+	WEAPON,
+	COIN,
+	TP,
+	STAGE,
+	SHOP,
+}

@@ -1,0 +1,6 @@
+public enum ClanSettingType
+{
+	INVITE,
+	INFO_IN,
+	INFO_OUT,
+}

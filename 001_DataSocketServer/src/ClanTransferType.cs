@@ -1,0 +1,6 @@
+public enum ClanTransferType
+{
+	LEADER,
+	CHANGE,
+	REMOVE,
+}

@@ -1,0 +1,6 @@
+public enum ColorMode
+{
+	NORMAL,
+	COLOR_WEAKNESS,
+	LENGTH,
+}

@@ -1,0 +1,7 @@
+public enum CombineItemType {
+	ParamValue,
+	ReduceTime,
+	AssignStat,
+	Passive,
+	Special,
+}

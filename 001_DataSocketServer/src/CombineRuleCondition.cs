@@ -1,0 +1,9 @@
+public enum CombineRuleCondition {
+    NONE,
+    COMBINETIMES,
+    ATTRIBUTE,
+    CHARACTER,
+    RACE,
+    CLASS,
+    ID,
+}

@@ -1,0 +1,7 @@
+public enum CompareDef {
+    MORE_THAN,
+    MORE_EQUAL_THAN,
+    LESS_THAN,
+    LESS_EQUAL_THAN,
+    EQUAL,
+}

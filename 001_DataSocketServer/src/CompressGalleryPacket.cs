@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public struct CompressGalleryPacket {
+	
+	public List<int>	c;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public struct CompressWeaponPacket {
+	
+	public List<int>	c;
+	public List<List<int>>  d;
+}

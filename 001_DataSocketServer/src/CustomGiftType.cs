@@ -1,0 +1,8 @@
+public enum CustomGiftType
+{
+	COIN,
+	CARD,
+	WEAPON,
+	ITEM,
+	GIFT,
+}

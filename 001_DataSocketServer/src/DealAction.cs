@@ -1,0 +1,6 @@
+public enum DealAction {
+	IGNORE,
+	RECOVER,
+	TRIGGER,
+	LISTEN,
+}

@@ -1,0 +1,4 @@
+public enum DefaultSound
+{
+	UNDEFINED = -1,
+}

@@ -1,0 +1,6 @@
+public enum DrawNum
+{
+	ONE,
+	TEN,
+	AGAIN,
+}

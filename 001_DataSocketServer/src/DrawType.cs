@@ -1,0 +1,6 @@
+public enum DrawType
+{
+	FP,
+	COIN,
+	SPECIAL,
+}

@@ -1,0 +1,6 @@
+public enum DropItemType
+{
+	NORMAL_ITEM,
+	ENCHANT_STONE,
+	CASH,
+}

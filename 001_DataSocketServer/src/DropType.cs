@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum DropType
+{
+	ITEM,
+	ENCHANT,
+	CASH,
+	GAME,
+}

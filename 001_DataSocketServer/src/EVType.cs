@@ -1,0 +1,6 @@
+[System.Serializable]
+public enum EVType {
+    CONSTANT,
+    RANGE_RANDOM,
+    CURVE,
+}

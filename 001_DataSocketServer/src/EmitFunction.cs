@@ -1,0 +1,5 @@
+public enum EmitFunction {
+    EDGE,
+    INSIDE,
+    OUTSIDE,
+}

@@ -1,0 +1,1 @@
+public delegate void EnchantTemplateCallback( EnchantTemplate template, int randValue );

@@ -1,0 +1,7 @@
+public enum EnchantType {
+    NONE = 0,
+    HP,
+    HEAL,
+    ATK,
+    CRI,
+}

@@ -1,0 +1,8 @@
+public enum EventConditionModes {
+    Equal,
+    NotEqual,
+    GreaterThan,
+    LessThan,
+    GreaterEqualThan,
+    LessEqualThan,
+}

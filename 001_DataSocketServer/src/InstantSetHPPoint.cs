@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class InstantSetHPPoint : InstantEffect {
+
+    public int hpPoint;
+
+    public override void Execute(HeroParam owner) {
+        BattleData.Ins.ForceSetHP(hpPoint);
+    }
+
+}
