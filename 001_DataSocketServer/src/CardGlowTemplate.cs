@@ -1,0 +1,30 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class CardGlowTemplate : TemplateObject
+{
+    public List<GlowsList> m_glows;
+}
+
+public sealed class CardGlowTemplateStorage
+    : StorageObject<CardGlowTemplate>, StorageObject
+{
+    public Type GetTType()
+    {
+        return typeof(CardGlowTemplate);
+    }
+
+    public IEnumerator Init()
+    {
+        yield return LoadSetting();
+    }
+}
+
+[Serializable]
+public class BindCardGlowTemplate
+    : BindTemplateObject<CardGlowTemplate>
+{
+}

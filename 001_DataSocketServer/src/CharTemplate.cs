@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Base of the playable character templates.
+/// </summary>
+[Serializable]
+public class CharTemplate : TemplateObject
+{
+}

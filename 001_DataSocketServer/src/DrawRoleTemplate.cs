@@ -1,0 +1,30 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class DrawRoleTemplate : TemplateObject
+{
+    public int m_passiveIndex;
+}
+
+public sealed class DrawRoleTemplateStorage
+    : StorageObject<DrawRoleTemplate>, StorageObject
+{
+    public Type GetTType()
+    {
+        return typeof(DrawRoleTemplate);
+    }
+
+    public IEnumerator Init()
+    {
+        yield return LoadSetting();
+    }
+}
+
+[Serializable]
+public class BindDrawRoleTemplate
+    : BindTemplateObject<DrawRoleTemplate>
+{
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class DropItemGroupTemplate : TemplateObject
+{
+    public List<Drop> m_item;
+}
+
+public sealed class DropItemGroupTemplateStorage
+    : StorageObject<DropItemGroupTemplate>, StorageObject
+{
+    public Type GetTType()
+    {
+        return typeof(DropItemGroupTemplate);
+    }
+
+    public IEnumerator Init()
+    {
+        yield return LoadSetting();
+    }
+}
+
+[Serializable]
+public class BindDropItemGroupTemplate
+    : BindTemplateObject<DropItemGroupTemplate>
+{
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// Index into CharAbility.Param, in the order of ParamDef.
+/// </summary>
+public enum PlayerParam
+{
+    P_HP,
+    P_ATK,
+    P_RESTORE,
+    P_CRT,
+    P_CRTDMG,
+    P_TIME,
+    P_ANGER,
+}

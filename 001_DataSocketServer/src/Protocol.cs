@@ -1,0 +1,8 @@
+/// <summary>
+/// URL schemes for the content server.
+/// </summary>
+public enum Protocol
+{
+    http,
+    https,
+}

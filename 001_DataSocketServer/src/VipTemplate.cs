@@ -1,0 +1,30 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class VipTemplate : TemplateObject
+{
+    public DesName m_vipDesc;
+}
+
+public sealed class VipTemplateStorage
+    : StorageObject<VipTemplate>, StorageObject
+{
+    public Type GetTType()
+    {
+        return typeof(VipTemplate);
+    }
+
+    public IEnumerator Init()
+    {
+        yield return LoadSetting();
+    }
+}
+
+[Serializable]
+public class BindVipTemplate
+    : BindTemplateObject<VipTemplate>
+{
+}
