@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [Serializable]
-public class BigStageTemplate : TemplateObject
+public class BigStageTemplate : TemplateObject, IComparable<BigStageTemplate>, IEquatable<BigStageTemplate>
 {
     public StageType sub_stage;
     public StageOpenWay open_way;
@@ -68,6 +68,9 @@ public class BigStageTemplate : TemplateObject
                 return true;
         }
     }
+
+    public int CompareTo(BigStageTemplate b) { return ID.CompareTo(b.ID); }
+    public bool Equals(BigStageTemplate other) { return ID.Equals(other.ID); }
 }
 
 public sealed class BigStageTemplateStorage

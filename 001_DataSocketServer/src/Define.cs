@@ -12,6 +12,7 @@ public static class Define
     public const int CARD_SIZE_DEFAULT = 50;
     public const int CARD_SIZE_LIMIT = 300;
     public const int BAG_SIZE_DEFAULT = 50;
+    public const int BAG_SIZE_LIMIT = 300;
     public const int WEAPON_SIZE_DEFAULT = 50;
     public const int WEAPON_SIZE_LIMIT = 300;
     public const int EXPAND_SIZE_COST = 5;

@@ -41,6 +41,14 @@ public class EnchantStone : IComparable<EnchantStone>, IEquatable<EnchantStone>
         get { return "+" + m_value + (ValueType == ValueType.PERCENT ? "%" : string.Empty); }
     }
 
+    /// <summary>
+    /// Type name and value, e.g. "ATK+12".
+    /// </summary>
+    public string ShowAll
+    {
+        get { return Template.GetTypeName + ShowValue; }
+    }
+
     public int CompareTo(EnchantStone b) { return m_id.CompareTo(b.m_id); }
     public bool Equals(EnchantStone other) { return m_id.Equals(other.m_id); }
 }

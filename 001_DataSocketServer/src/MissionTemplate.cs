@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [Serializable]
-public class MissionTemplate : TemplateObject
+public class MissionTemplate : TemplateObject, IComparable<MissionTemplate>, IEquatable<MissionTemplate>
 {
     public MissionType m_type;
     public MissionOpenType m_opentype;
@@ -44,6 +44,9 @@ public class MissionTemplate : TemplateObject
     {
         get { return m_isEnabled && OpenByTime; }
     }
+
+    public int CompareTo(MissionTemplate b) { return ID.CompareTo(b.ID); }
+    public bool Equals(MissionTemplate other) { return ID.Equals(other.ID); }
 }
 
 public sealed class MissionTemplateStorage
