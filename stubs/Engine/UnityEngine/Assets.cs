@@ -1,0 +1,160 @@
+// Stand-in for the engine's Resources and AssetBundle, reading the project's data form:
+// a JSON array of objects (keys = public or [SerializeField] field names) per file, the type named by the file;
+// any other file is a TextAsset.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace UnityEngine
+{
+    static class Assets
+    {
+        static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
+
+        internal static Type FindType(string name)
+        {
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (var t in SafeTypes(a))
+                    if (t.Name == name || t.FullName == name) return t;
+            return null;
+        }
+        static Type[] SafeTypes(Assembly a) { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return Array.FindAll(e.Types, t => t != null); } }
+
+        // One object per entry of a JSON array (a single JSON object counts as one entry).
+        internal static List<Object> Build(string typeName, byte[] json)
+        {
+            var r = new List<Object>();
+            var type = FindType(typeName);
+            if (type == null || !typeof(Object).IsAssignableFrom(type)) return r;
+            using var doc = JsonDocument.Parse(json);
+            var root = doc.RootElement;
+            if (root.ValueKind == JsonValueKind.Array) foreach (var e in root.EnumerateArray()) r.Add(Fill(type, e));
+            else if (root.ValueKind == JsonValueKind.Object) r.Add(Fill(type, root));
+            return r;
+        }
+
+        static Object Fill(Type type, JsonElement e)
+        {
+            var o = (Object)Cloner.CreateRaw(type);
+            o.name = type.Name;
+            var fields = Cloner.SerializedFields(type);
+            foreach (var p in e.EnumerateObject())
+            {
+                if (p.Name == "name" && p.Value.ValueKind == JsonValueKind.String) o.name = p.Value.GetString();
+                var f = Array.Find(fields, x => x.Name == p.Name);
+                if (f == null) continue;
+                try { f.SetValue(o, p.Value.Deserialize(f.FieldType, s_Options)); }
+                catch (Exception ex) { Debug.LogWarning(type.Name + "." + f.Name + ": " + ex.Message); }
+            }
+            return o;
+        }
+
+        internal static bool IsText(Type t) { return t == typeof(Object) || t == typeof(TextAsset); }
+        internal static Object Text(string name, byte[] bytes) { return new TextAsset(bytes, name); }
+    }
+
+    public static class Resources
+    {
+        static string s_Root = "Resources";
+        /// <summary>Sets the folder Resources.Load reads from.</summary>
+        public static void SetRoot(string path) { s_Root = path; }
+
+        static string FindFile(string path)
+        {
+            string full = Path.Combine(s_Root, path);
+            if (File.Exists(full)) return full;
+            var dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            var hits = Directory.GetFiles(dir, Path.GetFileName(full) + ".*");
+            return hits.Length > 0 ? hits[0] : null;
+        }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        public static Object Load(string path, Type type)
+        {
+            var file = FindFile(path);
+            if (file != null)
+            {
+                if (Assets.IsText(type)) return Assets.Text(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+                var all = Assets.Build(type.Name, File.ReadAllBytes(file));
+                return all.Count > 0 ? all[0] : null;
+            }
+            // "Settings/<Type>/<name>": the entry with that name in Settings/<Type>.json.
+            string parent = Path.GetDirectoryName(path.Replace('\\', '/')), name = Path.GetFileName(path);
+            if (string.IsNullOrEmpty(parent) || Assets.IsText(type)) return null;
+            var pf = FindFile(parent);
+            if (pf == null) return null;
+            foreach (var o in Assets.Build(Path.GetFileNameWithoutExtension(pf), File.ReadAllBytes(pf)))
+                if (o.name == name && type.IsInstanceOfType(o)) return o;
+            return null;
+        }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
+        public static Object[] LoadAll(string path, Type type)
+        {
+            var r = new List<Object>();
+            string full = Path.Combine(s_Root, path);
+            var files = Directory.Exists(full) ? Directory.GetFiles(full) : FindFile(path) is string f ? new[] { f } : new string[0];
+            foreach (var file in files)
+            {
+                string n = Path.GetFileNameWithoutExtension(file);
+                var bytes = File.ReadAllBytes(file);
+                if (file.EndsWith(".json") && Assets.FindType(n) != null) r.AddRange(Assets.Build(n, bytes));
+                else r.Add(Assets.Text(n, bytes));
+            }
+            return r.FindAll(type.IsInstanceOfType).ToArray();
+        }
+
+        public static void UnloadUnusedAssets() { }
+        public static void UnloadAsset(Object o) { }
+    }
+
+    // A bundle is one data file: a JSON array for the type its name gives, or a JSON object {"<TypeName>": [...], ...}.
+    public class AssetBundle : Object
+    {
+        readonly byte[] m_Data;
+        List<Object> m_Objects;
+        AssetBundle(byte[] data, string name) { m_Data = data; this.name = name; }
+
+        public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle(binary, ""); }
+        public static AssetBundle LoadFromMemory(byte[] binary, string name) { return binary == null ? null : new AssetBundle(binary, name); }
+        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
+        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path)) : null; }
+        public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
+
+        List<Object> Objects()
+        {
+            if (m_Objects != null) return m_Objects;
+            m_Objects = new List<Object>();
+            try
+            {
+                using var doc = JsonDocument.Parse(m_Data);
+                if (doc.RootElement.ValueKind == JsonValueKind.Object && Assets.FindType(name) == null)
+                    foreach (var p in doc.RootElement.EnumerateObject()) m_Objects.AddRange(Assets.Build(p.Name, Encoding.UTF8.GetBytes(p.Value.GetRawText())));
+                else m_Objects.AddRange(Assets.Build(Path.GetFileName(name), m_Data));
+            }
+            catch (JsonException) { m_Objects.Add(Assets.Text(name, m_Data)); }
+            return m_Objects;
+        }
+
+        public Object[] LoadAll() { return Objects().ToArray(); }
+        public Object[] LoadAll(Type type) { return Objects().FindAll(type.IsInstanceOfType).ToArray(); }
+        public Object[] LoadAllAssets() { return LoadAll(); }
+        public Object Load(string name) { return Objects().Find(o => o.name == name); }
+        public Object Load(string name, Type type) { return Objects().Find(o => o.name == name && type.IsInstanceOfType(o)); }
+        public T LoadAsset<T>(string name) where T : Object { return (T)Load(name, typeof(T)); }
+        public Object mainAsset { get { var l = Objects(); return l.Count > 0 ? l[0] : null; } }
+        public bool Contains(string name) { return Objects().Exists(o => o.name == name); }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects && m_Objects != null) foreach (var o in m_Objects) o.m_Destroyed = true;
+            m_Destroyed = true;
+        }
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for the engine's Component, Behaviour and MonoBehaviour (messages, coroutines, Invoke).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+        public GameObject gameObject { get { return m_GameObject; } }
+        public Transform transform { get { return m_GameObject?.transform; } }
+        public override string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
+        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+        public bool CompareTag(string t) { return m_GameObject.tag == t; }
+        public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+
+        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
+        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
+        public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+        public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
+        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
+        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set { if (m_Enabled == value) return; m_Enabled = value; if (this is MonoBehaviour mb && mb.m_Awoken) EngineLoop.RefreshEnabled(mb); }
+        }
+        public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_Awoken, m_OnEnabled, m_Started;
+        internal System.Reflection.MethodInfo[] m_Msgs;
+        public bool useGUILayout = true;
+
+        public static void print(object message) { Debug.Log(message); }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            return EngineLoop.StartCoroutine(this, (IEnumerator)EngineLoop.Call(this, m, value), methodName);
+        }
+        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.m_Routine == routine); }
+        public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
+        public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.m_Method == methodName); }
+        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
+
+        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { EngineLoop.CancelInvokes(this, null); }
+        public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
+        public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
+        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour m_Owner;
+        internal IEnumerator m_Routine;
+        internal string m_Method;
+        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal object m_Wait;
+        internal float m_ResumeAt;
+        internal int m_Frame;
+        internal bool m_Done;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float m_Seconds;
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+}
