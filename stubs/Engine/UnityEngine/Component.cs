@@ -27,6 +27,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
         public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
@@ -69,6 +72,8 @@ namespace UnityEngine
         public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
+        // Called as this.Invoke(name, argument, delay): the method gets the argument when the delay is up.
+        public void Invoke(string methodName, object argument, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f, 1, argument); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EngineLoop.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }

@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class EngineLoop
     {
         enum Msg { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy }
-        class Invocation { public MonoBehaviour Owner; public string Method; public float At, Rate; public bool Cancelled; }
+        class Invocation { public MonoBehaviour Owner; public string Method; public object Arg; public int Args; public float At, Rate; public bool Cancelled; }
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -46,6 +46,12 @@ namespace UnityEngine
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear();
             Time.ResetClock();
             Input.Clear();
+        }
+
+        /// <summary>Sends a message (e.g. OnApplicationPause, OnApplicationQuit) to every awake behaviour that has it.</summary>
+        public static void Broadcast(string methodName, object arg = null)
+        {
+            foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Awoken && !mb.m_Destroyed) CallByName(mb, methodName, arg);
         }
 
         internal static IEnumerable<GameObject> AllObjects() { foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed) yield return go; }
@@ -225,11 +231,12 @@ namespace UnityEngine
             }
             c.m_Done = true;
             s_Coroutines.Remove(c);
+            foreach (var w in s_Coroutines.ToArray()) if (w.m_Wait == c && !w.m_Done) Step(w);
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float rate, int args = 0, object arg = null)
         {
-            s_Invokes.Add(new Invocation { Owner = mb, Method = method, At = Time.time + time, Rate = rate });
+            s_Invokes.Add(new Invocation { Owner = mb, Method = method, At = Time.time + time, Rate = rate, Args = args, Arg = arg });
         }
 
         internal static void CancelInvokes(MonoBehaviour mb, string method)
@@ -250,9 +257,9 @@ namespace UnityEngine
                 if (i.Cancelled || i.At > Time.time) continue;
                 if (i.Owner.m_Destroyed) { i.Cancelled = true; continue; }
                 if (i.Rate > 0) i.At += i.Rate; else i.Cancelled = true;
-                var mi = FindMethod(i.Owner.GetType(), i.Method, 0);
+                var mi = FindMethod(i.Owner.GetType(), i.Method, i.Args);
                 if (mi == null) Debug.LogError("Trying to Invoke method: " + i.Owner.GetType().Name + "." + i.Method + " couldn't be called.");
-                else Call(i.Owner, mi, null);
+                else Call(i.Owner, mi, i.Arg);
             }
             s_Invokes.RemoveAll(i => i.Cancelled);
         }

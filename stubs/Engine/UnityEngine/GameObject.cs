@@ -58,6 +58,8 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var r = new List<T>(); Collect(r, includeInactive, true, true); return r.ToArray(); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Of(type, GetComponentsInChildren<Component>(includeInactive)); }
+        public void GetComponents<T>(List<T> results) { results.Clear(); Collect(results, false, true, false); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(results, includeInactive, true, true); }
         public T GetComponentInParent<T>()
         {
             for (var t = m_Transform; t != null; t = t.m_Parent)
