@@ -178,7 +178,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (!mb.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
                 return null;
             }
             var c = new Coroutine { m_Owner = mb, m_Routine = routine, m_Method = method };
