@@ -24,12 +24,13 @@ public class EventDelegate
             get
             {
                 if (obj == null) return null;
-                if (string.IsNullOrEmpty(field)) return obj;
+                string name = this.field;
+                if (string.IsNullOrEmpty(name)) return obj;
                 for (Type t = obj.GetType(); t != null; t = t.BaseType)
                 {
-                    FieldInfo f = t.GetField(field, Flags);
+                    FieldInfo f = t.GetField(name, Flags);
                     if (f != null) return f.GetValue(obj);
-                    PropertyInfo p = t.GetProperty(field, Flags);
+                    PropertyInfo p = t.GetProperty(name, Flags);
                     if (p != null) return p.GetValue(obj, null);
                 }
                 return null;
@@ -76,6 +77,15 @@ public class EventDelegate
         for (int i = 0; i < args.Length; i++) args[i] = mParameters[i] != null ? mParameters[i].value : null;
         method.Invoke(target, args);
         return true;
+    }
+
+    public void Clear()
+    {
+        target = null;
+        methodName = null;
+        mCallback = null;
+        mMethod = null;
+        mParameters = null;
     }
 
     public override bool Equals(object o)

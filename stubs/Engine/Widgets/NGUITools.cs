@@ -37,8 +37,11 @@ public static class NGUITools
 
     public static Camera FindCameraForLayer(int layer)
     {
-        foreach (Camera c in Camera.allCameras)
-            if ((c.cullingMask & (1 << layer)) != 0) return c;
+        foreach (GameObject go in EngineLoop.AllObjects())
+        {
+            Camera c = go.GetComponent<Camera>();
+            if (c != null && c.enabled && go.activeInHierarchy && (c.cullingMask & (1 << layer)) != 0) return c;
+        }
         return null;
     }
 }
