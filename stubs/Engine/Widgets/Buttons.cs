@@ -86,7 +86,6 @@ public class UIButton : UIButtonColor
 public class UIToggle : MonoBehaviour
 {
     static List<UIToggle> list = new List<UIToggle>();
-    public static UIToggle current;
 
     public int group;
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -101,10 +100,7 @@ public class UIToggle : MonoBehaviour
             mValue = value;
             if (value && group != 0)
                 foreach (UIToggle t in list.ToArray()) if (t != this && t.group == group) t.value = false;
-            UIToggle prev = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = prev;
         }
     }
 

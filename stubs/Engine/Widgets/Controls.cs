@@ -5,8 +5,6 @@ using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-    public static UISlider current;
-
     public Transform thumb;
     public UIWidget foregroundWidget;
     public UIWidget backgroundWidget;
@@ -22,10 +20,7 @@ public class UISlider : MonoBehaviour
             float v = Mathf.Clamp01(value);
             if (mValue == v) return;
             mValue = v;
-            UISlider prev = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = prev;
         }
     }
 }
@@ -38,8 +33,6 @@ public class UIScrollBar : UISlider
 public class UIInput : MonoBehaviour
 {
     public enum InputType { Standard, AutoCorrect, Password }
-
-    public static UIInput current;
 
     public UILabel label;
     public InputType inputType;
@@ -55,10 +48,7 @@ public class UIInput : MonoBehaviour
             if (mValue == value) return;
             mValue = value;
             if (label != null) label.text = value;
-            UIInput prev = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = prev;
         }
     }
 }

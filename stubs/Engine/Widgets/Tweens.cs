@@ -8,8 +8,6 @@ public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop, PingPong }
 
-    public static UITweener current;
-
     public Style style;
     public float delay;
     public float duration = 1f;
@@ -38,10 +36,7 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            UITweener prev = current;
-            current = this;
             EventDelegate.Execute(onFinished);
-            current = prev;
         }
         else Sample(mFactor, false);
     }
@@ -111,15 +106,11 @@ public class TweenAlpha : UITweener
 {
     public float from = 1f;
     public float to = 1f;
-    float mAlpha = 1f;
-
-    public float value
+    protected override void OnUpdate(float factor, bool isFinished)
     {
-        get { UIWidget w = GetComponent<UIWidget>(); return w != null ? w.alpha : mAlpha; }
-        set { mAlpha = value; UIWidget w = GetComponent<UIWidget>(); if (w != null) w.alpha = value; }
+        UIWidget w = GetComponent<UIWidget>();
+        if (w != null) w.alpha = Mathf.Lerp(from, to, factor);
     }
-
-    protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 }
 
 public class TweenPosition : UITweener

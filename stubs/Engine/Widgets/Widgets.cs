@@ -14,8 +14,6 @@ public class UIWidget : MonoBehaviour
     public float alpha { get { return color.a; } set { color.a = value; } }
 
     public void SetDimensions(int w, int h) { width = w; height = h; }
-
-    public virtual void MakePixelPerfect() { }
 }
 
 public class UIBasicSprite : UIWidget
@@ -31,7 +29,7 @@ public class UISprite : UIBasicSprite
     public UIAtlas atlas;
     public string spriteName;
 
-    public override void MakePixelPerfect()
+    public void MakePixelPerfect()
     {
         UISpriteData sd = atlas != null ? atlas.spriteList.Find(s => s.name == spriteName) : null;
         if (sd != null) SetDimensions(sd.width, sd.height);
