@@ -78,8 +78,8 @@ public class UIButton : UIButtonColor
     {
         if (current != null || !isEnabled) return;
         current = this;
-        EventDelegate.Execute(onClick);
-        current = null;
+        try { EventDelegate.Execute(onClick); }
+        finally { current = null; }
     }
 }
 
