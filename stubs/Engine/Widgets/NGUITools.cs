@@ -37,11 +37,8 @@ public static class NGUITools
 
     public static Camera FindCameraForLayer(int layer)
     {
-        foreach (GameObject go in EngineLoop.AllObjects())
-        {
-            Camera c = go.GetComponent<Camera>();
-            if (c != null && c.enabled && go.activeInHierarchy && (c.cullingMask & (1 << layer)) != 0) return c;
-        }
+        foreach (Camera c in Object.FindObjectsOfType(typeof(Camera)))
+            if (c.enabled && (c.cullingMask & (1 << layer)) != 0) return c;
         return null;
     }
 }
