@@ -5,12 +5,14 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
+    [Serializable]
     public class Parameter
     {
         public UnityEngine.Object obj;
