@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Adds extra damage on top of each hit the monster takes, scaled by dmgPct and optionally by the

@@ -6,7 +6,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
-using SecretEncrypt;
 
 using DataSocketServer;
 

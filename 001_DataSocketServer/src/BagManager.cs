@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using EventFramework;
 using System;
-using EventFramework.Logic;
-using SecretEncrypt;
 
 public class BagManager : ReuseListBoard<BagView, BagStruct>
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Lowers the monster's defence by adding a 100 minus reducePct entry to its defence percent list.

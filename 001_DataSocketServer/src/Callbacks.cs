@@ -6,7 +6,6 @@ public delegate void Int2Callback(int value1, int value2);
 public delegate void IntCallback(int value);
 public delegate void ItemTemplateCallback(ItemTemplate template);
 public delegate void MarqueeItemCallback(MarqueeItem obj);
-public delegate void MessageResponse();
 public delegate void MobCallback(MonsterUI mob);
 public delegate void MobDisplayDmgCallback(ToMobDmg dmg);
 public delegate void PlugInit(GameObject plugObj, object[] others);

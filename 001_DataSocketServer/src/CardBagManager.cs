@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using WhiteCat;
-using DataTable;
 
-using ExitGames.Client.Photon;
-using Chat;
 
 /// <summary>
 /// Card inventory board built on ReuseListBoard; every list-wide change is applied to all TagCount

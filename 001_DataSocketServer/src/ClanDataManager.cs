@@ -532,7 +532,7 @@ public class ClanDataManager : ProtectDataManager<ClanData>
 		{
 			m_data.m_chat.Add(chat);
 			// -----
-			if(chat.m_chatType == ChatType.AntiWar)
+			if(chat.m_chatType == ChatType.SYSTEM)
 			{
 				//檢查成員
 				int memberID								= CheckMemberMessage(chat);

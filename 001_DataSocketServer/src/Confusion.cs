@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Carries no behaviour of its own; other code checks for its presence.

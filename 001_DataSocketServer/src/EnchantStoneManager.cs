@@ -239,9 +239,9 @@ public class EnchantStoneManager : ProtectDataManager<EnchantStoneData>
     /// (m_weapon == -1). Slot_None with true returns the live list itself; every other branch
     /// returns a new list.
     /// </summary>
-    public List<EnchantStone> GetEnchantStoneList(SlotType m_type = SlotType.Slot_None , bool equiped = true)
+    public List<EnchantStone> GetEnchantStoneList(SlotType m_type = SlotType.ALL , bool equiped = true)
     {
-        if (m_type == SlotType.Slot_None)
+        if (m_type == SlotType.ALL)
         {
             if (equiped)
             {
@@ -269,9 +269,9 @@ public class EnchantStoneManager : ProtectDataManager<EnchantStoneData>
     /// Same filtering as GetEnchantStoneList, by enchant type, but the default here is unequipped
     /// only.
     /// </summary>
-    public List<EnchantStone> GetEnchantStoneListByEnchantType(EnchantType m_type = EnchantType.Type_None, bool equiped = false)
+    public List<EnchantStone> GetEnchantStoneListByEnchantType(EnchantType m_type = EnchantType.NONE, bool equiped = false)
     {
-        if (m_type == EnchantType.Type_None)
+        if (m_type == EnchantType.NONE)
         {
             if (equiped)
             {

@@ -88,7 +88,7 @@ public class FriendUnit : ReuseListUnit<FriendView, FriendPacket>
 
 		// Friend-screen rows choose buttons from state; the entries of m_btnSprite and
 		// m_btnLabelDes are picked by fixed index for each state and must stay in that order.
-		if (a_packet.applyfrom == ApplyFrom.FriendManager)
+		if (a_packet.applyfrom == ApplyFrom.Normal)
 		{
 			switch ((FriendState)a_packet.state)
 			{

@@ -1,20 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// LIST_MAX is 7, the number of lists above it, while it stays last.
-/// </summary>
-public enum FILELIST_INDEX
-{
-    LIST_CACHE,
-    LIST_ALLFILE,
-    LIST_ALLFILE_UNCOMPRESS,
-    LIST_BIGFILE,
-    LIST_FIRST_DOWNLOAD,
-    LIST_SECOND_DOWNLOAD,
-    LIST_THIRD_DOWNLOAD,
-    LIST_MAX,
-}
-
 public enum FriendPage
 {
     ACCEPT,

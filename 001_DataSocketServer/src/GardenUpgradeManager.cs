@@ -52,7 +52,7 @@ public class GardenUpgradeManager : MonoBehaviour
     [HideInInspector]
     public GardenType type_Orchard = GardenType.ARCHEOLOGY;
     [HideInInspector]
-    public GardenType type_Archeology = GardenType.MINE;
+    public GardenType type_Archeology = GardenType.ARCHEOLOGY;
 
     /// <summary>
     /// MAX means the base-house view, so OnQueryGardenInfo refreshes with ApplyBase instead of

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using UIDef;
 
 /// <summary>
 /// Fills the main menu's currency, stamina, level and friend displays from the profile managers,
@@ -403,7 +402,7 @@ public class MainUIManager : MonoBehaviour
         m_maxFriend.Number = Formula.MaxFriendByRank(UserProfileManager.Ins.Rank);
         // Only accepted friends count toward the shown total. Pending entries are excluded.
         m_curFriend.Number = FriendDataManager.Ins.GetFriends().FindAll((FriendPacket content)=>{
-            return content.state == FriendState.Accepted;
+            return content.state == (int)FriendState.ACCEPT;
         }).Count;
     }
 

@@ -126,7 +126,7 @@ public class MemberInfoWindow : MonoBehaviour
     public void OnTransferSubLeaderSure()
     {
         // The role is read again on confirm, so the action matches the role at that moment.
-        ClanDataManager.Ins.Transfer(ClanDataManager.Ins.IsSubLeader(Id) ? ClanTransferType.TAKE_SUB_LEADER : ClanTransferType.SUB_LEADER, Id);
+        ClanDataManager.Ins.Transfer(ClanDataManager.Ins.IsSubLeader(Id) ? ClanTransferType.REMOVE : ClanTransferType.CHANGE, Id);
         SelfExit();
     }
     public void OnKick()

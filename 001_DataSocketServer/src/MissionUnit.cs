@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using AttributesSpace;
 
 public class MissionUnit : ReuseListUnit<MissionView, MissionTemplate>
 {

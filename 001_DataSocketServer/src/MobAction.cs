@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Base for one-off monster actions kept as assets; Launch applies the effect and PlayEffect is

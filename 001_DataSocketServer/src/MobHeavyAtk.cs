@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Hits atkTimes times, atkInterval seconds apart, each at atkMultiplier.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Each round launches a timed series of heavy hits with effects and animation.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Deals a share of the player's max HP and heals the monster by the same rounded amount.

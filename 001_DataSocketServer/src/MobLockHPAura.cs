@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Caps the damage the monster can take per round at maxDmg; the cap refills at each round start.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Lowers damage from the listed races by adding a 100 minus reducePct entry to each race's list.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Counts how many times its trigger event fired while every condition held; each count allows one

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Re-initialises every hero's skill execution, restarting their cooldowns.

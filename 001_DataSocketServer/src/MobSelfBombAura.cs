@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Does nothing until its last round, then deals the monster's whole current HP to itself.

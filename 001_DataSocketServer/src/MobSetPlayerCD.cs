@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Sets every hero's cooldown to the same fixed number of rounds.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Each round asks the deck to turn cards of a colour in from into colour to.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Each round asks the deck to turn cards whose power is in from into power to.

@@ -155,7 +155,7 @@ public class ObraRoManager : MonoBehaviour
 	}
 	public void OnLoginFinish(ObraRo_RESULT result, string value, string message)
 	{
-		if (result == ObraRo_RESULT.NONE) {
+		if (result == ObraRo_RESULT.SUCCESS) {
 			user_id = value;
 			logintoken = message;
 
@@ -184,7 +184,7 @@ public class ObraRoManager : MonoBehaviour
 	}
 	public void OnBillingFinish(ObraRo_RESULT result, string value, string message)
 	{
-		if (result == ObraRo_RESULT.NONE) {
+		if (result == ObraRo_RESULT.SUCCESS) {
 			BillingCenter.Instance.OnThirdPartyFinish(message);
 		} else {
 			Debug.LogError("ObraRo Billing Error: " + ObraRoDefine.ObraRo_RESULT_NAME[(int)result] + " " + value + " " + message);
@@ -210,7 +210,7 @@ public class ObraRoManager : MonoBehaviour
 	}
 	public void OnPurchase1Finish(ObraRo_RESULT result, string value, string message)
 	{
-		if (result == ObraRo_RESULT.NONE) {
+		if (result == ObraRo_RESULT.SUCCESS) {
 			purchaseid = message;
 			PlayerPrefs.SetString(BILLING_PURCHASE_ID, purchaseid);
 			PlayerPrefs.Save ();
@@ -253,7 +253,7 @@ public class ObraRoManager : MonoBehaviour
 	}
 	public void OnPurchase2Finish(ObraRo_RESULT result, string value, string message)
 	{
-		if (result == ObraRo_RESULT.NONE) {
+		if (result == ObraRo_RESULT.SUCCESS) {
 			//不需特殊處理
 		} else {
 			BillingCenter.Instance.EndBillingFlow();
@@ -278,7 +278,7 @@ public class ObraRoManager : MonoBehaviour
 	}
 	public void OnServiceFinish(ObraRo_RESULT result, string value, string message)
 	{
-		if (result == ObraRo_RESULT.NONE) {
+		if (result == ObraRo_RESULT.SUCCESS) {
 			//不需特殊處理
 		} else {
 			Debug.LogError("ObraRo Service Error: " + ObraRoDefine.ObraRo_RESULT_NAME[(int)result] + " " + value + " " + message);

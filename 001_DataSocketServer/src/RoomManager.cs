@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityBasic.Manager;
 
 /// <summary>
 /// Switches between the slot list and the fusion panel, and sends the finish and expand requests.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SecretEncryptSpace;
 
 /// <summary>
 /// Shop screen: tabs of shop views, the secret stock tab (index 1), the VIP tab (index 3),

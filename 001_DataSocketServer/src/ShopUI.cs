@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using I2.Loc;
 
 #region ShopUI
 /// <summary>
