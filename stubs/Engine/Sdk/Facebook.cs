@@ -23,11 +23,9 @@ namespace Facebook
         public static bool IsLoggedIn { get; private set; }
         public static string UserId { get; private set; } = "";
         public static string AccessToken { get; private set; } = "";
-        public static string AppId { get; private set; }
 
         public static void Init(InitDelegate onInitComplete, string appId, bool flag1, bool flag2, bool flag3, bool flag4, bool flag5, HideUnityDelegate onHideUnity = null)
         {
-            AppId = appId;
             IsInitialized = true;
             onInitComplete?.Invoke();
         }
