@@ -61,26 +61,26 @@ public class BagUnit : ReuseListUnit<BagView, BagStruct>
         Id = a_packet.id;
         switch (a_packet.m_type)
         {
-            case BagScene.BagType.NormalItem:
+            case BagType.NormalItem:
                 ApplyBagTypeNormal(a_packet);
                 break;
-            case BagScene.BagType.RandomItem:
+            case BagType.RandomItem:
                 ApplyBagTypeRandom(a_packet);
                 break;
-            case BagScene.BagType.StoneItem:
+            case BagType.StoneItem:
                 ApplyBagTypeStone(a_packet);
                 break;
         }
 
         switch (a_packet.m_applyfrom)
         {
-            case BagScene.ApplyFrom.Normal:
+            case ApplyFrom.Normal:
                 ApplyFromNormal(a_packet);
                 break;
-            case BagScene.ApplyFrom.Strong:
+            case ApplyFrom.Strong:
                 ApplyFromStrong(a_packet);
                 break;
-            case BagScene.ApplyFrom.Combine:
+            case ApplyFrom.Combine:
                 ApplyFromCombine(a_packet);
                 break;
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using UIDef;
 
 /// <summary>
 /// Fills the main menu's currency, stamina, level and friend displays from the profile managers,
