@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Hero核心(Plugin)產生器: attaches the plugins a hero's skill conditions ask for.
+/// Hero核心(Plugin)產生器: the plugin builder of one hero (the buddy's on the buddy panel).
 /// </summary>
 public class HeroPlugBuilder : PlugBuilder
 {
@@ -23,5 +23,16 @@ public class HeroPlugBuilder : PlugBuilder
 
     protected override void RegistInitial()
     {
+        initialFunctions.Add(BattlePlugType.HERO_TIMER, InitTimer);
+    }
+
+    /// <summary>
+    /// others[0] is the boxed float threshold; the hero's timer runs that long from now.
+    /// </summary>
+    private void InitTimer(GameObject plugObj, object[] others)
+    {
+        SimpleTimer timer = plugObj.GetComponent<SimpleTimer>();
+        timer.Begin((float)others[0], null);
+        hero.plugTimer = timer;
     }
 }
