@@ -51,7 +51,7 @@ public class ConditionHelper
     /// <summary>
     /// 每回合出發 PSNote.TAP_CARD 時 LastTapCard 的 copt data
     /// </summary>
-    public static UNOData LogTapCard = null;
+    public static UNOData LogTapCard;
 
     /// <summary>
     /// 本次 Tap in Row 的有效長度
