@@ -238,7 +238,7 @@ public class BattleData : MonoBehaviour
             EnumEventListener<PSNote>.Ins.Call(PSNote.BEFORE_HURT);
         }
 
-        int dmg = dmgImmunityCount > 0 ? 0 : Mathf.RoundToInt(atk.FinalDmg * instantDmgPct.Val);
+        int dmg = dmgImmunityCount > 0 ? 0 : Mathf.RoundToInt(atk.CalcDmg() * instantDmgPct.Val);
         instantDmgPct.Clear();
         if (trigger)
         {
