@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Message board of one enum: handlers are written under a note and called with the note's
 /// arguments. Handlers are kept per enum type, so they stay when a scene object (such as PSCaller)
-/// takes over as the instance. Handlers are called even while the object is inactive.
+/// takes over as the instance. Handlers are called even while the object is inactive. The board is
+/// locked, since executors erase their handlers from their finalizers.
 /// </summary>
 public class EnumEventListener<T> : MonoBehaviour
 {
@@ -20,11 +21,14 @@ public class EnumEventListener<T> : MonoBehaviour
     {
         get
         {
-            if (ins == null)
+            lock (notes)
             {
-                ins = new GameObject(typeof(T).Name).AddComponent<EnumEventListener<T>>();
+                if (ins == null)
+                {
+                    ins = new GameObject(typeof(T).Name).AddComponent<EnumEventListener<T>>();
+                }
+                return ins;
             }
-            return ins;
         }
     }
 
@@ -44,22 +48,31 @@ public class EnumEventListener<T> : MonoBehaviour
 
     protected virtual void ClearAll()
     {
-        notes.Clear();
+        lock (notes)
+        {
+            notes.Clear();
+        }
     }
 
     public void WriteNote(T note, NoteCallback callback)
     {
-        NoteCallback old;
-        notes.TryGetValue(note, out old);
-        notes[note] = old + callback;
+        lock (notes)
+        {
+            NoteCallback old;
+            notes.TryGetValue(note, out old);
+            notes[note] = old + callback;
+        }
     }
 
     public void EraseNote(T note, NoteCallback callback)
     {
-        NoteCallback old;
-        if (notes.TryGetValue(note, out old))
+        lock (notes)
         {
-            notes[note] = old - callback;
+            NoteCallback old;
+            if (notes.TryGetValue(note, out old))
+            {
+                notes[note] = old - callback;
+            }
         }
     }
 
@@ -69,7 +82,11 @@ public class EnumEventListener<T> : MonoBehaviour
     public virtual void Call(T note, params object[] objs)
     {
         NoteCallback call;
-        if (notes.TryGetValue(note, out call) && call != null)
+        lock (notes)
+        {
+            notes.TryGetValue(note, out call);
+        }
+        if (call != null)
         {
             call(objs);
         }
