@@ -15,7 +15,7 @@ public class BattleData : MonoBehaviour
 
     public List<HeroParam> AllHero = new List<HeroParam>();
     public HeroParam BuddyParam;
-    public LittleStageTemplate StageT;
+    public LittleStageTemplate StageT { get; set; }
 
     public bool IsTapEnd;
     public bool InPhaseOne;
