@@ -1,6 +1,6 @@
 /// <summary>
-/// One hit on the player. Subclasses turn srcDmg into finalDmg in CalcDamage; BattleData takes
-/// the damage through CalcDmg.
+/// One hit on the player. Subclasses turn srcDmg into finalDmg in CalcDamage, which runs once, at
+/// the first read of FinalDmg.
 /// </summary>
 public abstract class AtkToPlayer
 {
@@ -17,11 +17,12 @@ public abstract class AtkToPlayer
     protected int srcDmg;
     protected int finalDmg;
 
+    private bool calculated;
+
     public AtkToPlayer(HeroFaith dmgFaith, int dmg)
     {
         this.dmgFaith = dmgFaith;
         srcDmg = dmg;
-        finalDmg = dmg;
     }
 
     protected abstract void CalcDamage();
@@ -33,15 +34,6 @@ public abstract class AtkToPlayer
     {
     }
 
-    /// <summary>
-    /// Works out the damage once and returns it; FinalDmg keeps it afterwards.
-    /// </summary>
-    public int CalcDmg()
-    {
-        CalcDamage();
-        return finalDmg;
-    }
-
     public HeroFaith DmgFaith
     {
         get { return dmgFaith; }
@@ -49,6 +41,14 @@ public abstract class AtkToPlayer
 
     public int FinalDmg
     {
-        get { return finalDmg; }
+        get
+        {
+            if (!calculated)
+            {
+                calculated = true;
+                CalcDamage();
+            }
+            return finalDmg;
+        }
     }
 }
