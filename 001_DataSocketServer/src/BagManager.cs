@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using SecretEncrypt;
 
 public class BagManager : ReuseListBoard<BagView, BagStruct>
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using WhiteCat;
 
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Card inventory board built on ReuseListBoard; every list-wide change is applied to all TagCount

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// One entry of a drop group: an item template or an enchant group.
+/// One entry of a drop group: what kind of drop and which template or group it names.
 /// </summary>
 [Serializable]
 public class Drop

@@ -1,9 +1,8 @@
 /// <summary>
-/// A battle drop waiting to be shown: an item or a stone template and its count.
+/// One reward of a battle result: what kind it is and its item or stone template.
 /// </summary>
 public class TempDropItem
 {
     public DropItemType itemType;
     public int templateId;
-    public int count;
 }
