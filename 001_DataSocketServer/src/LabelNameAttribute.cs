@@ -9,7 +9,7 @@ public class LabelNameAttribute : Attribute
     public string Label;
     public int Group;
 
-    public LabelNameAttribute(string a_label, int a_group)
+    public LabelNameAttribute(string a_label, int a_group = 0)
     {
         Label = a_label;
         Group = a_group;
