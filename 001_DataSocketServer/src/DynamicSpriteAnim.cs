@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class DynamicSpriteAnim : ReplayMono
 {
 	public UISprite m_sprite;
-	public List<string> m_spriteNames;
+	public List<string> m_spriteNames = new List<string>();
 	[Range(1, 60)] public int m_frameRate = 30;
 	public bool m_loop;
 

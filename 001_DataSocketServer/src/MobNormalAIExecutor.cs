@@ -38,12 +38,15 @@ public class MobNormalAIExecutor : MobAIExecutor
         {
             return;
         }
-        ai.Talents.ForEach(t => talents.Add(new MobTalentExe(t, mob)));
-        ai.SortAct();
-        ai.Actions.ForEach(s => acts.Add(new MobActExe(s)));
-        ai.Auras.ForEach(s => auras.Add(new MobAuraExe(s)));
-        ai.RoundAuras.ForEach(s => roundAuras.Add(new MobAuraExe(s)));
-        ai.Reactions.ForEach(AddReaction);
+        ai.Talents?.ForEach(t => talents.Add(new MobTalentExe(t, mob)));
+        if (ai.Actions != null)
+        {
+            ai.SortAct();
+        }
+        ai.Actions?.ForEach(s => acts.Add(new MobActExe(s)));
+        ai.Auras?.ForEach(s => auras.Add(new MobAuraExe(s)));
+        ai.RoundAuras?.ForEach(s => roundAuras.Add(new MobAuraExe(s)));
+        ai.Reactions?.ForEach(AddReaction);
         Listen();
     }
 
@@ -79,7 +82,7 @@ public class MobNormalAIExecutor : MobAIExecutor
     /// </summary>
     void Listen()
     {
-        foreach (MobAIMode mode in ai.Modes)
+        foreach (MobAIMode mode in ai.Modes ?? new List<MobAIMode>())
         {
             MobAIMode m = mode;
             AddHook(m.tickEnter, () =>
@@ -117,8 +120,8 @@ public class MobNormalAIExecutor : MobAIExecutor
             return;
         }
         talents.ForEach(preExeQueue.Enqueue);
-        ai.PreemptiveActions.ForEach(s => Fit(new MobActExe(s), preExeQueue));
-        ai.PreemptiveAuras.ForEach(s => Fit(new MobAuraExe(s), preExeQueue));
+        ai.PreemptiveActions?.ForEach(s => Fit(new MobActExe(s), preExeQueue));
+        ai.PreemptiveAuras?.ForEach(s => Fit(new MobAuraExe(s), preExeQueue));
     }
 
     public override void FetchRoundActionList()
@@ -142,15 +145,12 @@ public class MobNormalAIExecutor : MobAIExecutor
     }
 
     /// <summary>
-    /// Puts the talents on again and listens for the modes again.
+    /// Puts the talents on again (at once: the monster may still be hidden) and listens for the
+    /// modes again.
     /// </summary>
     public override void Reborn()
     {
-        if (ai == null)
-        {
-            return;
-        }
-        talents.ForEach(mob.DoInstanceAct);
+        talents.ForEach(t => t.Execute(mob));
         hooks.ForEach(h => EnumEventListener<MobAINote>.Ins.EraseNote(h.note, h.On));
         hooks.ForEach(h => EnumEventListener<MobAINote>.Ins.WriteNote(h.note, h.On));
     }

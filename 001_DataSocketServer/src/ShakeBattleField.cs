@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class ShakeBattleField : ReplayMono
 {
 	public Transform m_field;
-	public List<ShakeData> m_shakes;
+	public List<ShakeData> m_shakes = new List<ShakeData>();
 
 	Vector3 m_oriPos;
 	float m_time;
