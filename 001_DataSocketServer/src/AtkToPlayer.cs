@@ -34,6 +34,14 @@ public abstract class AtkToPlayer
     {
     }
 
+    /// <summary>
+    /// The hit's damage, worked out at the first call (or read of FinalDmg).
+    /// </summary>
+    public int CalcDmg()
+    {
+        return FinalDmg;
+    }
+
     public HeroFaith DmgFaith
     {
         get { return dmgFaith; }
