@@ -58,11 +58,6 @@ public class EffectPlayer : MonoBehaviour
     public static ReuseEffect Make(GameObject parent, int effectId)
     {
         GameObject prefab = Resources.Load(string.Format(EFFECT_PATH, effectId)) as GameObject;
-        if (prefab == null)
-        {
-            Debug.LogWarning("No effect " + effectId);
-            return null;
-        }
-        return NGUITools.AddChild(parent, prefab).GetComponent<ReuseEffect>();
+        return prefab == null ? null : NGUITools.AddChild(parent, prefab).GetComponent<ReuseEffect>();
     }
 }
