@@ -13,12 +13,6 @@ public class AtlasPreLoader : MonoBehaviour
         get { return m_loading; }
     }
 
-    void OnDestroy()
-    {
-        if (m_loading)
-            AtlasStore.Instance.RemoveCallBack(OnLoaded);
-    }
-
     public void AddRes(BindAtlas a_atlas)
     {
         if (m_evt == null)
@@ -32,8 +26,9 @@ public class AtlasPreLoader : MonoBehaviour
         if (m_evt == null)
             return;
         m_loading = true;
-        AtlasStore.Instance.PrepareThese(m_evt);
+        LoadResourceEvent evt = m_evt;
         m_evt = null;
+        AtlasStore.Instance.PrepareThese(evt);
     }
 
     void OnLoaded()

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows a bound sprite on this object's UISprite, loading its atlas through AtlasStore first when
-/// it is not cached. A button given by SetButton gets the sprite as its normal sprite too.
+/// Shows a bound sprite on this object's UISprite, having AtlasStore load its atlas first. A button
+/// given by SetButton gets the sprite as its normal sprite too.
 /// </summary>
 public class BindAtlasLoader : MonoBehaviour
 {
@@ -12,7 +12,6 @@ public class BindAtlasLoader : MonoBehaviour
     private UIButton m_button;
     private BindAtlas m_atlas;
     private string m_spriteName;
-    private bool m_loading;
 
     public UISprite Sprite
     {
@@ -26,7 +25,6 @@ public class BindAtlasLoader : MonoBehaviour
 
     void OnDestroy()
     {
-        StopLoading();
         m_sprite = null;
         m_button = null;
     }
@@ -42,20 +40,18 @@ public class BindAtlasLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// The last call wins: a load still pending for an earlier sprite is dropped.
+    /// With no atlas bound, only the sprite name changes.
     /// </summary>
     public void LoadedBindAtlas(BindAtlas a_atlas, string a_sprite)
     {
-        StopLoading();
         m_atlas = a_atlas;
         m_spriteName = a_sprite;
         string path = a_atlas == null ? null : a_atlas.GetAssetPath();
-        if (path == null || AtlasStore.Instance.GetRes(path) != null)
+        if (path == null)
         {
             Apply();
             return;
         }
-        m_loading = true;
         LoadResourceEvent evt = new LoadResourceEvent(Apply);
         evt.AddAsset(path);
         AtlasStore.Instance.PrepareThese(evt);
@@ -63,22 +59,13 @@ public class BindAtlasLoader : MonoBehaviour
 
     public void ClearSprite()
     {
-        StopLoading();
         m_atlas = null;
         Sprite.atlas = null;
         Sprite.spriteName = string.Empty;
     }
 
-    void StopLoading()
-    {
-        if (m_loading)
-            AtlasStore.Instance.RemoveCallBack(Apply);
-        m_loading = false;
-    }
-
     void Apply()
     {
-        m_loading = false;
         string path = m_atlas == null ? null : m_atlas.GetAssetPath();
         if (path != null)
             Sprite.atlas = AtlasStore.Instance.GetRes(path) as UIAtlas;

@@ -2,13 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Cache of loaded assets by path. Requests given to PrepareThese are loaded from Resources on the
-/// next frame and then called back; a callback removed before that is not called.
+/// Cache of loaded assets by path. PrepareThese loads what a request names from Resources and then
+/// calls it back; loading ends inside that call, so no callback is ever left waiting.
 /// </summary>
-public class ResStore<T> : MonoBehaviour where T : Object
+public class ResStore<T> where T : Object
 {
     Dictionary<string, T> m_res = new Dictionary<string, T>();
-    List<LoadResourceEvent> m_waiting = new List<LoadResourceEvent>();
 
     public Object GetRes(string a_path)
     {
@@ -19,28 +18,20 @@ public class ResStore<T> : MonoBehaviour where T : Object
 
     public void PrepareThese(LoadResourceEvent a_evt)
     {
-        m_waiting.Add(a_evt);
+        foreach (string path in a_evt.m_assets)
+        {
+            if (m_res.ContainsKey(path) == false)
+                // Resources paths carry no extension: "Atlas/Buff.prefab" loads "Atlas/Buff".
+                m_res[path] = Resources.Load<T>(System.IO.Path.ChangeExtension(path, null));
+        }
+        if (a_evt.m_callback != null)
+            a_evt.m_callback();
     }
 
+    /// <summary>
+    /// Drops a callback still waiting for its load; as loads finish at once, none is ever waiting.
+    /// </summary>
     public void RemoveCallBack(LoadResourceEvent.CompleteCallback a_callback)
     {
-        m_waiting.RemoveAll(e => e.m_callback == a_callback);
-    }
-
-    void Update()
-    {
-        List<LoadResourceEvent> evts = m_waiting;
-        m_waiting = new List<LoadResourceEvent>();
-        foreach (LoadResourceEvent e in evts)
-        {
-            foreach (string path in e.m_assets)
-            {
-                if (m_res.ContainsKey(path) == false)
-                    // Resources paths carry no extension: "Atlas/Buff.prefab" loads "Atlas/Buff".
-                    m_res[path] = Resources.Load<T>(System.IO.Path.ChangeExtension(path, null));
-            }
-            if (e.m_callback != null)
-                e.m_callback();
-        }
     }
 }

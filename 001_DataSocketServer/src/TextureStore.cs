@@ -1,22 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The shared store of textures, made on first use and kept across scenes.
+/// The one shared store of textures.
 /// </summary>
 public class TextureStore : ResStore<Texture>
 {
-    static TextureStore m_instance;
-
-    public static TextureStore Instance
-    {
-        get
-        {
-            if (m_instance == null)
-            {
-                m_instance = new GameObject("TextureStore").AddComponent<TextureStore>();
-                DontDestroyOnLoad(m_instance.gameObject);
-            }
-            return m_instance;
-        }
-    }
+    public static readonly TextureStore Instance = new TextureStore();
 }
