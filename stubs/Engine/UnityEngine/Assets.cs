@@ -75,7 +75,7 @@ namespace UnityEngine
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path, Type type)
+        static Object Load(string path, Type type)
         {
             var file = FindFile(path);
             if (file != null)
@@ -94,9 +94,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
-        public static Object[] LoadAll(string path, Type type)
+        public static Object[] LoadAll(string path)
         {
             var r = new List<Object>();
             string full = Path.Combine(s_Root, path);
@@ -108,11 +106,9 @@ namespace UnityEngine
                 if (file.EndsWith(".json") && Assets.FindType(n) != null) r.AddRange(Assets.Build(n, bytes));
                 else r.Add(Assets.Text(n, bytes));
             }
-            return r.FindAll(type.IsInstanceOfType).ToArray();
+            return r.ToArray();
         }
 
-        public static void UnloadUnusedAssets() { }
-        public static void UnloadAsset(Object o) { }
     }
 
     // A bundle is one data file: a JSON array for the type its name gives, or a JSON object {"<TypeName>": [...], ...}.
@@ -122,11 +118,7 @@ namespace UnityEngine
         List<Object> m_Objects;
         AssetBundle(byte[] data, string name) { m_Data = data; this.name = name; }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle(binary, ""); }
-        public static AssetBundle LoadFromMemory(byte[] binary, string name) { return binary == null ? null : new AssetBundle(binary, name); }
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
         public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path)) : null; }
-        public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
 
         List<Object> Objects()
         {
@@ -144,13 +136,6 @@ namespace UnityEngine
         }
 
         public Object[] LoadAll() { return Objects().ToArray(); }
-        public Object[] LoadAll(Type type) { return Objects().FindAll(type.IsInstanceOfType).ToArray(); }
-        public Object[] LoadAllAssets() { return LoadAll(); }
-        public Object Load(string name) { return Objects().Find(o => o.name == name); }
-        public Object Load(string name, Type type) { return Objects().Find(o => o.name == name && type.IsInstanceOfType(o)); }
-        public T LoadAsset<T>(string name) where T : Object { return (T)Load(name, typeof(T)); }
-        public Object mainAsset { get { var l = Objects(); return l.Count > 0 ? l[0] : null; } }
-        public bool Contains(string name) { return Objects().Exists(o => o.name == name); }
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects && m_Objects != null) foreach (var o in m_Objects) o.m_Destroyed = true;

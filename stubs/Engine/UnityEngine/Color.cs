@@ -1,6 +1,5 @@
-// Stand-in for the engine's Color, Color32, Gradient, AnimationCurve and Rect.
+// Stand-in for the engine's Color, Gradient and AnimationCurve.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,13 +15,7 @@ namespace UnityEngine
         public static Color green { get { return new Color(0, 1, 0, 1); } }
         public static Color blue { get { return new Color(0, 0, 1, 1); } }
         public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f, 1); } }
-        public static Color cyan { get { return new Color(0, 1, 1, 1); } }
-        public static Color magenta { get { return new Color(1, 0, 1, 1); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-        public static Color grey { get { return gray; } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
-        public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-        public float this[int i] { get { return i == 0 ? r : i == 1 ? g : i == 2 ? b : a; } set { if (i == 0) r = value; else if (i == 1) g = value; else if (i == 2) b = value; else a = value; } }
         public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
         public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
         public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
@@ -39,22 +32,11 @@ namespace UnityEngine
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
-    [Serializable]
-    public struct Color32
-    {
-        public byte r, g, b, a;
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        static byte B(float f) { return (byte)Mathf.Round(Mathf.Clamp01(f) * 255f); }
-        public static implicit operator Color32(Color c) { return new Color32(B(c.r), B(c.g), B(c.b), B(c.a)); }
-        public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-        public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
-    }
 
     [Serializable]
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -63,15 +45,10 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length { get { return keys.Length; } }
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             float t = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
         // Cubic Hermite between the two keys around t; clamped outside the first and last key.
         public float Evaluate(float t)
@@ -101,7 +78,6 @@ namespace UnityEngine
     {
         public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-        public void SetKeys(GradientColorKey[] c, GradientAlphaKey[] a) { colorKeys = c; alphaKeys = a; }
         public Color Evaluate(float t)
         {
             Color c = Pick(colorKeys.Length, i => colorKeys[i].time, i => colorKeys[i].color, t);
@@ -118,14 +94,4 @@ namespace UnityEngine
         }
     }
 
-    [Serializable]
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public float xMin { get { return x; } } public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } } public float yMax { get { return y + height; } }
-        public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
-        public bool Contains(Vector2 p) { return p.x >= x && p.x < xMax && p.y >= y && p.y < yMax; }
-    }
 }

@@ -11,32 +11,17 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject?.transform; } }
         public override string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
         public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public void GetComponentsInChildren<T>(List<T> results) { m_GameObject.GetComponentsInChildren(false, results); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -54,13 +39,10 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_OnEnabled, m_Started;
         internal System.Reflection.MethodInfo[] m_Msgs;
-        public bool useGUILayout = true;
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName, object value = null)
         {
             var m = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
@@ -69,7 +51,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.m_Routine == routine); }
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.m_Method == methodName); }
-        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
         // Called as this.Invoke(name, argument, delay): the method gets the argument when the delay is up.
@@ -101,14 +82,4 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
 }

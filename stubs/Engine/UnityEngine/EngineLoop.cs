@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_Invokes = new List<Invocation>();
-        static readonly List<(Object obj, float at)> s_Destroys = new List<(Object, float)>();
+        static readonly List<Object> s_Destroys = new List<Object>();
         static readonly Dictionary<Type, MethodInfo[]> s_MsgCache = new Dictionary<Type, MethodInfo[]>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -33,17 +33,28 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines();
             RunAll(Msg.LateUpdate);
-            foreach (var d in s_Destroys.ToArray())
-                if (d.at <= Time.time) { s_Destroys.Remove(d); DestroyNow(d.obj); }
+            foreach (var d in s_Destroys.ToArray()) DestroyNow(d);
+            s_Destroys.Clear();
+            if (s_PendingLevel != null) LoadLevel();
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             s_Objects.RemoveAll(o => o.m_Destroyed);
+        }
+
+        internal static string s_PendingLevel;
+        static void LoadLevel()
+        {
+            string name = s_PendingLevel;
+            s_PendingLevel = null;
+            foreach (var go in s_Objects.ToArray()) if (go.transform.m_Parent == null && !go.m_KeepOnLoad) DestroyNow(go);
+            Application.loadedLevelName = name;
+            Application.sceneBuilder?.Invoke(name);
         }
 
         /// <summary>Destroys every object and clears all pending work and the clock (for tests).</summary>
         public static void Reset()
         {
             foreach (var go in s_Objects.ToArray()) if (go.transform.m_Parent == null) DestroyNow(go);
-            s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear();
+            s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear(); s_PendingLevel = null;
             Time.ResetClock();
             Input.Clear();
         }
@@ -91,7 +102,7 @@ namespace UnityEngine
             Send(mb, on ? Msg.OnEnable : Msg.OnDisable);
         }
 
-        internal static void ScheduleDestroy(Object obj, float t) { s_Destroys.Add((obj, Time.time + t)); }
+        internal static void ScheduleDestroy(Object obj) { s_Destroys.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -207,7 +218,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= c.m_ResumeAt;
                 case WWW w: return w.isDone;
                 case Coroutine other: return other.m_Done;
-                case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }
@@ -263,11 +273,5 @@ namespace UnityEngine
             }
             s_Invokes.RemoveAll(i => i.Cancelled);
         }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }

@@ -6,7 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -14,10 +13,8 @@ namespace UnityEngine
         readonly int m_Id = ++s_NextId;
         string m_Name = "";
         internal bool m_Destroyed;
-        public HideFlags hideFlags;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
-        public int GetInstanceID() { return m_Id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override int GetHashCode() { return m_Id; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && !this; }
@@ -31,25 +28,16 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if ((object)obj != null) EngineLoop.ScheduleDestroy(obj, t); }
+        public static void Destroy(Object obj) { if ((object)obj != null) EngineLoop.ScheduleDestroy(obj); }
         public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineLoop.DestroyNow(obj); }
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-        public static void DontDestroyOnLoad(Object target) { }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
+        public static void DestroyObject(Object obj) { Destroy(obj); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.m_KeepOnLoad = true;
+        }
         public static Object[] FindObjectsOfType(Type type)
         {
             var r = new List<Object>();
@@ -64,7 +52,7 @@ namespace UnityEngine
     // (public or [SerializeField]); references into the copied tree point at the copies.
     static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        public static Object Clone(Object original)
         {
             if ((object)original == null || original.m_Destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -81,9 +69,6 @@ namespace UnityEngine
             GameObject root = CloneTree(src, map, pairs);
             root.name = src.name + "(Clone)";
             foreach (var (a, b) in pairs) CopyFields(a, b, map, 0);
-            var t = root.transform;
-            if (parent != null) t.SetParent(parent, worldStays && pos == null);
-            if (pos != null) { t.position = pos.Value; t.rotation = rot.Value; }
             EngineLoop.Register(root);
             EngineLoop.Activate(root);
             return (Object)map[original];

@@ -1,14 +1,13 @@
 // Stand-in for the engine's WWW and WWWForm: a real HTTP GET or POST run in the background.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
         readonly Task m_Task;
@@ -20,8 +19,6 @@ namespace UnityEngine
         public ThreadPriority threadPriority = ThreadPriority.Normal;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -32,7 +29,6 @@ namespace UnityEngine
         {
             try
             {
-                if (u.StartsWith("file://")) { m_Bytes = File.ReadAllBytes(new Uri(u).LocalPath); return; }
                 var req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, u);
                 string contentType = "application/x-www-form-urlencoded";
                 if (post != null) req.Content = new ByteArrayContent(post);
@@ -57,17 +53,10 @@ namespace UnityEngine
 
         public bool isDone { get { return m_Task.IsCompleted; } }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? m_Error : null; } }
         public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
-        public int bytesDownloaded { get { return bytes.Length; } }
         public string text { get { return isDone && m_Bytes != null ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
         public Dictionary<string, string> responseHeaders { get { return isDone ? m_Headers : new Dictionary<string, string>(); } }
-        public AssetBundle assetBundle { get { return AssetBundle.LoadFromMemory(bytes, Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath)); } }
-        public Texture2D texture { get { return new Texture2D(2, 2) { name = url }; } }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
-        public void Dispose() { }
     }
 
     public class WWWForm
@@ -79,7 +68,6 @@ namespace UnityEngine
             if (m_Body.Length > 0) m_Body.Append('&');
             m_Body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
         }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
         public byte[] data { get { return Encoding.UTF8.GetBytes(m_Body.ToString()); } }
     }
 }
