@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
 public class EnchantTemplate : TemplateObject

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
 public class MissionTemplate : TemplateObject, IComparable<MissionTemplate>, IEquatable<MissionTemplate>
