@@ -55,6 +55,7 @@ namespace UnityEngine
         {
             foreach (var go in s_Objects.ToArray()) if (go.transform.m_Parent == null) DestroyNow(go);
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear(); s_PendingLevel = null;
+            Application.quitRequested = false;
             Time.ResetClock();
             Input.Clear();
         }
@@ -65,7 +66,8 @@ namespace UnityEngine
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Awoken && !mb.m_Destroyed) CallByName(mb, methodName, arg);
         }
 
-        internal static IEnumerable<GameObject> AllObjects() { foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed) yield return go; }
+        /// <summary>Every live GameObject, inactive ones included, in creation order.</summary>
+        public static IEnumerable<GameObject> AllObjects() { foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed) yield return go; }
 
         internal static void Register(GameObject go)
         {

@@ -68,6 +68,8 @@ namespace UnityEngine
             var pairs = new List<(Component, Component)>();
             GameObject root = CloneTree(src, map, pairs);
             root.name = src.name + "(Clone)";
+            root.transform.m_LocalPosition = src.transform.position;
+            root.transform.m_LocalRotation = src.transform.rotation;
             foreach (var (a, b) in pairs) CopyFields(a, b, map, 0);
             EngineLoop.Register(root);
             EngineLoop.Activate(root);
