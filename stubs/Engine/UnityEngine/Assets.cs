@@ -108,7 +108,6 @@ namespace UnityEngine
             }
             return r.ToArray();
         }
-
     }
 
     // A bundle is one data file: a JSON array for the type its name gives, or a JSON object {"<TypeName>": [...], ...}.

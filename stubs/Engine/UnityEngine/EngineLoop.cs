@@ -114,7 +114,7 @@ namespace UnityEngine
             {
                 var all = go.GetComponentsInChildren<Component>(true);
                 foreach (var c in all) if (c is MonoBehaviour mb && mb.m_OnEnabled) { mb.m_OnEnabled = false; Send(mb, Msg.OnDisable); }
-                foreach (var c in all) if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed) { Send(mb, Msg.OnDestroy); Forget(mb); }
+                foreach (var c in all) if (c is MonoBehaviour mb && !mb.m_Destroyed) { if (mb.m_Awoken) Send(mb, Msg.OnDestroy); Forget(mb); }
                 foreach (var c in all) { c.m_Destroyed = true; c.m_GameObject.m_Destroyed = true; }
                 go.transform.AttachTo(null);
                 return;
@@ -173,7 +173,7 @@ namespace UnityEngine
         internal static object Call(MonoBehaviour mb, MethodInfo mi, object arg)
         {
             try { return mi.Invoke(mb, mi.GetParameters().Length == 0 ? null : new[] { arg }); }
-            catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+            catch (Exception e) { Report(e is TargetInvocationException t ? t.InnerException : e); return null; }
         }
 
         internal static bool CallByName(MonoBehaviour mb, string name, object arg)

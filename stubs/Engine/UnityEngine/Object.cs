@@ -6,7 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-
     public class Object
     {
         static int s_NextId;
