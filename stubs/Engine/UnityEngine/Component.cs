@@ -40,7 +40,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_OnEnabled, m_Started;
         internal System.Reflection.MethodInfo[] m_Msgs;
 
-
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
@@ -48,8 +47,6 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return EngineLoop.StartCoroutine(this, (IEnumerator)EngineLoop.Call(this, m, value), methodName);
         }
-        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.m_Routine == routine); }
-        public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.m_Method == methodName); }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
@@ -67,7 +64,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
         internal string m_Method;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;

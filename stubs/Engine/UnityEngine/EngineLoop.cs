@@ -194,7 +194,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = mb, m_Routine = routine, m_Method = method };
+            var c = new Coroutine { m_Owner = mb, m_Method = method };
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             Step(c);
