@@ -1,9 +1,8 @@
 // Stand-in for the UniWebView web view plugin: no page is drawn; it records the URL it was asked
 // to load and whether it is shown, and calls the callbacks. ReceiveMessage and Close stand for the
-// page sending a message and the player closing the view.
+// page sending a message and the player closing the view. Built into the game's assembly, since
+// its callbacks take the game's UniWebViewOrientation (GameDef.cs).
 using UnityEngine;
-
-public enum UniWebViewOrientation { Portrait, LandScape }
 
 public struct UniWebViewEdgeInsets
 {
