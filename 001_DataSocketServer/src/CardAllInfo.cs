@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CardAllInfo : MonoBehaviour
 {
-    CardPacket          m_curPacket = null;
+    CardPacket          m_curPacket;
 
     public SpriteNumberEx         m_code;
     public SetLabelString         m_name;

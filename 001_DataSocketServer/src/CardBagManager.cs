@@ -456,7 +456,7 @@ public class CardBagManager : ReuseListBoard<CardView, CardPacket>
     /// equipped cards, flagged cards (0x08, 0x10 or 0x20), the current card and the in-use card are
     /// blocked as well; otherwise only cards with flag 0x10.
     /// </summary>
-    public void OuterMultiSelect(bool a_bForSac, int a_max, int a_curId)
+    public void OuterMultiSelect(bool a_bForSac, int a_max, int a_curId = 0)
     {
         foreach (GameObject each in m_multiObj)
         {
@@ -644,7 +644,7 @@ public class CardBagManager : ReuseListBoard<CardView, CardPacket>
         m_maxMultiNumber.Number = Define.MAX_MULTI_SELECT;
     }
 
-    public void SetState(CardBagStat a_stat, List<int> a_list, bool a_bAll = false, bool a_bSet = false)
+    public void SetState(CardBagStat a_stat, List<int> a_list = null, bool a_bAll = false, bool a_bSet = false)
     {
         for (int i = 0; i < TagCount; ++i)
         {

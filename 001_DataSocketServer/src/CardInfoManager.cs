@@ -18,7 +18,7 @@ public class CardInfoManager : MonoBehaviour
 	public GameObject		m_root			= null;
 	public List<GameObject> m_panels		= null;
 	
-	CardPacket				m_curPacket		= null;
+	CardPacket				m_curPacket;
 	
 	public UIButton			m_btn_close		= null;
 	

@@ -141,7 +141,7 @@ public class GardenManager : MonoBehaviour
                     m_use[i].m_list[j].spriteName = useSpriteName[3 * i + 2];
                 }
             }
-            m_use[i].m_max.Number = info.Level >= Define.MAX_GARDEN_LEVEL ? DataManager.Config.GardenCapacity[DataManager.Config.GardenCapacity.Count - 1][i] : DataManager.Config.GardenCapacity[info.Level][i];
+            m_use[i].m_max.Number = (int)(info.Level >= Define.MAX_GARDEN_LEVEL ? DataManager.Config.GardenCapacity[DataManager.Config.GardenCapacity.Count - 1][i] : DataManager.Config.GardenCapacity[info.Level][i]);
             m_use[i].m_cur.Number = m_use[i].m_max.Number - info.useCount[i];
         }
 
@@ -296,7 +296,7 @@ public class GardenManager : MonoBehaviour
                 return;
             }
             WarningSystem.Instance.ShowWarningMessageYesNo(m_gainVIPCheckMsg.title.Name, string.Format(m_gainVIPCheckMsg.content.Name, Define.GARDEN_REFRESH_COST), null,
-                                                OnClickGainSure);
+                                                () => OnClickGainSure());
 
         }
         else
