@@ -55,6 +55,7 @@ namespace UnityEngine
         {
             foreach (var go in s_Objects.ToArray()) if (go.transform.m_Parent == null) DestroyNow(go);
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear(); s_PendingLevel = null;
+            Application.quitRequested = false;
             Time.ResetClock();
             Input.Clear();
         }
@@ -65,7 +66,8 @@ namespace UnityEngine
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Awoken && !mb.m_Destroyed) CallByName(mb, methodName, arg);
         }
 
-        internal static IEnumerable<GameObject> AllObjects() { foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed) yield return go; }
+        /// <summary>Every live GameObject, inactive ones included, in creation order.</summary>
+        public static IEnumerable<GameObject> AllObjects() { foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed) yield return go; }
 
         internal static void Register(GameObject go)
         {
@@ -112,7 +114,7 @@ namespace UnityEngine
             {
                 var all = go.GetComponentsInChildren<Component>(true);
                 foreach (var c in all) if (c is MonoBehaviour mb && mb.m_OnEnabled) { mb.m_OnEnabled = false; Send(mb, Msg.OnDisable); }
-                foreach (var c in all) if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed) { Send(mb, Msg.OnDestroy); Forget(mb); }
+                foreach (var c in all) if (c is MonoBehaviour mb && !mb.m_Destroyed) { if (mb.m_Awoken) Send(mb, Msg.OnDestroy); Forget(mb); }
                 foreach (var c in all) { c.m_Destroyed = true; c.m_GameObject.m_Destroyed = true; }
                 go.transform.AttachTo(null);
                 return;
@@ -171,7 +173,7 @@ namespace UnityEngine
         internal static object Call(MonoBehaviour mb, MethodInfo mi, object arg)
         {
             try { return mi.Invoke(mb, mi.GetParameters().Length == 0 ? null : new[] { arg }); }
-            catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+            catch (Exception e) { Report(e is TargetInvocationException t ? t.InnerException : e); return null; }
         }
 
         internal static bool CallByName(MonoBehaviour mb, string name, object arg)
@@ -192,7 +194,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = mb, m_Routine = routine, m_Method = method };
+            var c = new Coroutine { m_Owner = mb, m_Method = method };
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             Step(c);
