@@ -1,0 +1,127 @@
+// The game server's requests: one handler per protocol name, each computing its answer from the
+// request and the player's in-memory record. The areas register their handlers in Login.cs (J1),
+// MainMenu.cs (J2), Cards.cs (J3) and Items.cs (J5); a new area adds a file and a line in Game().
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+record Reply(string Protocol, string Json);
+
+// One request: the player (null before login), its JSON, and a new session id to hand out.
+class Ctx
+{
+    public Player P;
+    public JsonNode J;
+    public string NewSid;
+    public int I(string k) { return J[k] == null ? 0 : (int)J[k]; }
+    public string S(string k) { return J[k] == null ? null : (string)J[k]; }
+    public List<int> L(string k) { return J[k] == null ? new List<int>() : J[k].AsArray().Select(n => (int)n).ToList(); }
+}
+
+// A card in CardPacket's field order (the order the client's checksum serializes).
+class Card
+{
+    public int id, template, rank, exp, flag, attribute, sklv, combinetimes, generation, con;
+    public int[] stat = new int[7], lstat = new int[7], eqs = new int[0], glow = new int[0];
+    public int pskill, plus;
+}
+
+class Player
+{
+    public string UserId, Nickname, Password, Key, RegisterDate, OnCard = "";
+    public int InviteCode, Rank = 1, Exp, VIP, UseCard, RoomSize, BagSize, CardSize, WeaponSize, StackCharge, MaxPayment, NextId = 1;
+    // Coins by SyncParamResponse's names; AP is the count at ApTime and grows by one every AP_SECONDS.
+    public Dictionary<string, int> Coin = new Dictionary<string, int>();
+    public DateTime ApTime = DateTime.Now;
+    // Versions, in SyncVerResponse's order: Param, Card, Friend, Mail, Item, Party, Fav, Weapon,
+    // Gate, Enchant, Garden, Mission. A change raises its area's version.
+    public int[] Ver = Enumerable.Repeat(1, 12).ToArray();
+    public List<Card> Cards = new List<Card>();
+    public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
+}
+
+static partial class Game
+{
+    public const int PARAM = 0, CARD = 1, FRIEND = 2, ITEM = 4, FAV = 6, WEAPON = 7, ENCHANT = 9, GARDEN = 10, MISSION = 11;
+    public static int MinVer;
+    public static JsonNode Config;
+    static readonly Dictionary<string, (Func<Ctx, object> f, bool open)> handlers = new Dictionary<string, (Func<Ctx, object>, bool)>();
+    static readonly Dictionary<string, Player> players = new Dictionary<string, Player>(), sessions = new Dictionary<string, Player>();
+    static readonly JsonSerializerOptions opts = new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+    static Game() { Login(); MainMenu(); Cards(); Items(); }
+
+    // open: answered without a session (before login).
+    static void On(string request, Func<Ctx, object> f, bool open = false) { handlers[request] = (f, open); }
+
+    public static void LoadConfig(string data)
+    {
+        string path = Path.Combine(data ?? "", "Settings", "GameConfig.json");
+        if (File.Exists(path)) Config = JsonNode.Parse(File.ReadAllText(path)) is JsonArray a && a.Count > 0 ? a[0] : null;
+        if (Config == null) Console.WriteLine("No GameConfig in " + path + ": new players start with the defaults (card template 1).");
+    }
+
+    static List<int> ConfigList(string key, int fallback)
+    {
+        return Config?[key] is JsonArray a ? a.Select(n => (int)n).ToList() : new List<int> { fallback };
+    }
+
+    // The answer's protocol is the request's with "Request" turned into "Response", unless the
+    // handler gives a Reply of its own.
+    public static Reply Handle(string protocol, string json, string sid, out string newSid)
+    {
+        newSid = null;
+        if (protocol == null || !handlers.TryGetValue(protocol, out var h)) return Error(404, "unknown protocol " + protocol);
+        var c = new Ctx { J = JsonNode.Parse(string.IsNullOrEmpty(json) ? "{}" : json) };
+        if (sid != null) sessions.TryGetValue(sid, out c.P);
+        if (c.P == null && !h.open) return Error(401, "not logged in");
+        object r = h.f(c);
+        newSid = c.NewSid;
+        return r as Reply ?? Ok(protocol.EndsWith("Request") ? protocol[..^7] + "Response" : protocol, r);
+    }
+
+    public static Reply Ok(string protocol, object body) { return new Reply(protocol, JsonSerializer.Serialize(body, opts)); }
+
+    public static Reply Error(int code, string msg) { return Ok("ErrorResponse", new { code, msg }); }
+
+    // Several answers in one, split by the client's MultiResponse handler.
+    static Reply Multi(params Reply[] rs) { return Ok("MultiResponse", new { Protocols = rs.Select(r => r.Protocol), JSONStrs = rs.Select(r => r.Json) }); }
+
+    // The client's checksum: MD5 of its JSON of {SVN, list} with a space after every ':' and ','.
+    static string CheckSum(int svn, object list)
+    {
+        string j = JsonSerializer.Serialize(new { SVN = svn, list }, opts).Replace(":", ": ").Replace(",", ", ");
+        return Content.Md5(Encoding.UTF8.GetBytes(j));
+    }
+
+    static string Random(int n)
+    {
+        const string chars = "ABCDEFGHJKLMNPQRSTUVWXYZabcdefghijkmnpqrstuvwxyz23456789";
+        return new string(Enumerable.Range(0, n).Select(_ => chars[System.Random.Shared.Next(chars.Length)]).ToArray());
+    }
+
+    static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
+
+    // AES-128-CBC, PKCS7, base64, as the client's EncryptAES.
+    static string Encrypt(string key, string text)
+    {
+        using var aes = Aes.Create();
+        aes.Key = Encoding.UTF8.GetBytes(key);
+        return Convert.ToBase64String(aes.EncryptCbc(Encoding.UTF8.GetBytes(text), Encoding.UTF8.GetBytes(IV)));
+    }
+
+    static string Decrypt(string key, string text)
+    {
+        using var aes = Aes.Create();
+        aes.Key = Encoding.UTF8.GetBytes(key);
+        return Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromBase64String(text), Encoding.UTF8.GetBytes(IV)));
+    }
+
+    // A value the client sent through SecretEncrypt.Encrypt, read with the player's session key.
+    static string Secret(Ctx c, string k)
+    {
+        try { return Decrypt(c.P.Key, c.S(k)); } catch { return null; }
+    }
+}
