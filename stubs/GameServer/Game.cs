@@ -47,6 +47,8 @@ static partial class Game
     public const int PARAM = 0, CARD = 1, FRIEND = 2, ITEM = 4, FAV = 6, WEAPON = 7, ENCHANT = 9, GARDEN = 10, MISSION = 11;
     public static int MinVer;
     public static JsonNode Config;
+    static string dataRoot;
+    static readonly Dictionary<string, Dictionary<int, JsonNode>> templates = new Dictionary<string, Dictionary<int, JsonNode>>();
     static readonly Dictionary<string, (Func<Ctx, object> f, bool open)> handlers = new Dictionary<string, (Func<Ctx, object>, bool)>();
     static readonly Dictionary<string, Player> players = new Dictionary<string, Player>(), sessions = new Dictionary<string, Player>();
     static readonly JsonSerializerOptions opts = new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -58,7 +60,8 @@ static partial class Game
 
     public static void LoadConfig(string data)
     {
-        string path = Path.Combine(data ?? "", "Settings", "GameConfig.json");
+        dataRoot = data ?? "";
+        string path = Path.Combine(dataRoot, "Settings", "GameConfig.json");
         if (File.Exists(path)) Config = JsonNode.Parse(File.ReadAllText(path)) is JsonArray a && a.Count > 0 ? a[0] : null;
         if (Config == null) Console.WriteLine("No GameConfig in " + path + ": new players start with the defaults (card template 1).");
     }
@@ -66,6 +69,26 @@ static partial class Game
     static List<int> ConfigList(string key, int fallback)
     {
         return Config?[key] is JsonArray a ? a.Select(n => (int)n).ToList() : new List<int> { fallback };
+    }
+
+    // The entries of the data folder's Settings/<type>.json by m_id.
+    static Dictionary<int, JsonNode> Templates(string type)
+    {
+        if (!templates.TryGetValue(type, out var t))
+        {
+            string path = Path.Combine(dataRoot, "Settings", type + ".json");
+            t = templates[type] = File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)).AsArray()
+                .Where(n => n?["m_id"] != null).DistinctBy(n => (int)n["m_id"]).ToDictionary(n => (int)n["m_id"]) : new Dictionary<int, JsonNode>();
+        }
+        return t;
+    }
+
+    static JsonNode Template(string type, int id) { return Templates(type).GetValueOrDefault(id); }
+
+    // An enum value written as a number or by name.
+    static int EnumOf(JsonNode n, string[] names)
+    {
+        return n == null ? 0 : n.GetValueKind() == JsonValueKind.String ? Array.IndexOf(names, (string)n) : (int)n;
     }
 
     // The answer's protocol is the request's with "Request" turned into "Response", unless the

@@ -52,6 +52,7 @@ static class Program
         if (q.HttpMethod == "GET" && Content.Get(path) is byte[] file) { Send(c, 200, file); return; }
         if (path.StartsWith("/obraro/")) { Send(c, 200, Platform(path.Substring(8), form)); return; }
         if (path == "/test/markpaid") { paidId = form.GetValueOrDefault("id", "paid"); Send(c, 200, paidId); return; }
+        if (path == "/test/give") { Send(c, 200, Game.Give(form)); return; }
         if (form.TryGetValue("protocol", out string protocol))
         {
             string sid = form.GetValueOrDefault("sessionID") ?? Cookie(q.Headers["Cookie"]);
