@@ -44,7 +44,7 @@ class Player
 
 static partial class Game
 {
-    public const int PARAM = 0, CARD = 1, FRIEND = 2, ITEM = 4, FAV = 6, WEAPON = 7, ENCHANT = 9, GARDEN = 10, MISSION = 11;
+    public const int PARAM = 0, CARD = 1, ITEM = 4, FAV = 6, WEAPON = 7, ENCHANT = 9, GARDEN = 10, MISSION = 11;
     public static int MinVer;
     public static JsonNode Config;
     static string dataRoot;

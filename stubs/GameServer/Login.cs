@@ -120,7 +120,7 @@ static partial class Game
     }
 
     // The gallery holds one entry (template, type, value, maxrank, take) per card template and
-    // attribute the player has had.
+    // attribute the player holds.
     static List<int[]> Gallery(Player p)
     {
         return p.Cards.GroupBy(k => (k.template, k.attribute)).OrderBy(g => g.Key)
