@@ -40,11 +40,13 @@ class Player
     public int[] Ver = Enumerable.Repeat(1, 12).ToArray();
     public List<Card> Cards = new List<Card>();
     public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
+    public Dictionary<string, List<int>> Party = Enumerable.Range(1, 5).ToDictionary(i => "slot" + i, i => new List<int>());
+    public List<int> Newbie = new List<int>();
 }
 
 static partial class Game
 {
-    public const int PARAM = 0, CARD = 1, ITEM = 4, FAV = 6, WEAPON = 7, ENCHANT = 9, GARDEN = 10, MISSION = 11;
+    public const int PARAM = 0, CARD = 1, MAIL = 3, ITEM = 4, PARTY = 5, FAV = 6, WEAPON = 7, GATE = 8, ENCHANT = 9, GARDEN = 10, MISSION = 11;
     public static int MinVer;
     public static JsonNode Config;
     static string dataRoot;

@@ -76,11 +76,35 @@ static partial class Game
             On("Query" + name + "AllRequest", c => new { SVN = c.P.Ver[ver], list = new object[0] });
             On("Query" + name + "CheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[ver], new object[0]) });
         }
+        foreach (var (request, response, ver) in new[] { ("GiftList", "Gift", MAIL), ("QueryGateAll", "QueryStage", GATE), ("QueryRandomItemAll", "QueryRandomItem", ITEM) })
+        {
+            On(request + "Request", c => new { SVN = c.P.Ver[ver], list = new object[0] });
+            On(response + "CheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[ver], new object[0]) });
+        }
+        On("GiftRequest", c => new { SVN = c.P.Ver[MAIL], remove_gift = c.I("ID"), remove_custom = false });
         On("QueryGardenInfoRequest", c => new { SVN = c.P.Ver[GARDEN], Level = 1, subLevel = new int[0], subExp = new int[0], useCount = new int[0], feedback_flag = 0 });
+        On("QueryPartyRequest", c => new { SVN = c.P.Ver[PARTY], party = c.P.Party });
+        On("ModPartyRequest", c =>
+        {
+            if (c.J["party"] is JsonObject party)
+                foreach (var (k, v) in party) c.P.Party[k] = v.AsArray().Select(n => (int)n).ToList();
+            return new { SVN = ++c.P.Ver[PARTY] };
+        });
+        On("QueryNewbieRequest", c => new { list = c.P.Newbie });
+        On("SyncNewbieRequest", c => new { list = c.P.Newbie = c.L("list") });
+        // The areas this record does not fill yet answer what it holds: nothing.
+        On("QueryPlayGroundRequest", c => new { scores = new object[0] });
+        On("QueryRoomRequest", c => Ok("QueryRoomReponse", new { list = new object[0] }));
+        On("QuerySignRequest", c => new { continueSign = 0, continueTake = 0, monthSign = 0, monthTake = 0, advanceTake = false, oncardTake = false, vipTake = false, kp = c.P.Coin["KP"] });
+        On("QueryDrawEventRequest", c => new { id = 0 });
+        On("QuerySweepRequest", c => new { sweep = 0 });
+        On("QueryFBRequest", c => new { fb = 0 });
+        On("ShopCountQueryRequest", c => new { list = new object[0], secretunit = new int[0], seconds_passed = 0, shop_refresh = 0 });
     }
 
     // A new player's record: coins from the server's defaults (GameConfig holds none), cards from
-    // GameConfig's InitCardIds and InitCardAttributes, the first of them as leader.
+    // GameConfig's InitCardIds and InitCardAttributes, the first of them as leader and
+    // the first five as the first team.
     static Player NewPlayer(string id, string name)
     {
         var p = new Player { UserId = id, Nickname = name, Password = Random(12), RegisterDate = Now() };
@@ -90,6 +114,7 @@ static partial class Game
         List<int> ids = ConfigList("InitCardIds", 1), attrs = ConfigList("InitCardAttributes", 0);
         for (int i = 0; i < ids.Count; i++) AddCard(p, ids[i], i < attrs.Count ? attrs[i] : 0);
         p.UseCard = p.Cards.Count > 0 ? p.Cards[0].id : 0;
+        p.Party["slot1"] = p.Cards.Take(5).Select(k => k.id).ToList();
         players[id] = p;
         return p;
     }
