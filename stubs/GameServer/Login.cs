@@ -58,7 +58,7 @@ static partial class Game
         On("SyncParamRequest", c => Param(c.P));
 
         // Full lists and their checksums, by area; cards, gallery and weapons in compressed form.
-        On("QueryCardAllRequest", c => Ok("QueryCardAllResponse", new { SVN = c.P.Ver[CARD], list = c.P.Cards.Select(Compress) }));
+        On("QueryCardAllRequest", c => new { SVN = c.P.Ver[CARD], list = c.P.Cards.Select(Compress) });
         On("QueryCardCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[CARD], c.P.Cards) });
         On("QueryCardSingleRequest", c => CardReply(c.P, c.I("ID")));
         On("QueryFavAllRequest", c => new { SVN = c.P.Ver[FAV], list = Gallery(c.P).Select(g => new { c = g }) });
@@ -70,7 +70,7 @@ static partial class Game
             if (g == null) return Error(6, "no such gallery entry");
             return new { SVN = c.P.Ver[FAV], fav = new { template = g[0], type = g[1], value = g[2], maxrank = g[3], take = g[4] } };
         });
-        On("FriendListRequest", c => Ok("FriendListResponse", new { list = new object[0] }));
+        On("FriendListRequest", c => new { list = new object[0] });
         foreach (var (name, ver) in new[] { ("Weapon", WEAPON), ("EnchantStone", ENCHANT), ("Garden", GARDEN), ("Mission", MISSION) })
         {
             On("Query" + name + "AllRequest", c => new { SVN = c.P.Ver[ver], list = new object[0] });
