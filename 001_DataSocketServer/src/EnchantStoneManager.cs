@@ -95,7 +95,7 @@ public class EnchantStoneManager : ProtectDataManager<EnchantStoneData>
                 {
                     m_data.SVN = response.SVN;
                     // This replaces the list object, so a list obtained earlier from
-                    // GetEnchantStoneList(Slot_None, true) keeps the old contents.
+                    // GetEnchantStoneList(SlotType.ALL, true) keeps the old contents.
                     m_data.m_enchantstones = CovertToEnchantStoneList(response.list);
                 }
             }
@@ -236,7 +236,7 @@ public class EnchantStoneManager : ProtectDataManager<EnchantStoneData>
 
     /// <summary>
     /// equiped true means every stone, equipped or not. False keeps only unequipped stones
-    /// (m_weapon == -1). Slot_None with true returns the live list itself; every other branch
+    /// (m_weapon == -1). SlotType.ALL with true returns the live list itself; every other branch
     /// returns a new list.
     /// </summary>
     public List<EnchantStone> GetEnchantStoneList(SlotType m_type = SlotType.ALL , bool equiped = true)
