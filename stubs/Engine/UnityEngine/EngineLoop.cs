@@ -232,7 +232,7 @@ namespace UnityEngine
                 var top = c.m_Stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Report(e); more = false; c.m_Stack.Clear(); }
+                catch (Exception e) { Report(e); c.m_Stack.Clear(); break; }
                 if (c.m_Done) return;
                 if (!more) { c.m_Stack.Pop(); continue; }
                 var cur = top.Current;
