@@ -44,7 +44,7 @@ public class AssetBundleDownloadManager : MonoBehaviour
 
     private bool m_beStarted = false;
     public string m_protocol = Protocol.http.ToString();
-    private string m_host = "cdn.example:80";
+    public string m_host = "cdn.example:80";
 
     public string m_web_root = "static";
     protected string m_platform = string.Empty;

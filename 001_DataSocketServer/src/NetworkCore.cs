@@ -50,8 +50,10 @@ public class NetworkCore : MonoBehaviour
 		return System.Text.Encoding.UTF8.GetBytes("commandLine=" + a_Request);
 	}
 
+	public static string serverURL = "http://192.168.170.160:8080/networkHandler.php";
+
 	static string GetServerURL()
 	{
-		return "http://192.168.170.160:8080/networkHandler.php";
+		return serverURL;
 	}
 }

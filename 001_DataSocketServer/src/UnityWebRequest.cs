@@ -94,7 +94,7 @@ public class UnityWebRequest : MonoBehaviour
         set { sessionID = value; }
     }
 
-    private string baseURL = "http://game-server.example:8010/route/";
+    public string baseURL = "http://game-server.example:8010/route/";
 
     private void Restart()
     {

@@ -39,6 +39,9 @@ namespace UnityEngine
         public static event Action quitting;
         public static void Quit() { quitRequested = true; quitting?.Invoke(); }
         public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL: " + url); }
+        /// <summary>Builds a scene by name; set by the start (the Player), which owns the scenes.</summary>
+        public static Action<string> sceneLoader;
+        public static void LoadLevel(string name) { Debug.Log("LoadLevel " + name); sceneLoader?.Invoke(name); }
     }
 
     public static class Screen
