@@ -1,0 +1,276 @@
+// The engine's part of a stage (scene): builds a stage's objects from a table (what the scene file
+// would hold), fills their inspector fields, points the address settings at the server, and on
+// Application.LoadLevel destroys the old stage's objects that are not kept and builds the new one.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+    public static class Scene
+    {
+        // Each stage's objects. An entry is "[name=]Type[+Type…]": a GameObject (named after the
+        // first type unless named) carrying those components; "Entry: a b …" puts a, b, … under
+        // Entry; "Parent/entry" puts entry under the stage's object of that name (a child the code
+        // looks up, or a prefab: a field named after it takes it); "~" before a name makes the
+        // object inactive (a prefab, shown when the code copies and activates it).
+        public static readonly Dictionary<string, string[]> Stages = new Dictionary<string, string[]>
+        {
+            ["Login"] = new[] {
+                "ShareResourceRoot: UnityWebRequest WarningSystem DataManager StringTableManager TempDataManager InitUserDataManager " +
+                "UserProfileManager CardManager ItemManager WeaponManager EnchantStoneManager TeamManager GateDataManager GiftManager " +
+                "FriendDataManager ClanDataManager GardenDataManager MissionManager AchievementManager BattleLogManager CompanyManager " +
+                "NewbieDataManager PlayGroundDataManager RoleParamManager GlobalTimer AssetBundleDownloadManager AssetBundleLoadingManager " +
+                "ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter",
+                "WarningSystem/~m_WarningBox=WarningBoxLine2", "WarningSystem/~m_hintBoxPrefab=HintBox",
+                "WebResponseDispatcher", "IntervalCamera", "BGMManager", "SoundManager", "AtlasStore", "TextureStore", "AppsFlyerStartUp",
+                "UI Root=UIPanel: LoginUITrigger+Animator" },
+            ["MainUI"] = new[] {
+                "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
+                "CardBagManager CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
+                "EnchantStoneBoardManager ShopManager VipManager DrawManager DrawAnimatorTrigger+Animator FriendManager ClanManager " +
+                "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
+                "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
+                "HelpManager GetKPManager SignManager PlayGroundEntry",
+                "MainUIAnimTrigger/TweenSync=TweenAlpha" },
+            ["Battle"] = new[] {
+                "BattleSceneManager: BattleData BattleFormula MonsterTeam",
+                "UI Root=UIPanel: BattleUIManager ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
+            ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
+        };
+
+        // Objects that live across stages: their code calls DontDestroyOnLoad on them.
+        public static readonly HashSet<string> Kept = new HashSet<string> {
+            "ShareResourceRoot", "WebResponseDispatcher", "IntervalCamera", "BGMManager", "SoundManager", "AtlasStore", "TextureStore",
+            "GoogleMobileAdsManager", "DontDestroyObj" };
+
+        public static string Server = "http://127.0.0.1:5080/";
+        static string Url(string old) { return new Uri(new Uri(Server), new Uri(old).AbsolutePath.TrimStart('/')).ToString(); }
+
+        // The addresses the code names ("Type.field"), each made to point at Server.
+        public static readonly Dictionary<string, Func<string, string>> Settings = new Dictionary<string, Func<string, string>>
+        {
+            ["UnityWebRequest.baseURL"] = Url,
+            ["AssetBundleDownloadManager.m_protocol"] = old => new Uri(Server).Scheme,
+            ["AssetBundleDownloadManager.m_host"] = old => new Uri(Server).Authority,
+            ["NetworkCore.serverURL"] = Url,
+            ["ObraRo.PageRoot"] = Url,
+        };
+
+        /// <summary>The components the stage tables made, in order (placeholders aside).</summary>
+        public static readonly List<Component> Objects = new List<Component>();
+        static readonly List<GameObject> s_Roots = new List<GameObject>();
+        static string s_Pending;
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        static Dictionary<string, Type> s_Types;
+        public static Type FindType(string name)
+        {
+            if (s_Types == null)
+            {
+                s_Types = new Dictionary<string, Type>();
+                foreach (var a in new[] { Assembly.Load("Game"), typeof(GameObject).Assembly })
+                    foreach (var t in a.GetTypes()) if (!t.IsNested) s_Types.TryAdd(t.Name, t);
+            }
+            return s_Types.TryGetValue(name, out var r) ? r : null;
+        }
+
+        static FieldInfo Setting(string key)
+        {
+            int i = key.IndexOf('.');
+            return FindType(key.Substring(0, i))?.GetField(key.Substring(i + 1), All);
+        }
+
+        /// <summary>Sets the server, data folder and resources folder, the static address settings and the stage loader.</summary>
+        public static void Setup(string server, string dataPath, string resources)
+        {
+            Server = server.EndsWith("/") ? server : server + "/";
+            Application.SetPersistentDataPath(dataPath);
+            Resources.SetRoot(resources);
+            Application.sceneLoader = stage => s_Pending = stage;
+            foreach (var s in Settings)
+            {
+                var f = Setting(s.Key);
+                if (f == null) Console.WriteLine("Setting not in the build: " + s.Key);
+                else if (f.IsStatic) f.SetValue(null, s.Value((string)f.GetValue(null)));
+            }
+        }
+
+        /// <summary>One frame, then the stage the game asked for, if any.</summary>
+        public static void Tick(float deltaTime)
+        {
+            EngineLoop.Tick(deltaTime);
+            if (s_Pending == null) return;
+            string stage = s_Pending;
+            s_Pending = null;
+            Load(stage);
+        }
+
+        static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
+        static double s_Last;
+        /// <summary>One frame with the real time elapsed since the last one.</summary>
+        public static void Frame()
+        {
+            double now = s_Clock.Elapsed.TotalSeconds;
+            Tick((float)(now - s_Last));
+            s_Last = now;
+        }
+
+        static bool IsKept(GameObject go)
+        {
+            return Kept.Contains(go.name) || go.GetComponents<Component>().Any(c => Kept.Contains(c.GetType().Name));
+        }
+
+        /// <summary>Destroys the old stage's objects that are not kept, then builds the stage's table.</summary>
+        public static void Load(string stage)
+        {
+            var roots = Object.FindObjectsOfType(typeof(Transform)).Select(t => ((Transform)t).root.gameObject).Concat(s_Roots).Where(g => g).Distinct().ToList();
+            foreach (var go in roots) if (!IsKept(go)) Object.DestroyImmediate(go);
+            s_Roots.RemoveAll(g => !g);
+            Objects.RemoveAll(c => !c);
+            if (!Stages.TryGetValue(stage, out var table)) { Console.WriteLine("No table for stage " + stage); return; }
+            Console.WriteLine("Stage " + stage);
+            var made = new List<Component>();
+            var built = new List<GameObject>();
+            foreach (var line in table)
+            {
+                var parts = line.Split(':');
+                var root = Make(parts[0].Trim(), built, made, parts.Length > 1);
+                if (parts.Length > 1) foreach (var e in parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries)) Make(e, built, made, false, root);
+            }
+            Objects.AddRange(made);
+            foreach (var c in made) Fill(c, c, new[] { c.GetType() });
+            foreach (var go in built) if (go.transform.parent == null) { s_Roots.Add(go); go.SetActive(true); }
+        }
+
+        static GameObject Make(string entry, List<GameObject> built, List<Component> made, bool always, GameObject parent = null)
+        {
+            int slash = entry.IndexOf('/');
+            if (slash > 0)
+            {
+                parent = built.Find(g => g.name == entry.Substring(0, slash));
+                entry = entry.Substring(slash + 1);
+                if (parent == null) return null;
+            }
+            int eq = entry.IndexOf('=');
+            var names = entry.Substring(eq + 1).Split('+');
+            var types = names.Select(n => FindType(n) ?? Missing(n)).Where(t => t != null).ToList();
+            if (types.Count == 0 && !always) return null;
+            bool off = entry.StartsWith("~");
+            var go = new GameObject(eq > 0 ? entry.Substring(off ? 1 : 0, eq - (off ? 1 : 0)) : names[0]);
+            if (parent != null) go.transform.SetParent(parent.transform, false);
+            if (parent == null || off) go.SetActive(false);
+            built.Add(go);
+            foreach (var t in types) Add(go, t, made);
+            return go;
+        }
+
+        static Type Missing(string name) { Console.WriteLine("Not in the build: " + name); return null; }
+
+        // Adds the component (after the ones its [RequireComponent] names) and sets its address settings.
+        static Component Add(GameObject go, Type t, List<Component> made)
+        {
+            if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) { Console.WriteLine("Not a component: " + t.Name); return null; }
+            var have = go.GetComponent(t);
+            if (have) return have;
+            foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 }) if (rt != null) Add(go, rt, made);
+            var c = go.AddComponent(t);
+            foreach (var s in Settings)
+                if (s.Key.StartsWith(t.Name + "."))
+                {
+                    var f = Setting(s.Key);
+                    if (f != null && !f.IsStatic) f.SetValue(c, s.Value((string)f.GetValue(c)));
+                }
+            made?.Add(c);
+            return c;
+        }
+
+        // The fields the engine would fill from the scene: public or [SerializeField], not static or readonly.
+        public static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            for (var t = type; t != null && t != typeof(object) && t.Namespace != "UnityEngine"; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false))
+                        yield return f;
+        }
+
+        static bool Unit(Type t)
+        {
+            return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
+                && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
+        }
+
+        static Type Element(Type t) { return t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null; }
+
+        static bool Plain(Type t)
+        {
+            return t.IsClass && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+                && (t.Assembly == typeof(GameObject).Assembly || t.Assembly.GetName().Name == "Game");
+        }
+
+        // Null fields get what a scene would give: a component or object gets the owner's child of the
+        // field's name, else the stage's object of that type, else a blank placeholder; an empty
+        // array or list of them gets one placeholder; strings, arrays, lists and serializable classes
+        // left null become empty ones.
+        static void Fill(object target, Component owner, Type[] chain)
+        {
+            foreach (var f in Fields(target.GetType()))
+            {
+                Type t = f.FieldType, e = Element(t);
+                object v = f.GetValue(target);
+                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? Lookup(t, owner) ?? Blank(t, f.Name, owner, chain)); continue; }
+                if (v != null && !(e != null && Unit(e) && ((IList)v).Count == 0)) continue;
+                if (t == typeof(string)) v = "";
+                else if (e != null)
+                {
+                    object one = Unit(e) ? Blank(e, f.Name, owner, chain) : null;
+                    if (t.IsArray) { var a = Array.CreateInstance(e, one != null ? 1 : 0); if (one != null) a.SetValue(one, 0); v = a; }
+                    else { var l = (IList)Activator.CreateInstance(t); if (one != null) l.Add(one); v = l; }
+                }
+                else if (Plain(t) && !chain.Contains(t) && t.GetConstructor(Type.EmptyTypes) != null) { v = Activator.CreateInstance(t); Fill(v, owner, chain.Append(t).ToArray()); }
+                else continue;
+                f.SetValue(target, v);
+            }
+        }
+
+        static object Child(Component owner, string name, Type t)
+        {
+            var ch = owner.transform.Find(name);
+            if (ch == null) return null;
+            return t == typeof(GameObject) ? ch.gameObject : (object)ch.GetComponent(t);
+        }
+
+        static object Lookup(Type t, Component owner)
+        {
+            if (t == typeof(GameObject) || t == typeof(Transform)) return null;
+            var own = owner.GetComponent(t);
+            return own ? own : Objects.FirstOrDefault(c => c && t.IsInstanceOfType(c));
+        }
+
+        // A blank object named after the field under its owner, carrying a component of the type, its
+        // own fields filled the same way; none for a type already on the chain (no loops).
+        static object Blank(Type t, string name, Component owner, Type[] chain)
+        {
+            if (chain.Contains(t) || chain.Length > 4) return null;
+            var go = new GameObject(name);
+            go.transform.SetParent(owner.transform, false);
+            if (t == typeof(GameObject)) return go;
+            if (t == typeof(Transform)) return go.transform;
+            var c = Add(go, t, null);
+            if (c) Fill(c, c, chain.Append(t).ToArray());
+            return c;
+        }
+
+        /// <summary>The stage's component of that type name (else any active one), or null.</summary>
+        public static Component Find(string typeName)
+        {
+            return Objects.FirstOrDefault(c => c && c.GetType().Name == typeName)
+                ?? Object.FindObjectsOfType(typeof(Component)).Cast<Component>().FirstOrDefault(c => c.GetType().Name == typeName);
+        }
+    }
+}
