@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_Invokes = new List<Invocation>();
-        static readonly List<(Object obj, float at)> s_Destroys = new List<(Object, float)>();
+        static readonly List<Object> s_Destroys = new List<Object>();
         static readonly Dictionary<Type, MethodInfo[]> s_MsgCache = new Dictionary<Type, MethodInfo[]>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -33,17 +33,29 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines();
             RunAll(Msg.LateUpdate);
-            foreach (var d in s_Destroys.ToArray())
-                if (d.at <= Time.time) { s_Destroys.Remove(d); DestroyNow(d.obj); }
+            foreach (var d in s_Destroys.ToArray()) DestroyNow(d);
+            s_Destroys.Clear();
+            if (s_PendingLevel != null) LoadLevel();
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             s_Objects.RemoveAll(o => o.m_Destroyed);
+        }
+
+        internal static string s_PendingLevel;
+        static void LoadLevel()
+        {
+            string name = s_PendingLevel;
+            s_PendingLevel = null;
+            foreach (var go in s_Objects.ToArray()) if (go.transform.m_Parent == null && !go.m_KeepOnLoad) DestroyNow(go);
+            Application.loadedLevelName = name;
+            Application.sceneBuilder?.Invoke(name);
         }
 
         /// <summary>Destroys every object and clears all pending work and the clock (for tests).</summary>
         public static void Reset()
         {
             foreach (var go in s_Objects.ToArray()) if (go.transform.m_Parent == null) DestroyNow(go);
-            s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear();
+            s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear(); s_PendingLevel = null;
+            Application.quitRequested = false;
             Time.ResetClock();
             Input.Clear();
         }
@@ -54,7 +66,8 @@ namespace UnityEngine
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Awoken && !mb.m_Destroyed) CallByName(mb, methodName, arg);
         }
 
-        internal static IEnumerable<GameObject> AllObjects() { foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed) yield return go; }
+        /// <summary>Every live GameObject, inactive ones included, in creation order.</summary>
+        public static IEnumerable<GameObject> AllObjects() { foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed) yield return go; }
 
         internal static void Register(GameObject go)
         {
@@ -91,7 +104,7 @@ namespace UnityEngine
             Send(mb, on ? Msg.OnEnable : Msg.OnDisable);
         }
 
-        internal static void ScheduleDestroy(Object obj, float t) { s_Destroys.Add((obj, Time.time + t)); }
+        internal static void ScheduleDestroy(Object obj) { s_Destroys.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -101,7 +114,7 @@ namespace UnityEngine
             {
                 var all = go.GetComponentsInChildren<Component>(true);
                 foreach (var c in all) if (c is MonoBehaviour mb && mb.m_OnEnabled) { mb.m_OnEnabled = false; Send(mb, Msg.OnDisable); }
-                foreach (var c in all) if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed) { Send(mb, Msg.OnDestroy); Forget(mb); }
+                foreach (var c in all) if (c is MonoBehaviour mb && !mb.m_Destroyed) { if (mb.m_Awoken) Send(mb, Msg.OnDestroy); Forget(mb); }
                 foreach (var c in all) { c.m_Destroyed = true; c.m_GameObject.m_Destroyed = true; }
                 go.transform.AttachTo(null);
                 return;
@@ -160,7 +173,7 @@ namespace UnityEngine
         internal static object Call(MonoBehaviour mb, MethodInfo mi, object arg)
         {
             try { return mi.Invoke(mb, mi.GetParameters().Length == 0 ? null : new[] { arg }); }
-            catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+            catch (Exception e) { Report(e is TargetInvocationException t ? t.InnerException : e); return null; }
         }
 
         internal static bool CallByName(MonoBehaviour mb, string name, object arg)
@@ -181,7 +194,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = mb, m_Routine = routine, m_Method = method };
+            var c = new Coroutine { m_Owner = mb, m_Method = method };
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             Step(c);
@@ -207,7 +220,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= c.m_ResumeAt;
                 case WWW w: return w.isDone;
                 case Coroutine other: return other.m_Done;
-                case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }
@@ -263,11 +275,5 @@ namespace UnityEngine
             }
             s_Invokes.RemoveAll(i => i.Cancelled);
         }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }
