@@ -34,7 +34,8 @@ namespace Player
                     default: Console.WriteLine("Commands: call <Component> <Method> [args…] | type <Component>.<field> <text> | wait <seconds> | show <Component> | quit"); break;
                 }
             }
-            catch (Exception e) { Console.WriteLine("Command failed: " + (e is TargetInvocationException t ? t.InnerException : e)); }
+            catch (TargetInvocationException e) { Console.WriteLine("Exception: " + e.InnerException); }
+            catch (Exception e) { Console.WriteLine("Command failed: " + e.Message); }
             return true;
         }
 
@@ -45,11 +46,11 @@ namespace Player
             while (clock.Elapsed.TotalSeconds < seconds && !Application.quitRequested) { Thread.Sleep(33); Scene.Frame(); }
         }
 
-        /// <summary>"Component" or "Component.field.field…": the stage's component, then its members.</summary>
+        /// <summary>"Component" or "Component.field.field…": the stage's component (or object of that name), then its members.</summary>
         public static object Resolve(string path)
         {
             var parts = path.Split('.');
-            object o = Scene.Find(parts[0]);
+            object o = (object)Scene.Find(parts[0]) ?? GameObject.Find(parts[0]);
             foreach (var name in parts.Skip(1))
             {
                 if (o == null) break;

@@ -1,6 +1,6 @@
 // The engine's part of a stage (scene): builds a stage's objects from a table (what the scene file
-// would hold), fills their inspector fields, points the address settings at the server, and on
-// Application.LoadLevel destroys the old stage's objects that are not kept and builds the new one.
+// would hold), fills their inspector fields and points the address settings at the server. On
+// Application.LoadLevel the engine stand-in destroys the objects not kept and calls Load.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,9 +25,9 @@ namespace Player
                 "UserProfileManager CardManager ItemManager WeaponManager EnchantStoneManager TeamManager GateDataManager GiftManager " +
                 "FriendDataManager ClanDataManager GardenDataManager MissionManager AchievementManager BattleLogManager CompanyManager " +
                 "NewbieDataManager PlayGroundDataManager RoleParamManager GlobalTimer AssetBundleDownloadManager AssetBundleLoadingManager " +
-                "ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter",
+                "ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager",
                 "WarningSystem/~m_WarningBox=WarningBoxLine2", "WarningSystem/~m_hintBoxPrefab=HintBox",
-                "WebResponseDispatcher", "IntervalCamera", "BGMManager", "SoundManager", "AtlasStore", "TextureStore", "AppsFlyerStartUp",
+                "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp",
                 "UI Root=UIPanel: LoginUITrigger+Animator" },
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
@@ -42,11 +42,6 @@ namespace Player
                 "UI Root=UIPanel: BattleUIManager ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
             ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
         };
-
-        // Objects that live across stages: their code calls DontDestroyOnLoad on them.
-        public static readonly HashSet<string> Kept = new HashSet<string> {
-            "ShareResourceRoot", "WebResponseDispatcher", "IntervalCamera", "BGMManager", "SoundManager", "AtlasStore", "TextureStore",
-            "GoogleMobileAdsManager", "DontDestroyObj" };
 
         public static string Server = "http://127.0.0.1:5080/";
         static string Url(string old) { return new Uri(new Uri(Server), new Uri(old).AbsolutePath.TrimStart('/')).ToString(); }
@@ -63,8 +58,6 @@ namespace Player
 
         /// <summary>The components the stage tables made, in order (placeholders aside).</summary>
         public static readonly List<Component> Objects = new List<Component>();
-        static readonly List<GameObject> s_Roots = new List<GameObject>();
-        static string s_Pending;
         const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         static Dictionary<string, Type> s_Types;
@@ -91,7 +84,7 @@ namespace Player
             Server = server.EndsWith("/") ? server : server + "/";
             Application.SetPersistentDataPath(dataPath);
             Resources.SetRoot(resources);
-            Application.sceneLoader = stage => s_Pending = stage;
+            Application.sceneBuilder = Load;
             foreach (var s in Settings)
             {
                 var f = Setting(s.Key);
@@ -100,37 +93,19 @@ namespace Player
             }
         }
 
-        /// <summary>One frame, then the stage the game asked for, if any.</summary>
-        public static void Tick(float deltaTime)
-        {
-            EngineLoop.Tick(deltaTime);
-            if (s_Pending == null) return;
-            string stage = s_Pending;
-            s_Pending = null;
-            Load(stage);
-        }
-
         static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
         static double s_Last;
         /// <summary>One frame with the real time elapsed since the last one.</summary>
         public static void Frame()
         {
             double now = s_Clock.Elapsed.TotalSeconds;
-            Tick((float)(now - s_Last));
+            EngineLoop.Tick((float)(now - s_Last));
             s_Last = now;
         }
 
-        static bool IsKept(GameObject go)
-        {
-            return Kept.Contains(go.name) || go.GetComponents<Component>().Any(c => Kept.Contains(c.GetType().Name));
-        }
-
-        /// <summary>Destroys the old stage's objects that are not kept, then builds the stage's table.</summary>
+        /// <summary>Builds the stage's table: its objects, their fields filled, then activated (Awake, OnEnable).</summary>
         public static void Load(string stage)
         {
-            var roots = Object.FindObjectsOfType(typeof(Transform)).Select(t => ((Transform)t).root.gameObject).Concat(s_Roots).Where(g => g).Distinct().ToList();
-            foreach (var go in roots) if (!IsKept(go)) Object.DestroyImmediate(go);
-            s_Roots.RemoveAll(g => !g);
             Objects.RemoveAll(c => !c);
             if (!Stages.TryGetValue(stage, out var table)) { Console.WriteLine("No table for stage " + stage); return; }
             Console.WriteLine("Stage " + stage);
@@ -144,7 +119,7 @@ namespace Player
             }
             Objects.AddRange(made);
             foreach (var c in made) Fill(c, c, new[] { c.GetType() });
-            foreach (var go in built) if (go.transform.parent == null) { s_Roots.Add(go); go.SetActive(true); }
+            foreach (var go in built) if (go.transform.parent == null) go.SetActive(true);
         }
 
         static GameObject Make(string entry, List<GameObject> built, List<Component> made, bool always, GameObject parent = null)
@@ -171,14 +146,12 @@ namespace Player
 
         static Type Missing(string name) { Console.WriteLine("Not in the build: " + name); return null; }
 
-        // Adds the component (after the ones its [RequireComponent] names) and sets its address settings.
+        // Adds the component (the engine adds what its [RequireComponent] names) and sets its address settings.
         static Component Add(GameObject go, Type t, List<Component> made)
         {
             if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) { Console.WriteLine("Not a component: " + t.Name); return null; }
             var have = go.GetComponent(t);
             if (have) return have;
-            foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 }) if (rt != null) Add(go, rt, made);
             var c = go.AddComponent(t);
             foreach (var s in Settings)
                 if (s.Key.StartsWith(t.Name + "."))
