@@ -20,7 +20,7 @@ namespace Player
         /// <summary>Runs one command line; false when it is quit.</summary>
         public static bool Run(string line)
         {
-            var words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
+            var words = Regex.Matches(line, "\"((?:\\\\.|[^\"\\\\])*)\"|\\S+").Select(m => m.Groups[1].Success ? Regex.Unescape(m.Groups[1].Value) : m.Value).ToArray();
             if (words.Length == 0 || words[0].StartsWith("#")) return true;
             try
             {
