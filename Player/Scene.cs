@@ -13,7 +13,7 @@ namespace Player
 {
     public static class Scene
     {
-        // Each stage's objects. An entry is "[name=]Type[+Type…]": a GameObject (named after the
+        // Each stage's objects, in Awake order. An entry is "[name=]Type[+Type…]": a GameObject (named after the
         // first type unless named) carrying those components; "Entry: a b …" puts a, b, … under
         // Entry; "Parent/entry" puts entry under the stage's object of that name (a child the code
         // looks up, or a prefab: a field named after it takes it); "~" before a name makes the
@@ -21,11 +21,11 @@ namespace Player
         public static readonly Dictionary<string, string[]> Stages = new Dictionary<string, string[]>
         {
             ["Login"] = new[] {
-                "ShareResourceRoot: UnityWebRequest WarningSystem DataManager StringTableManager TempDataManager InitUserDataManager " +
-                "UserProfileManager CardManager ItemManager WeaponManager EnchantStoneManager TeamManager GateDataManager GiftManager " +
-                "FriendDataManager ClanDataManager GardenDataManager MissionManager AchievementManager BattleLogManager CompanyManager " +
-                "NewbieDataManager PlayGroundDataManager RoleParamManager GlobalTimer AssetBundleDownloadManager AssetBundleLoadingManager " +
-                "ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager",
+                "ShareResourceRoot: UnityWebRequest AssetBundleDownloadManager AssetBundleLoadingManager WarningSystem DataManager " +
+                "StringTableManager TempDataManager InitUserDataManager UserProfileManager CardManager ItemManager WeaponManager " +
+                "EnchantStoneManager TeamManager GateDataManager GiftManager FriendDataManager ClanDataManager GardenDataManager " +
+                "MissionManager AchievementManager BattleLogManager CompanyManager NewbieDataManager PlayGroundDataManager " +
+                "RoleParamManager GlobalTimer ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager",
                 "WarningSystem/~m_WarningBox=WarningBoxLine2", "WarningSystem/~m_hintBoxPrefab=HintBox",
                 "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp",
                 "UI Root=UIPanel: LoginUITrigger+Animator" },
