@@ -43,6 +43,13 @@ namespace Player
             ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
         };
 
+        // Event fields the scene wires to a method of another object: "Type.field" → "Type.Method".
+        public static readonly Dictionary<string, string> Wires = new Dictionary<string, string>
+        {
+            ["CardManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
+            ["WeaponManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
+        };
+
         public static string Server = "http://127.0.0.1:5080/";
         static string Url(string old) { return new Uri(new Uri(Server), new Uri(old).AbsolutePath.TrimStart('/')).ToString(); }
 
@@ -119,6 +126,13 @@ namespace Player
             }
             Objects.AddRange(made);
             foreach (var c in made) Fill(c, c, new[] { c.GetType() });
+            foreach (var w in Wires)
+            {
+                string[] from = w.Key.Split('.'), to = w.Value.Split('.');
+                var source = made.Find(c => c.GetType().Name == from[0]);
+                if (source != null && Find(to[0]) is MonoBehaviour target)
+                    source.GetType().GetField(from[1]).SetValue(source, new EventDelegate(target, to[1]));
+            }
             foreach (var go in built) if (go.transform.parent == null) go.SetActive(true);
         }
 
