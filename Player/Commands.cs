@@ -151,7 +151,7 @@ namespace Player
                 case Object u when !u: return "null (destroyed)";
                 case GameObject g: return g.name + (g.activeInHierarchy ? " (active)" : " (inactive)");
                 case Transform t: return Describe(t.gameObject);
-                case Component c: return Widget(c) ?? c.GetType().Name + (c.gameObject.activeInHierarchy ? "" : " (inactive)");
+                case Component c: return Widget(c) ?? c.GetType().Name + (c.GetType().GetField("m_number") is FieldInfo n ? " " + n.GetValue(c) : "") + (c.gameObject.activeInHierarchy ? "" : " (inactive)");
                 case IEnumerable e when !(o is IDictionary): return "[" + string.Join(", ", e.Cast<object>().Take(20).Select(Describe)) + "]";
                 case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
                 default: return o.GetType().IsPrimitive || o.GetType().IsEnum ? o.ToString() : o.GetType().Name;

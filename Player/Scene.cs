@@ -16,8 +16,7 @@ namespace Player
         // Each stage's objects, in Awake order. An entry is "[name=]Type[+Type…]": a GameObject (named after the
         // first type unless named) carrying those components; "Entry: a b …" puts a, b, … under
         // Entry; "Parent/entry" puts entry under the stage's object of that name (a child the code
-        // looks up, or a prefab: a field named after it takes it); "~" before a name makes the
-        // object inactive (a prefab, shown when the code copies and activates it).
+        // looks up; a field named after it takes it).
         public static readonly Dictionary<string, string[]> Stages = new Dictionary<string, string[]>
         {
             ["Login"] = new[] {
@@ -26,7 +25,6 @@ namespace Player
                 "EnchantStoneManager TeamManager GateDataManager GiftManager FriendDataManager ClanDataManager GardenDataManager " +
                 "MissionManager AchievementManager BattleLogManager CompanyManager NewbieDataManager PlayGroundDataManager " +
                 "RoleParamManager GlobalTimer ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager",
-                "WarningSystem/~m_WarningBox=WarningBoxLine2", "WarningSystem/~m_hintBoxPrefab=HintBox",
                 "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp",
                 "UI Root=UIPanel: LoginUITrigger+Animator" },
             ["MainUI"] = new[] {
@@ -48,6 +46,18 @@ namespace Player
         {
             ["CardManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
             ["WeaponManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
+        };
+
+        // What a field's object carries where a blank one would not do: "Type.field" → "[~]Type+Type…"
+        // ("~": inactive, a prefab the code copies and shows), or "null" to leave the field empty.
+        public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
+        {
+            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2",
+            ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
+            ["SpriteNumberEx.m_digitPrefab"] = "~UISprite",
+            ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
+            ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
+            ["SpriteNumberEx.m_addPrefix"] = "null",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
@@ -149,10 +159,8 @@ namespace Player
             var names = entry.Substring(eq + 1).Split('+');
             var types = names.Select(n => FindType(n) ?? Missing(n)).Where(t => t != null).ToList();
             if (types.Count == 0 && !always) return null;
-            bool off = entry.StartsWith("~");
-            var go = new GameObject(eq > 0 ? entry.Substring(off ? 1 : 0, eq - (off ? 1 : 0)) : names[0]);
-            if (parent != null) go.transform.SetParent(parent.transform, false);
-            if (parent == null || off) go.SetActive(false);
+            var go = new GameObject(eq > 0 ? entry.Substring(0, eq) : names[0]);
+            if (parent != null) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
             built.Add(go);
             foreach (var t in types) Add(go, t, made);
             return go;
@@ -201,21 +209,24 @@ namespace Player
         }
 
         // Null fields get what a scene would give: a component or object gets the owner's child of the
-        // field's name, else the stage's object of that type, else a blank placeholder; an empty
-        // array or list of them gets one placeholder; strings, arrays, lists and serializable classes
-        // left null become empty ones.
+        // field's name, else what Parts says, else the stage's object of that type, else a blank
+        // placeholder; an empty array or list of components gets one placeholder; strings, arrays,
+        // lists and serializable classes left null become empty ones.
         static void Fill(object target, Component owner, Type[] chain)
         {
             foreach (var f in Fields(target.GetType()))
             {
                 Type t = f.FieldType, e = Element(t);
                 object v = f.GetValue(target);
-                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? Lookup(t, owner) ?? Blank(t, f.Name, owner, chain)); continue; }
-                if (v != null && !(e != null && Unit(e) && ((IList)v).Count == 0)) continue;
+                Parts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string part);
+                if (part == "null") continue;
+                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part)); continue; }
+                bool seed = e != null && e != typeof(GameObject) && Unit(e);
+                if (v != null && !(seed && ((IList)v).Count == 0)) continue;
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    object one = Unit(e) ? Blank(e, f.Name, owner, chain) : null;
+                    object one = seed ? Blank(e, f.Name, owner, chain, part) : null;
                     if (t.IsArray) { var a = Array.CreateInstance(e, one != null ? 1 : 0); if (one != null) a.SetValue(one, 0); v = a; }
                     else { var l = (IList)Activator.CreateInstance(t); if (one != null) l.Add(one); v = l; }
                 }
@@ -241,16 +252,16 @@ namespace Player
 
         // A blank object named after the field under its owner, carrying a component of the type, its
         // own fields filled the same way; none for a type already on the chain (no loops).
-        static object Blank(Type t, string name, Component owner, Type[] chain)
+        static object Blank(Type t, string name, Component owner, Type[] chain, string part = null)
         {
             if (chain.Contains(t) || chain.Length > 4) return null;
             var go = new GameObject(name);
             go.transform.SetParent(owner.transform, false);
-            if (t == typeof(GameObject)) return go;
-            if (t == typeof(Transform)) return go.transform;
-            var c = Add(go, t, null);
-            if (c) Fill(c, c, chain.Append(t).ToArray());
-            return c;
+            if (part != null && part.StartsWith("~")) go.SetActive(false);
+            var types = (part ?? "").TrimStart('~').Split('+', StringSplitOptions.RemoveEmptyEntries).Select(FindType).Append(t);
+            foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform)).Distinct())
+                if (Add(go, pt, null) is Component c) Fill(c, c, chain.Append(pt).ToArray());
+            return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.GetComponent(t);
         }
 
         /// <summary>The stage's component of that type name (else any active one), or null.</summary>
