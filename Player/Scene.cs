@@ -49,7 +49,8 @@ namespace Player
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[~]Type+Type…"
-        // ("~": inactive, a prefab the code copies and shows), or "null" to leave the field empty.
+        // ("~": inactive, a prefab the code copies and shows), or "null" to leave the field empty;
+        // "Type" → the components every object carrying Type has beside it (what it GetComponents).
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2",
@@ -58,6 +59,7 @@ namespace Player
             ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_addPrefix"] = "null",
+            ["TweenSpriteNumEx"] = "SpriteNumberEx",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
@@ -175,6 +177,8 @@ namespace Player
             var have = go.GetComponent(t);
             if (have) return have;
             var c = go.AddComponent(t);
+            if (Parts.TryGetValue(t.Name, out string beside))
+                foreach (var b in beside.Split('+')) if (FindType(b) is Type bt) Add(go, bt, made);
             foreach (var s in Settings)
                 if (s.Key.StartsWith(t.Name + "."))
                 {
