@@ -48,9 +48,10 @@ namespace Player
             ["WeaponManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
         };
 
-        // What a field's object carries where a blank one would not do: "Type.field" → "[~]Type+Type…"
-        // ("~": inactive, a prefab the code copies and shows), or "null" to leave the field empty;
-        // "Type" → the components every object carrying Type has beside it (what it GetComponents).
+        // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
+        // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows),
+        // or "null" to leave the field empty; "Type" → the components every object carrying Type has
+        // beside it (what it GetComponents).
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2",
@@ -60,6 +61,8 @@ namespace Player
             ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_addPrefix"] = "null",
             ["TweenSpriteNumEx"] = "SpriteNumberEx",
+            ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
+            ["MainUIManager.m_nickNameLabel"] = "1*",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
@@ -214,8 +217,8 @@ namespace Player
 
         // Null fields get what a scene would give: a component or object gets the owner's child of the
         // field's name, else what Parts says, else the stage's object of that type, else a blank
-        // placeholder; an empty array or list of components gets one placeholder; strings, arrays,
-        // lists and serializable classes left null become empty ones.
+        // placeholder; strings, arrays, lists and serializable classes left null become empty ones
+        // (or hold as many objects as Parts says).
         static void Fill(object target, Component owner, Type[] chain)
         {
             foreach (var f in Fields(target.GetType()))
@@ -225,14 +228,15 @@ namespace Player
                 Parts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string part);
                 if (part == "null") continue;
                 if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part)); continue; }
-                bool seed = e != null && e != typeof(GameObject) && Unit(e);
-                if (v != null && !(seed && ((IList)v).Count == 0)) continue;
+                int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
+                if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    object one = seed ? Blank(e, f.Name, owner, chain, part) : null;
-                    if (t.IsArray) { var a = Array.CreateInstance(e, one != null ? 1 : 0); if (one != null) a.SetValue(one, 0); v = a; }
-                    else { var l = (IList)Activator.CreateInstance(t); if (one != null) l.Add(one); v = l; }
+                    var items = Enumerable.Range(0, Unit(e) ? n : 0).Select(i => Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1))).ToArray();
+                    var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
+                    for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
+                    v = l;
                 }
                 else if (Plain(t) && !chain.Contains(t) && t.GetConstructor(Type.EmptyTypes) != null) { v = Activator.CreateInstance(t); Fill(v, owner, chain.Append(t).ToArray()); }
                 else continue;
@@ -263,8 +267,8 @@ namespace Player
             go.transform.SetParent(owner.transform, false);
             if (part != null && part.StartsWith("~")) go.SetActive(false);
             var types = (part ?? "").TrimStart('~').Split('+', StringSplitOptions.RemoveEmptyEntries).Select(FindType).Append(t);
-            foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform)).Distinct())
-                if (Add(go, pt, null) is Component c) Fill(c, c, chain.Append(pt).ToArray());
+            foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform))) Add(go, pt, null);
+            foreach (var c in go.GetComponents<Component>()) if (!(c is Transform)) Fill(c, c, chain.Append(c.GetType()).ToArray());
             return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.GetComponent(t);
         }
 
