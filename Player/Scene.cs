@@ -50,8 +50,8 @@ namespace Player
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
         // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows),
-        // or "null" to leave the field empty; "Type" → the components every object carrying Type has
-        // beside it (what it GetComponents).
+        // or "null" to leave the field empty, or a number's or text's value; "Type" → the components
+        // every object carrying Type has beside it (what it GetComponents).
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2",
@@ -60,6 +60,7 @@ namespace Player
             ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_addPrefix"] = "null",
+            ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
             ["TweenSpriteNumEx"] = "SpriteNumberEx",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             ["MainUIManager.m_nickNameLabel"] = "1*",
@@ -227,6 +228,7 @@ namespace Player
                 object v = f.GetValue(target);
                 Parts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string part);
                 if (part == "null") continue;
+                if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                 if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part)); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
                 if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;
