@@ -46,17 +46,20 @@ namespace Player
             while (clock.Elapsed.TotalSeconds < seconds && !Application.quitRequested) { Thread.Sleep(33); Scene.Frame(); }
         }
 
-        /// <summary>"Component" or "Component.field.field…": the stage's component (or object of that name), then its members.</summary>
+        /// <summary>"Component" or "Component.field.list[i]…": the stage's component (or object of that name), then its members and items.</summary>
         public static object Resolve(string path)
         {
             var parts = path.Split('.');
             object o = (object)Scene.Find(parts[0]) ?? GameObject.Find(parts[0]);
-            foreach (var name in parts.Skip(1))
+            foreach (var part in parts.Skip(1))
             {
+                var m = Regex.Match(part, @"^(\w+)(?:\[(\d+)\])?$");
+                string name = m.Groups[1].Value;
                 if (o == null) break;
                 var t = o.GetType();
                 var f = t.GetField(name, All);
                 o = f != null ? f.GetValue(o) : t.GetProperty(name, All)?.GetValue(o);
+                if (m.Groups[2].Success && o is IList l) o = l[int.Parse(m.Groups[2].Value)];
             }
             if (o == null) throw new ArgumentException("No " + path + " in the scene");
             return o;
@@ -66,7 +69,7 @@ namespace Player
         {
             if (t == typeof(string)) return s;
             if (t.IsEnum) return Enum.Parse(t, s, true);
-            if (typeof(Object).IsAssignableFrom(t) || t == typeof(object) && s.Contains('.')) return Resolve(s);
+            if (!t.IsValueType) return Resolve(s);
             return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }
 
@@ -96,7 +99,7 @@ namespace Player
             input.value = text;
         }
 
-        /// <summary>Prints what that component shows: its fields, then its object's active children with their widgets.</summary>
+        /// <summary>Prints what that component shows: its fields, then its object's other active children with their widgets.</summary>
         public static void Show(string path)
         {
             var o = Resolve(path);
@@ -107,7 +110,7 @@ namespace Player
                 foreach (var f in Scene.Fields(o.GetType()))
                 {
                     var v = f.GetValue(o);
-                    if (v is Component vc) seen.Add(vc.gameObject); else if (v is GameObject vg) seen.Add(vg);
+                    foreach (var x in v is IList l ? l.Cast<object>() : new[] { v }) if (x is Component xc) seen.Add(xc.gameObject); else if (x is GameObject xg) seen.Add(xg);
                     Console.WriteLine("  " + f.Name + " = " + Describe(v));
                 }
             if (c) Children(c.transform, "  ", seen);
@@ -117,12 +120,20 @@ namespace Player
         {
             foreach (Transform ch in t)
             {
-                if (!ch.gameObject.activeSelf) continue;
+                if (!ch.gameObject.activeSelf || seen.Contains(ch.gameObject)) continue;
                 string p = path + "/" + ch.name;
                 var shown = ch.GetComponents<Component>().Where(x => Widget(x) != null || x.GetType().Assembly != typeof(GameObject).Assembly).ToArray();
-                if (shown.Length > 0 && !seen.Contains(ch.gameObject)) Console.WriteLine(p.TrimStart() + ": " + string.Join(", ", shown.Select(Describe)));
+                if (shown.Length > 0) Console.WriteLine(p.TrimStart() + ": " + string.Join(", ", shown.Select(Describe)));
                 Children(ch, p, seen);
             }
+        }
+
+        // The number a number display (its own or its object's m_number) shows.
+        static string Number(Component c)
+        {
+            foreach (var x in c.GetComponents<Component>().Prepend(c))
+                if (x.GetType().GetField("m_number") is FieldInfo n) return " " + n.GetValue(x);
+            return "";
         }
 
         static string Widget(object o)
@@ -151,7 +162,7 @@ namespace Player
                 case Object u when !u: return "null (destroyed)";
                 case GameObject g: return g.name + (g.activeInHierarchy ? " (active)" : " (inactive)");
                 case Transform t: return Describe(t.gameObject);
-                case Component c: return Widget(c) ?? c.GetType().Name + (c.GetType().GetField("m_number") is FieldInfo n ? " " + n.GetValue(c) : "") + (c.gameObject.activeInHierarchy ? "" : " (inactive)");
+                case Component c: return Widget(c) ?? c.GetType().Name + Number(c) + (c.gameObject.activeInHierarchy ? "" : " (inactive)");
                 case IEnumerable e when !(o is IDictionary): return "[" + string.Join(", ", e.Cast<object>().Take(20).Select(Describe)) + "]";
                 case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
                 default: return o.GetType().IsPrimitive || o.GetType().IsEnum ? o.ToString() : o.GetType().Name;
