@@ -51,7 +51,8 @@ namespace Player
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
         // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows),
         // or "null" to leave the field empty, or a number's or text's value; "Type" → the components
-        // every object carrying Type has beside it (what it GetComponents).
+        // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
+        // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2",
@@ -64,6 +65,10 @@ namespace Player
             ["TweenSpriteNumEx"] = "SpriteNumberEx",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             ["MainUIManager.m_nickNameLabel"] = "1*",
+            ["ReuseListBoard`2.TagCount"] = "1", ["ReuseListBoard`2.TabLabelNames"] = "1*", ["ReuseListBoard`2.SortPrefab"] = "null",
+            ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
+            ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            ["ReuseListView`2"] = "UIScrollView+UIPanel",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
@@ -181,8 +186,8 @@ namespace Player
             var have = go.GetComponent(t);
             if (have) return have;
             var c = go.AddComponent(t);
-            if (Parts.TryGetValue(t.Name, out string beside))
-                foreach (var b in beside.Split('+')) if (FindType(b) is Type bt) Add(go, bt, made);
+            if (Part(t, "") is string beside)
+                foreach (var b in beside.Split('+')) if (PartType(b, t) is Type bt) Add(go, bt, made);
             foreach (var s in Settings)
                 if (s.Key.StartsWith(t.Name + "."))
                 {
@@ -226,24 +231,52 @@ namespace Player
             {
                 Type t = f.FieldType, e = Element(t);
                 object v = f.GetValue(target);
-                Parts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string part);
+                string part = Part(target.GetType(), "." + f.Name);
                 if (part == "null") continue;
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
-                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part)); continue; }
+                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
                 if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    var items = Enumerable.Range(0, Unit(e) ? n : 0).Select(i => Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1))).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : New(e, owner, chain)).ToArray();
                     var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
                     v = l;
                 }
-                else if (Plain(t) && !chain.Contains(t) && t.GetConstructor(Type.EmptyTypes) != null) { v = Activator.CreateInstance(t); Fill(v, owner, chain.Append(t).ToArray()); }
-                else continue;
+                else if ((v = New(t, owner, chain)) == null) continue;
                 f.SetValue(target, v);
             }
+        }
+
+        // A serializable class's new object, its fields filled the same way.
+        static object New(Type t, Component owner, Type[] chain)
+        {
+            if (!Plain(t) || chain.Contains(t) || t.GetConstructor(Type.EmptyTypes) == null) return null;
+            var v = Activator.CreateInstance(t);
+            Fill(v, owner, chain.Append(t).ToArray());
+            return v;
+        }
+
+        // The Parts entry for the type or its nearest base type.
+        static string Part(Type t, string field)
+        {
+            for (; t != null; t = t.BaseType) if (Parts.TryGetValue(t.Name + field, out string p)) return p;
+            return null;
+        }
+
+        // A type name in Parts; "$i" is the i-th type argument of the owner's generic base, "$i$j" that type's j-th.
+        static Type PartType(string name, Type owner)
+        {
+            if (!name.StartsWith("$")) return FindType(name);
+            foreach (var i in name.Split('$', StringSplitOptions.RemoveEmptyEntries))
+            {
+                while (owner != null && !owner.IsGenericType) owner = owner.BaseType;
+                if (owner == null) return null;
+                owner = owner.GetGenericArguments()[int.Parse(i)];
+            }
+            return owner;
         }
 
         static object Child(Component owner, string name, Type t)
@@ -262,13 +295,13 @@ namespace Player
 
         // A blank object named after the field under its owner, carrying a component of the type, its
         // own fields filled the same way; none for a type already on the chain (no loops).
-        static object Blank(Type t, string name, Component owner, Type[] chain, string part = null)
+        static object Blank(Type t, string name, Component owner, Type[] chain, string part = null, Type of = null)
         {
             if (chain.Contains(t) || chain.Length > 4) return null;
             var go = new GameObject(name);
             go.transform.SetParent(owner.transform, false);
             if (part != null && part.StartsWith("~")) go.SetActive(false);
-            var types = (part ?? "").TrimStart('~').Split('+', StringSplitOptions.RemoveEmptyEntries).Select(FindType).Append(t);
+            var types = (part ?? "").TrimStart('~').Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t);
             foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform))) Add(go, pt, null);
             foreach (var c in go.GetComponents<Component>()) if (!(c is Transform)) Fill(c, c, chain.Append(c.GetType()).ToArray());
             return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.GetComponent(t);
