@@ -65,7 +65,7 @@ namespace Player
             ["TweenSpriteNumEx"] = "SpriteNumberEx",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             ["MainUIManager.m_nickNameLabel"] = "1*",
-            ["ReuseListBoard`2.TagCount"] = "1", ["ReuseListBoard`2.TabLabelNames"] = "1*", ["ReuseListBoard`2.SortPrefab"] = "null",
+            ["ReuseListBoard`2.TagCount"] = "1", ["ReuseListBoard`2.TabLabelNames"] = "1*", ["ReuseListBoard`2.PanelAlter"] = "1*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
             ["ReuseListView`2"] = "UIScrollView+UIPanel",
@@ -240,7 +240,7 @@ namespace Player
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : New(e, owner, chain)).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e.IsValueType ? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
                     var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
                     v = l;
