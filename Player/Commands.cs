@@ -69,7 +69,7 @@ namespace Player
         {
             if (t == typeof(string)) return s;
             if (t.IsEnum) return Enum.Parse(t, s, true);
-            if (!t.IsValueType) return Resolve(s);
+            if (!t.IsPrimitive) return Resolve(s);
             return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }
 

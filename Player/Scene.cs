@@ -65,7 +65,7 @@ namespace Player
             ["TweenSpriteNumEx"] = "SpriteNumberEx",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             ["MainUIManager.m_nickNameLabel"] = "1*",
-            ["ReuseListBoard`2.TagCount"] = "1", ["ReuseListBoard`2.TabLabelNames"] = "1*", ["ReuseListBoard`2.PanelAlter"] = "1*", ["ReuseListBoard`2.SortPrefab"] = "null",
+            ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
             ["ReuseListView`2"] = "UIScrollView+UIPanel",
