@@ -62,13 +62,14 @@ namespace Player
             ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_addPrefix"] = "null",
             ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
-            ["TweenSpriteNumEx"] = "SpriteNumberEx",
+            ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
+            ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
+            ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             ["MainUIManager.m_nickNameLabel"] = "1*",
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
-            ["ReuseListView`2"] = "UIScrollView+UIPanel",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
