@@ -24,8 +24,9 @@ namespace Player
                 "StringTableManager TempDataManager InitUserDataManager UserProfileManager CardManager ItemManager WeaponManager " +
                 "EnchantStoneManager TeamManager GateDataManager GiftManager FriendDataManager ClanDataManager GardenDataManager " +
                 "MissionManager AchievementManager BattleLogManager CompanyManager NewbieDataManager PlayGroundDataManager " +
-                "RoleParamManager GlobalTimer ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager",
-                "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp",
+                "RoleParamManager GlobalTimer ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager " +
+                "NetworkErrorResponse",
+                "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp", "FBSpeedInit",
                 "UI Root=UIPanel: LoginUITrigger+Animator" },
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
@@ -33,11 +34,11 @@ namespace Player
                 "EnchantStoneBoardManager ShopManager VipManager DrawManager DrawAnimatorTrigger+Animator FriendManager ClanManager " +
                 "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
                 "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
-                "HelpManager GetKPManager SignManager PlayGroundEntry",
+                "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
                 "MainUIAnimTrigger/TweenSync=TweenAlpha" },
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam",
-                "UI Root=UIPanel: BattleUIManager ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
+                "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
             ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
         };
 
@@ -55,7 +56,7 @@ namespace Player
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
-            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2",
+            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading",
             ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
             ["SpriteNumberEx.m_digitPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
