@@ -1,0 +1,319 @@
+// The engine's part of a stage (scene): builds a stage's objects from a table (what the scene file
+// would hold), fills their inspector fields and points the address settings at the server. On
+// Application.LoadLevel the engine stand-in destroys the objects not kept and calls Load.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+    public static class Scene
+    {
+        // Each stage's objects, in Awake order. An entry is "[name=]Type[+Type…]": a GameObject (named after the
+        // first type unless named) carrying those components; "Entry: a b …" puts a, b, … under
+        // Entry; "Parent/entry" puts entry under the stage's object of that name (a child the code
+        // looks up; a field named after it takes it).
+        public static readonly Dictionary<string, string[]> Stages = new Dictionary<string, string[]>
+        {
+            ["Login"] = new[] {
+                "ShareResourceRoot: UnityWebRequest AssetBundleDownloadManager AssetBundleLoadingManager WarningSystem DataManager " +
+                "StringTableManager TempDataManager InitUserDataManager UserProfileManager CardManager ItemManager WeaponManager " +
+                "EnchantStoneManager TeamManager GateDataManager GiftManager FriendDataManager ClanDataManager GardenDataManager " +
+                "MissionManager AchievementManager BattleLogManager CompanyManager NewbieDataManager PlayGroundDataManager " +
+                "RoleParamManager GlobalTimer ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager " +
+                "NetworkErrorResponse",
+                "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp", "FBSpeedInit",
+                "UI Root=UIPanel: LoginUITrigger+Animator" },
+            ["MainUI"] = new[] {
+                "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
+                "CardBagManager CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
+                "EnchantStoneBoardManager ShopManager VipManager DrawManager DrawAnimatorTrigger+Animator FriendManager ClanManager " +
+                "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
+                "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
+                "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
+                "MainUIAnimTrigger/TweenSync=TweenAlpha" },
+            ["Battle"] = new[] {
+                "BattleSceneManager: BattleData BattleFormula MonsterTeam",
+                "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
+            ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
+        };
+
+        // Event fields the scene wires to a method of another object: "Type.field" → "Type.Method".
+        public static readonly Dictionary<string, string> Wires = new Dictionary<string, string>
+        {
+            ["CardManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
+            ["WeaponManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
+        };
+
+        // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
+        // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows),
+        // or "null" to leave the field empty, or a number's or text's value; "Type" → the components
+        // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
+        // its subclasses; "$0" names the first type argument of the owner's generic base class.
+        public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
+        {
+            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading",
+            ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
+            ["SpriteNumberEx.m_digitPrefab"] = "~UISprite",
+            ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
+            ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
+            ["SpriteNumberEx.m_addPrefix"] = "null",
+            ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
+            ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
+            ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
+            ["CardBagFilter.m_filterPrefab"] = "~Animator", ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
+            ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
+            ["MainUIManager.m_nickNameLabel"] = "1*",
+            ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
+            ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
+            ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+        };
+
+        public static string Server = "http://127.0.0.1:5080/";
+        static string Url(string old) { return new Uri(new Uri(Server), new Uri(old).AbsolutePath.TrimStart('/')).ToString(); }
+
+        // The addresses the code names ("Type.field"), each made to point at Server.
+        public static readonly Dictionary<string, Func<string, string>> Settings = new Dictionary<string, Func<string, string>>
+        {
+            ["UnityWebRequest.baseURL"] = Url,
+            ["AssetBundleDownloadManager.m_protocol"] = old => new Uri(Server).Scheme,
+            ["AssetBundleDownloadManager.m_host"] = old => new Uri(Server).Authority,
+            ["NetworkCore.serverURL"] = Url,
+            ["ObraRo.PageRoot"] = Url,
+        };
+
+        /// <summary>The components the stage tables made, in order (placeholders aside).</summary>
+        public static readonly List<Component> Objects = new List<Component>();
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        static Dictionary<string, Type> s_Types;
+        public static Type FindType(string name)
+        {
+            if (s_Types == null)
+            {
+                s_Types = new Dictionary<string, Type>();
+                foreach (var a in new[] { Assembly.Load("Game"), typeof(GameObject).Assembly })
+                    foreach (var t in a.GetTypes()) if (!t.IsNested) s_Types.TryAdd(t.Name, t);
+            }
+            return s_Types.TryGetValue(name, out var r) ? r : null;
+        }
+
+        static FieldInfo Setting(string key)
+        {
+            int i = key.IndexOf('.');
+            return FindType(key.Substring(0, i))?.GetField(key.Substring(i + 1), All);
+        }
+
+        /// <summary>Sets the server, data folder and resources folder, the static address settings and the stage loader.</summary>
+        public static void Setup(string server, string dataPath, string resources)
+        {
+            Server = server.EndsWith("/") ? server : server + "/";
+            Application.SetPersistentDataPath(dataPath);
+            Resources.SetRoot(resources);
+            Application.sceneBuilder = Load;
+            foreach (var s in Settings)
+            {
+                var f = Setting(s.Key);
+                if (f == null) Console.WriteLine("Setting not in the build: " + s.Key);
+                else if (f.IsStatic) f.SetValue(null, s.Value((string)f.GetValue(null)));
+            }
+        }
+
+        static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
+        static double s_Last;
+        /// <summary>One frame with the real time elapsed since the last one.</summary>
+        public static void Frame()
+        {
+            double now = s_Clock.Elapsed.TotalSeconds;
+            EngineLoop.Tick((float)(now - s_Last));
+            s_Last = now;
+        }
+
+        /// <summary>Builds the stage's table: its objects, their fields filled, then activated (Awake, OnEnable).</summary>
+        public static void Load(string stage)
+        {
+            Objects.RemoveAll(c => !c);
+            if (!Stages.TryGetValue(stage, out var table)) { Console.WriteLine("No table for stage " + stage); return; }
+            Console.WriteLine("Stage " + stage);
+            var made = new List<Component>();
+            var built = new List<GameObject>();
+            foreach (var line in table)
+            {
+                var parts = line.Split(':');
+                var root = Make(parts[0].Trim(), built, made, parts.Length > 1);
+                if (parts.Length > 1) foreach (var e in parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries)) Make(e, built, made, false, root);
+            }
+            Objects.AddRange(made);
+            foreach (var c in made) Fill(c, c, new[] { c.GetType() });
+            foreach (var w in Wires)
+            {
+                string[] from = w.Key.Split('.'), to = w.Value.Split('.');
+                var source = made.Find(c => c.GetType().Name == from[0]);
+                if (source != null && Find(to[0]) is MonoBehaviour target)
+                    source.GetType().GetField(from[1]).SetValue(source, new EventDelegate(target, to[1]));
+            }
+            foreach (var go in built) if (go.transform.parent == null) go.SetActive(true);
+        }
+
+        static GameObject Make(string entry, List<GameObject> built, List<Component> made, bool always, GameObject parent = null)
+        {
+            int slash = entry.IndexOf('/');
+            if (slash > 0)
+            {
+                parent = built.Find(g => g.name == entry.Substring(0, slash));
+                entry = entry.Substring(slash + 1);
+                if (parent == null) return null;
+            }
+            int eq = entry.IndexOf('=');
+            var names = entry.Substring(eq + 1).Split('+');
+            var types = names.Select(n => FindType(n) ?? Missing(n)).Where(t => t != null).ToList();
+            if (types.Count == 0 && !always) return null;
+            var go = new GameObject(eq > 0 ? entry.Substring(0, eq) : names[0]);
+            if (parent != null) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
+            built.Add(go);
+            foreach (var t in types) Add(go, t, made);
+            return go;
+        }
+
+        static Type Missing(string name) { Console.WriteLine("Not in the build: " + name); return null; }
+
+        // Adds the component (the engine adds what its [RequireComponent] names) and sets its address settings.
+        static Component Add(GameObject go, Type t, List<Component> made)
+        {
+            if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) { Console.WriteLine("Not a component: " + t.Name); return null; }
+            var have = go.GetComponent(t);
+            if (have) return have;
+            var c = go.AddComponent(t);
+            if (Part(t, "") is string beside)
+                foreach (var b in beside.Split('+')) if (PartType(b, t) is Type bt) Add(go, bt, made);
+            foreach (var s in Settings)
+                if (s.Key.StartsWith(t.Name + "."))
+                {
+                    var f = Setting(s.Key);
+                    if (f != null && !f.IsStatic) f.SetValue(c, s.Value((string)f.GetValue(c)));
+                }
+            made?.Add(c);
+            return c;
+        }
+
+        // The fields the engine would fill from the scene: public or [SerializeField], not static or readonly.
+        public static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            for (var t = type; t != null && t != typeof(object) && t.Namespace != "UnityEngine"; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false))
+                        yield return f;
+        }
+
+        static bool Unit(Type t)
+        {
+            return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
+                && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
+        }
+
+        static Type Element(Type t) { return t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null; }
+
+        static bool Plain(Type t)
+        {
+            return t.IsClass && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+                && (t.Assembly == typeof(GameObject).Assembly || t.Assembly.GetName().Name == "Game");
+        }
+
+        // Null fields get what a scene would give: a component or object gets the owner's child of the
+        // field's name, else what Parts says, else the stage's object of that type, else a blank
+        // placeholder; strings, arrays, lists and serializable classes left null become empty ones
+        // (or hold as many objects as Parts says).
+        static void Fill(object target, Component owner, Type[] chain)
+        {
+            foreach (var f in Fields(target.GetType()))
+            {
+                Type t = f.FieldType, e = Element(t);
+                object v = f.GetValue(target);
+                string part = Part(target.GetType(), "." + f.Name);
+                if (part == "null") continue;
+                if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
+                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
+                int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
+                if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;
+                if (t == typeof(string)) v = "";
+                else if (e != null)
+                {
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e.IsValueType ? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
+                    var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
+                    for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
+                    v = l;
+                }
+                else if ((v = New(t, owner, chain)) == null) continue;
+                f.SetValue(target, v);
+            }
+        }
+
+        // A serializable class's new object, its fields filled the same way.
+        static object New(Type t, Component owner, Type[] chain)
+        {
+            if (!Plain(t) || chain.Contains(t) || t.GetConstructor(Type.EmptyTypes) == null) return null;
+            var v = Activator.CreateInstance(t);
+            Fill(v, owner, chain.Append(t).ToArray());
+            return v;
+        }
+
+        // The Parts entry for the type or its nearest base type.
+        static string Part(Type t, string field)
+        {
+            for (; t != null; t = t.BaseType) if (Parts.TryGetValue(t.Name + field, out string p)) return p;
+            return null;
+        }
+
+        // A type name in Parts; "$i" is the i-th type argument of the owner's generic base, "$i$j" that type's j-th.
+        static Type PartType(string name, Type owner)
+        {
+            if (!name.StartsWith("$")) return FindType(name);
+            foreach (var i in name.Split('$', StringSplitOptions.RemoveEmptyEntries))
+            {
+                while (owner != null && !owner.IsGenericType) owner = owner.BaseType;
+                if (owner == null) return null;
+                owner = owner.GetGenericArguments()[int.Parse(i)];
+            }
+            return owner;
+        }
+
+        static object Child(Component owner, string name, Type t)
+        {
+            var ch = owner.transform.Find(name);
+            if (ch == null) return null;
+            return t == typeof(GameObject) ? ch.gameObject : (object)ch.GetComponent(t);
+        }
+
+        static object Lookup(Type t, Component owner)
+        {
+            if (t == typeof(GameObject) || t == typeof(Transform)) return null;
+            var own = owner.GetComponent(t);
+            return own ? own : Objects.FirstOrDefault(c => c && t.IsInstanceOfType(c));
+        }
+
+        // A blank object named after the field under its owner, carrying a component of the type, its
+        // own fields filled the same way; none for a type already on the chain (no loops).
+        static object Blank(Type t, string name, Component owner, Type[] chain, string part = null, Type of = null)
+        {
+            if (chain.Contains(t) || chain.Length > 4) return null;
+            var go = new GameObject(name);
+            go.transform.SetParent(owner.transform, false);
+            if (part != null && part.StartsWith("~")) go.SetActive(false);
+            var types = (part ?? "").TrimStart('~').Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t);
+            foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform))) Add(go, pt, null);
+            foreach (var c in go.GetComponents<Component>()) if (!(c is Transform)) Fill(c, c, chain.Append(c.GetType()).ToArray());
+            return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.GetComponent(t);
+        }
+
+        /// <summary>The stage's component of that type name (else any active one), or null.</summary>
+        public static Component Find(string typeName)
+        {
+            return Objects.FirstOrDefault(c => c && c.GetType().Name == typeName)
+                ?? Object.FindObjectsOfType(typeof(Component)).Cast<Component>().FirstOrDefault(c => c.GetType().Name == typeName);
+        }
+    }
+}
