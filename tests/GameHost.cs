@@ -1,0 +1,105 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Joins the game as the Player does: the server stand-in (started once, in this process, on a free
+/// loopback port), a fresh data folder, the Player's scene tables, frames and typed commands.
+/// </summary>
+public sealed class GameHost : IDisposable
+{
+    static string s_Server;
+    public static string Repo = FindRepo();
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    /// <summary>A new player: content downloaded, registered under a_nickname, on the main menu.</summary>
+    public GameHost(string a_nickname) : this() { Register(a_nickname); }
+
+    /// <summary>The login stage only, nobody signed in.</summary>
+    public GameHost()
+    {
+        StartServer();
+        EngineLoop.Reset();
+        Player.Scene.Setup(s_Server, Data, Path.Combine(Repo, "001_DataSocketServer", "Resources"));
+        Player.Scene.Load("Login");
+        Frames(0.2);
+    }
+
+    public static string Server { get { StartServer(); return s_Server; } }
+
+    static void StartServer()
+    {
+        if (s_Server != null) return;
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        var main = Assembly.Load("GameServer").EntryPoint;
+        new Thread(() => main.Invoke(null, new object[] { new[] { "--port", port.ToString(), "--data", Path.Combine(Repo, "001_DataSocketServer", "Resources") } })) { IsBackground = true }.Start();
+        s_Server = "http://127.0.0.1:" + port + "/";
+        using var http = new HttpClient();
+        for (int i = 0; i < 200; ++i)
+        {
+            try { http.GetAsync(s_Server + "ping").Wait(); return; } catch { Thread.Sleep(50); }
+        }
+    }
+
+    static string FindRepo()
+    {
+        for (var d = AppContext.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
+            if (Directory.Exists(Path.Combine(d, "001_DataSocketServer"))) return d;
+        throw new DirectoryNotFoundException("repository root");
+    }
+
+    /// <summary>Runs typed commands, one a line, as the Player reads them.</summary>
+    public void Run(string a_lines)
+    {
+        foreach (var line in a_lines.Split('\n')) Player.Commands.Run(line.Trim());
+    }
+
+    /// <summary>Lets frames run for that many seconds.</summary>
+    public void Frames(double a_seconds) { Player.Commands.Wait(a_seconds); }
+
+    /// <summary>Runs frames until a_done holds (true) or a_seconds pass (false).</summary>
+    public bool WaitFor(Func<bool> a_done, double a_seconds = 20)
+    {
+        var until = DateTime.UtcNow.AddSeconds(a_seconds);
+        while (!a_done())
+        {
+            if (DateTime.UtcNow > until) return false;
+            Player.Commands.Wait(0.05);
+        }
+        return true;
+    }
+
+    public static T Find<T>() where T : Component { return (T)Player.Scene.Find(typeof(T).Name); }
+
+    /// <summary>A test's own call to the server stand-in (e.g. test/give, test/markpaid).</summary>
+    public static string Post(string a_path, Dictionary<string, string> a_form)
+    {
+        using var http = new HttpClient();
+        return http.PostAsync(Server + a_path, new FormUrlEncodedContent(a_form)).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    /// <summary>J1: download, sign in, new-player check, nickname, register and log in, until the main menu is up.</summary>
+    public void Register(string a_nickname)
+    {
+        Run("call LoginUITrigger DoDownload");
+        Assert.True(WaitFor(() => DataManager.instance.GetDonePrc() >= 1f, 60), "content download");
+        Run("call LoginUITrigger JudgeRegister");
+        Assert.True(WaitFor(() => Find<LoginUITrigger>().m_anim.GetInteger("UIPage") == (int)LoginUITrigger.UIPage.NOTREGISTER), "new-player check");
+        Run("type LoginUITrigger.m_inputNim " + a_nickname + "\ncall LoginUITrigger JudgeNickname \"" + a_nickname + "\"\ncall LoginUITrigger Checkfin");
+        Assert.True(WaitFor(() => Find<MainUIManager>() != null, 60), "main menu");
+        Frames(0.5);
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        try { Directory.Delete(Data, true); } catch (IOException) { }
+    }
+}
