@@ -1,6 +1,7 @@
 // The game server's requests: one handler per protocol name, each computing its answer from the
 // request and the player's in-memory record. The areas register their handlers in Login.cs (J1),
-// MainMenu.cs (J2), Cards.cs (J3) and Items.cs (J5); a new area adds a file and a line in Game().
+// MainMenu.cs (J2), Cards.cs (J3) and Items.cs (J5); each other area implements its partial method
+// below in a file of its own, and adds its record fields in a partial Player there.
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -28,7 +29,7 @@ class Card
     public int pskill, plus;
 }
 
-class Player
+partial class Player
 {
     public string UserId, Nickname, Password, Key, RegisterDate, OnCard = "";
     public int InviteCode, Rank = 1, Exp, VIP, UseCard, RoomSize, BagSize, CardSize, WeaponSize, StackCharge, MaxPayment, NextId = 1;
@@ -55,7 +56,25 @@ static partial class Game
     static readonly Dictionary<string, Player> players = new Dictionary<string, Player>(), sessions = new Dictionary<string, Player>();
     static readonly JsonSerializerOptions opts = new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
-    static Game() { Login(); MainMenu(); Cards(); Items(); }
+    static Game() { Login(); MainMenu(); Cards(); Items(); CardTraining(); Weapons(); Shop(); Draw(); Friends(); Clan(); Chat(); Mail(); Missions(); Gallery(); Garden(); Rooms(); Stages(); Battle(); PlayGround(); Newbie(); Settings(); }
+    // Each area's handlers, written in its own file.
+    static partial void CardTraining();
+    static partial void Weapons();
+    static partial void Shop();
+    static partial void Draw();
+    static partial void Friends();
+    static partial void Clan();
+    static partial void Chat();
+    static partial void Mail();
+    static partial void Missions();
+    static partial void Gallery();
+    static partial void Garden();
+    static partial void Rooms();
+    static partial void Stages();
+    static partial void Battle();
+    static partial void PlayGround();
+    static partial void Newbie();
+    static partial void Settings();
 
     // open: answered without a session (before login).
     static void On(string request, Func<Ctx, object> f, bool open = false) { handlers[request] = (f, open); }
