@@ -56,7 +56,7 @@ namespace Player
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
-            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading",
+            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "3*",
             ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
             ["SpriteNumberEx.m_digitPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
