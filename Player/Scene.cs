@@ -50,13 +50,17 @@ namespace Player
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
-        // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows),
+        // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows;
+        // "…/Name=Type+Type,Name=…": children of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value; "Type" → the components
         // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "3*",
+            ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel", ["MessageBox.m_sure"] = "UIButton/Label=UILabel",
+            ["MessageBox.m_title"] = "/Label=UILabel", ["MessageBox.m_picture"] = "/Sprite=BindAtlasLoader",
+            ["WarningBoxLine1.m_line1"] = "UILabel", ["WarningBoxLine2.m_line2"] = "UILabel",
             ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
             ["SpriteNumberEx.m_digitPrefab"] = "~UISprite",
             ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
@@ -303,8 +307,14 @@ namespace Player
             var go = new GameObject(name);
             go.transform.SetParent(owner.transform, false);
             if (part != null && part.StartsWith("~")) go.SetActive(false);
-            var types = (part ?? "").TrimStart('~').Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t);
+            var spec = (part ?? "").TrimStart('~').Split('/');
+            var types = spec[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t);
             foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform))) Add(go, pt, null);
+            foreach (var ch in spec.Skip(1).SelectMany(s => s.Split(',')))
+            {
+                var kv = ch.Split('=');
+                Blank(typeof(GameObject), kv[0], go.transform, chain, kv.Length > 1 ? kv[1] : null, of);
+            }
             foreach (var c in go.GetComponents<Component>()) if (!(c is Transform)) Fill(c, c, chain.Append(c.GetType()).ToArray());
             return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.GetComponent(t);
         }
