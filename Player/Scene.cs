@@ -75,6 +75,14 @@ namespace Player
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
+            ["BagManager.TabPrefab"] = "~UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
+            ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
+            ["WeaponBagManager.m_enchantNumInMain"] = "4*", ["WeaponBagManager.m_enchantNumInStrong"] = "4*", ["WeaponBagManager.m_slotList"] = "3*",
+            ["WeaponBagManager.m_slotFrame"] = "3*", ["WeaponBagManager.m_enchantPlayEffect"] = "3*", ["WeaponBagManager.m_evolveitems"] = "5*BindAtlasLoader",
+            ["WeaponBagManager.m_strongitem"] = "10*", ["WeaponBagManager.m_strongStoneSprite"] = "2*", ["WeaponBagManager.m_strongStoneNumberList"] = "2*",
+            ["WeaponBagManager.m_strongStoneItemList"] = "2*", ["WeaponBagManager.m_coverOnStrongStone"] = "2*", ["WeaponBagManager.m_strongStoneName"] = "2*",
+            ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
