@@ -69,7 +69,7 @@ namespace Player
             ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
             ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
             ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
-            ["CardBagFilter.m_filterPrefab"] = "~Animator", ["VipManager.m_leftRight"] = "2*", ["ClanManager.mainBtn"] = "2*", ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
+            ["CardBagFilter.m_filterPrefab"] = "~Animator", ["VipManager.m_leftRight"] = "2*", ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*", ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             ["MainUIManager.m_nickNameLabel"] = "1*",
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
