@@ -1,9 +1,10 @@
 // Stand-in for the platform's sign-in and billing component (ObraRo) and its AES helper. Open
-// answers at once through the registered callbacks: sign-in signs in any name (SignInName, set
-// by the start or a test); billing and purchases answer unpaid (CANCEL) unless a test's own call
-// to MarkPaid gave a paid purchase id. Pages are URLs under PageRoot, a setting on 127.0.0.1.
-// The protocol and result enums are the game's (FenvaVel.cs), so they are taken here as Enum and
-// the callbacks as Delegate, called with the result member of that name.
+// answers at once through the registered callbacks: sign-in signs in any name (SignInName, set by
+// the start or a test); billing and purchases answer unpaid (CANCEL) unless a test's own call to
+// MarkPaid gave a paid purchase id. Pages are URLs under PageRoot, a setting on 127.0.0.1. No page
+// is drawn, so screen insets are not used. The protocol and result enums are the game's
+// (FenvaVel.cs), so they are taken here as Enum and the callbacks as Delegate, called with the
+// result member of that name.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -27,9 +28,8 @@ namespace FenvaVel
         string annURL, annTestURL;
         readonly Dictionary<string, Delegate> callBacks = new Dictionary<string, Delegate>();
 
-        public delegate UniWebViewEdgeInsets InsetsDelegate(UniWebView webView, UniWebViewOrientation orientation);
-        public event InsetsDelegate InsetsForScreenOreitation;
-        public UniWebViewEdgeInsets InsetsForScreenOreitationDefault(UniWebView webView, UniWebViewOrientation orientation) { return new UniWebViewEdgeInsets(0, 0, 0, 0); }
+        public event Action InsetsForScreenOreitation;
+        public void InsetsForScreenOreitationDefault() { }
 
         public void Init(string code) { gameCode = code; Ins = this; }
         public void SetTestMode(bool test) { testMode = test; }
