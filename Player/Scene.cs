@@ -52,12 +52,13 @@ namespace Player
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
         // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows;
         // "…/Name=Type+Type,Name=…": children of those names carrying those components),
-        // or "null" to leave the field empty, or a number's or text's value; "Type" → the components
+        // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
+        // serializable class or array, enums by name (a UIWarningMsg's, a DesName's texts); "Type" → the components
         // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
-            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "3*",
+            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "[" + Des("Resource_SystemMsg", "BTN_YES") + "," + Des("Resource_SystemMsg", "BTN_NO") + "," + Des("Resource_SystemMsg", "BTN_RETRY") + "]",
             ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel", ["MessageBox.m_sure"] = "UIButton/Label=UILabel",
             ["MessageBox.m_title"] = "/Label=UILabel", ["MessageBox.m_picture"] = "/Sprite=BindAtlasLoader",
             ["WarningBoxLine1.m_line1"] = "UILabel", ["WarningBoxLine2.m_line2"] = "UILabel",
@@ -75,7 +76,16 @@ namespace Player
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            // J21: settings, help pages, sign-in bonus, back key
+            ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
+            ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
+            ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
+            ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
         };
+
+        static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
+        static string Msg(string title, string content) { return "{\"title\":" + Des("SystemMsg", title) + ",\"content\":" + Des("SystemMsg", content) + "}"; }
+        static readonly System.Text.Json.JsonSerializerOptions JsonValue = new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
         public static string Server = "http://127.0.0.1:5080/";
         static string Url(string old) { return new Uri(new Uri(Server), new Uri(old).AbsolutePath.TrimStart('/')).ToString(); }
@@ -88,6 +98,7 @@ namespace Player
             ["AssetBundleDownloadManager.m_host"] = old => new Uri(Server).Authority,
             ["NetworkCore.serverURL"] = Url,
             ["ObraRo.PageRoot"] = Url,
+            ["UniWebViewManager.baseURL"] = Url, // J22: the announcement page
         };
 
         /// <summary>The components the stage tables made, in order (placeholders aside).</summary>
@@ -239,6 +250,7 @@ namespace Player
                 object v = f.GetValue(target);
                 string part = Part(target.GetType(), "." + f.Name);
                 if (part == "null") continue;
+                if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                 if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
