@@ -89,6 +89,7 @@ namespace Player
             ["WeaponBagManager.m_strongitem"] = "10*", ["WeaponBagManager.m_strongStoneSprite"] = "2*", ["WeaponBagManager.m_strongStoneNumberList"] = "2*",
             ["WeaponBagManager.m_strongStoneItemList"] = "2*", ["WeaponBagManager.m_coverOnStrongStone"] = "2*", ["WeaponBagManager.m_strongStoneName"] = "2*",
             ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
+            ["BagUnit.m_btnSpriteByType"] = "4*", ["BagUnit.m_pieceObj"] = "2*",
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
