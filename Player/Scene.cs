@@ -42,11 +42,16 @@ namespace Player
             ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
         };
 
-        // Event fields the scene wires to a method of another object: "Type.field" → "Type.Method".
+        // Event fields the scene wires to a method of another object: "Type.field" → "Type.Method"
+        // ("Type.field.field": a field of that field's object; a list gets the method added; a value
+        // without a dot is set as it is).
         public static readonly Dictionary<string, string> Wires = new Dictionary<string, string>
         {
             ["CardManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
             ["WeaponManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
+            // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
+            ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
+            ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
@@ -75,6 +80,17 @@ namespace Player
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
+            ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
+            ["ShopManager.m_refreshLabel"] = "3*", ["ShopManager.m_shopcoinNumber"] = "1*", ["ShopUnit.m_pieceObj"] = "2*", ["ShopUnit.m_buyDesc"] = "2*",
+            ["VipManager.m_leftRight"] = "2*", ["VipManager.m_curVip"] = "1*", ["VipManager.m_curCharge"] = "1*", ["VipManager.m_needCharge"] = "1*", ["VipManager.m_showVip"] = "1*",
+            ["SignManager.m_panels"] = "5*", ["SignManager.m_views"] = "5*", ["SignManager.m_tabs"] = "5*", ["SignManager.m_tips"] = "5*",
+            ["SignManager.m_continueBtns"] = "7*", ["SignManager.m_continueBtnsString"] = "7*", ["SignManager.m_continueBarValueIndex"] = "7*",
+            ["SignManager.m_signLabelName"] = "2*", ["SignManager.m_signLabelNameDes"] = "2*", ["SignManager.m_unitPrefab"] = "~SignUnit",
+            ["SignManager.m_monthUnitPrefab"] = "~MonthUnit", ["SignUnit.m_pieceObj"] = "2*",
+            ["DrawManager.m_coindrawid"] = "1", ["DrawManager.m_msgNodes"] = "3*", ["DrawManager.m_btnPos"] = "2*", ["DrawManager.m_iconR4"] = "5*",
+            ["DrawManager.m_iconR3"] = "5*", ["DrawManager.m_icons"] = "10*", ["DrawManager.m_icons_new"] = "10*", ["DrawManager.m_showPic"] = "6*",
+            ["DrawManager.m_newObjs"] = "1*", ["DrawManager.m_ghostPrefab"] = "~DrawGhost", ["DrawManager.m_allInfoPrefab"] = "~CardAllInfo",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
@@ -156,9 +172,12 @@ namespace Player
             foreach (var w in Wires)
             {
                 string[] from = w.Key.Split('.'), to = w.Value.Split('.');
-                var source = made.Find(c => c.GetType().Name == from[0]);
-                if (source != null && Find(to[0]) is MonoBehaviour target)
-                    source.GetType().GetField(from[1]).SetValue(source, new EventDelegate(target, to[1]));
+                object source = made.Find(c => c.GetType().Name == from[0]);
+                for (int i = 1; i < from.Length - 1; i++) source = source?.GetType().GetField(from[i]).GetValue(source);
+                var f = source?.GetType().GetField(from[^1]);
+                object v = f == null ? null : to.Length < 2 ? Convert.ChangeType(w.Value, f.FieldType) : Find(to[0]) is MonoBehaviour target ? new EventDelegate(target, to[1]) : null;
+                if (v == null) continue;
+                if (f.GetValue(source) is List<EventDelegate> l) l.Add((EventDelegate)v); else f.SetValue(source, v);
             }
             foreach (var go in built) if (go.transform.parent == null) go.SetActive(true);
         }
