@@ -42,7 +42,11 @@ static partial class Game
             else if (type == ROLE_PIECE) made.Add(CardReply(c.P, extra = AddCard(c.P, first, 0).id));
             else if (type == WEAPON_PIECE) made.Add(WeaponReply(c.P, extra = AddWeapon(c.P, first).m_id));
             else if ((type == BOX || type == GIFT) && Template("GiftTemplate", value) != null)
-                for (int i = 0; i < count; i++) made.AddRange(GiveGift(c.P, extra = value));
+            {
+                int weapons = c.P.Weapons.Count;
+                for (int i = 0; i < count; i++) made.AddRange(GiveGift(c.P, extra = value).Select(k => CardReply(c.P, k)));
+                if (c.P.Weapons.Count > weapons) made.Add(WeaponAll(c.P));
+            }
             else return Error(11, "this item is not used from the bag");
             foreach (var kv in spend) AddItem(c.P, kv.Key, -kv.Value);
             made.Insert(0, ItemAll(c.P));
@@ -101,15 +105,16 @@ static partial class Game
         p.Ver[PARAM]++;
     }
 
-    // Gives a gift's coins, items, characters and weapons; returns the new cards' and weapons' answers.
-    static List<Reply> GiveGift(Player p, int giftId)
+    // Gives a gift's coins, items, characters and weapons; returns the new cards' ids (WeaponAll
+    // answers the new weapons).
+    static List<int> GiveGift(Player p, int giftId)
     {
         JsonNode g = Template("GiftTemplate", giftId);
         foreach (JsonNode k in g["m_coins"]?.AsArray() ?? new JsonArray()) AddCoin(p, EnumOf(k["m_type"], CoinNames), (int)k["m_value"]);
         var items = g["m_bind_items"]?.AsArray() ?? new JsonArray();
         for (int i = 0; i < items.Count; i++) AddItem(p, (int)items[i]["ID"], (int?)g["m_itemCount"]?[i] ?? 1);
-        return (g["m_bind_chars"]?.AsArray() ?? new JsonArray()).Select(k => CardReply(p, AddCard(p, (int)k["ID"], 0).id))
-            .Concat((g["m_bind_weapons"]?.AsArray() ?? new JsonArray()).Select(k => WeaponReply(p, AddWeapon(p, (int)k["ID"]).m_id))).ToList();
+        foreach (JsonNode k in g["m_bind_weapons"]?.AsArray() ?? new JsonArray()) AddWeapon(p, (int)k["ID"]);
+        return (g["m_bind_chars"]?.AsArray() ?? new JsonArray()).Select(k => AddCard(p, (int)k["ID"], 0).id).ToList();
     }
 
     // The expand answer after the parameters: the client's handler shows the size they set.

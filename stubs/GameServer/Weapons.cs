@@ -28,8 +28,7 @@ static partial class Game
 {
     static partial void Weapons()
     {
-        On("QueryWeaponAllRequest", c => new { SVN = c.P.Ver[WEAPON], list = c.P.Weapons.Select(w => new
-            { c = new[] { w.m_id, w.m_template, w.m_sharktime, w.m_evolvetime, w.m_usecard }, d = new[] { w.slot_id, w.slot_usetime } }) });
+        On("QueryWeaponAllRequest", c => WeaponAll(c.P));
         On("QueryWeaponCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[WEAPON], c.P.Weapons) });
         On("QuerySingleWeaponRequest", c => WeaponReply(c.P, c.I("ID")));
         On("QueryEnchantStoneAllRequest", c => new { SVN = c.P.Ver[ENCHANT], list = c.P.Stones });
@@ -168,6 +167,13 @@ static partial class Game
         p.Ver[WEAPON]++;
         if (stones.Count > 0) p.Ver[ENCHANT]++;
         return new[] { first }.Concat(ws.Select(w => WeaponReply(p, w.m_id))).Concat(stones.Select(s => StoneReply(p, s.m_id))).Concat(rest).ToArray();
+    }
+
+    // The compressed list (WeaponPacket.ParseFromCompress's order).
+    static Reply WeaponAll(Player p)
+    {
+        return Ok("QueryWeaponAllResponse", new { SVN = p.Ver[WEAPON], list = p.Weapons.Select(w => new
+            { c = new[] { w.m_id, w.m_template, w.m_sharktime, w.m_evolvetime, w.m_usecard }, d = new[] { w.slot_id, w.slot_usetime } }) });
     }
 
     // QuerySingleWeaponResponse: the weapon, or remove_weapon with its id when it is gone.
