@@ -13,8 +13,14 @@ public class ItemTests
         return GameHost.Post("test/give", form);
     }
 
+    // Other jobs' screens listening to these lists are taken off them, so a fault of theirs cannot
+    // stop the response dispatcher in these tests.
     static void Fetch(GameHost game)
     {
+        var call = typeof(EventDelegate).GetField("mCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var mine = new[] { typeof(BagManager), typeof(WeaponBagManager), typeof(EnchantStoneBoardManager), typeof(MainUIManager) };
+        foreach (var list in new[] { ItemManager.Ins.onQueryItem, UserProfileManager.Ins.onSyncParam, WeaponManager.Ins.onQueryWeapon, EnchantStoneManager.Ins.onQueryEnchantStone, CardManager.Ins.onQueryCard })
+            list.RemoveAll(d => ((object)d.target ?? ((Delegate)call.GetValue(d))?.Target) is Component c && !mine.Contains(c.GetType()));
         UnityWebRequest.Instance.Post(new QueryItemAllRequest());
         UnityWebRequest.Instance.Post(new QueryWeaponAllRequest());
         UnityWebRequest.Instance.Post(new QueryEnchantStoneAllRequest());
@@ -25,7 +31,17 @@ public class ItemTests
 
     static int Coin(CoinDef a_coin) { return UserProfileManager.Ins.GetCoin(a_coin); }
 
-    static bool Warned() { return GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic")?.gameObject.activeSelf == true; }
+    static MessageBox Box() { return GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic")?.GetComponent<MessageBox>(); }
+
+    static bool Warned() { return Box()?.gameObject.activeSelf == true; }
+
+    // A tap on the shown message box's yes button.
+    static void Yes(GameHost game)
+    {
+        Assert.True(Warned());
+        EventDelegate.Execute(Box().m_accept.GetComponent<UIButton>().onClick);
+        game.Frames(0.3);
+    }
 
     [Fact]
     public void ItemBagListsUsesSellsAndExpands()
@@ -35,8 +51,6 @@ public class ItemTests
         Give("item", "201", "count", "2");
         Fetch(game);
         var bag = GameHost.Find<BagManager>();
-        Console.WriteLine("DBG parse=" + JsonConverter.ToObject<QueryItemAllResponse>("{\"SVN\":3,\"list\":[{\"template\":101,\"count\":3}]}").list.Count);
-        Console.WriteLine("DBG items=" + ItemManager.Ins.GetItems().Count + " sync=" + ItemManager.Ins.IsSync + " active=" + bag.gameObject.activeInHierarchy + " views=" + bag.ReuseViews?.Count + " subs=" + ItemManager.Ins.onQueryItem.Count);
         Assert.Equal(1, bag.ReuseViews[0].Count);
         Assert.Equal(1, bag.ReuseViews[1].Count);
 
@@ -50,7 +64,8 @@ public class ItemTests
         Assert.DoesNotContain(ItemManager.Ins.GetItems(), x => x.template == 201);
         Assert.Equal(0, bag.ReuseViews[1].Count);
 
-        game.Run("call BagManager Expand\ncall WarningBoxLine2 Accept");
+        game.Run("call BagManager Expand");
+        Yes(game);
         Assert.True(game.WaitFor(() => UserProfileManager.Ins.BagSize == 5));
         Assert.Equal(55, bag.m_cardSize.Number);
         Assert.Equal(5, Coin(CoinDef.SHOP));
