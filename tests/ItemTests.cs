@@ -4,6 +4,18 @@ using Xunit;
 // J5: item bag; J6: weapons and enchant stones.
 public class ItemTests
 {
+    // A new player in this process: the response dispatcher's statics start over as in a new
+    // process, and the sign-in name is the player's own.
+    static GameHost Join(string a_nick)
+    {
+        const System.Reflection.BindingFlags S = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
+        ((System.Collections.IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
+        ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
+        FenvaVel.ObraRo.SignInName = a_nick + Guid.NewGuid().ToString("N").Substring(0, 6);
+        return new GameHost(a_nick);
+    }
+
     // A test's own call putting items (item, count), a weapon (weapon) or a stone (stone, value) in
     // this player's record; then the lists are fetched as the version sync would.
     static string Give(params string[] kv)
@@ -31,6 +43,12 @@ public class ItemTests
 
     static int Coin(CoinDef a_coin) { return UserProfileManager.Ins.GetCoin(a_coin); }
 
+    static T Saved<T>(GameHost game, string a_file)
+    {
+        var f = new ProtectedFile();
+        return (T)f.DeserializeObject(f.LoadXML(Path.Combine(game.Data, a_file)), typeof(T));
+    }
+
     static MessageBox Box() { return GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic")?.GetComponent<MessageBox>(); }
 
     static bool Warned() { return Box()?.gameObject.activeSelf == true; }
@@ -46,7 +64,7 @@ public class ItemTests
     [Fact]
     public void ItemBagListsUsesSellsAndExpands()
     {
-        using var game = new GameHost("Ivy");
+        using var game = Join("Ivy");
         Give("item", "101", "count", "3");
         Give("item", "201", "count", "2");
         Fetch(game);
@@ -69,5 +87,68 @@ public class ItemTests
         Assert.True(game.WaitFor(() => UserProfileManager.Ins.BagSize == 5));
         Assert.Equal(55, bag.m_cardSize.Number);
         Assert.Equal(5, Coin(CoinDef.SHOP));
+        Assert.Equal(new[] { 101 }, Saved<ItemData>(game, "ItemData.dat").m_items.Select(x => x.template));
+    }
+
+    [Fact]
+    public void BoxWithoutItsKeyWarnsAndSendsNothing()
+    {
+        using var game = Join("Jo");
+        Give("item", "102");
+        Fetch(game);
+        game.Run("call BagManager OnUse 0");
+        Assert.True(Warned());
+        game.Frames(1);
+        Fetch(game);
+        Assert.Equal(1, Have(102));
+    }
+
+    [Fact]
+    public void BoxWithItsKeyGivesItsGift()
+    {
+        using var game = Join("Kim");
+        Give("item", "102");
+        Give("item", "103", "count", "2");
+        Fetch(game);
+        game.Run("call BagManager OnUse 0");
+        Yes(game);
+        Assert.True(game.WaitFor(() => Have(201) == 1));
+        Assert.Equal(2, Have(101));
+        Assert.Equal(1, Have(103));
+        Assert.DoesNotContain(ItemManager.Ins.GetItems(), x => x.template == 102);
+    }
+
+    [Fact]
+    public void PiecesBecomeACardAndAWeapon()
+    {
+        using var game = Join("Lu");
+        Give("item", "501", "count", "10");
+        Give("item", "502", "count", "6");
+        Fetch(game);
+        int cards = CardManager.Ins.GetCards().Count;
+        game.Run("call BagManager OnUse 0");
+        Yes(game);
+        Assert.True(game.WaitFor(() => CardManager.Ins.GetCards().Count == cards + 1));
+        Assert.Equal(2, CardManager.Ins.GetCards().Count(k => k.template == 1));
+        game.Run("call BagManager OnUse 0");
+        Yes(game);
+        Assert.True(game.WaitFor(() => WeaponManager.Ins.GetWeaponList().Count == 1));
+        Assert.Equal(1, WeaponManager.Ins.GetWeaponList()[0].m_template);
+        Assert.Equal(1, Have(502));
+    }
+
+    [Fact]
+    public void FreeStonesAreListedAndSold()
+    {
+        using var game = Join("Mo");
+        Give("stone", "1", "value", "12");
+        Fetch(game);
+        var bag = GameHost.Find<BagManager>();
+        game.Run("call BagManager OnEnter");
+        Assert.Equal(1, bag.ReuseViews[0].Count);
+        int gold = Coin(CoinDef.GAME);
+        game.Run("call BagManager Sell\ncall BagManager.ReuseViews[0] OnSell 0 true 100\ncall BagManager OnSell");
+        Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold + 100));
+        Assert.Empty(EnchantStoneManager.Ins.GetEnchantStoneList());
     }
 }
