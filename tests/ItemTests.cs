@@ -151,4 +151,105 @@ public class ItemTests
         Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold + 100));
         Assert.Empty(EnchantStoneManager.Ins.GetEnchantStoneList());
     }
+
+    static List<Weapon> Weapons { get { return WeaponManager.Ins.GetWeaponList(); } }
+
+    static Weapon Weapon(int a_id) { return WeaponManager.Ins.GetWeapon(a_id); }
+
+    [Fact]
+    public void WeaponBagListsRegistersSellsAndExpands()
+    {
+        using var game = Join("Ned");
+        Give("weapon", "1");
+        int two = int.Parse(Give("weapon", "2"));
+        Fetch(game);
+        var bag = GameHost.Find<WeaponBagManager>();
+        Assert.True(game.WaitFor(() => bag.ReuseViews[0].Count == 2));
+
+        game.Run("call WeaponBagManager CreateNewWeapon");
+        Assert.True(game.WaitFor(() => bag.ReuseViews[0].Count == 3));
+
+        int gold = Coin(CoinDef.GAME);
+        game.Run("call WeaponBagManager.ReuseViews[0] OnSell " + two + " true\ncall WeaponBagManager OnSell");
+        Assert.Equal(200, bag.m_curSellPrice.Number);
+        Yes(game);
+        Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold + 200));
+        Assert.True(game.WaitFor(() => bag.ReuseViews[0].Count == 2));
+        Assert.Null(Weapon(two));
+
+        game.Run("call WeaponBagManager Expand");
+        Yes(game);
+        Assert.True(game.WaitFor(() => bag.m_weaponSize.Number == 55));
+        Assert.Equal(2, Saved<WeaponData>(game, "WeaponData.dat").m_weapons.Count);
+    }
+
+    [Fact]
+    public void CutGivesIronByStar()
+    {
+        using var game = Join("Oz");
+        int one = int.Parse(Give("weapon", "1")), two = int.Parse(Give("weapon", "2"));
+        Fetch(game);
+        var bag = GameHost.Find<WeaponBagManager>();
+        game.Run("call WeaponBagManager Sell");
+        game.Run("call WeaponBagManager OnWeaponClick " + one + " WeaponBagManager.m_showlist[0]\ncall WeaponBagManager OnWeaponClick " + two + " WeaponBagManager.m_showlist[1]");
+        Assert.Equal(3, bag.m_ironCount.Number);
+        game.Run("call WeaponBagManager CheckCut");
+        Yes(game);
+        Assert.True(game.WaitFor(() => Coin(CoinDef.Iron) == 3));
+        Assert.True(game.WaitFor(() => Weapons.Count == 0));
+    }
+
+    [Fact]
+    public void StrengthenFillsSharkTimeThenEvolve()
+    {
+        using var game = Join("Pia");
+        int id = int.Parse(Give("weapon", "1"));
+        Give("item", "301", "count", "12");
+        Fetch(game);
+        var bag = GameHost.Find<WeaponBagManager>();
+        int gold = Coin(CoinDef.GAME);
+        game.Run("call WeaponBagManager.ReuseViews[0] OnBtnClick " + id + "\ncall WeaponBagManager CheckToStrong\ncall WeaponBagManager CheckToStrongStone");
+        for (int i = 0; i < 10; i++) game.Run("call WeaponBagManager AddStone 0");
+        Assert.Equal(100, bag.m_totalStoneInSelect.Number);
+        game.Run("call WeaponBagManager AddStone 0");
+        Assert.True(Warned());
+        game.Run("call WeaponBagManager SetSelectStrongStone\ncall WeaponBagManager CheckStrong");
+        Yes(game);
+        Assert.True(game.WaitFor(() => Weapon(id).m_sharktime == 100));
+        Assert.Equal(2, Have(301));
+        Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold - 50));
+
+        game.Frames(1.2);
+        game.Run("call WeaponBagManager CheckEvolveBtn");
+        Assert.True(bag.m_evolveBtn.isEnabled);
+        game.Run("call WeaponBagManager check_evolve");
+        Yes(game);
+        Assert.True(game.WaitFor(() => Weapon(id).m_evolvetime == 1));
+        Assert.Equal(0, Weapon(id).m_sharktime);
+        Assert.DoesNotContain(ItemManager.Ins.GetItems(), x => x.template == 301);
+        Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold - 550));
+    }
+
+    [Fact]
+    public void EnchantNeedsASlotThenSetsTheStone()
+    {
+        using var game = Join("Quin");
+        int id = int.Parse(Give("weapon", "2")), stone = int.Parse(Give("stone", "1", "value", "12"));
+        Fetch(game);
+        int hp = Weapon(id).HP, gold = Coin(CoinDef.GAME);
+        game.Run("call WeaponBagManager.ReuseViews[0] OnBtnClick " + id + "\ncall WeaponBagManager ShowWeaponInEnchant");
+        game.Run("call EnchantStoneBoardManager clickStone " + stone);
+        Assert.True(Warned());
+        game.Frames(1);
+        Assert.Equal(-1, Weapon(id).slot_id[0]);
+
+        game.Run("call WeaponBagManager ClickSlot WeaponBagManager.m_slotList[0]");
+        Assert.Equal(100, GameHost.Find<WeaponBagManager>().m_moneyCostEnchant.Number);
+        game.Run("call EnchantStoneBoardManager clickStone " + stone);
+        Yes(game);
+        Assert.True(game.WaitFor(() => Weapon(id).slot_id[0] == stone));
+        Assert.Equal(id, EnchantStoneManager.Ins.GetEnchantStone(stone).m_weapon);
+        Assert.Equal(hp + 12, Weapon(id).HP);
+        Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold - 100));
+    }
 }
