@@ -13,10 +13,10 @@ namespace Player
 {
     public static class Scene
     {
-        // Each stage's objects, in Awake order. An entry is "[name=]Type[+Type…]": a GameObject (named after the
-        // first type unless named) carrying those components; "Entry: a b …" puts a, b, … under
-        // Entry; "Parent/entry" puts entry under the stage's object of that name (a child the code
-        // looks up; a field named after it takes it).
+        // Each stage's objects, in Awake order. An entry is "[name=]Type[+Type…]": a GameObject (named
+        // after the first type unless named) carrying those components; "Entry: a b …" puts a, b, …
+        // under Entry; "Parent/entry" puts entry under the stage's object of that name (a child the
+        // code looks up; a field named after it takes it).
         public static readonly Dictionary<string, string[]> Stages = new Dictionary<string, string[]>
         {
             ["Login"] = new[] {
@@ -57,24 +57,28 @@ namespace Player
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
-            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "3*",
-            ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel", ["MessageBox.m_sure"] = "UIButton/Label=UILabel",
-            ["MessageBox.m_title"] = "/Label=UILabel", ["MessageBox.m_picture"] = "/Sprite=BindAtlasLoader",
-            ["WarningBoxLine1.m_line1"] = "UILabel", ["WarningBoxLine2.m_line2"] = "UILabel",
-            ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
-            ["SpriteNumberEx.m_digitPrefab"] = "~UISprite",
-            ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
-            ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
-            ["SpriteNumberEx.m_addPrefix"] = "null",
-            ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
+            // beside a type
             ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
             ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
-            ["CardBagFilter.m_filterPrefab"] = "~Animator", ["VipManager.m_leftRight"] = "2*", ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*", ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
+            ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
+            // warnings, message boxes and the loading panel
+            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
+            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "3*",
+            ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel",
+            ["MessageBox.m_sure"] = "UIButton/Label=UILabel", ["MessageBox.m_title"] = "/Label=UILabel",
+            ["MessageBox.m_picture"] = "/Sprite=BindAtlasLoader", ["WarningBoxLine1.m_line1"] = "UILabel", ["WarningBoxLine2.m_line2"] = "UILabel",
+            // number and time displays
+            ["SpriteNumberEx.m_digitPrefab"] = "~UISprite", ["SpriteNumberEx.m_dotPrefab"] = "~UISprite", ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
+            ["SpriteNumberEx.m_addPrefix"] = "null", ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
-            ["MainUIManager.m_nickNameLabel"] = "1*",
-            ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
+            // list screens: tabs, views and units
+            ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            ["ReuseListBoard`2.SortPrefab"] = "null", ["CardBagFilter.m_filterPrefab"] = "~Animator",
+            // main menu screens
+            ["MainUIManager.m_nickNameLabel"] = "1*", ["VipManager.m_leftRight"] = "2*",
+            ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
