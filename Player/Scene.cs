@@ -91,6 +91,7 @@ namespace Player
             ["AssetBundleDownloadManager.m_protocol"] = old => new Uri(Server).Scheme,
             ["AssetBundleDownloadManager.m_host"] = old => new Uri(Server).Authority,
             ["NetworkCore.serverURL"] = Url,
+            ["UniWebViewManager.baseURL"] = Url,
             ["ObraRo.PageRoot"] = Url,
         };
 
@@ -133,11 +134,11 @@ namespace Player
 
         static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
         static double s_Last;
-        /// <summary>One frame with the real time elapsed since the last one.</summary>
+        /// <summary>One frame with the real time elapsed since the last one (at most a third of a second, as the engine caps it).</summary>
         public static void Frame()
         {
             double now = s_Clock.Elapsed.TotalSeconds;
-            EngineLoop.Tick((float)(now - s_Last));
+            EngineLoop.Tick((float)Math.Min(now - s_Last, 1 / 3.0));
             s_Last = now;
         }
 

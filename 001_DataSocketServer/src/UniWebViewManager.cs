@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class UniWebViewManager : MonoBehaviour {
 
-	string baseURL = "http://203.0.113.10:8010/static/ANNOUNCEMENT.html";
+	public string baseURL = "http://203.0.113.10:8010/static/ANNOUNCEMENT.html";
 	UniWebView m_webView;
 	bool m_bShow;
 
