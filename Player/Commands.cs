@@ -29,7 +29,7 @@ namespace Player
                     case "quit": return false;
                     case "wait": Wait(words.Length > 1 ? double.Parse(words[1], CultureInfo.InvariantCulture) : 1); break;
                     case "call" when words.Length >= 3: Call(words[1], words[2], words.Skip(3).ToArray()); break;
-                    case "type" when words.Length >= 2: Type(words[1], Regex.Match(line, "^\\s*type\\s+\\S+\\s?(.*)$").Groups[1].Value); break;
+                    case "type" when words.Length >= 2: Type(words[1], line.TrimStart().Substring(5).TrimStart().Substring(words[1].Length).TrimStart() is var text && text.StartsWith("\"") ? words[2] : text); break;
                     case "show" when words.Length >= 2: Show(words[1]); break;
                     default: Console.WriteLine("Commands: call <Component> <Method> [args…] | type <Component>.<field> <text> | wait <seconds> | show <Component> | quit"); break;
                 }
@@ -56,9 +56,9 @@ namespace Player
                 var m = Regex.Match(part, @"^(\w+)(?:\[(\d+)\])?$");
                 string name = m.Groups[1].Value;
                 if (o == null) break;
-                var t = o.GetType();
-                var f = t.GetField(name, All);
-                o = f != null ? f.GetValue(o) : t.GetProperty(name, All)?.GetValue(o);
+                FieldInfo f = null;
+                for (var t = o.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(name, All);
+                o = f != null ? f.GetValue(o) : o.GetType().GetProperty(name, All)?.GetValue(o);
                 if (m.Groups[2].Success && o is IList l) o = l[int.Parse(m.Groups[2].Value)];
             }
             if (o == null) throw new ArgumentException("No " + path + " in the scene");
