@@ -35,7 +35,8 @@ namespace Player
                 "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
                 "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
                 "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
-                "MainUIAnimTrigger/TweenSync=TweenAlpha" },
+                "MainUIAnimTrigger/TweenSync=TweenAlpha",
+                "UI Root/CardBagFilter" }, // J3: the one filter the card bag and the card panels share
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam",
                 "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
@@ -69,12 +70,33 @@ namespace Player
             ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
             ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
             ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
-            ["CardBagFilter.m_filterPrefab"] = "~Animator", ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
+            ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             ["MainUIManager.m_nickNameLabel"] = "1*",
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            // J3/J4: the card bag (its sort menu: a toggle, then one button per sort method) and the card training panels.
+            ["CardBagManager.SortCount"] = "14", ["CardBagManager.SortPrefab"] = "~UIButton+UISprite+Animator/Arrow=UISprite,0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton,5=UIButton,6=UIButton,7=UIButton,8=UIButton,9=UIButton,10=UIButton,11=UIButton,12=UIButton,13=UIButton",
+            ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
+            ["CardBagManager.m_functionLevel"] = "3*", ["CardBagManager.m_functionPlus"] = "3*", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units",
+            ["CardUnit.stars"] = "6*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",
+            ["CardAllInfo.m_arrows"] = "2*", ["CardInfoManager.m_allInfoPrefab"] = "~CardAllInfo", ["CardInfoManager.m_panels"] = "10*", ["CardInfoManager.m_btn_close_pos"] = "2*",
+            ["CardInfoManager.m_train_from_stat"] = "7*", ["CardInfoManager.m_train_to_stat"] = "7*", ["CardInfoManager.m_train_expSlider_tween"] = "2*",
+            ["CardInfoManager.m_rankup_item_icon"] = "1*", ["CardInfoManager.m_rankup_cur"] = "1*", ["CardInfoManager.m_rankup_need"] = "1*", ["CardInfoManager.m_rankup_item_over"] = "1*",
+            ["CardInfoManager.m_rankup_lv_from"] = "2*", ["CardInfoManager.m_rankup_lv_to"] = "2*", ["CardInfoManager.m_rankup_from_stars"] = "6*", ["CardInfoManager.m_rankup_to_stars"] = "7*",
+            ["CardInfoManager.m_skup_item_icon"] = "1*", ["CardInfoManager.m_skup_cur"] = "1*", ["CardInfoManager.m_skup_need"] = "1*", ["CardInfoManager.m_skup_item_over"] = "1*",
+            ["CardInfoManager.m_skup_lv_from"] = "1*", ["CardInfoManager.m_skup_lv_to"] = "1*", ["CardInfoManager.m_skup_des"] = "3*",
+            ["CardInfoManager.m_pskupSacIcons"] = "5*", ["CardInfoManager.m_pskupSacLevels"] = "5*", ["CardInfoManager.m_pskupSacPlusies"] = "5*",
+            ["CardInfoManager.m_pskupDesTitle"] = "2*", ["CardInfoManager.m_pskup_expSlider_tween"] = "2*",
+            ["CardInfoManager.m_fromWpStat"] = "7*", ["CardInfoManager.m_toWpStat"] = "7*", ["CardInfoManager.m_wpTargetYesNo"] = "2*", ["CardInfoManager.m_wpTargetEnchant"] = "3*",
+            ["CardInfoManager.m_wpButtonName"] = "2*", ["CardInfoManager.m_wpButtonNameDes"] = "2*", ["CardInfoManager.m_wpItemPrefab"] = "~CardEquipItem",
+            ["CardInfoManager.m_fromWpFit"] = "TweenAlpha", ["CardInfoManager.m_toWpFit"] = "TweenAlpha",
+            ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = "7*",
+            ["CardInfoManager.m_glowItemPrefab"] = "~UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
+            ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
+            ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
+            ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
