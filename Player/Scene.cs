@@ -35,7 +35,8 @@ namespace Player
                 "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
                 "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
                 "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
-                "MainUIAnimTrigger/TweenSync=TweenAlpha" },
+                "MainUIAnimTrigger/TweenSync=TweenAlpha",
+                "UI Root/CardBagFilter" }, // J3: the one filter the card bag and the card panels share
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam",
                 "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
@@ -52,7 +53,8 @@ namespace Player
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
         // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows;
         // "…/Name=Type+Type,Name=…": children of those names carrying those components),
-        // or "null" to leave the field empty, or a number's or text's value; "Type" → the components
+        // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
+        // serializable class or array, enums by name (a UIWarningMsg's, a DesName's texts); "Type" → the components
         // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
@@ -63,7 +65,7 @@ namespace Player
             ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             // warnings, message boxes and the loading panel
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
-            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "3*",
+            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "[" + Des("Resource_SystemMsg", "BTN_YES") + "," + Des("Resource_SystemMsg", "BTN_NO") + "," + Des("Resource_SystemMsg", "BTN_RETRY") + "]",
             ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel",
             ["MessageBox.m_sure"] = "UIButton/Label=UILabel", ["MessageBox.m_title"] = "/Label=UILabel",
             ["MessageBox.m_picture"] = "/Sprite=BindAtlasLoader", ["WarningBoxLine1.m_line1"] = "UILabel", ["WarningBoxLine2.m_line2"] = "UILabel",
@@ -79,7 +81,37 @@ namespace Player
             // main menu screens
             ["MainUIManager.m_nickNameLabel"] = "1*", ["VipManager.m_leftRight"] = "2*",
             ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*",
+            // J3/J4: the card bag (its sort menu: a toggle, then one button per sort method) and the card training panels.
+            ["CardBagManager.SortCount"] = "14", ["CardBagManager.SortPrefab"] = "~UIButton+UISprite+Animator/Arrow=UISprite,0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton,5=UIButton,6=UIButton,7=UIButton,8=UIButton,9=UIButton,10=UIButton,11=UIButton,12=UIButton,13=UIButton",
+            ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
+            ["CardBagManager.m_functionLevel"] = "3*", ["CardBagManager.m_functionPlus"] = "3*", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units",
+            ["CardUnit.stars"] = "6*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",
+            ["CardAllInfo.m_arrows"] = "2*", ["CardInfoManager.m_allInfoPrefab"] = "~CardAllInfo", ["CardInfoManager.m_panels"] = "10*", ["CardInfoManager.m_btn_close_pos"] = "2*",
+            ["CardInfoManager.m_train_from_stat"] = "7*", ["CardInfoManager.m_train_to_stat"] = "7*", ["CardInfoManager.m_train_expSlider_tween"] = "2*",
+            ["CardInfoManager.m_rankup_item_icon"] = "1*", ["CardInfoManager.m_rankup_cur"] = "1*", ["CardInfoManager.m_rankup_need"] = "1*", ["CardInfoManager.m_rankup_item_over"] = "1*",
+            ["CardInfoManager.m_rankup_lv_from"] = "2*", ["CardInfoManager.m_rankup_lv_to"] = "2*", ["CardInfoManager.m_rankup_from_stars"] = "6*", ["CardInfoManager.m_rankup_to_stars"] = "7*",
+            ["CardInfoManager.m_skup_item_icon"] = "1*", ["CardInfoManager.m_skup_cur"] = "1*", ["CardInfoManager.m_skup_need"] = "1*", ["CardInfoManager.m_skup_item_over"] = "1*",
+            ["CardInfoManager.m_skup_lv_from"] = "1*", ["CardInfoManager.m_skup_lv_to"] = "1*", ["CardInfoManager.m_skup_des"] = "3*",
+            ["CardInfoManager.m_pskupSacIcons"] = "5*", ["CardInfoManager.m_pskupSacLevels"] = "5*", ["CardInfoManager.m_pskupSacPlusies"] = "5*",
+            ["CardInfoManager.m_pskupDesTitle"] = "2*", ["CardInfoManager.m_pskup_expSlider_tween"] = "2*",
+            ["CardInfoManager.m_fromWpStat"] = "7*", ["CardInfoManager.m_toWpStat"] = "7*", ["CardInfoManager.m_wpTargetYesNo"] = "2*", ["CardInfoManager.m_wpTargetEnchant"] = "3*",
+            ["CardInfoManager.m_wpButtonName"] = "2*", ["CardInfoManager.m_wpButtonNameDes"] = "2*", ["CardInfoManager.m_wpItemPrefab"] = "~CardEquipItem",
+            ["CardInfoManager.m_fromWpFit"] = "TweenAlpha", ["CardInfoManager.m_toWpFit"] = "TweenAlpha",
+            ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = "7*",
+            ["CardInfoManager.m_glowItemPrefab"] = "~UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
+            ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
+            ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
+            ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
+            // J21: settings, help pages, sign-in bonus, back key
+            ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
+            ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
+            ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
+            ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
         };
+
+        static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
+        static string Msg(string title, string content) { return "{\"title\":" + Des("SystemMsg", title) + ",\"content\":" + Des("SystemMsg", content) + "}"; }
+        static readonly System.Text.Json.JsonSerializerOptions JsonValue = new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
         public static string Server = "http://127.0.0.1:5080/";
         static string Url(string old) { return new Uri(new Uri(Server), new Uri(old).AbsolutePath.TrimStart('/')).ToString(); }
@@ -93,6 +125,7 @@ namespace Player
             ["NetworkCore.serverURL"] = Url,
             ["UniWebViewManager.baseURL"] = Url,
             ["ObraRo.PageRoot"] = Url,
+            ["UniWebViewManager.baseURL"] = Url, // J22: the announcement page
         };
 
         /// <summary>The components the stage tables made, in order (placeholders aside).</summary>
@@ -244,6 +277,7 @@ namespace Player
                 object v = f.GetValue(target);
                 string part = Part(target.GetType(), "." + f.Name);
                 if (part == "null") continue;
+                if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                 if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
