@@ -107,6 +107,15 @@ namespace Player
             ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
             ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
+            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
+            ["BagManager.TabPrefab"] = "~UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
+            ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
+            ["WeaponBagManager.m_enchantNumInMain"] = "4*", ["WeaponBagManager.m_enchantNumInStrong"] = "4*", ["WeaponBagManager.m_slotList"] = "3*",
+            ["WeaponBagManager.m_slotFrame"] = "3*", ["WeaponBagManager.m_enchantPlayEffect"] = "3*", ["WeaponBagManager.m_evolveitems"] = "5*BindAtlasLoader",
+            ["WeaponBagManager.m_strongitem"] = "10*", ["WeaponBagManager.m_strongStoneSprite"] = "2*", ["WeaponBagManager.m_strongStoneNumberList"] = "2*",
+            ["WeaponBagManager.m_strongStoneItemList"] = "2*", ["WeaponBagManager.m_coverOnStrongStone"] = "2*", ["WeaponBagManager.m_strongStoneName"] = "2*",
+            ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
+            ["BagUnit.m_btnSpriteByType"] = "4*", ["BagUnit.m_pieceObj"] = "2*",
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
