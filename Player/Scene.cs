@@ -75,6 +75,11 @@ namespace Player
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
+            ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
+            ["FriendUnit.m_btnSprite"] = "8*", ["FriendUnit.m_btnLabelDes"] = "8*",
+            // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
+            ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
