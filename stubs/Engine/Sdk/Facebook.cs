@@ -46,10 +46,13 @@ namespace Facebook
             UserId = AccessToken = "";
         }
 
-        // The request dialog: the invited ids are the given ones (none chosen when null).
+        // The people the request dialog's user picks when the call names none (set by a test).
+        public static string[] Picked = new string[0];
+
+        // The request dialog: the invited ids are the given ones, else the picked ones.
         public static void AppRequest(string message, string[] to, object filters, string[] exclude, int? max, string data, string title, FacebookDelegate callback)
         {
-            callback?.Invoke(new FBResult(JsonSerializer.Serialize(new { request = Guid.NewGuid().ToString("N"), to = to ?? new string[0] })));
+            callback?.Invoke(new FBResult(JsonSerializer.Serialize(new { request = Guid.NewGuid().ToString("N"), to = to ?? Picked })));
         }
     }
 }
