@@ -107,6 +107,11 @@ namespace Player
             ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
             ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
             ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
+            // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
+            ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
+            ["FriendUnit.m_btnSprite"] = "8*", ["FriendUnit.m_btnLabelDes"] = "8*",
+            // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
+            ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
             // J21: settings, help pages, sign-in bonus, back key
             ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
             ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
