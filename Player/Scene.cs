@@ -47,6 +47,7 @@ namespace Player
         {
             ["CardManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
             ["WeaponManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
+            ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
@@ -75,6 +76,17 @@ namespace Player
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            // J10, J11: the clan screens and chat.
+            ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderName"] = "3*", ["ClanDataManager.leaderSpriteName"] = "3*", ["ClanDataManager.inviteName"] = "4*",
+            ["ClanManager.Prefab"] = "6*~", ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_mapTip"] = "4*", ["ClanManager.m_lvs"] = "4*",
+            ["ClanCreateManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanCreateManager.m_subPanels"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
+            ["ClanCreateManager.createCondition"] = "3*", ["ClanCreateManager.searchBtn"] = "2*", ["ClanCreateManager.m_searchTitles"] = "2*",
+            ["ClanHallManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanHallManager.SortPrefab"] = "~Animator+UISprite+UIButton/Arrow=UISprite",
+            ["ClanHallManager.m_subPanels"] = "4*", ["ClanHallManager.m_noPanels"] = "4*",
+            ["ClanHallManager.m_infoEditButton"] = "2*", ["ClanHallManager.m_infoInput"] = "2*BoxCollider2D", ["ClanHallManager.m_changeInviteBtn"] = "2*", ["ClanHallManager.m_dedication"] = "2*",
+            ["ClanHallManager.m_lvupLevel"] = "2*", ["ClanHallManager.m_lvupMemberMax"] = "2*", ["ClanHallManager.m_lvupMissionMax"] = "2*", ["ClanHallManager.m_lvupRouletteMax"] = "2*",
+            ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
+            ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
         };
 
         public static string Server = "http://127.0.0.1:5080/";

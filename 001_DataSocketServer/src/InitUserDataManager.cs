@@ -61,6 +61,7 @@ public class InitUserDataManager : MonoBehaviour
         TempDataManager.Ins.QueryAll();
         NewbieDataManager.Ins.Query();
         PlayGroundDataManager.Ins.Query();
+        ClanDataManager.Ins.QueryCheckSum();
         PostSync();
     }
 
