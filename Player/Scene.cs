@@ -78,7 +78,7 @@ namespace Player
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
             // J10, J11: the clan screens and chat.
             ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderName"] = "3*", ["ClanDataManager.leaderSpriteName"] = "3*", ["ClanDataManager.inviteName"] = "4*",
-            ["ClanManager.Prefab"] = "6*~", ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_mapTip"] = "4*", ["ClanManager.m_lvs"] = "4*",
+            ["ClanManager.Prefab"] = "6*~",
             ["ClanCreateManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanCreateManager.m_subPanels"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
             ["ClanCreateManager.createCondition"] = "3*", ["ClanCreateManager.searchBtn"] = "2*", ["ClanCreateManager.m_searchTitles"] = "2*",
             ["ClanHallManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanHallManager.SortPrefab"] = "~Animator+UISprite+UIButton/Arrow=UISprite",
