@@ -53,6 +53,7 @@ namespace Player
             // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
+            ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
@@ -137,6 +138,18 @@ namespace Player
             ["DrawManager.m_coindrawid"] = "1", ["DrawManager.m_msgNodes"] = "3*", ["DrawManager.m_btnPos"] = "2*", ["DrawManager.m_iconR4"] = "5*",
             ["DrawManager.m_iconR3"] = "5*", ["DrawManager.m_icons"] = "10*", ["DrawManager.m_icons_new"] = "10*", ["DrawManager.m_showPic"] = "6*",
             ["DrawManager.m_newObjs"] = "1*", ["DrawManager.m_ghostPrefab"] = "~DrawGhost", ["DrawManager.m_allInfoPrefab"] = "~CardAllInfo",
+            // J10, J11: the clan screens and chat.
+            ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderName"] = "3*", ["ClanDataManager.leaderSpriteName"] = "3*", ["ClanDataManager.inviteName"] = "4*",
+            ["ClanManager.Prefab"] = "6*~",
+            ["ClanCreateManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanCreateManager.m_subPanels"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
+            ["ClanCreateManager.createCondition"] = "3*", ["ClanCreateManager.searchBtn"] = "2*", ["ClanCreateManager.m_searchTitles"] = "2*",
+            ["ClanHallManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanHallManager.SortPrefab"] = "~Animator+UISprite+UIButton/Arrow=UISprite",
+            ["ClanHallManager.m_subPanels"] = "4*", ["ClanHallManager.m_noPanels"] = "4*",
+            ["ClanHallManager.m_infoEditButton"] = "2*", ["ClanHallManager.m_infoInput"] = "2*BoxCollider2D", ["ClanHallManager.m_changeInviteBtn"] = "2*", ["ClanHallManager.m_dedication"] = "2*",
+            ["ClanHallManager.m_lvupLevel"] = "2*", ["ClanHallManager.m_lvupMemberMax"] = "2*", ["ClanHallManager.m_lvupMissionMax"] = "2*", ["ClanHallManager.m_lvupRouletteMax"] = "2*",
+            ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
+            ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
+            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput",
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
