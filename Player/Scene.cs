@@ -75,6 +75,9 @@ namespace Player
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            // J13, J14: a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
+            ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
+            ["MissionUIManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
