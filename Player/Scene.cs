@@ -51,7 +51,7 @@ namespace Player
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
         // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows;
-        // "…/Name=Type+Type,Name=…": children of those names carrying those components),
+        // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value; "Type" → the components
         // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
@@ -73,12 +73,19 @@ namespace Player
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             // list screens: tabs, views and units
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*",
-            ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
+            ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
-            ["ReuseListBoard`2.SortPrefab"] = "null", ["CardBagFilter.m_filterPrefab"] = "~Animator",
+            ["ReuseListBoard`2.SortPrefab"] = "~Animator+UISprite/Arrow,Arrow.Dir=UISprite", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units", ["CardBagFilter.m_filterUnitPrefab"] = "~CardFilterUnit+TweenPosition",
             // main menu screens
             ["MainUIManager.m_nickNameLabel"] = "1*", ["VipManager.m_leftRight"] = "2*",
             ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*",
+            ["ShopUnit.m_pieceObj"] = "2*", ["GetKPManager.m_infoName"] = "4*", ["GardenUpgradeManager.curItemCount"] = "3*",
+            ["GardenUpgradeManager.needItemCount"] = "3*", ["EnchantStoneBoardManager.m_filterBtn"] = "Animator", ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit",
+            ["CardInfoManager.m_allInfoPrefab"] = "~CardAllInfo", ["CardInfoManager.m_panels"] = "10*", ["SignManager.m_panels"] = "6*",
+            ["SignManager.m_views"] = "6*", ["PartyManager.m_groupButton"] = "10*", ["PartyManager.m_onSpriteName"] = "2*", ["PartyManager.m_offSpriteName"] = "2*",
+            ["PartyManager.m_groupMask"] = "5*", ["ShopUnit.m_buyDesc"] = "2*", ["GardenUpgradeManager.nextCapacity"] = "3*",
+            ["GardenUpgradeManager.curCapacity"] = "3*", ["ClanCreateManager.createCondition"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
+            ["ClanHallManager.m_noPanels"] = "4*",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
@@ -251,7 +258,7 @@ namespace Player
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e.IsValueType ? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
                     var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
                     v = l;
@@ -318,7 +325,9 @@ namespace Player
             foreach (var ch in spec.Skip(1).SelectMany(s => s.Split(',')))
             {
                 var kv = ch.Split('=');
-                Blank(typeof(GameObject), kv[0], go.transform, chain, kv.Length > 1 ? kv[1] : null, of);
+                int d = kv[0].LastIndexOf('.');
+                var under = d < 0 ? go.transform : go.transform.Find(kv[0].Substring(0, d).Replace('.', '/'));
+                Blank(typeof(GameObject), kv[0].Substring(d + 1), under, chain, kv.Length > 1 ? kv[1] : null, of);
             }
             foreach (var c in go.GetComponents<Component>()) if (!(c is Transform)) Fill(c, c, chain.Append(c.GetType()).ToArray());
             return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.GetComponent(t);
