@@ -85,7 +85,8 @@ namespace Player
             ["SignManager.m_views"] = "6*", ["PartyManager.m_groupButton"] = "10*", ["PartyManager.m_onSpriteName"] = "2*", ["PartyManager.m_offSpriteName"] = "2*",
             ["PartyManager.m_groupMask"] = "5*", ["ShopUnit.m_buyDesc"] = "2*", ["GardenUpgradeManager.nextCapacity"] = "3*",
             ["GardenUpgradeManager.curCapacity"] = "3*", ["ClanCreateManager.createCondition"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
-            ["ClanHallManager.m_noPanels"] = "4*",
+            ["ClanHallManager.m_noPanels"] = "4*", ["ClanHallManager.m_infoInput"] = "2*", ["ShopManager.m_refreshLabel"] = "2*",
+            ["GardenUpgradeManager.curItemTween"] = "3*", ["PartyManager.m_toggleMembers"] = "5*", ["SignManager.m_unitPrefab"] = "~SignUnit",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
