@@ -174,7 +174,6 @@ namespace Player
             ["AssetBundleDownloadManager.m_protocol"] = old => new Uri(Server).Scheme,
             ["AssetBundleDownloadManager.m_host"] = old => new Uri(Server).Authority,
             ["NetworkCore.serverURL"] = Url,
-            ["UniWebViewManager.baseURL"] = Url,
             ["ObraRo.PageRoot"] = Url,
             ["UniWebViewManager.baseURL"] = Url, // J22: the announcement page
         };
