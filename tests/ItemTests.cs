@@ -184,18 +184,28 @@ public class ItemTests
     }
 
     [Fact]
-    public void CutGivesIronByStar()
+    public void CutGivesIronByStarAndStrongStonesBySharkTime()
     {
         using var game = Join("Oz");
         int one = int.Parse(Give("weapon", "1")), two = int.Parse(Give("weapon", "2"));
+        Give("item", "301", "count", "6");
         Fetch(game);
         var bag = GameHost.Find<WeaponBagManager>();
+        game.Run("call WeaponBagManager.ReuseViews[0] OnBtnClick " + one + "\ncall WeaponBagManager CheckToStrong\ncall WeaponBagManager CheckToStrongStone");
+        for (int i = 0; i < 6; i++) game.Run("call WeaponBagManager AddStone 0");
+        game.Run("call WeaponBagManager SetSelectStrongStone\ncall WeaponBagManager CheckStrong");
+        Yes(game);
+        Assert.True(game.WaitFor(() => Weapon(one).m_sharktime == 60));
+        game.Frames(1.2);
+
         game.Run("call WeaponBagManager Sell");
         game.Run("call WeaponBagManager OnWeaponClick " + one + " WeaponBagManager.m_showlist[0]\ncall WeaponBagManager OnWeaponClick " + two + " WeaponBagManager.m_showlist[1]");
         Assert.Equal(3, bag.m_ironCount.Number);
+        Assert.Equal(3, bag.m_sharkStoneCount.Number);
         game.Run("call WeaponBagManager CheckCut");
         Yes(game);
         Assert.True(game.WaitFor(() => Coin(CoinDef.Iron) == 3));
+        Assert.True(game.WaitFor(() => Have(301) == 3));
         Assert.True(game.WaitFor(() => Weapons.Count == 0));
     }
 

@@ -57,7 +57,7 @@ static partial class Game
         {
             List<Weapon> ws = Unused(c, "weaponidlist");
             if (ws == null) return Error(21, "a weapon cannot be cut");
-            int stone = ConfigList("CutStrongStone", 0)[0], per = Math.Max(1, (int?)Template("ItemTemplate", stone)?["value"] ?? 1);
+            int stone = ConfigInt("CutStrongStone", 0), per = Math.Max(1, (int?)Template("ItemTemplate", stone)?["value"] ?? 1);
             int iron = ws.Sum(w => At(ConfigList("CutIronCount", 1), Star(w) - 1));
             int stones = ws.Sum(w => (int)(w.m_sharktime * ((double?)Config?["CutDecrease"] ?? 0)) / per);
             AddCoin(c.P, 9, iron);
@@ -108,9 +108,9 @@ static partial class Game
             if (s == null || shapes == null || slot < 0 || slot >= w.slot_id.Length || slot >= shapes.Count || (slot == shapes.Count - 1 && w.m_sharktime != Limit(w))
                 || EnumOf(shapes[slot], SlotTypes) != EnumOf(Template("EnchantTemplate", s.m_template)?["m_SlotType"], SlotTypes))
                 return Error(26, "this stone cannot be set there");
-            int cost = ConfigList("EnchantIniCost", 0)[0] + ConfigList("EnchantIncreaseTime", 0)[0] * w.slot_usetime[slot];
-            for (int i = 1; i < Star(w); i++) cost *= ConfigList("EnchantIncreaseByStar", 1)[0];
-            cost /= Math.Max(1, ConfigList("EnchantIncreaseDiv", 1)[0]);
+            int cost = ConfigInt("EnchantIniCost", 0) + ConfigInt("EnchantIncreaseTime", 0) * w.slot_usetime[slot];
+            for (int i = 1; i < Star(w); i++) cost *= ConfigInt("EnchantIncreaseByStar", 1);
+            cost /= Math.Max(1, ConfigInt("EnchantIncreaseDiv", 1));
             if (c.P.Coin["GameCoin"] < cost) return Error(27, "not enough coins to enchant");
             var replies = new List<Reply> { Ok("WeaponEnchantResponse", new { }) };
             Stone old = c.P.Stones.Find(x => x.m_id == w.slot_id[slot]);
@@ -134,6 +134,8 @@ static partial class Game
     }
 
     static readonly string[] SlotTypes = { "ALL", "EMPTY", "TRIANGLE", "CIRCLE" };
+
+    static int ConfigInt(string key, int fallback) { return (int?)Config?[key] ?? fallback; }
 
     static List<int> Ints(JsonNode n) { return n?.AsArray().Select(x => (int)x).ToList() ?? new List<int>(); }
 
