@@ -2,18 +2,30 @@ using UnityEngine;
 using Xunit;
 
 // J5: item bag; J6: weapons and enchant stones.
-public class ItemTests
+public class ItemTests : IDisposable
 {
-    // A new player in this process: the response dispatcher's statics start over as in a new
-    // process, and the sign-in name is the player's own.
-    static GameHost Join(string a_nick)
+    // A new session in this process: the response dispatcher's statics start over as in a new process.
+    static void Fresh()
     {
         const System.Reflection.BindingFlags S = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
         typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
         ((System.Collections.IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
         ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
+    }
+
+    // A new player under a sign-in name of its own.
+    static GameHost Join(string a_nick)
+    {
+        Fresh();
         FenvaVel.ObraRo.SignInName = a_nick + Guid.NewGuid().ToString("N").Substring(0, 6);
         return new GameHost(a_nick);
+    }
+
+    // The next test starts as in a new process, with the default sign-in name.
+    public void Dispose()
+    {
+        Fresh();
+        FenvaVel.ObraRo.SignInName = "player";
     }
 
     // A test's own call putting items (item, count), a weapon (weapon) or a stone (stone, value) in
