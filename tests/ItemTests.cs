@@ -274,4 +274,30 @@ public class ItemTests : IDisposable
         Assert.Equal(hp + 12, Weapon(id).HP);
         Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold - 100));
     }
+
+    // The version sync with nothing new asks for the checksums; the server's match the client's
+    // own, so no list is fetched again (a fetch would replace the list objects).
+    [Fact]
+    public void ChecksumsMatchTheClientsOwn()
+    {
+        using var game = Join("Rex");
+        Give("weapon", "2");
+        Give("stone", "1", "value", "7", "count", "2");
+        Give("item", "101", "count", "2");
+        Fetch(game);
+        var weapons = WeaponManager.Ins.m_data.m_weapons;
+        var stones = EnchantStoneManager.Ins.m_data.m_enchantstones;
+        var items = ItemManager.Ins.m_data.m_items;
+        foreach (object m in new object[] { WeaponManager.Ins, EnchantStoneManager.Ins, ItemManager.Ins })
+            m.GetType().GetField("bCheckSum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m, false);
+        WeaponManager.Ins.HandleVerSync(WeaponManager.Ins.m_data.SVN);
+        EnchantStoneManager.Ins.HandleVerSync(EnchantStoneManager.Ins.m_data.SVN);
+        ItemManager.Ins.HandleVerSync(ItemManager.Ins.m_data.SVN);
+        game.Frames(2);
+        Assert.Same(weapons, WeaponManager.Ins.m_data.m_weapons);
+        Assert.Same(stones, EnchantStoneManager.Ins.m_data.m_enchantstones);
+        Assert.Same(items, ItemManager.Ins.m_data.m_items);
+        Assert.Single(weapons);
+        Assert.Equal(2, stones[0].m_count);
+    }
 }
