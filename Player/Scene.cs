@@ -118,7 +118,8 @@ namespace Player
             ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
             ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
-            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
+            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons; the weapon
+            // screen's lists; the bag row's four button looks; warnings with the texts the tables hold.
             ["BagManager.TabPrefab"] = "~UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
             ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
             ["WeaponBagManager.m_enchantNumInMain"] = "4*", ["WeaponBagManager.m_enchantNumInStrong"] = "4*", ["WeaponBagManager.m_slotList"] = "3*",
@@ -127,6 +128,9 @@ namespace Player
             ["WeaponBagManager.m_strongStoneItemList"] = "2*", ["WeaponBagManager.m_coverOnStrongStone"] = "2*", ["WeaponBagManager.m_strongStoneName"] = "2*",
             ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
             ["BagUnit.m_btnSpriteByType"] = "4*", ["BagUnit.m_pieceObj"] = "2*",
+            ["BagManager.m_expandItemNotEnoughMsg"] = Msg("CHARGE_CHECK_Title", "NOT_ENOUGH"), ["BagManager.m_expandItemLimitMsg"] = Msg("ERROR", "FULL"),
+            ["WeaponBagManager.m_expendWeaponLimitMsg"] = Msg("ERROR", "FULL"), ["WeaponBagManager.m_enchantMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
+            ["WeaponBagManager.m_strongMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"), ["WeaponBagManager.m_evolveMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
             ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
             ["ShopManager.m_refreshLabel"] = "3*", ["ShopManager.m_shopcoinNumber"] = "1*", ["ShopUnit.m_pieceObj"] = "2*", ["ShopUnit.m_buyDesc"] = "2*",
