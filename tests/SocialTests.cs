@@ -167,16 +167,23 @@ public class SocialTests
         using (Join(cat, "Cat")) { }
         Gift(cat, "[1]", "[2]", "[1]");
         Gift(cat, "[0]", "[1]", "[500]");
-        Gift(cat, "[3]", "[101]", "[2]");
-        using var game = Join(cat);
-        Assert.Equal(3, GameHost.Find<MailManager>().ReuseViews[0].m_list.Count);
-        int coins = UserProfileManager.Ins.GetCoin(CoinDef.GAME), cards = CardManager.Ins.GetCards().Count;
-        game.Run("call MailManager OnTakeCoin");
-        Assert.True(game.WaitFor(() => Gifts.Count == 2 && UserProfileManager.Ins.GetCoin(CoinDef.GAME) == coins + 500));
-        game.Run("call MailManager OnTake true " + Gifts.Find(g => g.type[0] == (int)CustomGiftType.CARD).id);
-        Assert.True(game.WaitFor(() => Gifts.Count == 1 && CardManager.Ins.GetCards().Count == cards + 1));
-        game.Run("call MailManager OnTakeAll");
-        Assert.True(game.WaitFor(() => Gifts.Count == 0 && ItemManager.Ins.GetItems().Exists(i => i.template == 101 && i.count == 2)));
+        Gift(cat, "[4]", "[3]", "[1]");
+        Gift(cat, "[1]", "[1]", "[2]");
+        using (var game = Join(cat))
+        {
+            Assert.Equal(4, GameHost.Find<MailManager>().ReuseViews[0].m_list.Count);
+            int coins = UserProfileManager.Ins.GetCoin(CoinDef.GAME), cards = CardManager.Ins.GetCards().Count;
+            game.Run("call MailManager OnTake true " + Gifts.Find(g => g.index[0] == 2).id);
+            Assert.True(game.WaitFor(() => Gifts.Count == 3 && CardManager.Ins.GetCards().Count == cards + 1));
+            // The coin gift and the gift template of coins only (GiftTemplate 3: 500 game coins).
+            game.Run("call MailManager OnTakeCoin");
+            Assert.True(game.WaitFor(() => Gifts.Count == 1 && UserProfileManager.Ins.GetCoin(CoinDef.GAME) == coins + 1000));
+        }
+        using var again = Join(cat);
+        int had = CardManager.Ins.GetCards().Count;
+        Assert.Single(Gifts);
+        again.Run("call MailManager OnTakeAll");
+        Assert.True(again.WaitFor(() => Gifts.Count == 0 && CardManager.Ins.GetCards().Count == had + 2));
         Assert.True(GameHost.Find<MailManager>().NoMail.activeSelf);
     }
 

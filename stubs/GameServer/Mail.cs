@@ -14,13 +14,14 @@ static partial class Game
     {
         On("GiftListRequest", c => GiftList(c.P));
         On("GiftCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[MAIL], c.P.Gifts) });
-        // Answers the take, the new gift list, new cards, the items and the parameters.
+        // Answers the take, the new gift list, then the items, new cards and parameters that changed.
         On("GiftTakeRequest", c =>
         {
             List<int> take = c.L("take"), ctake = c.L("ctake");
             var gifts = c.P.Gifts.Where(g => take.Count + ctake.Count == 0 || (g.bCustom ? ctake : take).Contains(g.id)).ToList();
             if (gifts.Count == 0) return Ok("GiftTakeResponse", new { success = false });
             var cards = new List<int>();
+            int items = c.P.Ver[ITEM], param = c.P.Ver[PARAM];
             foreach (Gift g in gifts)
             {
                 if (!g.bCustom) cards.AddRange(GiveGift(c.P, g.index[0]));
@@ -35,9 +36,10 @@ static partial class Game
                 c.P.Gifts.Remove(g);
             }
             c.P.Ver[MAIL]++;
-            var replies = new List<Reply> { Ok("GiftTakeResponse", new { success = true }), GiftList(c.P), ItemAll(c.P) };
+            var replies = new List<Reply> { Ok("GiftTakeResponse", new { success = true }), GiftList(c.P) };
+            if (c.P.Ver[ITEM] != items) replies.Add(ItemAll(c.P));
             replies.AddRange(cards.Select(k => CardReply(c.P, k)));
-            replies.Add(Ok("SyncParamResponse", Param(c.P)));
+            if (c.P.Ver[PARAM] != param) replies.Add(Ok("SyncParamResponse", Param(c.P)));
             return Multi(replies.ToArray());
         });
         On("TestGift", c =>
