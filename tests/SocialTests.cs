@@ -123,7 +123,15 @@ public class SocialTests : IDisposable
             game.Run("call FriendManager OnAccept " + annCode + "\ncall FriendManager OnAccept " + catCode);
             Assert.True(game.WaitFor(() => Tab(2).Count == 2));
         }
-        using (var game = Join(ann)) game.Run("call FriendManager OnAccept " + Tab(1).Single().id + "\nwait 1");
+        using (var game = Join(ann))
+        {
+            // On a friend's row the accept button sends that friend a gift.
+            int bobCode = Tab(1).Single().id;
+            game.Run("call FriendManager OnAccept " + bobCode);
+            Assert.True(game.WaitFor(() => Tab(0).Count == 1 && Tab(0)[0].gifted));
+            game.Run("call FriendManager OnAccept " + bobCode);
+            Assert.True(game.WaitFor(() => !Tab(0)[0].gifted));
+        }
         using (var game = Join(cat))
         {
             game.Run("call FriendManager OnReject " + Tab(1).Single().id);
@@ -133,6 +141,7 @@ public class SocialTests : IDisposable
         {
             Assert.Equal(annCode, Tab(0).Single().id);
             Assert.Empty(Tab(2));
+            Assert.Equal(annCode, Gifts.Single().icon);
             // Rejecting a friend asks first; only "OK" deletes.
             game.Run("call FriendManager OnReject " + annCode);
             Assert.True(GameHost.Find<FriendManager>().deleteWindow.activeSelf);
@@ -151,6 +160,23 @@ public class SocialTests : IDisposable
         Assert.Empty(Tab(3));
         Assert.DoesNotContain("Post ", Log(game, "call FriendManager OnSendAllGift"));
         Assert.True(Warned());
+    }
+
+    [Fact]
+    public void InvitesStopAtTheirMaximum()
+    {
+        // Players the server knows, registered by their own posts.
+        var codes = Enumerable.Range(0, Define.FRIEND_INVITE_MAX + 1).Select(i => (int)System.Text.Json.Nodes.JsonNode.Parse(GameHost.Post("route/", new Dictionary<string, string>
+            { ["protocol"] = "SimpleRegisterRequest", ["json"] = "{\"user_id\":\"" + Name("p") + "\",\"nickname\":\"P" + i + "\"}" }))["inviteCode"]).ToList();
+        using var game = Join(Name("gus"), "Gus");
+        foreach (int code in codes.Take(Define.FRIEND_INVITE_MAX))
+        {
+            game.Run("call FriendManager OnAccept " + code);
+            Assert.True(game.WaitFor(() => Tab(2).Exists(f => f.id == code)));
+        }
+        Assert.DoesNotContain("Post ", Log(game, "call FriendManager OnAccept " + codes.Last()));
+        Assert.True(Warned());
+        Assert.Equal(Define.FRIEND_INVITE_MAX, Tab(2).Count);
     }
 
     [Fact]
