@@ -4,16 +4,16 @@
 // A take gives the contents and removes the gifts; no ids at all takes every gift. Weapons are not
 // in this record, so a custom weapon entry gives nothing yet. A test's own call ("TestGift": user,
 // type, index, count) puts a custom gift in a player's mailbox.
-using System.Text.Json.Nodes;
-
 static partial class Game
 {
-    const int GIFT_DAYS = 7, C_COIN = 0, C_CARD = 1, C_ITEM = 3, C_GIFT = 4;
+    // CUSTOM_ICON: the GiftTemplate whose picture a custom gift shows (the one MailUnit shows too).
+    const int GIFT_DAYS = 7, C_COIN = 0, C_CARD = 1, C_ITEM = 3, C_GIFT = 4, CUSTOM_ICON = 10000;
 
     static partial void Mail()
     {
         On("GiftListRequest", c => GiftList(c.P));
-        On("GiftCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[MAIL], c.P.Gifts) });
+        // Over the gifts in the client's order: the plain ones, then the custom ones, each by id.
+        On("GiftCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[MAIL], c.P.Gifts.OrderBy(g => g.bCustom).ThenBy(g => g.id)) });
         // Answers the take, the new gift list, then the items, new cards and parameters that changed.
         On("GiftTakeRequest", c =>
         {
@@ -45,7 +45,7 @@ static partial class Game
         On("TestGift", c =>
         {
             if (!players.TryGetValue(c.S("user") ?? "", out Player p)) return Error(30, "no such player");
-            var g = new Gift { bCustom = true, id = p.NextGiftId++, type = c.L("type"), index = c.L("index"), count = c.L("count"), icon = 10000, title = "Test", content = "Test gift", expireDate = Expiry() };
+            var g = new Gift { bCustom = true, id = p.NextGiftId++, type = c.L("type"), index = c.L("index"), count = c.L("count"), icon = CUSTOM_ICON, title = "Test", content = "Test gift", expireDate = Expiry() };
             p.Gifts.Add(g);
             p.Ver[MAIL]++;
             return new { id = g.id };
