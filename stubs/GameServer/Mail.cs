@@ -1,44 +1,44 @@
 // J12: the mailbox. A gift is either a GiftTemplate sent by its GiftType (official, friend,
 // mission, shop; icon the sender's id for a friend's) or a custom one listing CustomGiftType
-// entries (coin of CoinDef index, card or item of template index, or a gift template; count each).
-// A take gives the contents and removes the gifts; no ids at all takes every gift. Weapons are not
-// in this record, so a custom weapon entry gives nothing yet. A test's own call ("TestGift": user,
-// type, index, count) puts a custom gift in a player's mailbox.
+// entries (coin of CoinDef index, card, weapon or item of template index, or a gift template; count
+// each). A take gives the contents and removes the gifts; no ids at all takes every gift. A test's
+// own call ("TestGift": user, type, index, count) puts a custom gift in a player's mailbox.
 static partial class Game
 {
     // CUSTOM_ICON: the GiftTemplate whose picture a custom gift shows (the one MailUnit shows too).
-    const int GIFT_DAYS = 7, C_COIN = 0, C_CARD = 1, C_ITEM = 3, C_GIFT = 4, CUSTOM_ICON = 10000;
+    const int GIFT_DAYS = 7, C_COIN = 0, C_CARD = 1, C_WEAPON = 2, C_ITEM = 3, C_GIFT = 4, CUSTOM_ICON = 10000;
 
     static partial void Mail()
     {
         On("GiftListRequest", c => GiftList(c.P));
         // Over the gifts in the client's order: the plain ones, then the custom ones, each by id.
         On("GiftCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[MAIL], c.P.Gifts.OrderBy(g => g.bCustom).ThenBy(g => g.id)) });
-        // Answers the take, the new gift list, then the items, new cards and parameters that changed.
+        // Answers the take, the new gift list, then the items, new cards and weapons, and parameters that changed.
         On("GiftTakeRequest", c =>
         {
             List<int> take = c.L("take"), ctake = c.L("ctake");
             var gifts = c.P.Gifts.Where(g => take.Count + ctake.Count == 0 || (g.bCustom ? ctake : take).Contains(g.id)).ToList();
             if (gifts.Count == 0) return Ok("GiftTakeResponse", new { success = false });
-            var cards = new List<int>();
+            var made = new List<Reply>();
             int items = c.P.Ver[ITEM], param = c.P.Ver[PARAM];
             foreach (Gift g in gifts)
             {
-                if (!g.bCustom) cards.AddRange(GiveGift(c.P, g.index[0]));
+                if (!g.bCustom) made.AddRange(GiveGift(c.P, g.index[0]));
                 else for (int i = 0; i < g.type.Count; i++)
                     {
                         if (g.type[i] == C_COIN) AddCoin(c.P, g.index[i], g.count[i]);
                         else if (g.type[i] == C_ITEM) AddItem(c.P, g.index[i], g.count[i]);
                         else for (int n = 0; n < g.count[i]; n++)
-                                if (g.type[i] == C_CARD) cards.Add(AddCard(c.P, g.index[i], 0).id);
-                                else if (g.type[i] == C_GIFT) cards.AddRange(GiveGift(c.P, g.index[i]));
+                                if (g.type[i] == C_CARD) made.Add(CardReply(c.P, AddCard(c.P, g.index[i], 0).id));
+                                else if (g.type[i] == C_WEAPON) made.Add(WeaponReply(c.P, AddWeapon(c.P, g.index[i]).m_id));
+                                else if (g.type[i] == C_GIFT) made.AddRange(GiveGift(c.P, g.index[i]));
                     }
                 c.P.Gifts.Remove(g);
             }
             c.P.Ver[MAIL]++;
             var replies = new List<Reply> { Ok("GiftTakeResponse", new { success = true }), GiftList(c.P) };
             if (c.P.Ver[ITEM] != items) replies.Add(ItemAll(c.P));
-            replies.AddRange(cards.Select(k => CardReply(c.P, k)));
+            replies.AddRange(made);
             if (c.P.Ver[PARAM] != param) replies.Add(Ok("SyncParamResponse", Param(c.P)));
             return Multi(replies.ToArray());
         });
