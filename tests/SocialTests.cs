@@ -102,7 +102,9 @@ public class SocialTests : IDisposable
         }
         using (var game = Join(bob))
         {
+            game.Run("call MainUIAnimTrigger OpenFriend\ncall FriendManager OnEnterPanel\ncall MainUIAnimTrigger OpenMailBox\ncall MailManager OnEnter");
             Assert.Equal(annCode, Tab(0).Single().id);
+            Assert.Equal(Formula.MaxFriendByRank(1), GameHost.Find<FriendManager>().maxCount.Number);
             GiftPacket gift = Gifts.Single();
             Assert.Equal((annCode, (int)GiftType.FRIEND), (gift.icon, gift.type[0]));
             Assert.Single(GameHost.Find<MailManager>().ReuseViews[(int)GiftType.FRIEND].m_list);
