@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public sealed class GameHost : IDisposable
 {
-    static string s_Server;
+    static string s_Server, s_SignIn;
     public static string Repo = FindRepo();
     public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
@@ -23,10 +23,54 @@ public sealed class GameHost : IDisposable
     public GameHost()
     {
         StartServer();
+        // Each host signs in as a new platform user, unless the test named one.
+        if (FenvaVel.ObraRo.SignInName == "player" || FenvaVel.ObraRo.SignInName == s_SignIn)
+            FenvaVel.ObraRo.SignInName = s_SignIn = "player-" + Guid.NewGuid().ToString("N");
         EngineLoop.Reset();
+        ResetStatics();
         Player.Scene.Setup(s_Server, Data, Path.Combine(Repo, "001_DataSocketServer", "Resources"));
         Player.Scene.Load("Login");
         Frames(0.2);
+    }
+
+    static List<(FieldInfo f, object v)> s_Statics;
+
+    /// <summary>
+    /// A new start of the game in this process: the game's static fields go back to the values they
+    /// had before the first start (lists and tables to copies of their first contents).
+    /// </summary>
+    static void ResetStatics()
+    {
+        if (s_Statics == null)
+        {
+            s_Statics = new List<(FieldInfo, object)>();
+            foreach (var t in typeof(DataManager).Assembly.GetTypes())
+            {
+                if (t.IsGenericTypeDefinition || t.IsEnum || t.IsInterface) continue;
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral) s_Statics.Add((f, Copy(f.GetValue(null))));
+            }
+            return;
+        }
+        foreach (var (f, v) in s_Statics)
+        {
+            if (!f.IsInitOnly) f.SetValue(null, Copy(v));
+            else if (f.GetValue(null) is System.Collections.IList l && v is System.Collections.IList first && !l.IsFixedSize) { l.Clear(); foreach (var x in first) l.Add(x); }
+            else if (f.GetValue(null) is System.Collections.IDictionary d && v is System.Collections.IDictionary firstD) { d.Clear(); foreach (System.Collections.DictionaryEntry e in firstD) d.Add(e.Key, e.Value); }
+        }
+    }
+
+    static object Copy(object v)
+    {
+        if (v is System.Collections.IList l && !l.IsFixedSize || v is System.Collections.IDictionary)
+        {
+            var c = Activator.CreateInstance(v.GetType());
+            if (v is System.Collections.IDictionary d) foreach (System.Collections.DictionaryEntry e in d) ((System.Collections.IDictionary)c).Add(e.Key, e.Value);
+            else foreach (var x in (System.Collections.IList)v) ((System.Collections.IList)c).Add(x);
+            return c;
+        }
+        return v;
     }
 
     public static string Server { get { StartServer(); return s_Server; } }

@@ -50,9 +50,9 @@ static partial class Game
             if (t == null || m == null || m.m_missionState != M_CLEAR || !(bool)t["m_isEnabled"] || !OpenByTime(c.P, t)) return Error(12, "the mission is not cleared");
             m.m_missionState = M_GETGIFT;
             c.P.Ver[MISSION]++;
-            List<int> cards = GiveGift(c.P, (int)t["m_giftID"]);
+            var cards = GiveGift(c.P, (int)t["m_giftID"]);
             var replies = new List<Reply> { Ok("MissionGetGiftResponse", new { }), Ok("QuerySingleMissionResponse", new { m_mission = m, SVN = c.P.Ver[MISSION] }), ItemAll(c.P) };
-            replies.AddRange(cards.Select(k => CardReply(c.P, k)));
+            replies.AddRange(cards);
             replies.Add(Ok("SyncParamResponse", Param(c.P)));
             return Multi(replies.ToArray());
         });

@@ -65,7 +65,7 @@ static partial class Game
                 case 2: if (Ap(p, out _) + n > MaxAP(p.Rank)) return fail; AddCoin(p, 3, n); break;
                 case 4: AddItem(p, value, count); break;
                 case 5: for (int i = 0; i < count; i++) replies.Add(CardReply(p, AddCard(p, value, 0).id)); break;
-                case 6: for (int i = 0; i < count; i++) replies.AddRange(GiveGift(p, value).Select(k => CardReply(p, k))); break;
+                case 6: for (int i = 0; i < count; i++) replies.AddRange(GiveGift(p, value)); break;
                 default: return fail;
             }
             AddCoin(p, cost, -price);
@@ -108,7 +108,7 @@ static partial class Game
             }
             if (Template("GiftTemplate", gift) == null) return Multi(Ok("SignTakeResponse", new { success = false }), SignReply(p));
             var replies = new List<Reply> { Ok("SignTakeResponse", new { success = true }), SignReply(p) };
-            for (int k = 0; k < times; k++) replies.AddRange(GiveGift(p, gift).Select(id => CardReply(p, id)));
+            for (int k = 0; k < times; k++) replies.AddRange(GiveGift(p, gift));
             replies.Add(ItemAll(p));
             replies.Add(Ok("SyncParamResponse", Param(p)));
             return Multi(replies.ToArray());
