@@ -26,6 +26,12 @@ public sealed class GameHost : IDisposable
         // Each host signs in as a new platform user, unless the test named one.
         if (FenvaVel.ObraRo.SignInName == "player" || FenvaVel.ObraRo.SignInName == s_SignIn)
             FenvaVel.ObraRo.SignInName = s_SignIn = "player-" + Guid.NewGuid().ToString("N");
+        Restart();
+    }
+
+    /// <summary>The game's next start on this device: the same data folder and platform user.</summary>
+    public void Restart()
+    {
         EngineLoop.Reset();
         ResetStatics();
         Player.Scene.Setup(s_Server, Data, Path.Combine(Repo, "001_DataSocketServer", "Resources"));
