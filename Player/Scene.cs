@@ -30,7 +30,7 @@ namespace Player
                 "UI Root=UIPanel: LoginUITrigger+Animator" },
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
-                "CardBagManager CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
+                "CardBagManager ~CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
                 "EnchantStoneBoardManager ShopManager VipManager DrawManager DrawAnimatorTrigger+Animator FriendManager ClanManager " +
                 "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
                 "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
@@ -205,12 +205,15 @@ namespace Player
                 entry = entry.Substring(slash + 1);
                 if (parent == null) return null;
             }
+            bool off = entry.StartsWith("~"); // "~entry": kept inactive, as its page is in the scene until it opens
+            entry = entry.TrimStart('~');
             int eq = entry.IndexOf('=');
             var names = entry.Substring(eq + 1).Split('+');
             var types = names.Select(n => FindType(n) ?? Missing(n)).Where(t => t != null).ToList();
             if (types.Count == 0 && !always) return null;
             var go = new GameObject(eq > 0 ? entry.Substring(0, eq) : names[0]);
             if (parent != null) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
+            if (off) go.SetActive(false);
             built.Add(go);
             foreach (var t in types) Add(go, t, made);
             return go;
