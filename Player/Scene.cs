@@ -104,9 +104,10 @@ namespace Player
             ["CardInfoManager.m_wpButtonName"] = "2*", ["CardInfoManager.m_wpButtonNameDes"] = "2*", ["CardInfoManager.m_wpItemPrefab"] = "~CardEquipItem",
             ["CardInfoManager.m_fromWpFit"] = "TweenAlpha", ["CardInfoManager.m_toWpFit"] = "TweenAlpha",
             ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = "7*",
-            ["CardInfoManager.m_glowItemPrefab"] = "~UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
+            ["CardInfoManager.m_glowItemPrefab"] = "UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
             ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
             ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
+            ["GardenUpgradeManager.UpgradeName"] = "2*", // (J15's page, read on every item change the card panels make)
             ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
             // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
             ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",

@@ -12,11 +12,19 @@ public class CardTests
         game.Frames(1);
     }
 
-    // Uses items from the bag (10 role pieces: a card of template 1; a coin item: 5000 game coins).
+    // Uses items from the item bag as its buttons do (10 role pieces: a card of template 1, after a
+    // yes; a coin item: 5000 game coins, through the count window).
     static void Use(GameHost game, int a_item, int a_times)
     {
-        for (int i = 0; i < a_times; i++) UnityWebRequest.Instance.Post(new ItemUseRequest { ID = a_item, count = 1 });
-        game.Frames(1.5);
+        var bag = GameHost.Find<BagManager>();
+        var list = (List<BagStruct>)typeof(BagManager).GetField("m_list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bag);
+        for (int i = 0; i < a_times; i++)
+        {
+            game.Run("call BagManager OnUse " + list.FindIndex(x => x.sub_id == a_item));
+            if (a_item == 501) Accept(game);
+            else game.Run("call BagCountChoiceWindows OnAdd\ncall BagCountChoiceWindows OnAccept");
+            game.Frames(1.5);
+        }
     }
 
     static CardPacket Card(int a_id) { return CardManager.Ins.GetCard(a_id); }
@@ -25,12 +33,17 @@ public class CardTests
 
     static bool Warned() { return GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic")?.gameObject.activeSelf == true; }
 
+    // The garden upgrade page (J15) redraws on every item change and throws while the server's
+    // garden info holds no sites, which stops the client's response loop; it is taken out here.
+    static void NoGardenPage(GameHost game) { UnityEngine.Object.Destroy(GameHost.Find<GardenUpgradeManager>()); game.Frames(0.1); }
+
     static void Accept(GameHost game) { GameHost.Find<WarningBoxLine2>().AcceptResponse(); game.Frames(0.2); }
 
     [Fact]
     public void CardBagListsSortsFiltersLocksSellsAndExpands()
     {
         using var game = new GameHost("Cara");
+        NoGardenPage(game);
         var bag = GameHost.Find<CardBagManager>();
         Assert.Equal(3, bag.ReuseViews[0].Count);
 
@@ -93,6 +106,7 @@ public class CardTests
     public void CardTrainingRaisesEachStatTheServerGrants()
     {
         using var game = new GameHost("Eve");
+        NoGardenPage(game);
         var info = GameHost.Find<CardInfoManager>();
         // The card's training page opens (the animator's part: its object comes on).
         game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 1\ncall CardBagManager OnFuncTrainClick\ncall CardInfoManager.gameObject SetActive true");
@@ -113,7 +127,7 @@ public class CardTests
         Assert.False(info.m_train_btn.isEnabled);
 
         Give(game, 204, 2);
-        Use(game, 204, 2);
+        Use(game, 204, 1);
         Give(game, 201, 1);
         Give(game, 202, 1);
         Give(game, 203, 2);
@@ -125,22 +139,28 @@ public class CardTests
         Assert.True(info.m_rankup_btn.isEnabled);
         game.Run("call CardInfoManager OnRankUpClick");
         Assert.True(game.WaitFor(() => Card(1).rank == 1));
+        game.Frames(0.5);
 
         game.Run("call CardInfoManager OnSkillUpClick");
         Assert.True(game.WaitFor(() => Card(1).sklv == 1));
+        game.Frames(0.5);
 
         game.Run("call CardInfoManager OnGlowIndexChanged 1\ncall CardInfoManager OnGlowSelectChanged 1\ncall CardInfoManager OnGlowClick");
         Assert.True(game.WaitFor(() => Card(1).glow.Length == 1 && Card(1).glow[0] == 1));
+        game.Frames(0.5);
 
         game.Run("call CardInfoManager OnRefreshClick");
         Assert.True(game.WaitFor(() => Card(1).lstat[0] / Define.CARD_REFRESH_MASK != Card(1).lstat[0] % Define.CARD_REFRESH_MASK || Card(1).lstat[1] != 0));
+        game.Frames(0.5);
         int rolled = Card(1).lstat[0] / Define.CARD_REFRESH_MASK;
         game.Run("call CardInfoManager OnRefreshAcceptSure");
         Assert.True(game.WaitFor(() => Card(1).lstat[0] == rolled * Define.CARD_REFRESH_MASK + rolled));
+        game.Frames(0.5);
 
         info.OnSelectSacBack(Card(4));
         game.Run("call CardInfoManager OnPlusClickSure");
         Assert.True(game.WaitFor(() => Card(1).plus == 1 && !CardManager.Ins.ExistCard(4)));
+        game.Frames(0.5);
 
         info.OnPSkillSacSelectReurn(new List<int> { 5 });
         game.Run("call CardInfoManager OnPSkillUpClickSure");

@@ -53,7 +53,7 @@ static partial class Game
             List<int> ids = c.L("sac");
             if (Secret(c, "verify") != (c.I("ID") + ids.Count).ToString()) return Error(8, "verify mismatch");
             var sac = ids.Distinct().Select(id => c.P.Cards.Find(x => x.id == id)).ToList();
-            int cost = ConfigList("CardPSkUpCost", 0)[0], max = ConfigList("CardPSkMax", 0)[0], gap = Math.Max(1, ConfigList("CardPSkUpExpGap", 1)[0]);
+            int cost = Num("CardPSkUpCost"), max = Num("CardPSkMax"), gap = Math.Max(1, Num("CardPSkUpExpGap"));
             if (k == null || k.generation >= max || ids.Count == 0 || ids.Count > 5 || sac.Any(x => !Free(c.P, x, k)) || c.P.Coin["GameCoin"] < cost)
                 return Ok("CardPSkillUpResponse", new { success = false, same = 0 });
             int same = sac.Count(x => x.template == k.template || x.template == PSKUP_SP), exp = sac.Sum(x => At(ConfigList("CardPSkUpExpByInborn", 0), Inborn(x)));
@@ -74,8 +74,8 @@ static partial class Game
         {
             Card k = c.P.Cards.Find(x => x.id == c.I("ID")), sac = c.P.Cards.Find(x => x.id == c.I("Sac"));
             if (Secret(c, "verify") != (c.I("ID") + c.I("Sac")).ToString()) return Error(8, "verify mismatch");
-            int item = ItemOf(REFRESH_CARD, null), items = k == null ? 0 : (k.plus + 1) * ConfigList("CardPlusItemNeedAmount", 1)[0];
-            if (k == null || sac == null || k.plus >= ConfigList("CardPlusMax", 0)[0] || !Free(c.P, sac, k) || (sac.template != k.template && sac.template != PLUS_SP)
+            int item = ItemOf(REFRESH_CARD, null), items = k == null ? 0 : (k.plus + 1) * Num("CardPlusItemNeedAmount");
+            if (k == null || sac == null || k.plus >= Num("CardPlusMax") || !Free(c.P, sac, k) || (sac.template != k.template && sac.template != PLUS_SP)
                 || c.P.Coin["GameCoin"] < At(ConfigList("CardPlusCost", 0), k.plus) || c.P.Items.GetValueOrDefault(item) < items)
                 return Error(31, "this card cannot be plussed so");
             AddCoin(c.P, 1, -At(ConfigList("CardPlusCost", 0), k.plus));
@@ -133,6 +133,8 @@ static partial class Game
 
     // The exp a card's rank stops at: CardRankUpGap[rank] * (inborn + 1).
     static int Cap(Card k) { return At(ConfigList("CardRankUpGap", 0), k.rank) * (Inborn(k) + 1); }
+
+    static int Num(string key) { return (int?)Config?[key] ?? 0; }
 
     static List<double> Doubles(string key) { return Config?[key] is JsonArray a ? a.Select(n => (double)n).ToList() : new List<double> { 0 }; }
 
