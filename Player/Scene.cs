@@ -30,7 +30,7 @@ namespace Player
                 "UI Root=UIPanel: LoginUITrigger+Animator" },
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
-                "CardBagManager CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
+                "CardBagManager ~CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
                 "EnchantStoneBoardManager ShopManager VipManager DrawManager DrawAnimatorTrigger+Animator FriendManager ClanManager " +
                 "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
                 "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
@@ -104,9 +104,10 @@ namespace Player
             ["CardInfoManager.m_wpButtonName"] = "2*", ["CardInfoManager.m_wpButtonNameDes"] = "2*", ["CardInfoManager.m_wpItemPrefab"] = "~CardEquipItem",
             ["CardInfoManager.m_fromWpFit"] = "TweenAlpha", ["CardInfoManager.m_toWpFit"] = "TweenAlpha",
             ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = "7*",
-            ["CardInfoManager.m_glowItemPrefab"] = "~UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
+            ["CardInfoManager.m_glowItemPrefab"] = "UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
             ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
             ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
+            ["GardenUpgradeManager.UpgradeName"] = "2*", // (J15's page, read on every item change the card panels make)
             ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
             // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
             ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
@@ -263,12 +264,15 @@ namespace Player
                 entry = entry.Substring(slash + 1);
                 if (parent == null) return null;
             }
+            bool off = entry.StartsWith("~"); // "~entry": kept inactive, as its page is in the scene until it opens
+            entry = entry.TrimStart('~');
             int eq = entry.IndexOf('=');
             var names = entry.Substring(eq + 1).Split('+');
             var types = names.Select(n => FindType(n) ?? Missing(n)).Where(t => t != null).ToList();
             if (types.Count == 0 && !always) return null;
             var go = new GameObject(eq > 0 ? entry.Substring(0, eq) : names[0]);
             if (parent != null) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
+            if (off) go.SetActive(false);
             built.Add(go);
             foreach (var t in types) Add(go, t, made);
             return go;
