@@ -92,6 +92,16 @@ namespace Player
             ["DrawManager.m_coindrawid"] = "1", ["DrawManager.m_msgNodes"] = "3*", ["DrawManager.m_btnPos"] = "2*", ["DrawManager.m_iconR4"] = "5*",
             ["DrawManager.m_iconR3"] = "5*", ["DrawManager.m_icons"] = "10*", ["DrawManager.m_icons_new"] = "10*", ["DrawManager.m_showPic"] = "6*",
             ["DrawManager.m_newObjs"] = "1*", ["DrawManager.m_ghostPrefab"] = "~DrawGhost", ["DrawManager.m_allInfoPrefab"] = "~CardAllInfo",
+            ["ShopManager.m_buySuccessMsg"] = Bill("SHOP", "BOUGHT"), ["ShopManager.m_buyNotEnoughMsg"] = Bill("SHOP", "LIMIT"), ["ShopManager.m_buyTargetFullMsg"] = Bill("SHOP", "FULL"),
+            ["ShopManager.m_buyItemFullMsg"] = Bill("SHOP", "BAG_FULL"), ["ShopManager.m_buyCardFullMsg"] = Bill("SHOP", "CARD_FULL"), ["ShopManager.m_buyVIP2CheckMsg"] = Bill("SHOP", "VIP_BUY"),
+            ["ShopManager.m_refreshSecretCheckMsg"] = Bill("SHOP", "REFRESH_FREE"), ["ShopManager.m_refreshSecretItemCheckMsg"] = Bill("SHOP", "REFRESH_ITEM"),
+            ["ShopManager.m_refreshSecretVIPCheckMsg"] = Bill("SHOP", "REFRESH_COIN"), ["ShopManager.m_refreshSecretNotEnoughMsg"] = Bill("SHOP", "REFRESH_NOT_ENOUGH"),
+            ["ShopManager.m_buyCashSuccessMsg"] = Bill("BILLING", "PAID"), ["ShopManager.m_buyCashFailMsg"] = Bill("BILLING", "UNPAID"),
+            ["BillingCenter.m_billingFailMsg"] = Bill("BILLING", "BILLING_FAIL"), ["BillingCenter.m_billingUnavailabeMsg"] = Bill("BILLING", "BILLING_UNAVAILABLE"),
+            ["BillingCenter.m_purchaseRetryMsg"] = Bill("BILLING", "BILLING_RETRY"), ["BillingCenter.m_purchaseRetryForceMsg"] = Bill("BILLING", "BILLING_RETRY"),
+            ["BillingCenter.m_billingTimeOutMsg"] = Bill("BILLING", "BILLING_TIMEOUT"), ["DrawManager.m_drawOneMsg"] = Bill("DRAW", "DRAW_ONE"),
+            ["DrawManager.m_drawTenMsg"] = Bill("DRAW", "DRAW_TEN"), ["DrawManager.m_drawFailNotEnoughMsg"] = Bill("DRAW", "DRAW_NOT_ENOUGH"), ["DrawManager.m_cardFullMsg"] = Bill("DRAW", "CARD_FULL"),
+            ["SignManager.m_takeSuccessMsg"] = Bill("SIGN", "SIGN_TAKEN"), ["SignManager.m_takeFailMsg"] = Bill("SIGN", "SIGN_FAIL"),
             // J21: settings, help pages, sign-in bonus, back key
             ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
             ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
@@ -100,6 +110,7 @@ namespace Player
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
+        static string Bill(string title, string content) { return "{\"title\":" + Des("Billing", title) + ",\"content\":" + Des("Billing", content) + "}"; } // J7/J8
         static string Msg(string title, string content) { return "{\"title\":" + Des("SystemMsg", title) + ",\"content\":" + Des("SystemMsg", content) + "}"; }
         static readonly System.Text.Json.JsonSerializerOptions JsonValue = new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 

@@ -185,7 +185,7 @@ static partial class Game
         return Ok("QuerySignResponse", new
         {
             continueSign = p.ContinueSign, continueTake = p.ContinueTake, monthSign = p.MonthSign, monthTake = p.MonthTake,
-            advanceTake = p.AdvanceTake, oncardTake = p.OnCardTake, vipTake = p.VipTake, kp = p.Coin["KP"]
+            advanceTake = p.AdvanceTake, oncardTake = p.OnCardTake, vipTake = p.VipTake, kp = KpTaken(p)
         });
     }
 }
