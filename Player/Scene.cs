@@ -13,10 +13,10 @@ namespace Player
 {
     public static class Scene
     {
-        // Each stage's objects, in Awake order. An entry is "[name=]Type[+Type…]": a GameObject (named after the
-        // first type unless named) carrying those components; "Entry: a b …" puts a, b, … under
-        // Entry; "Parent/entry" puts entry under the stage's object of that name (a child the code
-        // looks up; a field named after it takes it).
+        // Each stage's objects, in Awake order. An entry is "[name=]Type[+Type…]": a GameObject (named
+        // after the first type unless named) carrying those components; "Entry: a b …" puts a, b, …
+        // under Entry; "Parent/entry" puts entry under the stage's object of that name (a child the
+        // code looks up; a field named after it takes it).
         public static readonly Dictionary<string, string[]> Stages = new Dictionary<string, string[]>
         {
             ["Login"] = new[] {
@@ -35,7 +35,8 @@ namespace Player
                 "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
                 "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
                 "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
-                "MainUIAnimTrigger/TweenSync=TweenAlpha" },
+                "MainUIAnimTrigger/TweenSync=TweenAlpha",
+                "UI Root/CardBagFilter" }, // J3: the one filter the card bag and the card panels share
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam",
                 "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
@@ -52,6 +53,7 @@ namespace Player
             // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
+            ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
@@ -63,24 +65,68 @@ namespace Player
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
-            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "[" + Des("Resource_SystemMsg", "BTN_YES") + "," + Des("Resource_SystemMsg", "BTN_NO") + "," + Des("Resource_SystemMsg", "BTN_RETRY") + "]",
-            ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel", ["MessageBox.m_sure"] = "UIButton/Label=UILabel",
-            ["MessageBox.m_title"] = "/Label=UILabel", ["MessageBox.m_picture"] = "/Sprite=BindAtlasLoader",
-            ["WarningBoxLine1.m_line1"] = "UILabel", ["WarningBoxLine2.m_line2"] = "UILabel",
-            ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
-            ["SpriteNumberEx.m_digitPrefab"] = "~UISprite",
-            ["SpriteNumberEx.m_dotPrefab"] = "~UISprite",
-            ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
-            ["SpriteNumberEx.m_addPrefix"] = "null",
-            ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
+            // beside a type
             ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
             ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
-            ["CardBagFilter.m_filterPrefab"] = "~Animator", ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
+            ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
+            // warnings, message boxes and the loading panel
+            ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
+            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "[" + Des("Resource_SystemMsg", "BTN_YES") + "," + Des("Resource_SystemMsg", "BTN_NO") + "," + Des("Resource_SystemMsg", "BTN_RETRY") + "]",
+            ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel",
+            ["MessageBox.m_sure"] = "UIButton/Label=UILabel", ["MessageBox.m_title"] = "/Label=UILabel",
+            ["MessageBox.m_picture"] = "/Sprite=BindAtlasLoader", ["WarningBoxLine1.m_line1"] = "UILabel", ["WarningBoxLine2.m_line2"] = "UILabel",
+            // number and time displays
+            ["SpriteNumberEx.m_digitPrefab"] = "~UISprite", ["SpriteNumberEx.m_dotPrefab"] = "~UISprite", ["SpriteNumberEx.m_addPrefab"] = "~UISprite",
+            ["SpriteNumberEx.m_addPrefix"] = "null", ["SpriteNumberEx.m_max"] = "999999999", ["SpriteNumberEx.m_digitCount"] = "9",
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
-            ["MainUIManager.m_nickNameLabel"] = "1*",
-            ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*", ["ReuseListBoard`2.SortPrefab"] = "null",
+            // list screens: tabs, views and units
+            ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*",
             ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
+            ["ReuseListBoard`2.SortPrefab"] = "null", ["CardBagFilter.m_filterPrefab"] = "~Animator",
+            // main menu screens
+            ["MainUIManager.m_nickNameLabel"] = "1*", ["VipManager.m_leftRight"] = "2*",
+            ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*",
+            // J3/J4: the card bag (its sort menu: a toggle, then one button per sort method) and the card training panels.
+            ["CardBagManager.SortCount"] = "14", ["CardBagManager.SortPrefab"] = "~UIButton+UISprite+Animator/Arrow=UISprite,0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton,5=UIButton,6=UIButton,7=UIButton,8=UIButton,9=UIButton,10=UIButton,11=UIButton,12=UIButton,13=UIButton",
+            ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
+            ["CardBagManager.m_functionLevel"] = "3*", ["CardBagManager.m_functionPlus"] = "3*", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units",
+            ["CardUnit.stars"] = "6*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",
+            ["CardAllInfo.m_arrows"] = "2*", ["CardInfoManager.m_allInfoPrefab"] = "~CardAllInfo", ["CardInfoManager.m_panels"] = "10*", ["CardInfoManager.m_btn_close_pos"] = "2*",
+            ["CardInfoManager.m_train_from_stat"] = "7*", ["CardInfoManager.m_train_to_stat"] = "7*", ["CardInfoManager.m_train_expSlider_tween"] = "2*",
+            ["CardInfoManager.m_rankup_item_icon"] = "1*", ["CardInfoManager.m_rankup_cur"] = "1*", ["CardInfoManager.m_rankup_need"] = "1*", ["CardInfoManager.m_rankup_item_over"] = "1*",
+            ["CardInfoManager.m_rankup_lv_from"] = "2*", ["CardInfoManager.m_rankup_lv_to"] = "2*", ["CardInfoManager.m_rankup_from_stars"] = "6*", ["CardInfoManager.m_rankup_to_stars"] = "7*",
+            ["CardInfoManager.m_skup_item_icon"] = "1*", ["CardInfoManager.m_skup_cur"] = "1*", ["CardInfoManager.m_skup_need"] = "1*", ["CardInfoManager.m_skup_item_over"] = "1*",
+            ["CardInfoManager.m_skup_lv_from"] = "1*", ["CardInfoManager.m_skup_lv_to"] = "1*", ["CardInfoManager.m_skup_des"] = "3*",
+            ["CardInfoManager.m_pskupSacIcons"] = "5*", ["CardInfoManager.m_pskupSacLevels"] = "5*", ["CardInfoManager.m_pskupSacPlusies"] = "5*",
+            ["CardInfoManager.m_pskupDesTitle"] = "2*", ["CardInfoManager.m_pskup_expSlider_tween"] = "2*",
+            ["CardInfoManager.m_fromWpStat"] = "7*", ["CardInfoManager.m_toWpStat"] = "7*", ["CardInfoManager.m_wpTargetYesNo"] = "2*", ["CardInfoManager.m_wpTargetEnchant"] = "3*",
+            ["CardInfoManager.m_wpButtonName"] = "2*", ["CardInfoManager.m_wpButtonNameDes"] = "2*", ["CardInfoManager.m_wpItemPrefab"] = "~CardEquipItem",
+            ["CardInfoManager.m_fromWpFit"] = "TweenAlpha", ["CardInfoManager.m_toWpFit"] = "TweenAlpha",
+            ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = "7*",
+            ["CardInfoManager.m_glowItemPrefab"] = "~UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
+            ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
+            ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
+            ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
+            // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
+            ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
+            ["FriendUnit.m_btnSprite"] = "8*", ["FriendUnit.m_btnLabelDes"] = "8*",
+            // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
+            ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
+            // J21: settings, help pages, sign-in bonus, back key
+            ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
+            ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
+            ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
+            ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
+            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
+            ["BagManager.TabPrefab"] = "~UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
+            ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
+            ["WeaponBagManager.m_enchantNumInMain"] = "4*", ["WeaponBagManager.m_enchantNumInStrong"] = "4*", ["WeaponBagManager.m_slotList"] = "3*",
+            ["WeaponBagManager.m_slotFrame"] = "3*", ["WeaponBagManager.m_enchantPlayEffect"] = "3*", ["WeaponBagManager.m_evolveitems"] = "5*BindAtlasLoader",
+            ["WeaponBagManager.m_strongitem"] = "10*", ["WeaponBagManager.m_strongStoneSprite"] = "2*", ["WeaponBagManager.m_strongStoneNumberList"] = "2*",
+            ["WeaponBagManager.m_strongStoneItemList"] = "2*", ["WeaponBagManager.m_coverOnStrongStone"] = "2*", ["WeaponBagManager.m_strongStoneName"] = "2*",
+            ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
+            ["BagUnit.m_btnSpriteByType"] = "4*", ["BagUnit.m_pieceObj"] = "2*",
             // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
             ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
             ["ShopManager.m_refreshLabel"] = "3*", ["ShopManager.m_shopcoinNumber"] = "1*", ["ShopUnit.m_pieceObj"] = "2*", ["ShopUnit.m_buyDesc"] = "2*",
@@ -102,11 +148,21 @@ namespace Player
             ["BillingCenter.m_billingTimeOutMsg"] = Bill("BILLING", "BILLING_TIMEOUT"), ["DrawManager.m_drawOneMsg"] = Bill("DRAW", "DRAW_ONE"),
             ["DrawManager.m_drawTenMsg"] = Bill("DRAW", "DRAW_TEN"), ["DrawManager.m_drawFailNotEnoughMsg"] = Bill("DRAW", "DRAW_NOT_ENOUGH"), ["DrawManager.m_cardFullMsg"] = Bill("DRAW", "CARD_FULL"),
             ["SignManager.m_takeSuccessMsg"] = Bill("SIGN", "SIGN_TAKEN"), ["SignManager.m_takeFailMsg"] = Bill("SIGN", "SIGN_FAIL"),
-            // J21: settings, help pages, sign-in bonus, back key
-            ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
-            ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
-            ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
-            ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
+            // J10, J11: the clan screens and chat.
+            ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderName"] = "3*", ["ClanDataManager.leaderSpriteName"] = "3*", ["ClanDataManager.inviteName"] = "4*",
+            ["ClanManager.Prefab"] = "6*~",
+            ["ClanCreateManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanCreateManager.m_subPanels"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
+            ["ClanCreateManager.createCondition"] = "3*", ["ClanCreateManager.searchBtn"] = "2*", ["ClanCreateManager.m_searchTitles"] = "2*",
+            ["ClanHallManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanHallManager.SortPrefab"] = "~Animator+UISprite+UIButton/Arrow=UISprite",
+            ["ClanHallManager.m_subPanels"] = "4*", ["ClanHallManager.m_noPanels"] = "4*",
+            ["ClanHallManager.m_infoEditButton"] = "2*", ["ClanHallManager.m_infoInput"] = "2*BoxCollider2D", ["ClanHallManager.m_changeInviteBtn"] = "2*", ["ClanHallManager.m_dedication"] = "2*",
+            ["ClanHallManager.m_lvupLevel"] = "2*", ["ClanHallManager.m_lvupMemberMax"] = "2*", ["ClanHallManager.m_lvupMissionMax"] = "2*", ["ClanHallManager.m_lvupRouletteMax"] = "2*",
+            ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
+            ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
+            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput",
+            // J13, J14: a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
+            ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
+            ["MissionUIManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
@@ -124,6 +180,7 @@ namespace Player
             ["AssetBundleDownloadManager.m_protocol"] = old => new Uri(Server).Scheme,
             ["AssetBundleDownloadManager.m_host"] = old => new Uri(Server).Authority,
             ["NetworkCore.serverURL"] = Url,
+            ["UniWebViewManager.baseURL"] = Url,
             ["ObraRo.PageRoot"] = Url,
             ["UniWebViewManager.baseURL"] = Url, // J22: the announcement page
         };
@@ -167,11 +224,11 @@ namespace Player
 
         static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
         static double s_Last;
-        /// <summary>One frame with the real time elapsed since the last one.</summary>
+        /// <summary>One frame with the real time elapsed since the last one (at most a third of a second, as the engine caps it).</summary>
         public static void Frame()
         {
             double now = s_Clock.Elapsed.TotalSeconds;
-            EngineLoop.Tick((float)(now - s_Last));
+            EngineLoop.Tick((float)Math.Min(now - s_Last, 1 / 3.0));
             s_Last = now;
         }
 
