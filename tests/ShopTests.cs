@@ -80,7 +80,7 @@ public class ShopTests
         using var game = NewPlayer();
         Assert.Equal(2, TempDataManager.Ins.m_secretUnit.Count);
         var shop = GameHost.Find<ShopManager>();
-        Assert.InRange(shop.m_updateTime.TotalSecond, 10700, 10800);
+        Assert.InRange(shop.m_updateTime.m_totalSecond, 10700, 10800);
         for (int i = 1; i <= 3; i++)
         {
             game.Run("call ShopManager OnRefreshSecret");

@@ -65,7 +65,7 @@ static partial class Game
                 case 2: if (Ap(p, out _) + n > MaxAP(p.Rank)) return fail; AddCoin(p, 3, n); break;
                 case 4: AddItem(p, value, count); break;
                 case 5: for (int i = 0; i < count; i++) replies.Add(CardReply(p, AddCard(p, value, 0).id)); break;
-                case 6: for (int i = 0; i < count; i++) replies.AddRange(GiveGift(p, value).Select(k => CardReply(p, k))); break;
+                case 6: for (int i = 0; i < count; i++) replies.AddRange(Gifted(p, value)); break;
                 default: return fail;
             }
             AddCoin(p, cost, -price);
@@ -108,7 +108,7 @@ static partial class Game
             }
             if (Template("GiftTemplate", gift) == null) return Multi(Ok("SignTakeResponse", new { success = false }), SignReply(p));
             var replies = new List<Reply> { Ok("SignTakeResponse", new { success = true }), SignReply(p) };
-            for (int k = 0; k < times; k++) replies.AddRange(GiveGift(p, gift).Select(id => CardReply(p, id)));
+            for (int k = 0; k < times; k++) replies.AddRange(Gifted(p, gift));
             replies.Add(ItemAll(p));
             replies.Add(Ok("SyncParamResponse", Param(p)));
             return Multi(replies.ToArray());
@@ -138,6 +138,13 @@ static partial class Game
         });
         // Polled after a purchase: an open order is still unpaid.
         On("CheckBilling2OkRequest", c => Ok("CheckBillingOkResponse", new { billingCode = c.P.Orders.Count > 0 ? BILLING_CANCEL : BILLING_NO_ORDER }));
+    }
+
+    // A gift's answers (its new cards and weapons), whichever form GiveGift gives them in.
+    static IEnumerable<Reply> Gifted(Player p, int gift)
+    {
+        object r = GiveGift(p, gift);
+        return r as IEnumerable<Reply> ?? ((IEnumerable<int>)r).Select(k => CardReply(p, k));
     }
 
     // The extra daily buys a row's m_vipLimit gives at the player's VIP (GameConfig ShopVipLimit).
