@@ -6,9 +6,14 @@ using Xunit;
 // J7 shop and billing, J8 draw.
 public class ShopTests
 {
-    // A new player of its own (the platform signs each test in under a new name).
+    // A new player of its own (the platform signs each test in under a new name); the response
+    // dispatcher's statics start over as in a new process.
     static GameHost NewPlayer()
     {
+        const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
+        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
+        ((System.Collections.IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
+        ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
         ObraRo.SignInName = "shop-" + Guid.NewGuid().ToString("N").Substring(0, 8);
         ObraRo.MarkPaid(null);
         return new GameHost("Shopper");
@@ -45,8 +50,7 @@ public class ShopTests
         game.Run("call ShopManager OnBuy 4\ncall ShopCountChoiceWindows OnAdd");
         Assert.Equal("100", GameHost.Find<ShopCountChoiceWindows>().Total.text);
         game.Run("call ShopCountChoiceWindows OnAccept");
-        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(105) == 2));
-        Assert.Equal(900, Coin(CoinDef.GAME));
+        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(105) == 2 && Coin(CoinDef.GAME) == 900));
         Assert.Equal(900, GameHost.Find<ShopManager>().m_gamecoinNumber.Number);
         Assert.Equal(2, TempDataManager.Ins.m_shopcounts.Single(c => c.templateid == 4).count);
         Assert.Equal("Bought.", Box.LineText1);
