@@ -130,7 +130,7 @@ public class ShopTests
     {
         using var game = NewPlayer();
         Assert.Equal("BillingOrderRequest", Posts(game, "call ShopManager OnBuy 3"));
-        Assert.True(game.WaitFor(() => Box != null && Box.TitleText == "E017"));
+        Assert.True(game.WaitFor(() => Box?.TitleText == "E017"));
         Assert.False(PlayerPrefs.HasKey("BillingOrderID"));
         Assert.Equal(10, Coin(CoinDef.SHOP));
     }
@@ -141,12 +141,12 @@ public class ShopTests
         using var game = NewPlayer();
         ObraRo.MarkPaid("paid-by-test");
         game.Run("call ShopManager OnBuy 3");
-        Assert.True(game.WaitFor(() => Box != null && Box.LineText1 == "The store is not available."));
+        Assert.True(game.WaitFor(() => Box?.LineText1 == "The store is not available."));
         // The open order is checked again: the server's purchase check finds it unpaid.
         game.Run("call ShopManager OnEnterPanel");
         Assert.Equal("An earlier purchase is not finished. Check it now?", Box.LineText1);
         Yes();
-        Assert.True(game.WaitFor(() => Box.LineText1 == "The purchase was not paid; nothing was delivered."));
+        Assert.True(game.WaitFor(() => Box?.LineText1 == "The purchase was not paid; nothing was delivered."));
         Assert.False(PlayerPrefs.HasKey("BillingOrderID"));
         Assert.Equal(10, Coin(CoinDef.SHOP));
         ObraRo.MarkPaid(null);
@@ -161,7 +161,7 @@ public class ShopTests
         Assert.Equal("You took the sign-in gift.", Box.LineText1);
         Assert.Equal(1, TempDataManager.Ins.m_sign.monthTake);
         game.Run("call SignManager OnTakeClick 0");
-        Assert.True(game.WaitFor(() => Box.LineText1 == "This gift cannot be taken."));
+        Assert.True(game.WaitFor(() => Box?.LineText1 == "This gift cannot be taken."));
         Assert.Equal(1500, Coin(CoinDef.GAME));
     }
 

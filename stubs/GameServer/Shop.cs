@@ -39,7 +39,7 @@ static partial class Game
             else return ShopCount(p);
             p.SecretRefresh++;
             NewSecret(p);
-            return Multi(ShopCount(p), ItemAll(p), Ok("SyncParamResponse", Param(p)));
+            return Multi(ShopCount(p), Ok("SyncParamResponse", Param(p)), ItemAll(p));
         });
         On("ShopRequest", c =>
         {
@@ -70,7 +70,7 @@ static partial class Game
             }
             AddCoin(p, cost, -price);
             p.ShopCounts[id] = p.ShopCounts.GetValueOrDefault(id) + count;
-            replies.InsertRange(0, new[] { Ok("ShopResponse", new { success = true }), ShopCount(p), ItemAll(p), Ok("SyncParamResponse", Param(p)) });
+            replies.InsertRange(0, new[] { Ok("ShopResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), ShopCount(p), ItemAll(p) });
             return Multi(replies.ToArray());
         });
 
@@ -107,10 +107,9 @@ static partial class Game
                     break;
             }
             if (Template("GiftTemplate", gift) == null) return Multi(Ok("SignTakeResponse", new { success = false }), SignReply(p));
-            var replies = new List<Reply> { Ok("SignTakeResponse", new { success = true }), SignReply(p) };
+            var replies = new List<Reply>();
             for (int k = 0; k < times; k++) replies.AddRange(Gifted(p, gift));
-            replies.Add(ItemAll(p));
-            replies.Add(Ok("SyncParamResponse", Param(p)));
+            replies.InsertRange(0, new[] { Ok("SignTakeResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), SignReply(p), ItemAll(p) });
             return Multi(replies.ToArray());
         });
 
