@@ -157,9 +157,8 @@ public class ShopTests
     {
         using var game = NewPlayer();
         game.Run("call SignManager OnBtnClick Month\ncall SignManager OnTakeClick 0");
-        Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == 1500));
+        Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == 1500 && TempDataManager.Ins.m_sign.monthTake == 1));
         Assert.Equal("You took the sign-in gift.", Box.LineText1);
-        Assert.Equal(1, TempDataManager.Ins.m_sign.monthTake);
         game.Run("call SignManager OnTakeClick 0");
         Assert.True(game.WaitFor(() => Box?.LineText1 == "This gift cannot be taken."));
         Assert.Equal(1500, Coin(CoinDef.GAME));

@@ -33,13 +33,14 @@ static partial class Game
             Player p = c.P;
             ShopCount(p);
             int item = Templates("ItemTemplate").Values.FirstOrDefault(t => EnumOf(t["m_itemType"], ItemTypes) == FREE_REFRESH && (int?)t["value"] == SHOP_COIN)?["m_id"]?.GetValue<int>() ?? 0;
-            if (p.SecretRefresh < FREE_REFRESHES) { }
-            else if (p.Items.GetValueOrDefault(item) > 0) AddItem(p, item, -1);
+            bool ticket = p.SecretRefresh >= FREE_REFRESHES && p.Items.GetValueOrDefault(item) > 0;
+            if (ticket) AddItem(p, item, -1);
+            else if (p.SecretRefresh < FREE_REFRESHES) { }
             else if (p.Coin["ShopCoin"] >= REFRESH_COST) AddCoin(p, SHOP_COIN, -REFRESH_COST);
             else return ShopCount(p);
             p.SecretRefresh++;
             NewSecret(p);
-            return Multi(ShopCount(p), Ok("SyncParamResponse", Param(p)), ItemAll(p));
+            return ticket ? Multi(ShopCount(p), Ok("SyncParamResponse", Param(p)), ItemAll(p)) : Multi(ShopCount(p), Ok("SyncParamResponse", Param(p)));
         });
         On("ShopRequest", c =>
         {
@@ -63,14 +64,14 @@ static partial class Game
                 case 0: AddCoin(p, SHOP_COIN, n); break;
                 case 1: AddCoin(p, 1, n); break;
                 case 2: if (Ap(p, out _) + n > MaxAP(p.Rank)) return fail; AddCoin(p, 3, n); break;
-                case 4: AddItem(p, value, count); break;
+                case 4: AddItem(p, value, count); replies.Add(ItemAll(p)); break;
                 case 5: for (int i = 0; i < count; i++) replies.Add(CardReply(p, AddCard(p, value, 0).id)); break;
                 case 6: for (int i = 0; i < count; i++) replies.AddRange(Gifted(p, value)); break;
                 default: return fail;
             }
             AddCoin(p, cost, -price);
             p.ShopCounts[id] = p.ShopCounts.GetValueOrDefault(id) + count;
-            replies.InsertRange(0, new[] { Ok("ShopResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), ShopCount(p), ItemAll(p) });
+            replies.InsertRange(0, new[] { Ok("ShopResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), ShopCount(p) });
             return Multi(replies.ToArray());
         });
 
@@ -109,7 +110,8 @@ static partial class Game
             if (Template("GiftTemplate", gift) == null) return Multi(Ok("SignTakeResponse", new { success = false }), SignReply(p));
             var replies = new List<Reply>();
             for (int k = 0; k < times; k++) replies.AddRange(Gifted(p, gift));
-            replies.InsertRange(0, new[] { Ok("SignTakeResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), SignReply(p), ItemAll(p) });
+            replies.InsertRange(0, new[] { Ok("SignTakeResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), SignReply(p) });
+            if (Template("GiftTemplate", gift)["m_bind_items"]?.AsArray().Count > 0) replies.Add(ItemAll(p));
             return Multi(replies.ToArray());
         });
 
