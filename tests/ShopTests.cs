@@ -16,7 +16,14 @@ public class ShopTests
         ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
         ObraRo.SignInName = "shop-" + Guid.NewGuid().ToString("N").Substring(0, 8);
         ObraRo.MarkPaid(null);
-        return new GameHost("Shopper");
+        var game = new GameHost("Shopper");
+        // Other jobs' screens are taken off the lists these tests change, so a fault of theirs
+        // cannot stop the response dispatcher here.
+        var call = typeof(EventDelegate).GetField("mCallback", BindingFlags.NonPublic | BindingFlags.Instance);
+        var mine = new[] { typeof(ShopManager), typeof(VipManager), typeof(SignManager), typeof(DrawManager) };
+        foreach (var list in new[] { ItemManager.Ins.onQueryItem, UserProfileManager.Ins.onSyncParam, CardManager.Ins.onQueryCard })
+            list.RemoveAll(d => ((object)d.target ?? ((Delegate)call.GetValue(d))?.Target) is Component c && !mine.Contains(c.GetType()));
+        return game;
     }
 
     // Runs the commands and a second of frames; returns what was printed.
@@ -185,7 +192,7 @@ public class ShopTests
         using var game = NewPlayer();
         Assert.Equal("", Posts(game, "call DrawManager CoinDraw\ncall DrawManager SetDrawTen"));
         Assert.Equal("Not enough gems to draw.", Box.LineText1);
-        GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = ObraRo.SignInName, ["item"] = "109", ["count"] = "1" });
+        GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = UserProfileManager.Ins.Account, ["item"] = "109", ["count"] = "1" });
         UnityWebRequest.Instance.Post(new ItemUseRequest { ID = 109, count = 1 });
         Assert.True(game.WaitFor(() => Coin(CoinDef.SHOP) == 60));
         game.Run("call DrawManager SetDrawTen");

@@ -138,7 +138,7 @@ static partial class Game
             return new { curCash = c.P.Coin["ShopCoin"], billingCode = code, msg = "" };
         });
         // Polled after a purchase: an open order is still unpaid.
-        On("CheckBilling2OkRequest", c => Ok("CheckBillingOkResponse", new { billingCode = c.P.Orders.Count > 0 ? BILLING_CANCEL : BILLING_NO_ORDER }));
+        On("CheckBilling2OkRequest", c => Ok("BillingCheckResponse", new { billingCode = c.P.Orders.Count > 0 ? BILLING_CANCEL : BILLING_NO_ORDER }));
     }
 
     // A gift's answers (its new cards and weapons), whichever form GiveGift gives them in.
