@@ -193,7 +193,9 @@ public class ShopTests
         Assert.Equal("", Posts(game, "call DrawManager CoinDraw\ncall DrawManager SetDrawTen"));
         Assert.Equal("Not enough gems to draw.", Box.LineText1);
         GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = UserProfileManager.Ins.Account, ["item"] = "109", ["count"] = "1" });
-        UnityWebRequest.Instance.Post(new ItemUseRequest { ID = 109, count = 1 });
+        // The gem pack is used from the bag.
+        typeof(BagManager).GetField("m_curUseItem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameHost.Find<BagManager>(), 109);
+        game.Run("call BagManager OnUseSure");
         Assert.True(game.WaitFor(() => Coin(CoinDef.SHOP) == 60));
         game.Run("call DrawManager SetDrawTen");
         Yes();
