@@ -1,7 +1,8 @@
 // J8: the card draw. DrawTemplate's first entry is the coin draw (DrawManager.m_coindrawid); any
 // later entry is the running draw event. A draw costs DRAW_COST shop coins, ten cost nine times
 // that (the client checks the same), and gives cards of the draw's pictured characters
-// (m_iconR4, m_iconR3) at random. Answered with the parameters, the new cards, then the draw.
+// (m_iconR4, m_iconR3) at random, each with its DrawRoleTemplate passive index. Answered with
+// the parameters, the new cards, then the draw.
 using System.Text.Json.Nodes;
 
 static partial class Game
@@ -32,7 +33,12 @@ static partial class Game
         if (p.Coin["ShopCoin"] < cost) return Error(13, "not enough shop coins");
         if (p.Cards.Count + n > p.CardSize + SIZE_DEFAULT) return Error(14, "the card bag is full");
         AddCoin(p, SHOP_COIN, -cost);
-        var ids = Enumerable.Range(0, n).Select(_ => AddCard(p, pool[System.Random.Shared.Next(pool.Count)], 0).id).ToList();
+        var ids = Enumerable.Range(0, n).Select(_ =>
+        {
+            Card k = AddCard(p, pool[System.Random.Shared.Next(pool.Count)], 0);
+            k.pskill = (int?)Template("DrawRoleTemplate", k.template)?["m_passiveIndex"] ?? 0;
+            return k.id;
+        }).ToList();
         var replies = ids.Select(k => CardReply(p, k)).Prepend(Ok("SyncParamResponse", Param(p))).ToList();
         replies.Add(n == 1 ? Ok("DrawOneResponse", new { m_card = ids[0] }) : Ok("DrawTenResponse", new { cardlist = ids }));
         return Multi(replies.ToArray());
