@@ -6,15 +6,9 @@ using Xunit;
 // J7 shop and billing, J8 draw.
 public class ShopTests
 {
-    // A new player of its own (the platform signs each test in under a new name); the response
-    // dispatcher's statics start over as in a new process.
+    // A new player; no purchase is marked paid.
     static GameHost NewPlayer()
     {
-        const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
-        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
-        ((System.Collections.IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
-        ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
-        ObraRo.SignInName = "shop-" + Guid.NewGuid().ToString("N").Substring(0, 8);
         ObraRo.MarkPaid(null);
         var game = new GameHost("Shopper");
         // Other jobs' screens are taken off the lists these tests change, so a fault of theirs

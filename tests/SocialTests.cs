@@ -5,18 +5,30 @@ using Xunit;
 
 // J9 friends and J12 mailbox, between players the server knows; each player's sessions come in
 // turn, and the lists show what the server held at the login.
-public class SocialTests
+public class SocialTests : IDisposable
 {
-    // Signs a player in under a sign-in name: with a nickname a new player registers, without
-    // one a known player logs in again.
-    static GameHost Join(string a_signIn, string a_nick = null)
+    // A new session in this process: the response dispatcher's statics (its loop flag, the
+    // handlers and answers of the last session's objects) start over, as in a new process.
+    static void Fresh()
     {
-        // A new session in this process: the response dispatcher's statics (its loop flag, the
-        // handlers and answers of the last session's objects) start over, as in a new process.
         const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
         typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
         ((IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
         ((IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
+    }
+
+    // The next test starts as in a new process, with the default sign-in name.
+    public void Dispose()
+    {
+        Fresh();
+        FenvaVel.ObraRo.SignInName = "player";
+    }
+
+    // Signs a player in under a sign-in name: with a nickname a new player registers, without
+    // one a known player logs in again.
+    static GameHost Join(string a_signIn, string a_nick = null)
+    {
+        Fresh();
         FenvaVel.ObraRo.SignInName = a_signIn;
         if (a_nick != null) return new GameHost(a_nick);
         var game = new GameHost();
@@ -90,7 +102,9 @@ public class SocialTests
         }
         using (var game = Join(bob))
         {
+            game.Run("call MainUIAnimTrigger OpenFriend\ncall FriendManager OnEnterPanel\ncall MainUIAnimTrigger OpenMailBox\ncall MailManager OnEnter");
             Assert.Equal(annCode, Tab(0).Single().id);
+            Assert.Equal(Formula.MaxFriendByRank(1), GameHost.Find<FriendManager>().maxCount.Number);
             GiftPacket gift = Gifts.Single();
             Assert.Equal((annCode, (int)GiftType.FRIEND), (gift.icon, gift.type[0]));
             Assert.Single(GameHost.Find<MailManager>().ReuseViews[(int)GiftType.FRIEND].m_list);
@@ -111,7 +125,15 @@ public class SocialTests
             game.Run("call FriendManager OnAccept " + annCode + "\ncall FriendManager OnAccept " + catCode);
             Assert.True(game.WaitFor(() => Tab(2).Count == 2));
         }
-        using (var game = Join(ann)) game.Run("call FriendManager OnAccept " + Tab(1).Single().id + "\nwait 1");
+        using (var game = Join(ann))
+        {
+            // On a friend's row the accept button sends that friend a gift.
+            int bobCode = Tab(1).Single().id;
+            game.Run("call FriendManager OnAccept " + bobCode);
+            Assert.True(game.WaitFor(() => Tab(0).Count == 1 && Tab(0)[0].gifted));
+            game.Run("call FriendManager OnAccept " + bobCode);
+            Assert.True(game.WaitFor(() => !Tab(0)[0].gifted));
+        }
         using (var game = Join(cat))
         {
             game.Run("call FriendManager OnReject " + Tab(1).Single().id);
@@ -121,6 +143,7 @@ public class SocialTests
         {
             Assert.Equal(annCode, Tab(0).Single().id);
             Assert.Empty(Tab(2));
+            Assert.Equal(annCode, Gifts.Single().icon);
             // Rejecting a friend asks first; only "OK" deletes.
             game.Run("call FriendManager OnReject " + annCode);
             Assert.True(GameHost.Find<FriendManager>().deleteWindow.activeSelf);
@@ -139,6 +162,23 @@ public class SocialTests
         Assert.Empty(Tab(3));
         Assert.DoesNotContain("Post ", Log(game, "call FriendManager OnSendAllGift"));
         Assert.True(Warned());
+    }
+
+    [Fact]
+    public void InvitesStopAtTheirMaximum()
+    {
+        // Players the server knows, registered by their own posts.
+        var codes = Enumerable.Range(0, Define.FRIEND_INVITE_MAX + 1).Select(i => (int)System.Text.Json.Nodes.JsonNode.Parse(GameHost.Post("route/", new Dictionary<string, string>
+            { ["protocol"] = "SimpleRegisterRequest", ["json"] = "{\"user_id\":\"" + Name("p") + "\",\"nickname\":\"P" + i + "\"}" }))["inviteCode"]).ToList();
+        using var game = Join(Name("gus"), "Gus");
+        foreach (int code in codes.Take(Define.FRIEND_INVITE_MAX))
+        {
+            game.Run("call FriendManager OnAccept " + code);
+            Assert.True(game.WaitFor(() => Tab(2).Exists(f => f.id == code)));
+        }
+        Assert.DoesNotContain("Post ", Log(game, "call FriendManager OnAccept " + codes.Last()));
+        Assert.True(Warned());
+        Assert.Equal(Define.FRIEND_INVITE_MAX, Tab(2).Count);
     }
 
     [Fact]
@@ -167,16 +207,23 @@ public class SocialTests
         using (Join(cat, "Cat")) { }
         Gift(cat, "[1]", "[2]", "[1]");
         Gift(cat, "[0]", "[1]", "[500]");
-        Gift(cat, "[3]", "[101]", "[2]");
-        using var game = Join(cat);
-        Assert.Equal(3, GameHost.Find<MailManager>().ReuseViews[0].m_list.Count);
-        int coins = UserProfileManager.Ins.GetCoin(CoinDef.GAME), cards = CardManager.Ins.GetCards().Count;
-        game.Run("call MailManager OnTakeCoin");
-        Assert.True(game.WaitFor(() => Gifts.Count == 2 && UserProfileManager.Ins.GetCoin(CoinDef.GAME) == coins + 500));
-        game.Run("call MailManager OnTake true " + Gifts.Find(g => g.type[0] == (int)CustomGiftType.CARD).id);
-        Assert.True(game.WaitFor(() => Gifts.Count == 1 && CardManager.Ins.GetCards().Count == cards + 1));
-        game.Run("call MailManager OnTakeAll");
-        Assert.True(game.WaitFor(() => Gifts.Count == 0 && ItemManager.Ins.GetItems().Exists(i => i.template == 101 && i.count == 2)));
+        Gift(cat, "[4]", "[3]", "[1]");
+        Gift(cat, "[1]", "[1]", "[2]");
+        using (var game = Join(cat))
+        {
+            Assert.Equal(4, GameHost.Find<MailManager>().ReuseViews[0].m_list.Count);
+            int coins = UserProfileManager.Ins.GetCoin(CoinDef.GAME), cards = CardManager.Ins.GetCards().Count;
+            game.Run("call MailManager OnTake true " + Gifts.Find(g => g.index[0] == 2).id);
+            Assert.True(game.WaitFor(() => Gifts.Count == 3 && CardManager.Ins.GetCards().Count == cards + 1));
+            // The coin gift and the gift template of coins only (GiftTemplate 3: 500 game coins).
+            game.Run("call MailManager OnTakeCoin");
+            Assert.True(game.WaitFor(() => Gifts.Count == 1 && UserProfileManager.Ins.GetCoin(CoinDef.GAME) == coins + 1000));
+        }
+        using var again = Join(cat);
+        int had = CardManager.Ins.GetCards().Count;
+        Assert.Single(Gifts);
+        again.Run("call MailManager OnTakeAll");
+        Assert.True(again.WaitFor(() => Gifts.Count == 0 && CardManager.Ins.GetCards().Count == had + 2));
         Assert.True(GameHost.Find<MailManager>().NoMail.activeSelf);
     }
 
