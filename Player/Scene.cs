@@ -87,7 +87,7 @@ namespace Player
             ["ClanHallManager.m_lvupLevel"] = "2*", ["ClanHallManager.m_lvupMemberMax"] = "2*", ["ClanHallManager.m_lvupMissionMax"] = "2*", ["ClanHallManager.m_lvupRouletteMax"] = "2*",
             ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
             ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
-            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput",
+            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "~",
         };
 
         public static string Server = "http://127.0.0.1:5080/";
