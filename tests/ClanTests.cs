@@ -2,6 +2,7 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 
 // J10: clans, J11: clan chat. The game's player joins as the Player does; the other players post to
