@@ -1,4 +1,5 @@
-using System.Net;
+using System.Collections;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -55,6 +56,18 @@ public class ClanTests
         }
     }
 
+    // A new player on the main menu, in a new session of this process: the response dispatcher's
+    // statics start over, as in a new process, and the sign-in name is the player's own.
+    static GameHost New(string a_nick)
+    {
+        const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
+        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
+        ((IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
+        ((IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
+        FenvaVel.ObraRo.SignInName = a_nick + Guid.NewGuid().ToString("N");
+        return new GameHost(a_nick);
+    }
+
     static ClanData Data { get { return ClanDataManager.Ins.Data; } }
 
     static List<T> Units<T>(Component a_view) where T : Component
@@ -86,7 +99,7 @@ public class ClanTests
     [Fact]
     public void ClanIsCreatedJoinedRunAndLeft()
     {
-        using var game = new GameHost("Ann");
+        using var game = New("Ann");
         int gold = UserProfileManager.Ins.GetCoin(CoinDef.GAME), shop = UserProfileManager.Ins.GetCoin(CoinDef.SHOP);
         Create(game, "Knights");
         Assert.Equal(ClanMemberPermission.MASTER, Data.permission);
@@ -122,7 +135,7 @@ public class ClanTests
     [Fact]
     public void PostedMessageComesBackOnThePollAndShows()
     {
-        using var game = new GameHost("Eve");
+        using var game = New("Eve");
         Create(game, "Owls");
         game.Run("type GuildChatManager.m_comment.gameObject.m_Components[1] Hello owls\ncall GuildChatManager PostCommentRequest");
         Assert.True(game.WaitFor(() => Data.m_chat.Exists(c => c.m_comment == "Hello owls" && c.m_name == "Eve")));
@@ -148,7 +161,7 @@ public class ClanTests
     [Fact]
     public void WithoutAClanNothingIsPostedOrPolled()
     {
-        using var game = new GameHost("Gil");
+        using var game = New("Gil");
         var posts = Posts(game, () => game.Run("call GuildChatManager PostCommentRequest\ncall GuildChatManager QueryChatRequest"));
         Assert.DoesNotContain("PostCommentRequest", posts);
         Assert.DoesNotContain("QueryChatRequest", posts);
@@ -161,7 +174,7 @@ public class ClanTests
         var cid = new Other("Cid");
         bob.CreateGuild("Wolves", ClanInviteType.VERIFY);
         int owls = cid.CreateGuild("Bears", ClanInviteType.PASSWORD, "honey");
-        using var game = new GameHost("Hal");
+        using var game = New("Hal");
         var create = GameHost.Find<ClanCreateManager>();
         game.Run("call ClanCreateManager OnRecommand");
         Assert.True(game.WaitFor(() => create.ReuseViews[1].Count >= 2));
@@ -193,7 +206,7 @@ public class ClanTests
     [Fact]
     public void DonationsPayTheClanUntilTheCoinsRunOutAndTheHallLevelsUp()
     {
-        using var game = new GameHost("Ida");
+        using var game = New("Ida");
         Create(game, "Larks");
         var coin = DataManager.instance.GetStorage<ClanMissionTemplateStorage>().GetAt(1);
         var donate = GameHost.Find<ClanDonateManager>();
@@ -224,7 +237,7 @@ public class ClanTests
     [Fact]
     public void LeadersCannotBeKickedOthersCan()
     {
-        using var game = new GameHost("Jon");
+        using var game = New("Jon");
         Create(game, "Crows");
         var kim = new Other("Kim");
         var lee = new Other("Lee");
