@@ -149,7 +149,7 @@ namespace Player
             ["ClanHallManager.m_lvupLevel"] = "2*", ["ClanHallManager.m_lvupMemberMax"] = "2*", ["ClanHallManager.m_lvupMissionMax"] = "2*", ["ClanHallManager.m_lvupRouletteMax"] = "2*",
             ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
             ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
-            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "~",
+            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "~", ["ClanGuildUnit.btnName"] = "3*", ["ClanGuildUnit.btnSpriteName"] = "3*",
             // J13, J14: a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
             ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
             ["MissionUIManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",

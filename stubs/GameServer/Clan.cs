@@ -5,7 +5,8 @@
 // ClanLevelGap up to ClanMaxLevel, the other buildings by ClanBuildGap up to ClanMaxBuild), verify,
 // kick, transfer, leave, replace an absent leader (ClanReplaceDays) and donate (ClanMissionTemplate
 // DONATE, ClanMaxDonateTime a player). Each change writes a fixed-width system line in the chat
-// (Chat.cs), and the answer carries the chat newer than the request's chatVer.
+// (Chat.cs), and the answer carries the chat newer than the request's chatVer; a join gives the chat before
+// the membership, as the timed poll starts with the membership and asks from the chat it holds.
 using System.Text;
 using System.Text.Json.Nodes;
 
@@ -72,7 +73,7 @@ static partial class Game
             guilds[g.id] = g;
             Join(g, p);
             AddLine(g, "001", p.Nickname, name);
-            return Multi(Ok("SyncParamResponse", Param(p)), SelfReply(p), GuildReply(g, p), MembersReply(g), AppliesReply(g, p), ChatReply(g, 0));
+            return Multi(ChatReply(g, 0), SelfReply(p), GuildReply(g, p), MembersReply(g), AppliesReply(g, p), Ok("SyncParamResponse", Param(p)));
         });
         OnGuild("ApplyGuildRequest", (c, g) =>
         {
@@ -91,7 +92,7 @@ static partial class Game
             }
             Join(to, p);
             AddLine(to, "007", p.Nickname, p.InviteCode.ToString());
-            return Multi(SelfReply(p), GuildReply(to, p), MembersReply(to), AppliesReply(to, p), ChatReply(to, 0));
+            return Multi(ChatReply(to, 0), SelfReply(p), GuildReply(to, p), MembersReply(to), AppliesReply(to, p));
         });
         OnGuild("CancelApplyGuildRequest", (c, g) =>
         {
@@ -201,8 +202,8 @@ static partial class Game
             p.DedTotal += money;
             p.ClanUse[2]++;
             AddLine(g, "004", p.Nickname, money.ToString());
-            return Multi(Ok("SyncParamResponse", Param(p)), SelfReply(p), Ok("QueryGuildResourceResponse", new { resource = new { g.money, g.sub } }),
-                ChatReply(g, c.I("chatVer")), Ok("ClanDonateResponse", new { success = true }));
+            return Multi(SelfReply(p), Ok("QueryGuildResourceResponse", new { resource = new { g.money, g.sub } }), ChatReply(g, c.I("chatVer")),
+                Ok("SyncParamResponse", Param(p)), Ok("ClanDonateResponse", new { success = true }));
         });
     }
 
