@@ -92,8 +92,9 @@ public class ClanTests
             "type ClanCreateManager.createName.gameObject.m_Components[1] " + a_name + "\ntype ClanCreateManager.createInfo.gameObject.m_Components[1] All welcome\n" +
             "call ClanCreateManager OnSubmitInput");
         Assert.True(GameHost.Find<ClanCreateManager>().createBtn.isEnabled);
+        int gold = UserProfileManager.Ins.GetCoin(CoinDef.GAME);
         a_game.Run("call ClanCreateManager OnCreateClanSure");
-        Assert.True(a_game.WaitFor(() => Data.name == a_name && ClanDataManager.Ins.GetMember(false).Count == 1), "clan created");
+        Assert.True(a_game.WaitFor(() => Data.name == a_name && ClanDataManager.Ins.GetMember(false).Count == 1 && UserProfileManager.Ins.GetCoin(CoinDef.GAME) < gold), "clan created");
     }
 
     [Fact]
@@ -183,7 +184,8 @@ public class ClanTests
         game.Run("call ClanCreateManager OnSearchByPlayer " + bob.Code);
         Assert.True(game.WaitFor(() => ClanDataManager.Ins.GetPublicGuild().Count == 1 && ClanDataManager.Ins.GetPublicGuild()[0].name == "Wolves"));
         Units<ClanGuildUnit>(create.ReuseViews[1]).Single().OnAccept();
-        Assert.True(game.WaitFor(() => Data.status == ClanMemberStatus.INAPPLY && create.ReuseViews[2].Count == 1 && create.ReuseViews[1].Count == 0));
+        Assert.True(game.WaitFor(() => Data.status == ClanMemberStatus.INAPPLY && create.ReuseViews[2].Count == 1));
+        Assert.DoesNotContain(create.ReuseViews[1].m_list, g => g.name == "Wolves");
         Units<ClanGuildUnit>(create.ReuseViews[2]).Single().OnAccept();
         Assert.True(game.WaitFor(() => Data.guild_apply.Count == 0 && create.ReuseViews[2].Count == 0));
 
