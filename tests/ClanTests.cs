@@ -217,9 +217,8 @@ public class ClanTests
         {
             donate.DoDonateCheck(coin);
             game.Run("call ClanDonateManager DoDonate");
-            Assert.True(game.WaitFor(() => Data.money == 100 * i && Data.useCount[2] == i));
+            Assert.True(game.WaitFor(() => Data.money == 100 * i && Data.useCount[2] == i && UserProfileManager.Ins.GetCoin(CoinDef.GAME) == gold - 200 * i));
         }
-        Assert.Equal(gold - 400, UserProfileManager.Ins.GetCoin(CoinDef.GAME));
         Assert.Equal(200, Data.dedication_total);
         Assert.Equal(20, UserProfileManager.Ins.GetCoin(CoinDef.PP));
 
