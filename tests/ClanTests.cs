@@ -103,6 +103,7 @@ public class ClanTests
         using var game = New("Ann");
         int gold = UserProfileManager.Ins.GetCoin(CoinDef.GAME), shop = UserProfileManager.Ins.GetCoin(CoinDef.SHOP);
         Create(game, "Knights");
+        int knights = Data.id;
         Assert.Equal(ClanMemberPermission.MASTER, Data.permission);
         Assert.Equal("Knights", GameHost.Find<ClanManager>().m_guildName.text);
         Assert.Equal(gold - 500, UserProfileManager.Ins.GetCoin(CoinDef.GAME));
@@ -131,6 +132,11 @@ public class ClanTests
         game.Run("call ClanHallManager OnLeaveSure");
         Assert.True(game.WaitFor(() => !ClanDataManager.Ins.HasGuild() && Data.id == -1));
         Assert.False(GameHost.Find<ClanManager>().mainBtn[0].gameObject.activeSelf);
+
+        // Applying again so soon after leaving: the warning shows and nothing is sent.
+        var posts = Posts(game, () => game.Run("call ClanCreateManager.ReuseViews[1] OnAccept " + knights + " VERIFY"));
+        Assert.DoesNotContain("ApplyGuildRequest", posts);
+        Assert.NotNull(GameHost.Find<WarningBoxLine2>());
     }
 
     [Fact]
@@ -236,21 +242,22 @@ public class ClanTests
     }
 
     [Fact]
-    public void LeadersCannotBeKickedOthersCan()
+    public void ASubLeaderIsKickedOnlyOnceTheRoleIsTakenBack()
     {
         using var game = New("Jon");
         Create(game, "Crows");
         var kim = new Other("Kim");
-        var lee = new Other("Lee");
-        foreach (var o in new[] { kim, lee }) o.Send("ApplyGuildRequest", new JsonObject { ["guildid"] = Data.id, ["password"] = o.Secret("") });
+        kim.Send("ApplyGuildRequest", new JsonObject { ["guildid"] = Data.id, ["password"] = kim.Secret("") });
         game.Run("call ClanDataManager QueryCheckSum");
-        Assert.True(game.WaitFor(() => Data.count == 3 && ClanDataManager.Ins.GetMember(false).Count == 3));
+        Assert.True(game.WaitFor(() => Data.count == 2 && ClanDataManager.Ins.GetMember(false).Count == 2));
         game.Run("call ClanDataManager Transfer CHANGE " + kim.Code);
         Assert.True(game.WaitFor(() => Data.sub_leaders.Contains(kim.Code)));
 
         Assert.DoesNotContain("KickGuildMemberRequest", Posts(game, () => game.Run("call ClanDataManager Kick " + kim.Code)));
-        game.Run("call ClanDataManager Kick " + lee.Code);
-        Assert.True(game.WaitFor(() => Data.count == 2 && !ClanDataManager.Ins.GetMember(false).Exists(m => m.id == lee.Code)));
-        Assert.Equal((int)ClanMemberStatus.KICK, (int)lee.Send("QueryGuildSelfRequest", new JsonObject())["info"]["status"]);
+        game.Run("call ClanDataManager Transfer REMOVE " + kim.Code);
+        Assert.True(game.WaitFor(() => Data.sub_leaders.Count == 0));
+        game.Run("call ClanDataManager Kick " + kim.Code);
+        Assert.True(game.WaitFor(() => Data.count == 1 && !ClanDataManager.Ins.GetMember(false).Exists(m => m.id == kim.Code)));
+        Assert.Equal((int)ClanMemberStatus.KICK, (int)kim.Send("QueryGuildSelfRequest", new JsonObject())["info"]["status"]);
     }
 }
