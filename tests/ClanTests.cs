@@ -208,7 +208,7 @@ public class ClanTests
         create.m_inputPasswordWindow.SetActive(true);
         game.Run("call ClanCreateManager OnFinishPassword honey");
         Assert.True(game.WaitFor(() => Data.id == owls && Data.count == 2 && Data.permission == ClanMemberPermission.NONE));
-        Assert.Contains(Units<ClanMemberUnit>(GameHost.Find<ClanHallManager>().ReuseViews[1]), u => u.nameLabel.text == "Cid");
+        Assert.True(game.WaitFor(() => Units<ClanMemberUnit>(GameHost.Find<ClanHallManager>().ReuseViews[1]).Exists(u => u.nameLabel.text == "Cid")));
     }
 
     [Fact]
