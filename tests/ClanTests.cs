@@ -8,8 +8,12 @@ using Xunit;
 
 // J10: clans, J11: clan chat. The game's player joins as the Player does; the other players post to
 // the server stand-in themselves, as their own clients would.
-public class ClanTests
+public class ClanTests : IDisposable
 {
+    readonly string signIn = FenvaVel.ObraRo.SignInName;
+
+    public void Dispose() { FenvaVel.ObraRo.SignInName = signIn; }
+
     // Another player's client: registered and logged in, posting protocol and json with its session.
     sealed class Other
     {

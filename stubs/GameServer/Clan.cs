@@ -31,14 +31,13 @@ static partial class Game
 {
     const int FREE = 0, VERIFY = 1, PASSWORD = 2, CLOSE = 3, INAPPLY = 1, REJECT = 2, NORMAL = 3, KICK = 4;
     static readonly Dictionary<int, Guild> guilds = new Dictionary<int, Guild>();
+    static int lastGuild;
 
     static partial void Clan()
     {
         OnGuild("QueryGuildCheckSumRequest", (c, g) =>
         {
-            string info = g == null ? "noGuild" : Content.Md5(Encoding.UTF8.GetBytes(Spaced(GuildJson(g, c.P))));
-            string res = g == null ? "noGuild" : Content.Md5(Encoding.UTF8.GetBytes(Spaced(ResourceJson(g))));
-            return new { checksum1 = info, checksum2 = res, checksum3 = Content.Md5(Encoding.UTF8.GetBytes(Spaced(SelfJson(c.P)))) };
+            return new { checksum1 = g == null ? "noGuild" : Sum(GuildJson(g, c.P)), checksum2 = g == null ? "noGuild" : Sum(ResourceJson(g)), checksum3 = Sum(SelfJson(c.P)) };
         });
         OnGuild("QueryGuildTotalRequest", (c, g) => g == null ? Multi(SelfReply(c.P), Ok("QueryTotalGuildResponse", new { hasGuild = false }))
             : Multi(SelfReply(c.P), GuildReply(g, c.P), MembersReply(g), AppliesReply(g, c.P), Ok("QueryTotalGuildResponse", new { hasGuild = true })));
@@ -68,7 +67,7 @@ static partial class Game
             foreach (var k in cost) AddCoin(p, k.coin, -k.value);
             int code;
             do code = System.Random.Shared.Next(100000000, 1000000000); while (guilds.Values.Any(x => x.code == code));
-            g = new Guild { id = guilds.Count == 0 ? 1 : guilds.Keys.Max() + 1, name = name, code = code, invite = c.I("invite_type"), info_out = c.S("info") ?? "",
+            g = new Guild { id = ++lastGuild, name = name, code = code, invite = c.I("invite_type"), info_out = c.S("info") ?? "",
                 info_in = "", password = Secret(c, "password") ?? "", createDate = Now(), creater = p.Nickname, leader = p.InviteCode };
             guilds[g.id] = g;
             Join(g, p);
@@ -192,7 +191,7 @@ static partial class Game
             Player p = c.P;
             JsonNode t = Template("ClanMissionTemplate", c.I("id")), need = t?["m_needItem"]?[0];
             int coin = EnumOf(need?["itemType"], new[] { "ITEM", "CHAR", "WEAPON", "COIN", "TP", "STAGE", "SHOP" }) == 6 ? 2 : 1, count = (int?)need?["count"] ?? 0;
-            if (g == null || t == null || (string)t["m_clanMissionType"] is string s && s != "DONATE" || p.ClanUse[2] >= ClanConfig("ClanMaxDonateTime")
+            if (g == null || t == null || EnumOf(t["m_clanMissionType"], new[] { "DONATE" }) != 0 || p.ClanUse[2] >= ClanConfig("ClanMaxDonateTime")
                 || p.Coin[CoinKeys[coin]] < count) return Ok("ClanDonateResponse", new { success = false });
             int money = (int?)t["m_clanMoney"] ?? 0;
             AddCoin(p, coin, -count);
@@ -315,9 +314,9 @@ static partial class Game
         return PublicReply(guilds.Values.Where(x => x.id != p.Guild && (p.GuildApply.Contains(x.id) || x.invite != CLOSE && x.members.Count < MaxMembers(x))).Take(10));
     }
 
-    // The texts the client's checksum hashes: its JSON of the packet (field order, the escaping of
+    // The client's checksum: MD5 of its JSON of the packet (field order, the escaping of
     // its JSON writer, non-ASCII as \uxxxx) with a space after every '":' and ','.
-    static string Spaced(string json) { return json.Replace("\":", "\": ").Replace(",", ", "); }
+    static string Sum(string json) { return Content.Md5(Encoding.UTF8.GetBytes(json.Replace("\":", "\": ").Replace(",", ", "))); }
 
     static string Lit(string s)
     {
