@@ -84,6 +84,13 @@ namespace Player
             // J13, J14: a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
             ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
             ["MissionUIManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
+            ["GalleryManager.m_leftRight"] = "2*", ["GalleryManager.m_takefavMsg"] = Msg("FAV_TAKE_TITLE", "FAV_TAKE"),
+            ["GalleryUnit.raceNames"] = "[" + string.Join(",", new[] { "RACE_HUMAN", "RACE_GOD", "RACE_ELF" }.Select(k => Des("MainUI", k))) + "]",
+            ["FaithManager.m_tabs"] = "3*", ["FaithManager.m_plusAtk"] = "4*", ["FaithManager.m_minAtk"] = "4*", ["FaithManager.m_relationName"] = "2*",
+            ["FaithManager.m_paramDefName"] = "7*", ["FaithManager.m_stat"] = "7*", ["FaithManager.m_totalSlider"] = "4*", ["FaithManager.m_curTotal"] = "4*",
+            ["FaithManager.m_maxTotal"] = "4*", ["FaithManager.m_lvTotal"] = "4*", ["FaithManager.m_lvName"] = "4*", ["FaithManager.m_totalEffects"] = "16*",
+            ["FaithManager.m_faithItemPrefab"] = "~FaithItem", ["FaithManager.m_performLabel"] = "TweenAlpha",
+            ["FaithManager.m_favFullMsg"] = Msg("FAV_FULL_TITLE", "FAV_FULL"), ["FaithManager.m_faithGiveCheckMsg"] = Msg("FAV_GIVE_TITLE", "FAV_GIVE"),
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }

@@ -42,7 +42,7 @@ static partial class Game
             }
             return Multi(replies.ToArray());
         });
-        // A cleared, open mission's gift: answers the claim, the mission, the items, new cards and the parameters.
+        // A cleared, open mission's gift: answers the claim, the mission, new cards, the parameters and the items.
         On("MissionGetGiftRequest", c =>
         {
             JsonNode t = Template("MissionTemplate", c.I("ID"));
@@ -51,9 +51,10 @@ static partial class Game
             m.m_missionState = M_GETGIFT;
             c.P.Ver[MISSION]++;
             List<int> cards = GiveGift(c.P, (int)t["m_giftID"]);
-            var replies = new List<Reply> { Ok("MissionGetGiftResponse", new { }), Ok("QuerySingleMissionResponse", new { m_mission = m, SVN = c.P.Ver[MISSION] }), ItemAll(c.P) };
+            var replies = new List<Reply> { Ok("MissionGetGiftResponse", new { }), Ok("QuerySingleMissionResponse", new { m_mission = m, SVN = c.P.Ver[MISSION] }) };
             replies.AddRange(cards.Select(k => CardReply(c.P, k)));
             replies.Add(Ok("SyncParamResponse", Param(c.P)));
+            replies.Add(ItemAll(c.P));
             return Multi(replies.ToArray());
         });
     }

@@ -1,0 +1,179 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J13 missions and achievements, J14 gallery and affection.
+public class ProgressTests
+{
+    const int FLOWER = 105; // a FAV item worth 10 affection
+
+    static void Give(int a_item, int a_count)
+    {
+        Assert.Equal("ok", GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = ObraRoManager.Ins.user_id, ["item"] = a_item + "", ["count"] = a_count + "" }));
+        ItemManager.Ins.QueryItem(a_item);
+    }
+
+    // The shared warning box, when showing.
+    static MessageBox Box()
+    {
+        var box = GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic");
+        return box != null && box.gameObject.activeSelf ? box.GetComponent<MessageBox>() : null;
+    }
+
+    static void TapAccept() { EventDelegate.Execute(Box().m_accept.GetComponent<UIButton>().onClick); }
+
+    static MissionUnit Unit(int a_tab, int a_template)
+    {
+        return GameHost.Find<MissionUIManager>().ReuseViews[a_tab].m_items.Select(o => o.GetComponent<MissionUnit>())
+            .First(u => u.gameObject.activeSelf && (MissionTemplate)typeof(MissionUnit).GetField("template", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(u) is MissionTemplate t && t.ID == a_template);
+    }
+
+    static GalleryPacket Fav(int a_template) { return CardManager.Ins.GetGallerys().Find(g => g.template == a_template && g.type == 0); }
+
+    [Fact]
+    public void MissionsSyncShowByTabAndPayOutWhenClaimed()
+    {
+        using var game = new GameHost("Mia");
+        game.Run("call MissionUIManager OnEnter");
+        Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(1)?.m_missionState == MissionState.CLEAR), "the day's login clears the daily mission");
+        game.Frames(1.2);
+        var ui = GameHost.Find<MissionUIManager>();
+        // Tabs by open type: daily, normal (the disabled one left out), event with the from-start ones.
+        Assert.Equal(new[] { 1 }, ui.ReuseViews[0].m_list.Select(t => t.ID).OrderBy(i => i));
+        Assert.Equal(new[] { 2, 4 }, ui.ReuseViews[1].m_list.Select(t => t.ID).OrderBy(i => i));
+        Assert.Equal(new[] { 3, 5 }, ui.ReuseViews[2].m_list.Select(t => t.ID).OrderBy(i => i));
+        Assert.True(ui.Tips[0].activeSelf && !ui.Tips[1].activeSelf && ui.m_mainMapTip.activeSelf);
+
+        int coins = UserProfileManager.Ins.GetCoin(CoinDef.GAME);
+        MissionUnit unit = Unit(0, 1);
+        Assert.True(unit.m_button.isEnabled);
+        unit.onClick();
+        Assert.True(game.WaitFor(() => UserProfileManager.Ins.GetCoin(CoinDef.GAME) == coins + 500), "the gift's 500 coins");
+        Assert.Equal(MissionState.GETGIFT, MissionManager.Ins.GetMission(1).m_missionState);
+        game.Frames(1.2);
+        Assert.Equal("Icon_Clean", Unit(0, 1).m_clearsprite.spriteName);
+        Assert.False(Unit(0, 1).m_button.isEnabled);
+        MissionManager.Ins.m_data.m_missions = new List<MissionPacket>();
+        MissionManager.Ins.Load();
+        Assert.Equal(MissionState.GETGIFT, MissionManager.Ins.GetMission(1).m_missionState);
+    }
+
+    [Fact]
+    public void UnclearedMissionCannotBeClaimedAndEventMissionClearsAtOnce()
+    {
+        using var game = new GameHost("Max");
+        game.Run("call MissionUIManager OnEnter");
+        Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(5)?.m_missionState == MissionState.CLEAR), "no target: clears at once");
+        game.Frames(1.2);
+        Assert.Equal(0, MissionManager.Ins.GetMission(5).m_recordValue);
+        Assert.Null(MissionManager.Ins.GetMission(2));
+        MissionUnit unit = Unit(1, 2);
+        Assert.False(unit.m_button.isEnabled);
+        Assert.Equal("0/1", unit.m_missionTarget.text);
+        Assert.True(unit.m_notFinish.activeSelf);
+    }
+
+    [Fact]
+    public void DateSyncOncePerDayAndChecksumMismatchReloads()
+    {
+        using var game = new GameHost("Dee");
+        Assert.True(game.WaitFor(() => MissionManager.Ins.m_data.synctime == System.DateTime.Today), "date synced on entering the main menu");
+        Assert.True(MissionManager.Ins.SyncDate());
+        MissionManager.Ins.m_data.synctime = System.DateTime.Today.AddDays(-1);
+        Assert.False(MissionManager.Ins.SyncDate());
+        Assert.True(game.WaitFor(() => MissionManager.Ins.m_data.synctime == System.DateTime.Today));
+
+        // A local list that differs from the server's fails the checksum and is fetched again.
+        Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(1) != null));
+        game.Frames(1.2);
+        MissionManager.Ins.GetMission(1).m_missionState = MissionState.NEW;
+        typeof(MissionManager).GetField("bCheckSum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(MissionManager.Ins, false);
+        MissionManager.Ins.HandleVerSync(MissionManager.Ins.m_data.SVN);
+        Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(1)?.m_missionState == MissionState.CLEAR), "the server's list back");
+    }
+
+    [Fact]
+    public void AchievementCountersAddUpToTheCapAndKeepTheMax()
+    {
+        using var game = new GameHost();
+        var ach = AchievementManager.Ins;
+        ach.AddAch(7, int.MaxValue - 5);
+        ach.AddAch(7, 10);
+        Assert.Equal(int.MaxValue, ach.GetProgress(7));
+        ach.UpdateMax(8, 30);
+        ach.UpdateMax(8, 20);
+        Assert.Equal(30, ach.GetProgress(8));
+        Assert.Equal(0, ach.GetProgress(9));
+    }
+
+    [Fact]
+    public void GalleryByModeGiftsRaiseAffectionAndAllInPicksTheItems()
+    {
+        using var game = new GameHost("Gil");
+        var gallery = GameHost.Find<GalleryManager>();
+        var faith = GameHost.Find<FaithManager>();
+        game.Run("call GalleryManager ApplyGallery");
+        int templates = DataManager.instance.GetStorage<PlayerTemplateStorage>().GetAll().Count(t => t.ID != 0);
+        Assert.Equal(templates, gallery.ReuseViews[1].m_list.Count);
+        game.Run("call GalleryManager ApplyFaith");
+        Assert.Equal(CardManager.Ins.GetGallerys().Count(g => g.type == 0), gallery.ReuseViews[0].m_list.Count);
+        Assert.Empty(gallery.ReuseViews[1].m_list);
+
+        Give(FLOWER, 6);
+        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(FLOWER) == 6), "flowers in the bag");
+        game.Run("call GalleryManager.ReuseViews[0] OnBtnClick 10");
+        Assert.Equal(0, faith.m_curRank.Number);
+        Assert.True(game.WaitFor(() => faith.m_favAllInBtn.isEnabled));
+
+        // One flower, after the yes/no box.
+        game.Run("call FaithManager OnBtnGive " + FLOWER);
+        TapAccept();
+        Assert.True(game.WaitFor(() => Fav(1).value == 10 && faith.m_curRank.Number == 1), "rank 1 at 10");
+        Assert.Equal(5, ItemManager.Ins.GetItemAmount(FLOWER));
+        Assert.True(faith.m_performLabel.gameObject.activeSelf);
+        Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(4)?.m_recordValue == 1), "the gift mission counts");
+
+        // All in: rank 2 needs 40 more, four flowers.
+        game.Run("call FaithManager OnBtnAllin");
+        Assert.True(game.WaitFor(() => Fav(1).value == 50 && faith.m_curRank.Number == 2), "rank 2 at 50");
+        Assert.Equal(1, ItemManager.Ins.GetItemAmount(FLOWER));
+        Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(4)?.m_missionState == MissionState.CLEAR));
+    }
+
+    [Fact]
+    public void FullAffectionWarnsAndSendsNothing()
+    {
+        using var game = new GameHost("Fay");
+        var faith = GameHost.Find<FaithManager>();
+        Give(FLOWER, 41);
+        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(FLOWER) == 41));
+        game.Run("call GalleryManager ApplyFaith\ncall GalleryManager.ReuseViews[0] OnBtnClick 10");
+        for (int rank = 1; rank <= Define.FAV_MAX; rank++)
+        {
+            game.Run("call FaithManager OnBtnAllin");
+            Assert.True(game.WaitFor(() => faith.m_curRank.Number == rank), "rank " + rank);
+        }
+        Assert.Equal(400, Fav(1).value);
+        Assert.Null(Box());
+        game.Run("call FaithManager OnBtnGive " + FLOWER);
+        Assert.NotNull(Box());
+        game.Frames(1);
+        Assert.Equal(1, ItemManager.Ins.GetItemAmount(FLOWER));
+        Assert.Equal(400, Fav(1).value);
+    }
+
+    [Fact]
+    public void AllInHitsTheTargetExactlyElseTheSmallestOvershoot()
+    {
+        var exact = new FavAllIn();
+        var items = new List<ItemTemplate> { new ItemTemplate { value = 10 }, new ItemTemplate { value = 30 } };
+        exact.SetAmount(ref items);
+        Assert.Equal(new[] { 1, 1 }, exact.Process(4, new List<int> { 5, 1 }));
+        var over = new FavAllIn();
+        var big = new List<ItemTemplate> { new ItemTemplate { value = 30 } };
+        over.SetAmount(ref big);
+        Assert.Equal(new[] { 2 }, over.Process(4, new List<int> { 2 }));
+        Assert.Equal(new[] { 1 }, over.Process(9, new List<int> { 1 }));
+    }
+}
