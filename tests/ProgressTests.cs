@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,6 +9,18 @@ using Xunit;
 public class ProgressTests
 {
     const int FLOWER = 105; // a FAV item worth 10 affection
+
+    // A new player of its own (the platform signs each test in under a new name), in a new session:
+    // the response dispatcher's statics start over, as in a new process.
+    static GameHost NewPlayer(string a_nick)
+    {
+        const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
+        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
+        ((IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
+        ((IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
+        FenvaVel.ObraRo.SignInName = "prog-" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+        return a_nick == null ? new GameHost() : new GameHost(a_nick);
+    }
 
     static void Give(int a_item, int a_count)
     {
@@ -26,7 +40,7 @@ public class ProgressTests
     static MissionUnit Unit(int a_tab, int a_template)
     {
         return GameHost.Find<MissionUIManager>().ReuseViews[a_tab].m_items.Select(o => o.GetComponent<MissionUnit>())
-            .First(u => u.gameObject.activeSelf && (MissionTemplate)typeof(MissionUnit).GetField("template", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(u) is MissionTemplate t && t.ID == a_template);
+            .First(u => u.gameObject.activeSelf && (MissionTemplate)typeof(MissionUnit).GetField("template", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(u) is MissionTemplate t && t.ID == a_template);
     }
 
     static GalleryPacket Fav(int a_template) { return CardManager.Ins.GetGallerys().Find(g => g.template == a_template && g.type == 0); }
@@ -34,7 +48,7 @@ public class ProgressTests
     [Fact]
     public void MissionsSyncShowByTabAndPayOutWhenClaimed()
     {
-        using var game = new GameHost("Mia");
+        using var game = NewPlayer("Mia");
         game.Run("call MissionUIManager OnEnter");
         Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(1)?.m_missionState == MissionState.CLEAR), "the day's login clears the daily mission");
         game.Frames(1.2);
@@ -62,7 +76,7 @@ public class ProgressTests
     [Fact]
     public void UnclearedMissionCannotBeClaimedAndEventMissionClearsAtOnce()
     {
-        using var game = new GameHost("Max");
+        using var game = NewPlayer("Max");
         game.Run("call MissionUIManager OnEnter");
         Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(5)?.m_missionState == MissionState.CLEAR), "no target: clears at once");
         game.Frames(1.2);
@@ -77,7 +91,7 @@ public class ProgressTests
     [Fact]
     public void DateSyncOncePerDayAndChecksumMismatchReloads()
     {
-        using var game = new GameHost("Dee");
+        using var game = NewPlayer("Dee");
         Assert.True(game.WaitFor(() => MissionManager.Ins.m_data.synctime == System.DateTime.Today), "date synced on entering the main menu");
         Assert.True(MissionManager.Ins.SyncDate());
         MissionManager.Ins.m_data.synctime = System.DateTime.Today.AddDays(-1);
@@ -88,7 +102,7 @@ public class ProgressTests
         Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(1) != null));
         game.Frames(1.2);
         MissionManager.Ins.GetMission(1).m_missionState = MissionState.NEW;
-        typeof(MissionManager).GetField("bCheckSum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(MissionManager.Ins, false);
+        typeof(MissionManager).GetField("bCheckSum", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MissionManager.Ins, false);
         MissionManager.Ins.HandleVerSync(MissionManager.Ins.m_data.SVN);
         Assert.True(game.WaitFor(() => MissionManager.Ins.GetMission(1)?.m_missionState == MissionState.CLEAR), "the server's list back");
     }
@@ -96,7 +110,7 @@ public class ProgressTests
     [Fact]
     public void AchievementCountersAddUpToTheCapAndKeepTheMax()
     {
-        using var game = new GameHost();
+        using var game = NewPlayer(null);
         var ach = AchievementManager.Ins;
         ach.AddAch(7, int.MaxValue - 5);
         ach.AddAch(7, 10);
@@ -110,7 +124,7 @@ public class ProgressTests
     [Fact]
     public void GalleryByModeGiftsRaiseAffectionAndAllInPicksTheItems()
     {
-        using var game = new GameHost("Gil");
+        using var game = NewPlayer("Gil");
         var gallery = GameHost.Find<GalleryManager>();
         var faith = GameHost.Find<FaithManager>();
         game.Run("call GalleryManager ApplyGallery");
@@ -144,7 +158,7 @@ public class ProgressTests
     [Fact]
     public void FullAffectionWarnsAndSendsNothing()
     {
-        using var game = new GameHost("Fay");
+        using var game = NewPlayer("Fay");
         var faith = GameHost.Find<FaithManager>();
         Give(FLOWER, 41);
         Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(FLOWER) == 41));

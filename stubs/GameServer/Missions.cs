@@ -42,7 +42,7 @@ static partial class Game
             }
             return Multi(replies.ToArray());
         });
-        // A cleared, open mission's gift: answers the claim, the mission, new cards, the parameters and the items.
+        // A cleared, open mission's gift: answers the claim, the mission, new cards and weapons, the parameters and the items.
         On("MissionGetGiftRequest", c =>
         {
             JsonNode t = Template("MissionTemplate", c.I("ID"));
@@ -50,9 +50,8 @@ static partial class Game
             if (t == null || m == null || m.m_missionState != M_CLEAR || !(bool)t["m_isEnabled"] || !OpenByTime(c.P, t)) return Error(12, "the mission is not cleared");
             m.m_missionState = M_GETGIFT;
             c.P.Ver[MISSION]++;
-            List<int> cards = GiveGift(c.P, (int)t["m_giftID"]);
             var replies = new List<Reply> { Ok("MissionGetGiftResponse", new { }), Ok("QuerySingleMissionResponse", new { m_mission = m, SVN = c.P.Ver[MISSION] }) };
-            replies.AddRange(cards.Select(k => CardReply(c.P, k)));
+            replies.AddRange(GiveGift(c.P, (int)t["m_giftID"]));
             replies.Add(Ok("SyncParamResponse", Param(c.P)));
             replies.Add(ItemAll(c.P));
             return Multi(replies.ToArray());
