@@ -33,10 +33,11 @@ namespace Player
                 "CardBagManager ~CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
                 "EnchantStoneBoardManager ShopManager VipManager DrawManager DrawAnimatorTrigger+Animator FriendManager ClanManager " +
                 "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
-                "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
+                "FaithManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
                 "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
                 "MainUIAnimTrigger/TweenSync=TweenAlpha",
-                "UI Root/CardBagFilter" }, // J3: the one filter the card bag and the card panels share
+                "UI Root/CardBagFilter", // J3: the one filter the card bag and the card panels share
+                "UI Root/GardenPanel: GardenManager" }, // J15: the panel the garden's views show and hide (their parent's parent)
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam",
                 "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
@@ -160,6 +161,18 @@ namespace Player
             ["FaithManager.m_maxTotal"] = "4*", ["FaithManager.m_lvTotal"] = "4*", ["FaithManager.m_lvName"] = "4*", ["FaithManager.m_totalEffects"] = "16*",
             ["FaithManager.m_faithItemPrefab"] = "~FaithItem", ["FaithManager.m_performLabel"] = "TweenAlpha",
             ["FaithManager.m_favFullMsg"] = Msg("FAV_FULL_TITLE", "FAV_FULL"), ["FaithManager.m_faithGiveCheckMsg"] = Msg("FAV_GIVE_TITLE", "FAV_GIVE"),
+            // J15: the garden (three sites and the base house)
+            ["GardenManager.m_views"] = "3*", ["GardenManager.m_titles"] = "3*", ["GardenManager.m_curLevel"] = "3*", ["GardenManager.m_curExp"] = "3*",
+            ["GardenManager.m_maxExp"] = "3*", ["GardenManager.m_expBar"] = "3*", ["GardenManager.m_use"] = "3*", ["GardenManager.useSpriteName"] = "9*",
+            ["GardenManager.m_gardenUnitPrefab"] = "~GardenUnit", ["GardenUnit.btnLabelName"] = "6*", ["GardenUnit.btnLabelNameDes"] = "6*",
+            ["GardenUnit.needLabelName"] = "3*", ["GardenUnit.m_member"] = "4*", ["GardenUnit.m_timeLabelObj"] = "2*",
+            ["GardenManager.m_gropCheckMsg"] = Msg("GARDEN_CROP_TITLE", "GARDEN_CROP"), ["GardenManager.m_gainVIPCheckMsg"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_GAIN_VIP"),
+            ["GardenManager.m_gainSuccessMsg"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_GAIN"), ["GardenManager.m_gainFailMsg"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_GAIN_FAIL"),
+            ["GardenManager.m_resetCheckMsg"] = Msg("GARDEN_RESET_TITLE", "GARDEN_RESET"), ["GardenManager.m_resetFreeCheckMsg"] = Msg("GARDEN_RESET_TITLE", "GARDEN_RESET_FREE"),
+            ["GardenManager.m_gainVIPCoinNotEnough"] = Msg("GARDEN_GAIN_TITLE", "NOT_ENOUGH"), ["GardenManager.m_gainVIPLVNotEnough"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_VIP_LOW"),
+            ["GardenUpgradeManager.UpgradeName"] = "2*", ["GardenUpgradeManager.m_mapBtn"] = "4*", ["GardenUpgradeManager.m_mapLabelObj"] = "4*",
+            ["GardenUpgradeManager.buildTitleObj"] = "3*", ["GardenUpgradeManager.feedbackObj"] = "3*", ["GardenUpgradeManager.feedbackTime"] = "3*",
+            ["GardenUpgradeManager.m_upgradeFullMsg"] = Msg("GARDEN_UP_TITLE", "GARDEN_UP_FULL"), ["GardenUpgradeManager.m_feedbackMsg"] = Msg("GARDEN_FEEDBACK_TITLE", "GARDEN_FEEDBACK"),
             // more screens
             ["GardenUpgradeManager.curItemCount"] = "3*", ["GardenUpgradeManager.needItemCount"] = "3*", ["PartyManager.m_groupButton"] = "10*",
             ["PartyManager.m_onSpriteName"] = "2*", ["PartyManager.m_offSpriteName"] = "2*", ["PartyManager.m_groupMask"] = "5*",
@@ -324,7 +337,7 @@ namespace Player
 
         static bool Plain(Type t)
         {
-            return t.IsClass && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+            return (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
                 && (t.Assembly == typeof(GameObject).Assembly || t.Assembly.GetName().Name == "Game");
         }
 
@@ -348,7 +361,7 @@ namespace Player
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? New(e, owner, chain) ?? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
                     var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
                     v = l;
@@ -361,7 +374,7 @@ namespace Player
         // A serializable class's new object, its fields filled the same way.
         static object New(Type t, Component owner, Type[] chain)
         {
-            if (!Plain(t) || chain.Contains(t) || t.GetConstructor(Type.EmptyTypes) == null) return null;
+            if (!Plain(t) || chain.Contains(t) || t.IsClass && t.GetConstructor(Type.EmptyTypes) == null) return null;
             var v = Activator.CreateInstance(t);
             Fill(v, owner, chain.Append(t).ToArray());
             return v;
