@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13 missions and achievements, J14 gallery and affection.
+// J13 missions and achievements, J14 gallery and affection, J15 garden.
 public class ProgressTests
 {
     const int FLOWER = 105; // a FAV item worth 10 affection
@@ -189,5 +189,84 @@ public class ProgressTests
         over.SetAmount(ref big);
         Assert.Equal(new[] { 2 }, over.Process(4, new List<int> { 2 }));
         Assert.Equal(new[] { 1 }, over.Process(9, new List<int> { 1 }));
+    }
+
+    static GardenInfo Info() { return GardenDataManager.Ins.GetGardenInfo(); }
+
+    // Builds the first site (free) and plants garden 1 (two cards) on it.
+    static void BuildAndCrop(GameHost a_game, GardenManager a_garden, params int[] a_cards)
+    {
+        if (Info().subLevel[0] == 0)
+        {
+            a_game.Run("call GardenUpgradeManager OpenGarden GARDEN");
+            Assert.True(GameHost.Find<GardenUpgradeManager>().btnBuild.isEnabled, "the first site is free");
+            a_game.Run("call GardenUpgradeManager OnClickBuild");
+            Assert.True(a_game.WaitFor(() => Info().subLevel[0] == 1), "site built");
+        }
+        int used = Info().useCount[0];
+        a_game.Run("call GardenManager OnClickCrop 1");
+        TapAccept();
+        a_garden.OnCardBagCropReturn(new List<int>(a_cards));
+        Assert.True(a_game.WaitFor(() => Info().useCount[0] == used + 1 && GardenDataManager.Ins.GetGardens().Exists(g => g.template == 1)), "planted");
+    }
+
+    [Fact]
+    public void GardenBuildsCropsWithCardsAndGains()
+    {
+        using var game = NewPlayer("Gus");
+        var garden = GameHost.Find<GardenManager>();
+        BuildAndCrop(game, garden, 1, 2);
+        Assert.True(game.WaitFor(() => (CardManager.Ins.GetCard(1).flag & 0x10) != 0), "the card works the garden");
+        Assert.Equal(new List<int> { 1, 2 }, GardenDataManager.Ins.GetGardens()[0].member);
+
+        // Ready in an hour: gaining now costs shop coins, after a yes/no.
+        int shop = UserProfileManager.Ins.GetCoin(CoinDef.SHOP);
+        game.Run("call GardenManager OnClickGain 1");
+        TapAccept();
+        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(101) == 1 && !GardenDataManager.Ins.GetGardens().Exists(g => g.template == 1)), "gained");
+        Assert.True(game.WaitFor(() => UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == shop - Define.GARDEN_REFRESH_COST));
+        Assert.Equal(110, Info().subExp[0]);
+        Assert.True(game.WaitFor(() => (CardManager.Ins.GetCard(1).flag & 0x10) == 0), "the card is free again");
+        Assert.Equal(MissionState.CLEAR, MissionManager.Ins.GetMission(6).m_missionState);
+    }
+
+    [Fact]
+    public void GardenResetsUsesUpgradesAndWarnsWithoutShopCoins()
+    {
+        using var game = NewPlayer("Ida");
+        var garden = GameHost.Find<GardenManager>();
+        BuildAndCrop(game, garden, 1, 2);
+        game.Run("call GardenManager OnClickGain 1");
+        TapAccept();
+        Assert.True(game.WaitFor(() => GardenDataManager.Ins.GetGardens().Count == 0));
+        BuildAndCrop(game, garden, 1, 2);
+        Assert.Equal(2, Info().useCount[0]);
+        game.Run("call GardenManager OnClickGain 1");
+        TapAccept();
+        Assert.True(game.WaitFor(() => GardenDataManager.Ins.GetGardens().Count == 0 && UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == 0));
+
+        // All uses taken: the first reset is free.
+        Assert.True(game.WaitFor(() => garden.m_resetBtn.isEnabled));
+        game.Run("call GardenManager OnResetGarden");
+        TapAccept();
+        Assert.True(game.WaitFor(() => Info().useCount[0] == 0 && Info().garden_refresh == 1), "uses back");
+
+        // No shop coins for an early gain: the warning shows and nothing is sent.
+        BuildAndCrop(game, garden, 1, 2);
+        game.Run("call GardenManager OnClickGain 1");
+        Assert.NotNull(Box());
+        Box().gameObject.SetActive(false);
+        game.Frames(1);
+        Assert.True(GardenDataManager.Ins.GetGardens().Exists(g => g.template == 1));
+
+        // The base house: 1000 wood a level.
+        Give(401, 1000);
+        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(401) == 1000));
+        var upgrade = GameHost.Find<GardenUpgradeManager>();
+        game.Run("call GardenUpgradeManager OpenBaseHouse");
+        Assert.True(upgrade.btnUpgrade.isEnabled);
+        game.Run("call GardenUpgradeManager OnClickUpgrade");
+        Assert.True(game.WaitFor(() => Info().Level == 1 && ItemManager.Ins.GetItemAmount(401) == 0), "level 1");
+        Assert.False(upgrade.btnUpgrade.isEnabled);
     }
 }
