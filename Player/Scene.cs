@@ -172,6 +172,12 @@ namespace Player
             ["GardenManager.m_gainVIPCoinNotEnough"] = Msg("GARDEN_GAIN_TITLE", "NOT_ENOUGH"), ["GardenManager.m_gainVIPLVNotEnough"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_VIP_LOW"),
             ["GardenUpgradeManager.UpgradeName"] = "2*", ["GardenUpgradeManager.m_mapBtn"] = "4*", ["GardenUpgradeManager.m_mapLabelObj"] = "4*",
             ["GardenUpgradeManager.buildTitleObj"] = "3*", ["GardenUpgradeManager.feedbackObj"] = "3*", ["GardenUpgradeManager.feedbackTime"] = "3*",
+            // J16: fusion rooms (three rooms) and the fusion panel
+            ["RoomManager.m_units"] = "3*", ["RoomManager.btnLabelName"] = "4*", ["RoomManager.m_buySlotMsg"] = Msg("ROOM_EXPAND_TITLE", "ROOM_EXPAND"),
+            ["RoomManager.m_finishCostMsg"] = Msg("ROOM_FINISH_TITLE", "ROOM_FINISH"), ["RoomManager.m_getCardMsg"] = Msg("ROOM_TAKE_TITLE", "ROOM_TAKE"),
+            ["CombineManager.m_cardIcons"] = "2*", ["CombineManager.m_itemIcons"] = "5*", ["CombineManager.m_leftStats"] = "8*", ["CombineManager.m_rightStats"] = "8*",
+            ["CombineManager.m_leftNameRaceAndPassive"] = "3*", ["CombineManager.m_rightNameRaceAndPassive"] = "3*", ["CombineManager.m_leftLockObj"] = "9*",
+            ["CombineManager.m_rightLockObj"] = "9*", ["CombineManager.m_pcts"] = "2*", ["CombineManager.btnLabelName"] = "3*",
             ["GardenUpgradeManager.m_upgradeFullMsg"] = Msg("GARDEN_UP_TITLE", "GARDEN_UP_FULL"), ["GardenUpgradeManager.m_feedbackMsg"] = Msg("GARDEN_FEEDBACK_TITLE", "GARDEN_FEEDBACK"),
             // more screens
             ["GardenUpgradeManager.curItemCount"] = "3*", ["GardenUpgradeManager.needItemCount"] = "3*", ["PartyManager.m_groupButton"] = "10*",

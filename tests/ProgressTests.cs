@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13 missions and achievements, J14 gallery and affection, J15 garden.
+// J13 missions and achievements, J14 gallery and affection, J15 garden, J16 fusion rooms.
 public class ProgressTests
 {
     const int FLOWER = 105; // a FAV item worth 10 affection
@@ -268,5 +268,59 @@ public class ProgressTests
         game.Run("call GardenUpgradeManager OnClickUpgrade");
         Assert.True(game.WaitFor(() => Info().Level == 1 && ItemManager.Ins.GetItemAmount(401) == 0), "level 1");
         Assert.False(upgrade.btnUpgrade.isEnabled);
+    }
+
+    // The fusion panel shows each card's passive skill; the server stand-in's cards come without one
+    // (pskill 0, no such index), so cards 1 and 2 take index 1 here.
+    static void Passives()
+    {
+        var cards = CardManager.Ins.GetCards();
+        for (int i = 0; i < cards.Count; i++) if (cards[i].id <= 2) { var k = cards[i]; k.pskill = 1; cards[i] = k; }
+    }
+
+    [Fact]
+    public void FusionStartsFinishesAndItsRoomFrees()
+    {
+        using var game = NewPlayer("Rex");
+        var rooms = GameHost.Find<RoomManager>();
+        var combine = GameHost.Find<CombineManager>();
+        // No room yet: the first slot buys one (5 shop coins).
+        rooms.m_units[0].OnClickBtn();
+        TapAccept();
+        Assert.True(game.WaitFor(() => UserProfileManager.Ins.RoomSize == 1 && UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == 5), "room bought");
+
+        Passives();
+        rooms.m_units[0].OnClickBtn();
+        Assert.True(rooms.m_combineObj.activeSelf);
+        combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(1));
+        combine.OnClickRightCardReturn(CardManager.Ins.GetCard(2));
+        // Without the percentage item nothing is sent.
+        Assert.False(combine.m_btnStart.isEnabled);
+        combine.OnClickStart();
+        game.Frames(1);
+        Assert.Empty(TempDataManager.Ins.m_rooms);
+
+        Give(108, 1);
+        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(108) == 1));
+        rooms.m_units[0].OnClickBtn();
+        combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(1));
+        combine.OnClickRightCardReturn(CardManager.Ins.GetCard(2));
+        combine.OnClickParamValueReturn(108);
+        Assert.Equal(1000, combine.m_cost.Number);
+        Assert.True(combine.m_btnStart.isEnabled);
+        combine.OnClickStart();
+        Assert.True(game.WaitFor(() => TempDataManager.Ins.m_rooms.Count == 1 && UserProfileManager.Ins.GetCoin(CoinDef.GAME) == 0), "fusion started");
+        Assert.True(game.WaitFor(() => (CardManager.Ins.GetCard(1).flag & 32) != 0 && ItemManager.Ins.GetItemAmount(108) == 0));
+        Assert.True(rooms.m_units[0].m_on.activeSelf);
+
+        // Review, then finish early for two shop coins.
+        Passives();
+        rooms.m_units[0].OnClickInfo();
+        Assert.True(combine.m_btnStart.isEnabled);
+        combine.OnClickStart();
+        TapAccept();
+        Assert.True(game.WaitFor(() => TempDataManager.Ins.m_rooms.Count == 0 && CardManager.Ins.GetCards().Exists(k => k.generation == 1)), "fusion taken");
+        Assert.DoesNotContain(CardManager.Ins.GetCards(), k => k.id == 1 || k.id == 2);
+        Assert.True(game.WaitFor(() => UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == 3 && !rooms.m_units[0].m_on.activeSelf));
     }
 }
