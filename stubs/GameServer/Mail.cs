@@ -23,7 +23,7 @@ static partial class Game
             int items = c.P.Ver[ITEM], param = c.P.Ver[PARAM];
             foreach (Gift g in gifts)
             {
-                if (!g.bCustom) made.AddRange(GiveGift(c.P, g.index[0]));
+                if (!g.bCustom) made.AddRange(GiveGift(c.P, g.index[0]).Select(k => CardReply(c.P, k)));
                 else for (int i = 0; i < g.type.Count; i++)
                     {
                         if (g.type[i] == C_COIN) AddCoin(c.P, g.index[i], g.count[i]);
@@ -31,7 +31,7 @@ static partial class Game
                         else for (int n = 0; n < g.count[i]; n++)
                                 if (g.type[i] == C_CARD) made.Add(CardReply(c.P, AddCard(c.P, g.index[i], 0).id));
                                 else if (g.type[i] == C_WEAPON) made.Add(WeaponReply(c.P, AddWeapon(c.P, g.index[i]).m_id));
-                                else if (g.type[i] == C_GIFT) made.AddRange(GiveGift(c.P, g.index[i]));
+                                else if (g.type[i] == C_GIFT) made.AddRange(GiveGift(c.P, g.index[i]).Select(k => CardReply(c.P, k)));
                     }
                 c.P.Gifts.Remove(g);
             }

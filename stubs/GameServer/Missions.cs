@@ -51,7 +51,7 @@ static partial class Game
             m.m_missionState = M_GETGIFT;
             c.P.Ver[MISSION]++;
             var replies = new List<Reply> { Ok("MissionGetGiftResponse", new { }), Ok("QuerySingleMissionResponse", new { m_mission = m, SVN = c.P.Ver[MISSION] }) };
-            replies.AddRange(GiveGift(c.P, (int)t["m_giftID"]));
+            replies.AddRange(GiveGift(c.P, (int)t["m_giftID"]).Select(k => CardReply(c.P, k)));
             replies.Add(Ok("SyncParamResponse", Param(c.P)));
             replies.Add(ItemAll(c.P));
             return Multi(replies.ToArray());

@@ -66,7 +66,7 @@ static partial class Game
                 case 2: if (Ap(p, out _) + n > MaxAP(p.Rank)) return fail; AddCoin(p, 3, n); break;
                 case 4: AddItem(p, value, count); replies.Add(ItemAll(p)); break;
                 case 5: for (int i = 0; i < count; i++) replies.Add(CardReply(p, AddCard(p, value, 0).id)); break;
-                case 6: for (int i = 0; i < count; i++) replies.AddRange(GiveGift(p, value)); break;
+                case 6: for (int i = 0; i < count; i++) replies.AddRange(GiveGift(p, value).Select(k => CardReply(p, k))); break;
                 default: return fail;
             }
             AddCoin(p, cost, -price);
@@ -109,7 +109,7 @@ static partial class Game
             }
             if (Template("GiftTemplate", gift) == null) return Multi(Ok("SignTakeResponse", new { success = false }), SignReply(p));
             var replies = new List<Reply>();
-            for (int k = 0; k < times; k++) replies.AddRange(GiveGift(p, gift));
+            for (int k = 0; k < times; k++) replies.AddRange(GiveGift(p, gift).Select(k => CardReply(p, k)));
             replies.InsertRange(0, new[] { Ok("SignTakeResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), SignReply(p) });
             if (Template("GiftTemplate", gift)["m_bind_items"]?.AsArray().Count > 0) replies.Add(ItemAll(p));
             return Multi(replies.ToArray());
