@@ -30,13 +30,14 @@ namespace Player
                 "UI Root=UIPanel: LoginUITrigger+Animator" },
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
-                "CardBagManager CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
+                "CardBagManager ~CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
                 "EnchantStoneBoardManager ShopManager VipManager DrawManager DrawAnimatorTrigger+Animator FriendManager ClanManager " +
                 "ClanCreateManager ClanHallManager ClanDonateManager GuildChatManager MailManager MissionUIManager GalleryManager " +
-                "FaithManager GardenManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
+                "FaithManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
                 "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
                 "MainUIAnimTrigger/TweenSync=TweenAlpha",
-                "UI Root/CardBagFilter" }, // J3: the one filter the card bag and the card panels share
+                "UI Root/CardBagFilter", // J3: the one filter the card bag and the card panels share
+                "UI Root/GardenPanel: GardenManager" }, // J15: the panel the garden's views show and hide (their parent's parent)
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam",
                 "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
@@ -104,9 +105,10 @@ namespace Player
             ["CardInfoManager.m_wpButtonName"] = "2*", ["CardInfoManager.m_wpButtonNameDes"] = "2*", ["CardInfoManager.m_wpItemPrefab"] = "~CardEquipItem",
             ["CardInfoManager.m_fromWpFit"] = "TweenAlpha", ["CardInfoManager.m_toWpFit"] = "TweenAlpha",
             ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = "7*",
-            ["CardInfoManager.m_glowItemPrefab"] = "~UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
+            ["CardInfoManager.m_glowItemPrefab"] = "UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
             ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
             ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
+            ["GardenUpgradeManager.UpgradeName"] = "2*", // (J15's page, read on every item change the card panels make)
             ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
             // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
             ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
@@ -142,6 +144,16 @@ namespace Player
             ["DrawManager.m_coindrawid"] = "1", ["DrawManager.m_msgNodes"] = "3*", ["DrawManager.m_btnPos"] = "2*", ["DrawManager.m_iconR4"] = "5*",
             ["DrawManager.m_iconR3"] = "5*", ["DrawManager.m_icons"] = "10*", ["DrawManager.m_icons_new"] = "10*", ["DrawManager.m_showPic"] = "6*",
             ["DrawManager.m_newObjs"] = "1*", ["DrawManager.m_ghostPrefab"] = "~DrawGhost", ["DrawManager.m_allInfoPrefab"] = "~CardAllInfo",
+            ["ShopManager.m_buySuccessMsg"] = Bill("SHOP", "BOUGHT"), ["ShopManager.m_buyNotEnoughMsg"] = Bill("SHOP", "LIMIT"), ["ShopManager.m_buyTargetFullMsg"] = Bill("SHOP", "FULL"),
+            ["ShopManager.m_buyItemFullMsg"] = Bill("SHOP", "BAG_FULL"), ["ShopManager.m_buyCardFullMsg"] = Bill("SHOP", "CARD_FULL"), ["ShopManager.m_buyVIP2CheckMsg"] = Bill("SHOP", "VIP_BUY"),
+            ["ShopManager.m_refreshSecretCheckMsg"] = Bill("SHOP", "REFRESH_FREE"), ["ShopManager.m_refreshSecretItemCheckMsg"] = Bill("SHOP", "REFRESH_ITEM"),
+            ["ShopManager.m_refreshSecretVIPCheckMsg"] = Bill("SHOP", "REFRESH_COIN"), ["ShopManager.m_refreshSecretNotEnoughMsg"] = Bill("SHOP", "REFRESH_NOT_ENOUGH"),
+            ["ShopManager.m_buyCashSuccessMsg"] = Bill("BILLING", "PAID"), ["ShopManager.m_buyCashFailMsg"] = Bill("BILLING", "UNPAID"),
+            ["BillingCenter.m_billingFailMsg"] = Bill("BILLING", "BILLING_FAIL"), ["BillingCenter.m_billingUnavailabeMsg"] = Bill("BILLING", "BILLING_UNAVAILABLE"),
+            ["BillingCenter.m_purchaseRetryMsg"] = Bill("BILLING", "BILLING_RETRY"), ["BillingCenter.m_purchaseRetryForceMsg"] = Bill("BILLING", "BILLING_RETRY"),
+            ["BillingCenter.m_billingTimeOutMsg"] = Bill("BILLING", "BILLING_TIMEOUT"), ["DrawManager.m_drawOneMsg"] = Bill("DRAW", "DRAW_ONE"),
+            ["DrawManager.m_drawTenMsg"] = Bill("DRAW", "DRAW_TEN"), ["DrawManager.m_drawFailNotEnoughMsg"] = Bill("DRAW", "DRAW_NOT_ENOUGH"), ["DrawManager.m_cardFullMsg"] = Bill("DRAW", "CARD_FULL"),
+            ["SignManager.m_takeSuccessMsg"] = Bill("SIGN", "SIGN_TAKEN"), ["SignManager.m_takeFailMsg"] = Bill("SIGN", "SIGN_FAIL"),
             // J10, J11: the clan screens and chat.
             ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderName"] = "3*", ["ClanDataManager.leaderSpriteName"] = "3*", ["ClanDataManager.inviteName"] = "4*",
             ["ClanManager.Prefab"] = "6*~",
@@ -153,10 +165,35 @@ namespace Player
             ["ClanHallManager.m_lvupLevel"] = "2*", ["ClanHallManager.m_lvupMemberMax"] = "2*", ["ClanHallManager.m_lvupMissionMax"] = "2*", ["ClanHallManager.m_lvupRouletteMax"] = "2*",
             ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
             ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
-            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput",
+            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "~", ["ClanGuildUnit.btnName"] = "3*", ["ClanGuildUnit.btnSpriteName"] = "3*",
             // J13, J14: a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
             ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
             ["MissionUIManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
+            ["GalleryManager.m_leftRight"] = "2*", ["GalleryManager.m_takefavMsg"] = Msg("FAV_TAKE_TITLE", "FAV_TAKE"),
+            ["GalleryUnit.raceNames"] = "[" + string.Join(",", new[] { "RACE_HUMAN", "RACE_GOD", "RACE_ELF" }.Select(k => Des("MainUI", k))) + "]",
+            ["FaithManager.m_tabs"] = "3*", ["FaithManager.m_plusAtk"] = "4*", ["FaithManager.m_minAtk"] = "4*", ["FaithManager.m_relationName"] = "2*",
+            ["FaithManager.m_paramDefName"] = "7*", ["FaithManager.m_stat"] = "7*", ["FaithManager.m_totalSlider"] = "4*", ["FaithManager.m_curTotal"] = "4*",
+            ["FaithManager.m_maxTotal"] = "4*", ["FaithManager.m_lvTotal"] = "4*", ["FaithManager.m_lvName"] = "4*", ["FaithManager.m_totalEffects"] = "16*",
+            ["FaithManager.m_faithItemPrefab"] = "~FaithItem", ["FaithManager.m_performLabel"] = "TweenAlpha",
+            ["FaithManager.m_favFullMsg"] = Msg("FAV_FULL_TITLE", "FAV_FULL"), ["FaithManager.m_faithGiveCheckMsg"] = Msg("FAV_GIVE_TITLE", "FAV_GIVE"),
+            // J15: the garden (three sites and the base house)
+            ["GardenManager.m_views"] = "3*", ["GardenManager.m_titles"] = "3*", ["GardenManager.m_curLevel"] = "3*", ["GardenManager.m_curExp"] = "3*",
+            ["GardenManager.m_maxExp"] = "3*", ["GardenManager.m_expBar"] = "3*", ["GardenManager.m_use"] = "3*", ["GardenManager.useSpriteName"] = "9*",
+            ["GardenManager.m_gardenUnitPrefab"] = "~GardenUnit", ["GardenUnit.btnLabelName"] = "6*", ["GardenUnit.btnLabelNameDes"] = "6*",
+            ["GardenUnit.needLabelName"] = "3*", ["GardenUnit.m_member"] = "4*", ["GardenUnit.m_timeLabelObj"] = "2*",
+            ["GardenManager.m_gropCheckMsg"] = Msg("GARDEN_CROP_TITLE", "GARDEN_CROP"), ["GardenManager.m_gainVIPCheckMsg"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_GAIN_VIP"),
+            ["GardenManager.m_gainSuccessMsg"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_GAIN"), ["GardenManager.m_gainFailMsg"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_GAIN_FAIL"),
+            ["GardenManager.m_resetCheckMsg"] = Msg("GARDEN_RESET_TITLE", "GARDEN_RESET"), ["GardenManager.m_resetFreeCheckMsg"] = Msg("GARDEN_RESET_TITLE", "GARDEN_RESET_FREE"),
+            ["GardenManager.m_gainVIPCoinNotEnough"] = Msg("GARDEN_GAIN_TITLE", "NOT_ENOUGH"), ["GardenManager.m_gainVIPLVNotEnough"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_VIP_LOW"),
+            ["GardenUpgradeManager.UpgradeName"] = "2*", ["GardenUpgradeManager.m_mapBtn"] = "4*", ["GardenUpgradeManager.m_mapLabelObj"] = "4*",
+            ["GardenUpgradeManager.buildTitleObj"] = "3*", ["GardenUpgradeManager.feedbackObj"] = "3*", ["GardenUpgradeManager.feedbackTime"] = "3*",
+            // J16: fusion rooms (three rooms) and the fusion panel
+            ["RoomManager.m_units"] = "3*", ["RoomManager.btnLabelName"] = "4*", ["RoomManager.m_buySlotMsg"] = Msg("ROOM_EXPAND_TITLE", "ROOM_EXPAND"),
+            ["RoomManager.m_finishCostMsg"] = Msg("ROOM_FINISH_TITLE", "ROOM_FINISH"), ["RoomManager.m_getCardMsg"] = Msg("ROOM_TAKE_TITLE", "ROOM_TAKE"),
+            ["CombineManager.m_cardIcons"] = "2*", ["CombineManager.m_itemIcons"] = "5*", ["CombineManager.m_leftStats"] = "8*", ["CombineManager.m_rightStats"] = "8*",
+            ["CombineManager.m_leftNameRaceAndPassive"] = "3*", ["CombineManager.m_rightNameRaceAndPassive"] = "3*", ["CombineManager.m_leftLockObj"] = "9*",
+            ["CombineManager.m_rightLockObj"] = "9*", ["CombineManager.m_pcts"] = "2*", ["CombineManager.btnLabelName"] = "3*",
+            ["GardenUpgradeManager.m_upgradeFullMsg"] = Msg("GARDEN_UP_TITLE", "GARDEN_UP_FULL"), ["GardenUpgradeManager.m_feedbackMsg"] = Msg("GARDEN_FEEDBACK_TITLE", "GARDEN_FEEDBACK"),
             // more screens
             ["GardenUpgradeManager.curItemCount"] = "3*", ["GardenUpgradeManager.needItemCount"] = "3*", ["PartyManager.m_groupButton"] = "10*",
             ["PartyManager.m_onSpriteName"] = "2*", ["PartyManager.m_offSpriteName"] = "2*", ["PartyManager.m_groupMask"] = "5*",
@@ -165,6 +202,7 @@ namespace Player
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
+        static string Bill(string title, string content) { return "{\"title\":" + Des("Billing", title) + ",\"content\":" + Des("Billing", content) + "}"; } // J7/J8
         static string Msg(string title, string content) { return "{\"title\":" + Des("SystemMsg", title) + ",\"content\":" + Des("SystemMsg", content) + "}"; }
         static readonly System.Text.Json.JsonSerializerOptions JsonValue = new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
@@ -267,12 +305,15 @@ namespace Player
                 entry = entry.Substring(slash + 1);
                 if (parent == null) return null;
             }
+            bool off = entry.StartsWith("~"); // "~entry": kept inactive, as its page is in the scene until it opens
+            entry = entry.TrimStart('~');
             int eq = entry.IndexOf('=');
             var names = entry.Substring(eq + 1).Split('+');
             var types = names.Select(n => FindType(n) ?? Missing(n)).Where(t => t != null).ToList();
             if (types.Count == 0 && !always) return null;
             var go = new GameObject(eq > 0 ? entry.Substring(0, eq) : names[0]);
             if (parent != null) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
+            if (off) go.SetActive(false);
             built.Add(go);
             foreach (var t in types) Add(go, t, made);
             return go;
@@ -318,7 +359,7 @@ namespace Player
 
         static bool Plain(Type t)
         {
-            return t.IsClass && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+            return (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
                 && (t.Assembly == typeof(GameObject).Assembly || t.Assembly.GetName().Name == "Game");
         }
 
@@ -342,7 +383,7 @@ namespace Player
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? New(e, owner, chain) ?? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
                     var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
                     v = l;
@@ -355,7 +396,7 @@ namespace Player
         // A serializable class's new object, its fields filled the same way.
         static object New(Type t, Component owner, Type[] chain)
         {
-            if (!Plain(t) || chain.Contains(t) || t.GetConstructor(Type.EmptyTypes) == null) return null;
+            if (!Plain(t) || chain.Contains(t) || t.IsClass && t.GetConstructor(Type.EmptyTypes) == null) return null;
             var v = Activator.CreateInstance(t);
             Fill(v, owner, chain.Append(t).ToArray());
             return v;

@@ -33,13 +33,14 @@ static partial class Game
             Player p = c.P;
             ShopCount(p);
             int item = Templates("ItemTemplate").Values.FirstOrDefault(t => EnumOf(t["m_itemType"], ItemTypes) == FREE_REFRESH && (int?)t["value"] == SHOP_COIN)?["m_id"]?.GetValue<int>() ?? 0;
-            if (p.SecretRefresh < FREE_REFRESHES) { }
-            else if (p.Items.GetValueOrDefault(item) > 0) AddItem(p, item, -1);
+            bool ticket = p.SecretRefresh >= FREE_REFRESHES && p.Items.GetValueOrDefault(item) > 0;
+            if (ticket) AddItem(p, item, -1);
+            else if (p.SecretRefresh < FREE_REFRESHES) { }
             else if (p.Coin["ShopCoin"] >= REFRESH_COST) AddCoin(p, SHOP_COIN, -REFRESH_COST);
             else return ShopCount(p);
             p.SecretRefresh++;
             NewSecret(p);
-            return Multi(ShopCount(p), ItemAll(p), Ok("SyncParamResponse", Param(p)));
+            return ticket ? Multi(ShopCount(p), Ok("SyncParamResponse", Param(p)), ItemAll(p)) : Multi(ShopCount(p), Ok("SyncParamResponse", Param(p)));
         });
         On("ShopRequest", c =>
         {
@@ -63,14 +64,14 @@ static partial class Game
                 case 0: AddCoin(p, SHOP_COIN, n); break;
                 case 1: AddCoin(p, 1, n); break;
                 case 2: if (Ap(p, out _) + n > MaxAP(p.Rank)) return fail; AddCoin(p, 3, n); break;
-                case 4: AddItem(p, value, count); break;
+                case 4: AddItem(p, value, count); replies.Add(ItemAll(p)); break;
                 case 5: for (int i = 0; i < count; i++) replies.Add(CardReply(p, AddCard(p, value, 0).id)); break;
                 case 6: for (int i = 0; i < count; i++) replies.AddRange(GiveGift(p, value).Select(k => CardReply(p, k))); break;
                 default: return fail;
             }
             AddCoin(p, cost, -price);
             p.ShopCounts[id] = p.ShopCounts.GetValueOrDefault(id) + count;
-            replies.InsertRange(0, new[] { Ok("ShopResponse", new { success = true }), ShopCount(p), ItemAll(p), Ok("SyncParamResponse", Param(p)) });
+            replies.InsertRange(0, new[] { Ok("ShopResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), ShopCount(p) });
             return Multi(replies.ToArray());
         });
 
@@ -107,10 +108,10 @@ static partial class Game
                     break;
             }
             if (Template("GiftTemplate", gift) == null) return Multi(Ok("SignTakeResponse", new { success = false }), SignReply(p));
-            var replies = new List<Reply> { Ok("SignTakeResponse", new { success = true }), SignReply(p) };
-            for (int k = 0; k < times; k++) replies.AddRange(GiveGift(p, gift).Select(id => CardReply(p, id)));
-            replies.Add(ItemAll(p));
-            replies.Add(Ok("SyncParamResponse", Param(p)));
+            var replies = new List<Reply>();
+            for (int k = 0; k < times; k++) replies.AddRange(GiveGift(p, gift).Select(k => CardReply(p, k)));
+            replies.InsertRange(0, new[] { Ok("SignTakeResponse", new { success = true }), Ok("SyncParamResponse", Param(p)), SignReply(p) });
+            if (Template("GiftTemplate", gift)["m_bind_items"]?.AsArray().Count > 0) replies.Add(ItemAll(p));
             return Multi(replies.ToArray());
         });
 
@@ -137,7 +138,7 @@ static partial class Game
             return new { curCash = c.P.Coin["ShopCoin"], billingCode = code, msg = "" };
         });
         // Polled after a purchase: an open order is still unpaid.
-        On("CheckBilling2OkRequest", c => Ok("CheckBillingOkResponse", new { billingCode = c.P.Orders.Count > 0 ? BILLING_CANCEL : BILLING_NO_ORDER }));
+        On("CheckBilling2OkRequest", c => Ok("BillingCheckResponse", new { billingCode = c.P.Orders.Count > 0 ? BILLING_CANCEL : BILLING_NO_ORDER }));
     }
 
     // The extra daily buys a row's m_vipLimit gives at the player's VIP (GameConfig ShopVipLimit).
@@ -185,7 +186,7 @@ static partial class Game
         return Ok("QuerySignResponse", new
         {
             continueSign = p.ContinueSign, continueTake = p.ContinueTake, monthSign = p.MonthSign, monthTake = p.MonthTake,
-            advanceTake = p.AdvanceTake, oncardTake = p.OnCardTake, vipTake = p.VipTake, kp = p.Coin["KP"]
+            advanceTake = p.AdvanceTake, oncardTake = p.OnCardTake, vipTake = p.VipTake, kp = KpTaken(p)
         });
     }
 }
