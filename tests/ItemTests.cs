@@ -2,32 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // J5: item bag; J6: weapons and enchant stones.
-public class ItemTests : IDisposable
+public class ItemTests
 {
-    // A new session in this process: the response dispatcher's statics start over as in a new process.
-    static void Fresh()
-    {
-        const System.Reflection.BindingFlags S = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
-        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
-        ((System.Collections.IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
-        ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
-    }
-
-    // A new player under a sign-in name of its own.
-    static GameHost Join(string a_nick)
-    {
-        Fresh();
-        FenvaVel.ObraRo.SignInName = a_nick + Guid.NewGuid().ToString("N").Substring(0, 6);
-        return new GameHost(a_nick);
-    }
-
-    // The next test starts as in a new process, with the default sign-in name.
-    public void Dispose()
-    {
-        Fresh();
-        FenvaVel.ObraRo.SignInName = "player";
-    }
-
     // A test's own call putting items (item, count), a weapon (weapon) or a stone (stone, value) in
     // this player's record; then the lists are fetched as the version sync would.
     static string Give(params string[] kv)
@@ -76,7 +52,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void ItemBagListsUsesSellsAndExpands()
     {
-        using var game = Join("Ivy");
+        using var game = new GameHost("Ivy");
         Give("item", "101", "count", "3");
         Give("item", "201", "count", "2");
         Fetch(game);
@@ -105,7 +81,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void BoxWithoutItsKeyWarnsAndSendsNothing()
     {
-        using var game = Join("Jo");
+        using var game = new GameHost("Jo");
         Give("item", "102");
         Fetch(game);
         game.Run("call BagManager OnUse 0");
@@ -118,7 +94,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void BoxWithItsKeyGivesItsGift()
     {
-        using var game = Join("Kim");
+        using var game = new GameHost("Kim");
         Give("item", "102");
         Give("item", "103", "count", "2");
         Fetch(game);
@@ -133,7 +109,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void PiecesBecomeACardAndAWeapon()
     {
-        using var game = Join("Lu");
+        using var game = new GameHost("Lu");
         Give("item", "501", "count", "10");
         Give("item", "502", "count", "6");
         Fetch(game);
@@ -152,7 +128,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void FreeStonesAreListedAndSold()
     {
-        using var game = Join("Mo");
+        using var game = new GameHost("Mo");
         Give("stone", "1", "value", "12");
         Fetch(game);
         var bag = GameHost.Find<BagManager>();
@@ -171,7 +147,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void WeaponBagListsRegistersSellsAndExpands()
     {
-        using var game = Join("Ned");
+        using var game = new GameHost("Ned");
         Give("weapon", "1");
         int two = int.Parse(Give("weapon", "2"));
         Fetch(game);
@@ -198,7 +174,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void CutGivesIronByStarAndStrongStonesBySharkTime()
     {
-        using var game = Join("Oz");
+        using var game = new GameHost("Oz");
         int one = int.Parse(Give("weapon", "1")), two = int.Parse(Give("weapon", "2"));
         Give("item", "301", "count", "6");
         Fetch(game);
@@ -224,7 +200,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void StrengthenFillsSharkTimeThenEvolve()
     {
-        using var game = Join("Pia");
+        using var game = new GameHost("Pia");
         int id = int.Parse(Give("weapon", "1"));
         Give("item", "301", "count", "12");
         Fetch(game);
@@ -255,7 +231,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void EnchantNeedsASlotThenSetsTheStone()
     {
-        using var game = Join("Quin");
+        using var game = new GameHost("Quin");
         int id = int.Parse(Give("weapon", "2")), stone = int.Parse(Give("stone", "1", "value", "12"));
         Fetch(game);
         int hp = Weapon(id).HP, gold = Coin(CoinDef.GAME);
@@ -280,7 +256,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void ChecksumsMatchTheClientsOwn()
     {
-        using var game = Join("Rex");
+        using var game = new GameHost("Rex");
         Give("weapon", "2");
         Give("stone", "1", "value", "7", "count", "2");
         Give("item", "101", "count", "2");
