@@ -13,14 +13,8 @@ public class ItemTests
         return GameHost.Post("test/give", form);
     }
 
-    // Other jobs' screens listening to these lists are taken off them, so a fault of theirs cannot
-    // stop the response dispatcher in these tests.
     static void Fetch(GameHost game)
     {
-        var call = typeof(EventDelegate).GetField("mCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        var mine = new[] { typeof(BagManager), typeof(WeaponBagManager), typeof(EnchantStoneBoardManager), typeof(MainUIManager) };
-        foreach (var list in new[] { ItemManager.Ins.onQueryItem, UserProfileManager.Ins.onSyncParam, WeaponManager.Ins.onQueryWeapon, EnchantStoneManager.Ins.onQueryEnchantStone, CardManager.Ins.onQueryCard })
-            list.RemoveAll(d => ((object)d.target ?? ((Delegate)call.GetValue(d))?.Target) is Component c && !mine.Contains(c.GetType()));
         UnityWebRequest.Instance.Post(new QueryItemAllRequest());
         UnityWebRequest.Instance.Post(new QueryWeaponAllRequest());
         UnityWebRequest.Instance.Post(new QueryEnchantStoneAllRequest());
