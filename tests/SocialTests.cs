@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,28 +5,13 @@ using Xunit;
 // turn, and the lists show what the server held at the login.
 public class SocialTests : IDisposable
 {
-    // A new session in this process: the response dispatcher's statics (its loop flag, the
-    // handlers and answers of the last session's objects) start over, as in a new process.
-    static void Fresh()
-    {
-        const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
-        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
-        ((IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
-        ((IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
-    }
-
     // The next test starts as in a new process, with the default sign-in name.
-    public void Dispose()
-    {
-        Fresh();
-        FenvaVel.ObraRo.SignInName = "player";
-    }
+    public void Dispose() { FenvaVel.ObraRo.SignInName = "player"; }
 
     // Signs a player in under a sign-in name: with a nickname a new player registers, without
     // one a known player logs in again.
     static GameHost Join(string a_signIn, string a_nick = null)
     {
-        Fresh();
         FenvaVel.ObraRo.SignInName = a_signIn;
         if (a_nick != null) return new GameHost(a_nick);
         var game = new GameHost();
