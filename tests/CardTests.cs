@@ -4,6 +4,18 @@ using Xunit;
 // J3: card bag; J4: card details and training.
 public class CardTests
 {
+    // A new player in this process: the response dispatcher's statics start over (as in a new
+    // process) and the platform signs in a new name.
+    static GameHost Join(string a_nick)
+    {
+        const System.Reflection.BindingFlags S = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
+        ((System.Collections.IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
+        ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
+        FenvaVel.ObraRo.SignInName = a_nick + Guid.NewGuid().ToString("N").Substring(0, 6);
+        return new GameHost(a_nick);
+    }
+
     // A test's own call putting items in this player's bag, then the item list fetched.
     static void Give(GameHost game, int a_item, int a_count)
     {
@@ -42,7 +54,7 @@ public class CardTests
     [Fact]
     public void CardBagListsSortsFiltersLocksSellsAndExpands()
     {
-        using var game = new GameHost("Cara");
+        using var game = Join("Cara");
         NoGardenPage(game);
         var bag = GameHost.Find<CardBagManager>();
         Assert.Equal(3, bag.ReuseViews[0].Count);
@@ -84,7 +96,7 @@ public class CardTests
     [Fact]
     public void ExpandingWithoutShopCoinsWarnsAndSendsNothing()
     {
-        using var game = new GameHost("Dan");
+        using var game = Join("Dan");
         var bag = GameHost.Find<CardBagManager>();
         for (int i = 0; i < 2; i++)
         {
@@ -105,7 +117,7 @@ public class CardTests
     [Fact]
     public void CardTrainingRaisesEachStatTheServerGrants()
     {
-        using var game = new GameHost("Eve");
+        using var game = Join("Eve");
         NoGardenPage(game);
         var info = GameHost.Find<CardInfoManager>();
         // The card's training page opens (the animator's part: its object comes on).
@@ -172,7 +184,7 @@ public class CardTests
     [Fact]
     public void SkillUpAboveTheRankWarnsAndSendsNothing()
     {
-        using var game = new GameHost("Fay");
+        using var game = Join("Fay");
         game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 1\ncall CardBagManager OnFuncSkillUpClick\ncall CardInfoManager OnSkillUpClick");
         game.Frames(1);
         Assert.True(Warned());
@@ -183,7 +195,7 @@ public class CardTests
     [Fact]
     public void TheServerRefusesTrainingBeyondItsNeeds()
     {
-        using var game = new GameHost("Gus");
+        using var game = Join("Gus");
         // Rank up below the exp cap, exp beyond it, glow on a closed slot: nothing changes.
         UnityWebRequest.Instance.Post(new CardRankUpRequest { ID = 1 });
         UnityWebRequest.Instance.Post(new CardAddexpRequest { ID = 1, Amount = 101 });
