@@ -182,6 +182,26 @@ public class CardTests
     }
 
     [Fact]
+    public void WeaponExchangeMovesAWeaponBetweenCards()
+    {
+        using var game = Join("Hal");
+        int wp = int.Parse(GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = UserProfileManager.Ins.Account, ["weapon"] = "1" }));
+        UnityWebRequest.Instance.Post(new QueryWeaponAllRequest());
+        game.Frames(1);
+        int hp = Card(1).GetCharAttr().TotalAbility.Param[0];
+        game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 1\ncall CardBagManager OnFuncEqClick\ncall CardInfoManager.gameObject SetActive true");
+        game.Run("call CardInfoManager OnEquipClick " + wp + "\ncall CardInfoManager OnEquipChangeClick");
+        Assert.True(game.WaitFor(() => Card(1).eqs.Length == 1 && WeaponManager.Ins.GetWeapon(wp).m_usecard == 1));
+        game.Frames(0.5);
+        Assert.Equal(hp + 100, Card(1).GetCharAttr().TotalAbility.Param[0]);
+
+        // On another card it comes off the first one.
+        game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 2\ncall CardBagManager OnFuncEqClick");
+        game.Run("call CardInfoManager OnEquipClick " + wp + "\ncall CardInfoManager OnEquipChangeClick");
+        Assert.True(game.WaitFor(() => Card(2).eqs.Length == 1 && Card(1).eqs.Length == 0 && WeaponManager.Ins.GetWeapon(wp).m_usecard == 2));
+    }
+
+    [Fact]
     public void SkillUpAboveTheRankWarnsAndSendsNothing()
     {
         using var game = Join("Fay");

@@ -1,7 +1,8 @@
 // J4: card training: add exp, rank up, skill up, passive skill up, plus, refresh and its choice,
-// glow. Each checks its needs against the record and GameConfig as the client's panels show them
-// (CardRankUpGap/Cost/Need, CardSkillUpCost/Need, CardPSk*, CardPlus*, CardGlowTemplate), pays,
-// changes the card and answers with the card as it now is, the items and the parameters.
+// glow, weapon exchange (weapons are J6's record, Weapons.cs). Each checks its needs against the
+// record and GameConfig as the client's panels show them (CardRankUpGap/Cost/Need,
+// CardSkillUpCost/Need, CardPSk*, CardPlus*, CardGlowTemplate), pays, changes the card and answers
+// with the card as it now is, the items and the parameters.
 // Items are found in ItemTemplate by type and value, as the client finds them.
 using System.Text.Json.Nodes;
 
@@ -126,6 +127,24 @@ static partial class Game
             AddCoin(c.P, 1, -cost);
             c.P.Ver[CARD]++;
             return Multi(CardReply(c.P, k.id), Ok("SyncParamResponse", Param(c.P)));
+        });
+        // weaponid -1 takes the card's weapon off; else a weapon no other card holds goes on the
+        // card (its old one comes off). Answered with the card, each weapon and card changed.
+        On("WeaponExchangeRequest", c =>
+        {
+            Card k = c.P.Cards.Find(x => x.id == c.I("cardid"));
+            int id = c.I("weaponid");
+            Weapon w = c.P.Weapons.Find(x => x.m_id == id), old = k == null || k.eqs.Length == 0 ? null : c.P.Weapons.Find(x => x.m_id == k.eqs[0]);
+            if (k == null || (id != -1 && (w == null || (w.m_usecard != -1 && w.m_usecard != k.id))))
+                return Ok("WeaponExchangeResponse", new { success = false });
+            if (old != null) old.m_usecard = -1;
+            if (w != null) w.m_usecard = k.id;
+            k.eqs = w == null ? new int[0] : new[] { w.m_id };
+            c.P.Ver[CARD]++;
+            c.P.Ver[WEAPON]++;
+            var replies = new List<Reply> { Ok("WeaponExchangeResponse", new { success = true }), CardReply(c.P, k.id) };
+            replies.AddRange(new[] { old, w }.Where(x => x != null).Distinct().Select(x => WeaponReply(c.P, x.m_id)));
+            return Multi(replies.ToArray());
         });
     }
 
