@@ -202,6 +202,28 @@ public class CardTests
     }
 
     [Fact]
+    public void CardSyncAgreesWithTheServersChecksums()
+    {
+        using var game = Join("Ida");
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            // The version check after the first sync asks only for the checksums, which match.
+            UnityWebRequest.Instance.Post(new SyncVerRequest());
+            game.Frames(2);
+        }
+        finally { Console.SetOut(console); }
+        Assert.Contains("QueryCardCheckSumResponse", log.ToString());
+        Assert.Contains("QueryFavCheckSumResponse", log.ToString());
+        Assert.DoesNotContain("QueryCardAllRequest", log.ToString());
+        Assert.DoesNotContain("QueryFavAllRequest", log.ToString());
+        Assert.True(CardManager.Ins.IsSync);
+        Assert.Equal(3, CardManager.Ins.GetGallerys().Count);
+    }
+
+    [Fact]
     public void SkillUpAboveTheRankWarnsAndSendsNothing()
     {
         using var game = Join("Fay");
