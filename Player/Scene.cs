@@ -89,6 +89,7 @@ namespace Player
             ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*",
             // J3/J4: the card bag (its sort menu: a toggle, then one button per sort method) and the card training panels.
             ["CardBagManager.SortCount"] = "14", ["CardBagManager.SortPrefab"] = "~UIButton+UISprite+Animator/Arrow=UISprite,0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton,5=UIButton,6=UIButton,7=UIButton,8=UIButton,9=UIButton,10=UIButton,11=UIButton,12=UIButton,13=UIButton",
+            ["CardBagManager.m_expandCardNotEnoughMsg"] = Msg("ERROR", "NOT_ENOUGH"), ["CardBagManager.m_expandCardLimitMsg"] = Msg("ERROR", "FULL"),
             ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
             ["CardBagManager.m_functionLevel"] = "3*", ["CardBagManager.m_functionPlus"] = "3*", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units",
             ["CardUnit.stars"] = "6*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",

@@ -15,14 +15,14 @@ static partial class Game
             c.P.Ver[CARD]++;
             return CardReply(c.P, card.id);
         });
-        // Pays the Soul price of each card (by generation, else by the template's InBorn), and
+        // Pays the Soul price of each card no team, lock or weapon holds (Free, CardTraining.cs) (by generation, else by the template's InBorn), and
         // answers the sale, each removed card and the new parameters.
         On("SellCardRequest", c =>
         {
             List<int> ids = c.L("list");
             if (Secret(c, "verify") != ids.Count.ToString()) return Error(8, "verify mismatch");
             var cards = ids.Distinct().Select(id => c.P.Cards.Find(k => k.id == id)).ToList();
-            if (ids.Count == 0 || cards.Any(k => k == null || (k.flag & BUSY) != 0 || k.id == c.P.UseCard || (k.eqs.Length > 0 && k.eqs[0] > 0)))
+            if (ids.Count == 0 || cards.Any(k => !Free(c.P, k, null)))
                 return Error(9, "a card cannot be sold");
             List<int> byGen = ConfigList("CardSellSoulByGeneration", 100), byInborn = ConfigList("CardSellSoulByInborn", 100);
             int soul = cards.Sum(k => k.generation > 0 ? At(byGen, k.generation) : At(byInborn, (int?)Template("PlayerTemplate", k.template)?["m_InBorn"] ?? 0));
