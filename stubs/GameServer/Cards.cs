@@ -15,8 +15,9 @@ static partial class Game
             c.P.Ver[CARD]++;
             return CardReply(c.P, card.id);
         });
-        // Pays the Soul price of each card no team, lock or weapon holds (Free, CardTraining.cs) (by generation, else by the template's InBorn), and
-        // answers the sale, each removed card and the new parameters.
+        // Pays the Soul price of each card (by generation, else by the template's InBorn) that no
+        // team, lock or weapon holds (Free, in CardTraining.cs), and answers the sale, each removed
+        // card and the new parameters.
         On("SellCardRequest", c =>
         {
             List<int> ids = c.L("list");
