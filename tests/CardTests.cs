@@ -4,18 +4,6 @@ using Xunit;
 // J3: card bag; J4: card details and training.
 public class CardTests
 {
-    // A new player in this process: the response dispatcher's statics start over (as in a new
-    // process) and the platform signs in a new name.
-    static GameHost Join(string a_nick)
-    {
-        const System.Reflection.BindingFlags S = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
-        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
-        ((System.Collections.IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
-        ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
-        FenvaVel.ObraRo.SignInName = a_nick + Guid.NewGuid().ToString("N").Substring(0, 6);
-        return new GameHost(a_nick);
-    }
-
     // A test's own call putting items in this player's bag, then the item list fetched.
     static void Give(GameHost game, int a_item, int a_count)
     {
@@ -54,7 +42,7 @@ public class CardTests
     [Fact]
     public void CardBagListsSortsFiltersLocksSellsAndExpands()
     {
-        using var game = Join("Cara");
+        using var game = new GameHost("Cara");
         NoGardenPage(game);
         var bag = GameHost.Find<CardBagManager>();
         Assert.Equal(3, bag.ReuseViews[0].Count);
@@ -96,7 +84,7 @@ public class CardTests
     [Fact]
     public void ExpandingWithoutShopCoinsWarnsAndSendsNothing()
     {
-        using var game = Join("Dan");
+        using var game = new GameHost("Dan");
         var bag = GameHost.Find<CardBagManager>();
         for (int i = 0; i < 2; i++)
         {
@@ -117,7 +105,7 @@ public class CardTests
     [Fact]
     public void CardTrainingRaisesEachStatTheServerGrants()
     {
-        using var game = Join("Eve");
+        using var game = new GameHost("Eve");
         NoGardenPage(game);
         var info = GameHost.Find<CardInfoManager>();
         // The card's training page opens (the animator's part: its object comes on).
@@ -178,13 +166,17 @@ public class CardTests
         game.Run("call CardInfoManager OnPSkillUpClickSure");
         Assert.True(game.WaitFor(() => Card(1).generation == 1 && !CardManager.Ins.ExistCard(5)));
         Assert.Equal(5000, Coin(CoinDef.GAME));
+        // The card's pages show its stats as they now are (glow, plus and level included).
+        int total = Card(1).GetCharAttr().TotalAbility.Param[0];
+        Assert.Equal(total, info.m_train_from_stat[0].Number);
+        Assert.Equal(total, info.m_panels[0].GetComponent<CardAllInfo>().m_stat[0].Number);
         Assert.DoesNotContain(ItemManager.Ins.GetItems(), x => x.template == 203);
     }
 
     [Fact]
     public void WeaponExchangeMovesAWeaponBetweenCards()
     {
-        using var game = Join("Hal");
+        using var game = new GameHost("Hal");
         int wp = int.Parse(GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = UserProfileManager.Ins.Account, ["weapon"] = "1" }));
         UnityWebRequest.Instance.Post(new QueryWeaponAllRequest());
         game.Frames(1);
@@ -204,7 +196,7 @@ public class CardTests
     [Fact]
     public void CardSyncAgreesWithTheServersChecksums()
     {
-        using var game = Join("Ida");
+        using var game = new GameHost("Ida");
         var log = new StringWriter();
         var console = Console.Out;
         Console.SetOut(log);
@@ -226,7 +218,7 @@ public class CardTests
     [Fact]
     public void SkillUpAboveTheRankWarnsAndSendsNothing()
     {
-        using var game = Join("Fay");
+        using var game = new GameHost("Fay");
         game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 1\ncall CardBagManager OnFuncSkillUpClick\ncall CardInfoManager OnSkillUpClick");
         game.Frames(1);
         Assert.True(Warned());
@@ -237,7 +229,7 @@ public class CardTests
     [Fact]
     public void TheServerRefusesTrainingBeyondItsNeeds()
     {
-        using var game = Join("Gus");
+        using var game = new GameHost("Gus");
         // Rank up below the exp cap, exp beyond it, glow on a closed slot: nothing changes.
         UnityWebRequest.Instance.Post(new CardRankUpRequest { ID = 1 });
         UnityWebRequest.Instance.Post(new CardAddexpRequest { ID = 1, Amount = 101 });
