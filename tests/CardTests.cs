@@ -130,7 +130,7 @@ public class CardTests
         Use(game, 204, 1);
         Give(game, 201, 1);
         Give(game, 202, 1);
-        Give(game, 203, 2);
+        Give(game, 203, 3);
         Give(game, 501, 20);
         Use(game, 501, 2);
         Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == 10000 && CardManager.Ins.GetCards().Count == 5));
@@ -154,6 +154,12 @@ public class CardTests
         game.Frames(0.5);
         int rolled = Card(1).lstat[0] / Define.CARD_REFRESH_MASK;
         game.Run("call CardInfoManager OnRefreshAcceptSure");
+        Assert.True(game.WaitFor(() => Card(1).lstat[0] == rolled * Define.CARD_REFRESH_MASK + rolled));
+        game.Frames(0.5);
+        // A second roll turned down: the kept points come back.
+        game.Run("call CardInfoManager OnRefreshClick");
+        Assert.True(game.WaitFor(() => Card(1).lstat.Any(v => v / Define.CARD_REFRESH_MASK != v % Define.CARD_REFRESH_MASK)));
+        game.Run("call CardInfoManager OnRefreshCancelSure");
         Assert.True(game.WaitFor(() => Card(1).lstat[0] == rolled * Define.CARD_REFRESH_MASK + rolled));
         game.Frames(0.5);
 
