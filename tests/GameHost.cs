@@ -149,6 +149,7 @@ public sealed class GameHost : IDisposable
 
     public void Dispose()
     {
+        FenvaVel.ObraRo.SignInName = "player";
         EngineLoop.Reset();
         try { Directory.Delete(Data, true); } catch (IOException) { }
     }
