@@ -121,7 +121,7 @@ static partial class Game
 
     static Card AddCard(Player p, int template, int attribute)
     {
-        var card = new Card { id = p.NextId++, template = template, attribute = attribute };
+        var card = new Card { id = p.NextId++, template = template, attribute = attribute, pskill = 1 }; // a new card's passive skill: the first passive index
         p.Cards.Add(card);
         p.Ver[CARD]++;
         return card;
