@@ -54,6 +54,8 @@ namespace Player
             // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
+            // J8: the draw's animator steps.
+            ["DrawManager.m_drawone"] = "DrawAnimatorTrigger.OpenDrawOne", ["DrawManager.m_drawten"] = "DrawAnimatorTrigger.OpenDrawTen", ["DrawManager.m_drawagain"] = "DrawAnimatorTrigger.DrawAgain",
             ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
         };
 

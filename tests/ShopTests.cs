@@ -172,12 +172,16 @@ public class ShopTests
         game.Run("call DrawManager CoinDraw\ncall DrawManager SetDrawOne");
         Assert.Equal("Draw one card for 5 gems?", Box.LineText1);
         Yes();
+        var anim = GameHost.Find<DrawAnimatorTrigger>().m_anim;
+        Assert.Equal((int)DrawAnimatorTrigger.UIPage.DRAWONEMSG, anim.GetInteger("UIPage"));
         Assert.True(game.WaitFor(() => CardManager.Ins.GetCards().Count == 4));
         var card = CardManager.Ins.GetCards()[3];
         var draw = GameHost.Find<DrawManager>();
         Assert.Equal(5, Coin(CoinDef.SHOP));
         Assert.True(game.WaitFor(() => draw.m_haveCoin.Number == 5));
         Assert.True(game.WaitFor(() => draw.m_icons[0].GetComponent<UISprite>().spriteName == card.GetPlayerTemplate().m_iconImage.ToString()));
+        game.Run("call DrawManager NextEffectProcess");
+        Assert.Equal(22, anim.GetInteger("EffectProcess"));
     }
 
     [Fact]
