@@ -85,6 +85,7 @@ public class ShopTests
         using var game = NewPlayer();
         Assert.Equal(2, TempDataManager.Ins.m_secretUnit.Count);
         var shop = GameHost.Find<ShopManager>();
+        Assert.Equal(2, shop.ReuseViews[1].Count);
         Assert.InRange(shop.m_updateTime.m_totalSecond, 10700, 10800);
         for (int i = 1; i <= 3; i++)
         {
@@ -114,6 +115,8 @@ public class ShopTests
     {
         using var game = NewPlayer();
         game.Run("call ShopManager Tab 3\ncall VipManager OnPre");
+        var shop = GameHost.Find<ShopManager>();
+        Assert.True(shop.Views[3].activeSelf && shop.m_subObjs[3].activeSelf && !shop.Views[0].activeSelf);
         var vip = GameHost.Find<VipManager>();
         Assert.Equal(1, vip.m_showVip[0].Number);
         Assert.False(vip.m_leftRight[0].isEnabled);
