@@ -61,28 +61,12 @@ static partial class Game
         On("QueryCardAllRequest", c => new { SVN = c.P.Ver[CARD], list = c.P.Cards.Select(Compress) });
         On("QueryCardCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[CARD], c.P.Cards) });
         On("QueryCardSingleRequest", c => CardReply(c.P, c.I("ID")));
-        On("QueryFavAllRequest", c => new { SVN = c.P.Ver[FAV], list = Gallery(c.P).Select(g => new { c = g }) });
-        On("QueryFavCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[FAV], Gallery(c.P).Select(g => new
-            { template = g[0], type = g[1], value = g[2], maxrank = g[3], take = g[4] })) });
-        On("QueryFavRequest", c =>
-        {
-            int[] g = Gallery(c.P).FirstOrDefault(g => g[0] == c.I("template") && g[1] == c.I("type"));
-            if (g == null) return Error(6, "no such gallery entry");
-            return new { SVN = c.P.Ver[FAV], fav = new { template = g[0], type = g[1], value = g[2], maxrank = g[3], take = g[4] } };
-        });
-        On("FriendListRequest", c => new { list = new object[0] });
-        foreach (var (name, ver) in new[] { ("Weapon", WEAPON), ("EnchantStone", ENCHANT), ("Garden", GARDEN), ("Mission", MISSION) })
-        {
-            On("Query" + name + "AllRequest", c => new { SVN = c.P.Ver[ver], list = new object[0] });
-            On("Query" + name + "CheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[ver], new object[0]) });
-        }
-        foreach (var (request, response, ver) in new[] { ("GiftList", "Gift", MAIL), ("QueryGateAll", "QueryStage", GATE), ("QueryRandomItemAll", "QueryRandomItem", ITEM) })
+        foreach (var (request, response, ver) in new[] { ("QueryGateAll", "QueryStage", GATE), ("QueryRandomItemAll", "QueryRandomItem", ITEM) })
         {
             On(request + "Request", c => new { SVN = c.P.Ver[ver], list = new object[0] });
             On(response + "CheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[ver], new object[0]) });
         }
         On("GiftRequest", c => new { SVN = c.P.Ver[MAIL], remove_gift = c.I("ID"), remove_custom = false });
-        On("QueryGardenInfoRequest", c => new { SVN = c.P.Ver[GARDEN], Level = 1, subLevel = new int[0], subExp = new int[0], useCount = new int[0], feedback_flag = 0 });
         On("QueryPartyRequest", c => new { SVN = c.P.Ver[PARTY], party = c.P.Party });
         On("ModPartyRequest", c =>
         {
@@ -94,12 +78,7 @@ static partial class Game
         On("SyncNewbieRequest", c => new { list = c.P.Newbie = c.L("list") });
         // The areas this record does not fill yet answer what it holds: nothing.
         On("QueryPlayGroundRequest", c => new { scores = new object[0] });
-        On("QueryRoomRequest", c => Ok("QueryRoomReponse", new { list = new object[0] }));
-        On("QuerySignRequest", c => new { continueSign = 0, continueTake = 0, monthSign = 0, monthTake = 0, advanceTake = false, oncardTake = false, vipTake = false, kp = c.P.Coin["KP"] });
-        On("QueryDrawEventRequest", c => new { id = 0 });
         On("QuerySweepRequest", c => new { sweep = 0 });
-        On("QueryFBRequest", c => new { fb = 0 });
-        On("ShopCountQueryRequest", c => new { list = new object[0], secretunit = new int[0], seconds_passed = 0, shop_refresh = 0 });
     }
 
     // A new player's record: coins from the server's defaults (GameConfig holds none), cards from
