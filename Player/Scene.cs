@@ -27,7 +27,8 @@ namespace Player
                 "RoleParamManager GlobalTimer ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager " +
                 "NetworkErrorResponse",
                 "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp", "FBSpeedInit",
-                "UI Root=UIPanel: LoginUITrigger+Animator" },
+                "UI Root=UIPanel: LoginUITrigger+Animator",
+                "ShareResourceRoot/GoogleMobileAdsManager" }, // J22: the ads' manager, its ad unit set
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
                 "CardBagManager CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
@@ -81,6 +82,8 @@ namespace Player
             ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
             ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
+            ["GoogleMobileAdsManager.m_interstitialUnitId"] = "interstitial", // J22
+            ["HintBox.m_boards"] = "4*", ["HintBox.m_waitSecond"] = "2", ["HintBox.m_flipSecond"] = "0.5", // J23: the hint box's four boards
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
