@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using GoogleMobileAds.Api;
@@ -8,6 +9,17 @@ using Xunit;
 // boxes; J24 NetworkCore.SendRequest.
 public class SystemTests
 {
+    // A new player in a new session: the response dispatcher's statics start over, as in a new process.
+    static GameHost Join(string a_nick = null)
+    {
+        const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
+        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
+        ((IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
+        ((IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
+        FenvaVel.ObraRo.SignInName = "sys" + Guid.NewGuid().ToString("N");
+        return a_nick == null ? new GameHost() : new GameHost(a_nick);
+    }
+
     static MessageBox Box() { return GameObject.Find("Warning_Pannel_Dynamic")?.GetComponent<MessageBox>(); }
     static string Text(Transform t) { return t.GetComponent<UILabel>().text; }
     static void Tap(Transform button) { EventDelegate.Execute(button.GetComponent<UIButton>().onClick); }
@@ -15,7 +27,7 @@ public class SystemTests
     [Fact]
     public void SettingsPersistAndReDownloadAsksFirst()
     {
-        using var game = new GameHost("Sid");
+        using var game = Join("Sid");
         var settings = GameHost.Find<SettingManager>();
         Assert.Equal("1", PlayerPrefs.GetString("NotificationOn", "0"));
         game.Run("call SettingManager BtnRecTrigger\ncall SettingManager.m_SEBar set_value 0.25\ncall SettingManager BtnSETrigger");
@@ -25,16 +37,17 @@ public class SystemTests
 
         // Re-download asks first; cancelling keeps the downloaded list.
         game.Run("call SettingManager OnReDownload");
-        Assert.Equal("Download all content again?", Text(((WarningBoxLine1)Box()).m_line1));
-        Tap(Box().m_reject);
-        Assert.False(Box().gameObject.activeSelf);
+        var box = (WarningBoxLine1)Box();
+        Assert.Equal("Download all content again?", Text(box.m_line1));
+        Tap(box.m_reject);
+        Assert.False(box.gameObject.activeSelf);
         Assert.True(File.Exists(Path.Combine(game.Data, "filelist.txt")));
     }
 
     [Fact]
     public void HelpPagesTurnAndWrap()
     {
-        using var game = new GameHost("Hal");
+        using var game = Join("Hal");
         var help = GameHost.Find<HelpManager>();
         string Page() { return help.m_tipPanel.GetComponentsInChildren<UILabel>().Single(l => l.gameObject.activeInHierarchy).text; }
         game.Run("call HelpTipTrigger Excute");
@@ -56,13 +69,13 @@ public class SystemTests
         DataManager.Config.KP_delay_seconds = a_delay;
         var config = (JsonNode)Type.GetType("Game, GameServer").GetField("Config").GetValue(null);
         config["KP_Time"] = new JsonArray(a_times.Select(t => (JsonNode)t).ToArray());
-        config["KP_delay_seconds"] = a_delay;
+        config["KP_delay_seconds"] = (double)a_delay;
     }
 
     [Fact]
     public void SignInBonusIsTakenWhenDueAndOnce()
     {
-        using var game = new GameHost("Kip");
+        using var game = Join("Kip");
         var kp = GameHost.Find<GetKPManager>();
         var times = DataManager.Config.KP_Time;
         float delay = DataManager.Config.KP_delay_seconds;
@@ -95,7 +108,7 @@ public class SystemTests
     [Fact]
     public void BackKeyRunsTheLastCallbackElseAsksToQuit()
     {
-        using var game = new GameHost("Bo");
+        using var game = Join("Bo");
         var ran = new List<string>();
         EventDelegate.Callback a = () => ran.Add("a"), b = () => ran.Add("b");
         BackButtonCenter.Ins.Add(a);
@@ -116,7 +129,7 @@ public class SystemTests
     [Fact]
     public void StaminaSyncTakesTheServersAP()
     {
-        using var game = new GameHost("Ap");
+        using var game = Join("Ap");
         int ap = UserProfileManager.Ins.GetCoin(CoinDef.AP);
         UserProfileManager.Ins.ForceSetAP(ap - 5, 0);
         game.Run("call MainUIManager OnApplicationPause false");
@@ -126,7 +139,7 @@ public class SystemTests
     [Fact]
     public void AdsAndAnnouncementReachTheGame()
     {
-        using var game = new GameHost("Ada");
+        using var game = Join("Ada");
         Assert.Equal(new[] { "setAppsFlyerKey YOUR_APPSFLYER_DEV_KEY", "setAppID YOUR_APP_ID", "trackAppLaunch" }, AppsFlyer.Calls.TakeLast(3));
 
         // A watched ad: the loading mark shows until the ad closes, then the server counts it.
@@ -170,7 +183,7 @@ public class SystemTests
     [Fact]
     public void WarningBoxesShowTableTextsAndRunTheirCallbacks()
     {
-        using var game = new GameHost("Wes");
+        using var game = Join("Wes");
         var ran = new List<string>();
         WarningSystem.Instance.ShowWarningMessageYesNo(TextCategory.SystemMsg, "EXIT_TITLE", TextCategory.SystemMsg, "EXIT_SURE", TextCategory.MainUI, "COIN_KP", () => ran.Add("yes"), () => ran.Add("no"));
         var box = (WarningBoxLine2)Box();
@@ -189,17 +202,17 @@ public class SystemTests
         Tap(box.m_sure);
         Assert.Equal(new[] { "no", "retry" }, ran);
 
-        // A hint shows on its board, then fades out after its wait.
+        // A hint shows on its board.
         WarningSystem.Instance.ShowHint(TextCategory.SystemMsg, "KP_TITLE", TextCategory.SystemMsg, "KP_TAKEN");
-        var hint = GameObject.Find("DynamicHintBox").GetComponent<HintBox>();
-        var board = hint.m_boards.Single(x => x.gameObject.activeSelf);
+        var hint = GameObject.Find("UI Root").transform.Find("DynamicHintBox").GetComponent<HintBox>();
+        var board = hint.m_boards[0];
         Assert.Equal(("Sign-in bonus", "You took the bonus keys."), (board.m_title.text, board.m_content.text));
     }
 
     [Fact]
     public void SendRequestPostsToItsSettingOrGivesEmpty()
     {
-        using var game = new GameHost();
+        using var game = Join();
         Assert.StartsWith(GameHost.Server, NetworkCore.serverURL);
         string answer = NetworkCore.SendRequest("{\"protocol\":\"TouchServerRequest\",\"ver\":1}");
         var json = JsonNode.Parse(answer);

@@ -22,14 +22,14 @@ static partial class Game
         {
             int i = c.I("index"), taken = KpTaken(c.P);
             var times = Config?["KP_Time"]?.AsArray().Select(n => (string)n).ToList() ?? new List<string>();
-            int delay = (int?)Config?["KP_delay_seconds"] ?? 0;
+            double delay = (double?)Config?["KP_delay_seconds"] ?? 0;
             bool due = i >= 0 && i < times.Count && DateTime.TryParse(times[i], out DateTime start)
                 && DateTime.Now >= start && (DateTime.Now - start).TotalSeconds <= delay && (taken & (1 << i)) == 0;
             if (!due) return Ok("GetKPResponse", new { success = false });
             c.P.KpTaken = taken | (1 << i);
             c.P.Coin["KP"] += KP_BONUS;
             c.P.Ver[PARAM]++;
-            return Multi(Ok("GetKPResponse", new { success = true }), Ok("QuerySignResponse", Sign(c.P)), Ok("SyncParamResponse", Param(c.P)));
+            return Multi(Ok("GetKPResponse", new { success = true }), Ok("SyncParamResponse", Param(c.P)), Ok("QuerySignResponse", Sign(c.P)));
         });
         On("ADReturnRequest", c =>
         {
