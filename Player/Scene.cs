@@ -61,7 +61,7 @@ namespace Player
         // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
-        // serializable class or array, enums by name (a UIWarningMsg's, a DesName's texts); "Type" → the components
+        // serializable class or array, enums by name (a DesName's texts); "Type" → the components
         // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
@@ -115,8 +115,6 @@ namespace Player
             // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
             ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
             // J21: settings, help pages, sign-in bonus, back key
-            ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
-            ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
             ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
             ["GoogleMobileAdsManager.m_interstitialUnitId"] = "interstitial", // J22
@@ -333,6 +331,8 @@ namespace Player
                 object v = f.GetValue(target);
                 string part = Part(target.GetType(), "." + f.Name);
                 if (part == "null") continue;
+                // J23: a warning box's texts (no entry here): SystemMsg's NOTICE and "<Owner>.<field>".
+                if (part == null && t.Name == "UIWarningMsg") part = Msg("NOTICE", f.DeclaringType.Name + "." + f.Name);
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                 if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }

@@ -185,9 +185,9 @@ public class SystemTests
     {
         using var game = Join("Wes");
         var ran = new List<string>();
-        WarningSystem.Instance.ShowWarningMessageYesNo(TextCategory.SystemMsg, "EXIT_TITLE", TextCategory.SystemMsg, "EXIT_SURE", TextCategory.MainUI, "COIN_KP", () => ran.Add("yes"), () => ran.Add("no"));
+        WarningSystem.Instance.ShowWarningMessageYesNo(TextCategory.SystemMsg, "CHARGE_CHECK_Title", TextCategory.SystemMsg, "NOT_ENOUGH", TextCategory.MainUI, "COIN_KP", () => ran.Add("yes"), () => ran.Add("no"));
         var box = (WarningBoxLine2)Box();
-        Assert.Equal(("Quit", "Quit the game?", "Keys", "OK", "Cancel"), (Text(box.m_title.Find("Label")), Text(box.m_line1), Text(box.m_line2), Text(box.m_accept.Find("Label")), Text(box.m_reject.Find("Label"))));
+        Assert.Equal(("Check", "Not enough coins.", "Keys", "OK", "Cancel"), (Text(box.m_title.Find("Label")), Text(box.m_line1), Text(box.m_line2), Text(box.m_accept.Find("Label")), Text(box.m_reject.Find("Label"))));
         Assert.False(box.m_sure.gameObject.activeSelf);
         Tap(box.m_reject);
         Assert.Equal(new[] { "no" }, ran);
@@ -203,10 +203,10 @@ public class SystemTests
         Assert.Equal(new[] { "no", "retry" }, ran);
 
         // A hint shows on its board.
-        WarningSystem.Instance.ShowHint(TextCategory.SystemMsg, "KP_TITLE", TextCategory.SystemMsg, "KP_TAKEN");
+        WarningSystem.Instance.ShowHint(TextCategory.SystemMsg, "ERROR", TextCategory.SystemMsg, "NOT_SYNC");
         var hint = GameObject.Find("UI Root").transform.Find("DynamicHintBox").GetComponent<HintBox>();
         var board = hint.m_boards[0];
-        Assert.Equal(("Sign-in bonus", "You took the bonus keys."), (board.m_title.text, board.m_content.text));
+        Assert.Equal(("Error", "Data is out of date. Please try again."), (board.m_title.text, board.m_content.text));
     }
 
     [Fact]
