@@ -202,6 +202,10 @@ public class SystemTests
         Tap(box.m_sure);
         Assert.Equal(new[] { "no", "retry" }, ran);
 
+        // A screen's own warning: its scene texts are NOTICE and "<Owner>.<field>".
+        WarningSystem.Instance.ShowWarningMessage(GameHost.Find<CardBagManager>().m_skFullsMsg);
+        Assert.Equal(("Notice", "The skill is already at its highest level."), (Text(box.m_title.Find("Label")), Text(box.m_line1)));
+
         // A hint shows on its board.
         WarningSystem.Instance.ShowHint(TextCategory.SystemMsg, "ERROR", TextCategory.SystemMsg, "NOT_SYNC");
         var hint = GameObject.Find("UI Root").transform.Find("DynamicHintBox").GetComponent<HintBox>();
