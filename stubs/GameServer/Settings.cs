@@ -2,6 +2,7 @@
 // KP_Time ("HH:mm", today) and KP_delay_seconds: window i can be taken once a day, while now is
 // between its start and start + delay; the taken windows are the bits of QuerySignResponse.kp.
 // A take adds KP_BONUS keys. A finished ad (ADReturnRequest.type) is counted in the record.
+using System.Text.Json.Nodes;
 
 partial class Player
 {
@@ -16,7 +17,7 @@ static partial class Game
 
     static partial void Settings()
     {
-        // Replaces Login.cs's answer, whose kp was the key count rather than the taken windows.
+        // Replaces Shop.cs's answer, whose kp is the key count rather than the taken windows.
         On("QuerySignRequest", c => Sign(c.P));
         On("GetKPRequest", c =>
         {
@@ -45,8 +46,11 @@ static partial class Game
         return p.KpTaken;
     }
 
-    static object Sign(Player p)
+    // The sign-in state (Shop.cs) with kp as the windows taken today.
+    static JsonNode Sign(Player p)
     {
-        return new { continueSign = 0, continueTake = 0, monthSign = 0, monthTake = 0, advanceTake = false, oncardTake = false, vipTake = false, kp = KpTaken(p) };
+        JsonNode j = JsonNode.Parse(SignReply(p).Json);
+        j["kp"] = KpTaken(p);
+        return j;
     }
 }
