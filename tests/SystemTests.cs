@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -9,17 +7,6 @@ using Xunit;
 // boxes; J24 NetworkCore.SendRequest.
 public class SystemTests
 {
-    // A new player in a new session: the response dispatcher's statics start over, as in a new process.
-    static GameHost Join(string a_nick = null)
-    {
-        const BindingFlags S = BindingFlags.NonPublic | BindingFlags.Static;
-        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
-        ((IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
-        ((IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
-        FenvaVel.ObraRo.SignInName = "sys" + Guid.NewGuid().ToString("N");
-        return a_nick == null ? new GameHost() : new GameHost(a_nick);
-    }
-
     static MessageBox Box() { return GameObject.Find("Warning_Pannel_Dynamic")?.GetComponent<MessageBox>(); }
     static string Text(Transform t) { return t.GetComponent<UILabel>().text; }
     static void Tap(Transform button) { EventDelegate.Execute(button.GetComponent<UIButton>().onClick); }
@@ -27,7 +14,7 @@ public class SystemTests
     [Fact]
     public void SettingsPersistAndReDownloadAsksFirst()
     {
-        using var game = Join("Sid");
+        using var game = new GameHost("Sid");
         var settings = GameHost.Find<SettingManager>();
         Assert.Equal("1", PlayerPrefs.GetString("NotificationOn", "0"));
         game.Run("call SettingManager BtnRecTrigger\ncall SettingManager.m_SEBar set_value 0.25\ncall SettingManager BtnSETrigger");
@@ -47,7 +34,7 @@ public class SystemTests
     [Fact]
     public void HelpPagesTurnAndWrap()
     {
-        using var game = Join("Hal");
+        using var game = new GameHost("Hal");
         var help = GameHost.Find<HelpManager>();
         string Page() { return help.m_tipPanel.GetComponentsInChildren<UILabel>().Single(l => l.gameObject.activeInHierarchy).text; }
         game.Run("call HelpTipTrigger Excute");
@@ -75,7 +62,7 @@ public class SystemTests
     [Fact]
     public void SignInBonusIsTakenWhenDueAndOnce()
     {
-        using var game = Join("Kip");
+        using var game = new GameHost("Kip");
         var kp = GameHost.Find<GetKPManager>();
         var times = DataManager.Config.KP_Time;
         float delay = DataManager.Config.KP_delay_seconds;
@@ -108,7 +95,7 @@ public class SystemTests
     [Fact]
     public void BackKeyRunsTheLastCallbackElseAsksToQuit()
     {
-        using var game = Join("Bo");
+        using var game = new GameHost("Bo");
         var ran = new List<string>();
         EventDelegate.Callback a = () => ran.Add("a"), b = () => ran.Add("b");
         BackButtonCenter.Ins.Add(a);
@@ -129,7 +116,7 @@ public class SystemTests
     [Fact]
     public void StaminaSyncTakesTheServersAP()
     {
-        using var game = Join("Ap");
+        using var game = new GameHost("Ap");
         int ap = UserProfileManager.Ins.GetCoin(CoinDef.AP);
         UserProfileManager.Ins.ForceSetAP(ap - 5, 0);
         game.Run("call MainUIManager OnApplicationPause false");
@@ -139,7 +126,7 @@ public class SystemTests
     [Fact]
     public void AdsAndAnnouncementReachTheGame()
     {
-        using var game = Join("Ada");
+        using var game = new GameHost("Ada");
         Assert.Equal(new[] { "setAppsFlyerKey YOUR_APPSFLYER_DEV_KEY", "setAppID YOUR_APP_ID", "trackAppLaunch" }, AppsFlyer.Calls.TakeLast(3));
 
         // A watched ad: the loading mark shows until the ad closes, then the server counts it.
@@ -183,7 +170,7 @@ public class SystemTests
     [Fact]
     public void WarningBoxesShowTableTextsAndRunTheirCallbacks()
     {
-        using var game = Join("Wes");
+        using var game = new GameHost("Wes");
         var ran = new List<string>();
         WarningSystem.Instance.ShowWarningMessageYesNo(TextCategory.SystemMsg, "CHARGE_CHECK_Title", TextCategory.SystemMsg, "NOT_ENOUGH", TextCategory.MainUI, "COIN_KP", () => ran.Add("yes"), () => ran.Add("no"));
         var box = (WarningBoxLine2)Box();
@@ -216,7 +203,7 @@ public class SystemTests
     [Fact]
     public void SendRequestPostsToItsSettingOrGivesEmpty()
     {
-        using var game = Join();
+        using var game = new GameHost();
         Assert.StartsWith(GameHost.Server, NetworkCore.serverURL);
         string answer = NetworkCore.SendRequest("{\"protocol\":\"TouchServerRequest\",\"ver\":1}");
         var json = JsonNode.Parse(answer);
