@@ -1,5 +1,4 @@
 using System.Text.Json.Nodes;
-using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
