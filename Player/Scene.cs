@@ -55,6 +55,8 @@ namespace Player
             // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
+            // J8: the draw's animator steps.
+            ["DrawManager.m_drawone"] = "DrawAnimatorTrigger.OpenDrawOne", ["DrawManager.m_drawten"] = "DrawAnimatorTrigger.OpenDrawTen", ["DrawManager.m_drawagain"] = "DrawAnimatorTrigger.DrawAgain",
             ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
         };
 
@@ -91,6 +93,7 @@ namespace Player
             ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*",
             // J3/J4: the card bag (its sort menu: a toggle, then one button per sort method) and the card training panels.
             ["CardBagManager.SortCount"] = "14", ["CardBagManager.SortPrefab"] = "~UIButton+UISprite+Animator/Arrow=UISprite,0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton,5=UIButton,6=UIButton,7=UIButton,8=UIButton,9=UIButton,10=UIButton,11=UIButton,12=UIButton,13=UIButton",
+            ["CardBagManager.m_expandCardNotEnoughMsg"] = Msg("ERROR", "NOT_ENOUGH"), ["CardBagManager.m_expandCardLimitMsg"] = Msg("ERROR", "FULL"),
             ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
             ["CardBagManager.m_functionLevel"] = "3*", ["CardBagManager.m_functionPlus"] = "3*", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units",
             ["CardUnit.stars"] = "6*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",
@@ -122,6 +125,8 @@ namespace Player
             ["GoogleMobileAdsManager.m_interstitialUnitId"] = "interstitial", // J22
             ["HintBox.m_boards"] = "4*", ["HintBox.m_waitSecond"] = "2", ["HintBox.m_flipSecond"] = "0.5", // J23: the hint box's four boards
             // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
+            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons; the weapon
+            // screen's lists; the bag row's four button looks; warnings with the texts the tables hold.
             ["BagManager.TabPrefab"] = "~UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
             ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
             ["WeaponBagManager.m_enchantNumInMain"] = "4*", ["WeaponBagManager.m_enchantNumInStrong"] = "4*", ["WeaponBagManager.m_slotList"] = "3*",
@@ -130,6 +135,9 @@ namespace Player
             ["WeaponBagManager.m_strongStoneItemList"] = "2*", ["WeaponBagManager.m_coverOnStrongStone"] = "2*", ["WeaponBagManager.m_strongStoneName"] = "2*",
             ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
             ["BagUnit.m_btnSpriteByType"] = "4*", ["BagUnit.m_pieceObj"] = "2*",
+            ["BagManager.m_expandItemNotEnoughMsg"] = Msg("CHARGE_CHECK_Title", "NOT_ENOUGH"), ["BagManager.m_expandItemLimitMsg"] = Msg("ERROR", "FULL"),
+            ["WeaponBagManager.m_expendWeaponLimitMsg"] = Msg("ERROR", "FULL"), ["WeaponBagManager.m_enchantMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
+            ["WeaponBagManager.m_strongMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"), ["WeaponBagManager.m_evolveMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
             ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
             ["ShopManager.m_refreshLabel"] = "3*", ["ShopManager.m_shopcoinNumber"] = "1*", ["ShopUnit.m_pieceObj"] = "2*", ["ShopUnit.m_buyDesc"] = "2*",

@@ -130,7 +130,7 @@ public class CardTests
         Use(game, 204, 1);
         Give(game, 201, 1);
         Give(game, 202, 1);
-        Give(game, 203, 2);
+        Give(game, 203, 3);
         Give(game, 501, 20);
         Use(game, 501, 2);
         Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == 10000 && CardManager.Ins.GetCards().Count == 5));
@@ -156,6 +156,12 @@ public class CardTests
         game.Run("call CardInfoManager OnRefreshAcceptSure");
         Assert.True(game.WaitFor(() => Card(1).lstat[0] == rolled * Define.CARD_REFRESH_MASK + rolled));
         game.Frames(0.5);
+        // A second roll turned down: the kept points come back.
+        game.Run("call CardInfoManager OnRefreshClick");
+        Assert.True(game.WaitFor(() => Card(1).lstat.Any(v => v / Define.CARD_REFRESH_MASK != v % Define.CARD_REFRESH_MASK)));
+        game.Run("call CardInfoManager OnRefreshCancelSure");
+        Assert.True(game.WaitFor(() => Card(1).lstat[0] == rolled * Define.CARD_REFRESH_MASK + rolled));
+        game.Frames(0.5);
 
         info.OnSelectSacBack(Card(4));
         game.Run("call CardInfoManager OnPlusClickSure");
@@ -166,7 +172,53 @@ public class CardTests
         game.Run("call CardInfoManager OnPSkillUpClickSure");
         Assert.True(game.WaitFor(() => Card(1).generation == 1 && !CardManager.Ins.ExistCard(5)));
         Assert.Equal(5000, Coin(CoinDef.GAME));
+        // The card's pages show its stats as they now are (glow, plus and level included).
+        int total = Card(1).GetCharAttr().TotalAbility.Param[0];
+        Assert.Equal(total, info.m_train_from_stat[0].Number);
+        Assert.Equal(total, info.m_panels[0].GetComponent<CardAllInfo>().m_stat[0].Number);
         Assert.DoesNotContain(ItemManager.Ins.GetItems(), x => x.template == 203);
+    }
+
+    [Fact]
+    public void WeaponExchangeMovesAWeaponBetweenCards()
+    {
+        using var game = new GameHost("Hal");
+        int wp = int.Parse(GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = UserProfileManager.Ins.Account, ["weapon"] = "1" }));
+        UnityWebRequest.Instance.Post(new QueryWeaponAllRequest());
+        game.Frames(1);
+        int hp = Card(1).GetCharAttr().TotalAbility.Param[0];
+        game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 1\ncall CardBagManager OnFuncEqClick\ncall CardInfoManager.gameObject SetActive true");
+        game.Run("call CardInfoManager OnEquipClick " + wp + "\ncall CardInfoManager OnEquipChangeClick");
+        Assert.True(game.WaitFor(() => Card(1).eqs.Length == 1 && WeaponManager.Ins.GetWeapon(wp).m_usecard == 1));
+        game.Frames(0.5);
+        Assert.Equal(hp + 100, Card(1).GetCharAttr().TotalAbility.Param[0]);
+
+        // On another card it comes off the first one.
+        game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 2\ncall CardBagManager OnFuncEqClick");
+        game.Run("call CardInfoManager OnEquipClick " + wp + "\ncall CardInfoManager OnEquipChangeClick");
+        Assert.True(game.WaitFor(() => Card(2).eqs.Length == 1 && Card(1).eqs.Length == 0 && WeaponManager.Ins.GetWeapon(wp).m_usecard == 2));
+    }
+
+    [Fact]
+    public void CardSyncAgreesWithTheServersChecksums()
+    {
+        using var game = new GameHost("Ida");
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            // The version check after the first sync asks only for the checksums, which match.
+            UnityWebRequest.Instance.Post(new SyncVerRequest());
+            game.Frames(2);
+        }
+        finally { Console.SetOut(console); }
+        Assert.Contains("QueryCardCheckSumResponse", log.ToString());
+        Assert.Contains("QueryFavCheckSumResponse", log.ToString());
+        Assert.DoesNotContain("QueryCardAllRequest", log.ToString());
+        Assert.DoesNotContain("QueryFavAllRequest", log.ToString());
+        Assert.True(CardManager.Ins.IsSync);
+        Assert.Equal(3, CardManager.Ins.GetGallerys().Count);
     }
 
     [Fact]

@@ -2,32 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // J5: item bag; J6: weapons and enchant stones.
-public class ItemTests : IDisposable
+public class ItemTests
 {
-    // A new session in this process: the response dispatcher's statics start over as in a new process.
-    static void Fresh()
-    {
-        const System.Reflection.BindingFlags S = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
-        typeof(WebResponseDispatcher).GetField("beginProcessing", S).SetValue(null, false);
-        ((System.Collections.IDictionary)typeof(WebResponseDispatcher).GetField("responseCallbacks", S).GetValue(null)).Clear();
-        ((System.Collections.IList)typeof(WebResponseDispatcher).GetField("responses", S).GetValue(null)).Clear();
-    }
-
-    // A new player under a sign-in name of its own.
-    static GameHost Join(string a_nick)
-    {
-        Fresh();
-        FenvaVel.ObraRo.SignInName = a_nick + Guid.NewGuid().ToString("N").Substring(0, 6);
-        return new GameHost(a_nick);
-    }
-
-    // The next test starts as in a new process, with the default sign-in name.
-    public void Dispose()
-    {
-        Fresh();
-        FenvaVel.ObraRo.SignInName = "player";
-    }
-
     // A test's own call putting items (item, count), a weapon (weapon) or a stone (stone, value) in
     // this player's record; then the lists are fetched as the version sync would.
     static string Give(params string[] kv)
@@ -37,14 +13,8 @@ public class ItemTests : IDisposable
         return GameHost.Post("test/give", form);
     }
 
-    // Other jobs' screens listening to these lists are taken off them, so a fault of theirs cannot
-    // stop the response dispatcher in these tests.
     static void Fetch(GameHost game)
     {
-        var call = typeof(EventDelegate).GetField("mCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        var mine = new[] { typeof(BagManager), typeof(WeaponBagManager), typeof(EnchantStoneBoardManager), typeof(MainUIManager) };
-        foreach (var list in new[] { ItemManager.Ins.onQueryItem, UserProfileManager.Ins.onSyncParam, WeaponManager.Ins.onQueryWeapon, EnchantStoneManager.Ins.onQueryEnchantStone, CardManager.Ins.onQueryCard })
-            list.RemoveAll(d => ((object)d.target ?? ((Delegate)call.GetValue(d))?.Target) is Component c && !mine.Contains(c.GetType()));
         UnityWebRequest.Instance.Post(new QueryItemAllRequest());
         UnityWebRequest.Instance.Post(new QueryWeaponAllRequest());
         UnityWebRequest.Instance.Post(new QueryEnchantStoneAllRequest());
@@ -76,7 +46,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void ItemBagListsUsesSellsAndExpands()
     {
-        using var game = Join("Ivy");
+        using var game = new GameHost("Ivy");
         Give("item", "101", "count", "3");
         Give("item", "201", "count", "2");
         Fetch(game);
@@ -105,7 +75,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void BoxWithoutItsKeyWarnsAndSendsNothing()
     {
-        using var game = Join("Jo");
+        using var game = new GameHost("Jo");
         Give("item", "102");
         Fetch(game);
         game.Run("call BagManager OnUse 0");
@@ -118,7 +88,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void BoxWithItsKeyGivesItsGift()
     {
-        using var game = Join("Kim");
+        using var game = new GameHost("Kim");
         Give("item", "102");
         Give("item", "103", "count", "2");
         Fetch(game);
@@ -133,7 +103,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void PiecesBecomeACardAndAWeapon()
     {
-        using var game = Join("Lu");
+        using var game = new GameHost("Lu");
         Give("item", "501", "count", "10");
         Give("item", "502", "count", "6");
         Fetch(game);
@@ -152,7 +122,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void FreeStonesAreListedAndSold()
     {
-        using var game = Join("Mo");
+        using var game = new GameHost("Mo");
         Give("stone", "1", "value", "12");
         Fetch(game);
         var bag = GameHost.Find<BagManager>();
@@ -171,7 +141,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void WeaponBagListsRegistersSellsAndExpands()
     {
-        using var game = Join("Ned");
+        using var game = new GameHost("Ned");
         Give("weapon", "1");
         int two = int.Parse(Give("weapon", "2"));
         Fetch(game);
@@ -198,7 +168,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void CutGivesIronByStarAndStrongStonesBySharkTime()
     {
-        using var game = Join("Oz");
+        using var game = new GameHost("Oz");
         int one = int.Parse(Give("weapon", "1")), two = int.Parse(Give("weapon", "2"));
         Give("item", "301", "count", "6");
         Fetch(game);
@@ -224,7 +194,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void StrengthenFillsSharkTimeThenEvolve()
     {
-        using var game = Join("Pia");
+        using var game = new GameHost("Pia");
         int id = int.Parse(Give("weapon", "1"));
         Give("item", "301", "count", "12");
         Fetch(game);
@@ -255,7 +225,7 @@ public class ItemTests : IDisposable
     [Fact]
     public void EnchantNeedsASlotThenSetsTheStone()
     {
-        using var game = Join("Quin");
+        using var game = new GameHost("Quin");
         int id = int.Parse(Give("weapon", "2")), stone = int.Parse(Give("stone", "1", "value", "12"));
         Fetch(game);
         int hp = Weapon(id).HP, gold = Coin(CoinDef.GAME);
@@ -273,5 +243,31 @@ public class ItemTests : IDisposable
         Assert.Equal(id, EnchantStoneManager.Ins.GetEnchantStone(stone).m_weapon);
         Assert.Equal(hp + 12, Weapon(id).HP);
         Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold - 100));
+    }
+
+    // The version sync with nothing new asks for the checksums; the server's match the client's
+    // own, so no list is fetched again (a fetch would replace the list objects).
+    [Fact]
+    public void ChecksumsMatchTheClientsOwn()
+    {
+        using var game = new GameHost("Rex");
+        Give("weapon", "2");
+        Give("stone", "1", "value", "7", "count", "2");
+        Give("item", "101", "count", "2");
+        Fetch(game);
+        var weapons = WeaponManager.Ins.m_data.m_weapons;
+        var stones = EnchantStoneManager.Ins.m_data.m_enchantstones;
+        var items = ItemManager.Ins.m_data.m_items;
+        foreach (object m in new object[] { WeaponManager.Ins, EnchantStoneManager.Ins, ItemManager.Ins })
+            m.GetType().GetField("bCheckSum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m, false);
+        WeaponManager.Ins.HandleVerSync(WeaponManager.Ins.m_data.SVN);
+        EnchantStoneManager.Ins.HandleVerSync(EnchantStoneManager.Ins.m_data.SVN);
+        ItemManager.Ins.HandleVerSync(ItemManager.Ins.m_data.SVN);
+        game.Frames(2);
+        Assert.Same(weapons, WeaponManager.Ins.m_data.m_weapons);
+        Assert.Same(stones, EnchantStoneManager.Ins.m_data.m_enchantstones);
+        Assert.Same(items, ItemManager.Ins.m_data.m_items);
+        Assert.Single(weapons);
+        Assert.Equal(2, stones[0].m_count);
     }
 }
