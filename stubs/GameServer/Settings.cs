@@ -17,8 +17,6 @@ static partial class Game
 
     static partial void Settings()
     {
-        // Replaces Shop.cs's answer, whose kp is the key count rather than the taken windows.
-        On("QuerySignRequest", c => Sign(c.P));
         On("GetKPRequest", c =>
         {
             int i = c.I("index"), taken = KpTaken(c.P);
@@ -30,7 +28,7 @@ static partial class Game
             c.P.KpTaken = taken | (1 << i);
             c.P.Coin["KP"] += KP_BONUS;
             c.P.Ver[PARAM]++;
-            return Multi(Ok("GetKPResponse", new { success = true }), Ok("SyncParamResponse", Param(c.P)), Ok("QuerySignResponse", Sign(c.P)));
+            return Multi(Ok("GetKPResponse", new { success = true }), Ok("SyncParamResponse", Param(c.P)), SignReply(c.P));
         });
         On("ADReturnRequest", c =>
         {
@@ -44,13 +42,5 @@ static partial class Game
     {
         if (p.KpDay != DateTime.Today) { p.KpDay = DateTime.Today; p.KpTaken = 0; }
         return p.KpTaken;
-    }
-
-    // The sign-in state (Shop.cs) with kp as the windows taken today.
-    static JsonNode Sign(Player p)
-    {
-        JsonNode j = JsonNode.Parse(SignReply(p).Json);
-        j["kp"] = KpTaken(p);
-        return j;
     }
 }
