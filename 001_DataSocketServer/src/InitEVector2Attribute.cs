@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Starting values of an EffectVector2 field.
+/// Starting values of an EffectVector2 field: the 2D part of InitEVector3Attribute's directions.
 /// </summary>
 public class InitEVector2Attribute : PropertyAttribute
 {
@@ -11,26 +11,9 @@ public class InitEVector2Attribute : PropertyAttribute
 
 	public InitEVector2Attribute(InitVector constVal, InitVector min, InitVector max)
 	{
-		m_const = EnumToVector2(constVal);
-		m_min = EnumToVector2(min);
-		m_max = EnumToVector2(max);
-	}
-
-	/// <summary>
-	/// Taken from the 3D directions; FORWARD and BACKWARD have no 2D part and give zero.
-	/// </summary>
-	private Vector2 EnumToVector2(InitVector ev)
-	{
-		switch (ev)
-		{
-			case InitVector.DOWN: return Vector3.down;
-			case InitVector.LARGE_ONE: return Vector3.one * 5;
-			case InitVector.LEFT: return Vector3.left;
-			case InitVector.ONE: return Vector3.one;
-			case InitVector.RIGHT: return Vector3.right;
-			case InitVector.UP: return Vector3.up;
-		}
-
-		return Vector3.zero;
+		InitEVector3Attribute v3 = new InitEVector3Attribute(constVal, min, max);
+		m_const = v3.m_const;
+		m_min = v3.m_min;
+		m_max = v3.m_max;
 	}
 }
