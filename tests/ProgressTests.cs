@@ -45,6 +45,14 @@ public class ProgressTests
 
     static GalleryPacket Fav(int a_template) { return CardManager.Ins.GetGallerys().Find(g => g.template == a_template && g.type == 0); }
 
+    // A test's own call to the server stand-in (no session) about this player's record.
+    static void TestCall(string a_protocol, string a_json)
+    {
+        string answer = GameHost.Post("", new Dictionary<string, string> { ["protocol"] = a_protocol, ["json"] = "{\"user\":\"" + ObraRoManager.Ins.user_id + "\"," + a_json + "}" });
+        Assert.Contains("true", answer);
+        UnityWebRequest.Instance.Post(new SyncVerRequest(), true);
+    }
+
     [Fact]
     public void MissionsSyncShowByTabAndPayOutWhenClaimed()
     {
@@ -178,6 +186,23 @@ public class ProgressTests
     }
 
     [Fact]
+    public void AffectionRewardPaysForTheRanksNotYetTaken()
+    {
+        using var game = NewPlayer("Tia");
+        var gallery = GameHost.Find<GalleryManager>();
+        Assert.True(game.WaitFor(() => Fav(1).template == 1));
+        TestCall("test/rank", "\"card\":1,\"rank\":2");
+        Assert.True(game.WaitFor(() => Fav(1).maxrank == 2), "the gallery holds rank 2");
+        game.Run("call GalleryManager ApplyGallery");
+        Assert.True(gallery.Tips[0].activeSelf, "a reward to take");
+        int shop = UserProfileManager.Ins.GetCoin(CoinDef.SHOP);
+        game.Run("call GalleryManager.ReuseViews[0] OnBtnClick 10");
+        Assert.True(game.WaitFor(() => Fav(1).take == 2 && UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == shop + 2), "two ranks paid");
+        Assert.NotNull(Box());
+        Assert.True(game.WaitFor(() => !gallery.Tips[0].activeSelf), "the badge goes out");
+    }
+
+    [Fact]
     public void AllInHitsTheTargetExactlyElseTheSmallestOvershoot()
     {
         var exact = new FavAllIn();
@@ -268,6 +293,26 @@ public class ProgressTests
         game.Run("call GardenUpgradeManager OnClickUpgrade");
         Assert.True(game.WaitFor(() => Info().Level == 1 && ItemManager.Ins.GetItemAmount(401) == 0), "level 1");
         Assert.False(upgrade.btnUpgrade.isEnabled);
+    }
+
+    [Fact]
+    public void GardenFeedbackPaysTheSiteLevelWhenDue()
+    {
+        using var game = NewPlayer("Fen");
+        game.Run("call GardenUpgradeManager OpenGarden GARDEN\ncall GardenUpgradeManager OnClickBuild");
+        Assert.True(game.WaitFor(() => Info().subLevel[0] == 1), "site built");
+        int shop = UserProfileManager.Ins.GetCoin(CoinDef.SHOP);
+        // Not due yet: nothing is sent.
+        game.Run("call GardenUpgradeManager OpenGarden GARDEN");
+        game.Frames(1);
+        Assert.Equal(shop, UserProfileManager.Ins.GetCoin(CoinDef.SHOP));
+        TestCall("test/garden", "\"hours\":9");
+        Assert.True(game.WaitFor(() => (System.DateTime.Now - Info().feedbackDate[0]).TotalHours > Define.FEEDBACK_HOUR), "nine hours back");
+        Assert.True(GameHost.Find<GardenUpgradeManager>().feedbackObj[0].activeSelf);
+        game.Run("call GardenUpgradeManager OpenGarden GARDEN");
+        Assert.True(game.WaitFor(() => UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == shop + 1), "the site's level in shop coins");
+        Assert.NotNull(Box());
+        Assert.True(game.WaitFor(() => (System.DateTime.Now - Info().feedbackDate[0]).TotalHours < 1), "the next round starts");
     }
 
     // The fusion panel shows each card's passive skill; the server stand-in's cards come without one

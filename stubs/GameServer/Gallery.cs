@@ -44,6 +44,15 @@ static partial class Game
             c.P.Ver[PARAM]++;
             return Multi(Ok("TakeFavResponse", new { value }), FavReply(c.P, c.I("template"), c.I("type")), Ok("SyncParamResponse", Param(c.P)));
         });
+        // A test's own call (protocol test/rank, no session; user, card, rank): sets a card's rank.
+        On("test/rank", c =>
+        {
+            if (!players.TryGetValue(c.S("user") ?? "", out Player p) || p.Cards.Find(k => k.id == c.I("card")) is not Card k) return Error(6, "no such card");
+            k.rank = c.I("rank");
+            p.Ver[CARD]++;
+            p.Ver[FAV]++;
+            return new { success = true };
+        }, true);
     }
 
     // The entries, each card group adding its own and raising its maxrank to the highest rank held.

@@ -127,6 +127,14 @@ static partial class Game
             p.Ver[PARAM]++;
             return Multi(Ok("GardenFeedBackResponse", new { count }), GardenInfo(p), Ok("SyncParamResponse", Param(p)));
         });
+        // A test's own call (protocol test/garden, no session; user, hours): moves the sites' feedback dates back.
+        On("test/garden", c =>
+        {
+            if (!players.TryGetValue(c.S("user") ?? "", out Player p)) return Error(6, "no such player");
+            for (int i = 0; i < 3; i++) if (p.Feedback[i] != default) p.Feedback[i] = p.Feedback[i].AddHours(-c.I("hours"));
+            p.Ver[GARDEN]++;
+            return new { success = true };
+        }, true);
     }
 
     // The BUILD item of that value (0, 1, 2).
