@@ -158,6 +158,16 @@ namespace Player
             ["PartyManager.m_onSpriteName"] = "2*", ["PartyManager.m_offSpriteName"] = "2*", ["PartyManager.m_groupMask"] = "5*",
             ["GardenUpgradeManager.nextCapacity"] = "3*", ["GardenUpgradeManager.curCapacity"] = "3*", ["GardenUpgradeManager.curItemTween"] = "3*",
             ["PartyManager.m_toggleMembers"] = "5*",
+            // J17: stages (AP at 2 shop coins, as the server sells it), sweep window and result.
+            ["StageManager.m_coinPerAP"] = "2", ["StageManager.m_sweepWindows"] = "~SweepChoiceWindows", ["StageManager.m_sweepResult"] = "~SweepResult", ["StageManager.m_apNotEnough"] = Msg("STAGE_TITLE", "AP_LOW_ITEM"), ["StageManager.m_recoverApMsg"] = Msg("STAGE_TITLE", "AP_BUY"),
+            ["StageManager.m_recoverApNotEnoughMsg"] = Msg("STAGE_TITLE", "AP_BUY_LOW"), ["StageManager.m_shopCoinNotEnough"] = Msg("STAGE_TITLE", "NOT_ENOUGH"),
+            ["StageManager.m_recoverSuccess"] = Msg("STAGE_TITLE", "AP_BOUGHT"), ["StageManager.m_recoverFailed"] = Msg("STAGE_TITLE", "AP_BUY_FAIL"),
+            ["StageManager.m_keyNotEnough"] = Msg("STAGE_TITLE", "NOT_ENOUGH"), ["StageManager.m_cardFullMsg"] = Msg("STAGE_TITLE", "FULL"),
+            ["StageManager.m_itemFullMsg"] = Msg("STAGE_TITLE", "FULL"), ["StageManager.m_weaponFullMsg"] = Msg("STAGE_TITLE", "FULL"),
+            ["SweepChoiceWindows.m_noSweepMsg"] = Msg("STAGE_TITLE", "NO_SWEEP_TICKET"), ["SweepChoiceWindows.m_noAPMsg"] = Msg("STAGE_TITLE", "AP_LOW"),
+            ["SweepChoiceWindows.SubItemIcon"] = "1*", ["SweepChoiceWindows.CostString"] = "2*", ["SweepResult.m_items"] = "3*", ["SweepItem.piece"] = "2*",
+            ["SweepResult.m_level"] = "1*", ["SweepResult.m_maxTP"] = "1*", ["SweepResult.m_ap"] = "2*", ["SweepResult.m_cost"] = "2*", ["SweepResult.m_friend"] = "2*",
+            ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }

@@ -1,0 +1,107 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// J17: party and stages; J18: battle.
+public class StageTests
+{
+    static int Coin(CoinDef a_coin) { return UserProfileManager.Ins.GetCoin(a_coin); }
+
+    static int Have(int a_item) { return ItemManager.Ins.GetItems().Find(x => x.template == a_item).count; }
+
+    static bool Warned() { return GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic")?.gameObject.activeSelf == true; }
+
+    static void GiveTickets(GameHost game, int n)
+    {
+        GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = UserProfileManager.Ins.Account, ["item"] = "107", ["count"] = n.ToString() });
+        UnityWebRequest.Instance.Post(new QueryItemAllRequest());
+        Assert.True(game.WaitFor(() => Have(107) >= n));
+    }
+
+    // The stage list opens on the root group; group 1 shows its first main stage only (12 opens
+    // when 11 is cleared).
+    static void OpenGroup(GameHost game)
+    {
+        game.Run("call MainUIAnimTrigger OpenStage\ncall StageManager OnClick 1");
+        Assert.Equal(1, GameHost.Find<StageManager>().ReuseViews[0].Count);
+    }
+
+    [Fact]
+    public void StageIsChosenWithAStrangerAndThePreparedWavesAreSaved()
+    {
+        using (new GameHost("Helper")) { }
+        using var game = new GameHost("Sten");
+        OpenGroup(game);
+        int ap = Coin(CoinDef.AP);
+        game.Run("call StageManager OnClick 11");
+        var stage = GameHost.Find<StageManager>();
+        var strangers = typeof(StageManager).GetField("fplist", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.True(game.WaitFor(() => ((List<FriendPacket>)strangers.GetValue(stage)).Count > 0), "stranger list");
+        FriendPacket helper = ((List<FriendPacket>)strangers.GetValue(stage))[0];
+        GameHost.Find<FriendManager>().OnBattleClick(helper);
+        game.Run("call PartyManager OnSelectGroup Party1\ncall PartyManager GoBattle");
+        Assert.True(game.WaitFor(() => BattleLogManager.Ins.statisticId > 0), "prepared battle");
+        Assert.Equal(new List<int> { 1, 2 }, BattleLogManager.Ins.m_data.WaveIds);
+        Assert.Equal(11, BattleLogManager.Ins.LittleStageId);
+        Assert.Equal(helper.id, BattleLogManager.Ins.FriendID);
+        Assert.Equal(ap - 5, Coin(CoinDef.AP));
+        Assert.True(BattleLogManager.Ins.HasNextBattle);
+    }
+
+    [Fact]
+    public void SweepPaysOutAndSpendsTicketsAndAP()
+    {
+        using var game = new GameHost("Swee");
+        GiveTickets(game, 3);
+        OpenGroup(game);
+        int ap = Coin(CoinDef.AP);
+        game.Run("call StageManager OnSweep 11\ncall StageManager.m_sweepWindows OnAdd\ncall StageManager.m_sweepWindows OnAccept");
+        Assert.True(game.WaitFor(() => GameHost.Find<StageManager>().m_sweepResult.gameObject.activeSelf), "sweep result");
+        Assert.Equal(ap - 10, Coin(CoinDef.AP));
+        Assert.Equal(1, Have(107));
+        Assert.Equal(2, Have(101));
+        Assert.Equal(100, UserProfileManager.Ins.Exp);
+        Assert.Equal(2, UserProfileManager.Ins.Rank);
+        Assert.Equal(100, GameHost.Find<StageManager>().m_sweepResult.m_earnExp.Number);
+    }
+
+    // No VIP allowance and no tickets: the window stays shut with its warning, nothing is sent.
+    [Fact]
+    public void SweepWithoutTicketsWarnsAndSendsNothing()
+    {
+        using var game = new GameHost("Noti");
+        OpenGroup(game);
+        int ap = Coin(CoinDef.AP);
+        game.Run("call StageManager OnSweep 11");
+        Assert.True(Warned());
+        Assert.False(GameHost.Find<StageManager>().m_sweepWindows.gameObject.activeSelf);
+        game.Frames(1);
+        Assert.Equal(ap, Coin(CoinDef.AP));
+    }
+
+    // Short of AP: buying the shortfall with shop coins replays the stage click; with too few
+    // shop coins the shop warning shows and nothing is bought.
+    [Fact]
+    public void MissingAPIsBoughtWithShopCoinsOrRefused()
+    {
+        using var game = new GameHost("Apbu");
+        GiveTickets(game, 11);
+        OpenGroup(game);
+        game.Run("call StageManager OnSweep 11\ncall StageManager.m_sweepWindows OnMax\ncall StageManager.m_sweepWindows OnAccept");
+        Assert.True(game.WaitFor(() => Coin(CoinDef.AP) == 1), "sweeps spend the AP");
+        Assert.Equal(10, Coin(CoinDef.SHOP));
+        game.Run("call StageManager OnClick 11\ncall WarningBoxLine2 Accept");
+        Assert.True(game.WaitFor(() => Coin(CoinDef.AP) == 5), "AP bought");
+        Assert.Equal(2, Coin(CoinDef.SHOP));
+        game.Frames(0.5);
+        game.Run("call WarningBoxLine2 Accept");
+        Assert.True(game.WaitFor(() => BattleLogManager.Ins.BattleID == 11 && GameHost.Find<FriendManager>().gameObject.activeInHierarchy), "the click replayed");
+
+        game.Run("call MainUIAnimTrigger OpenStage\ncall StageManager OnSweep 11\ncall StageManager.m_sweepWindows OnAccept");
+        Assert.True(game.WaitFor(() => Coin(CoinDef.AP) == 0), "one more sweep");
+        game.Run("call StageManager OnClick 11\ncall WarningBoxLine2 Accept");
+        game.Frames(0.5);
+        Assert.True(Warned());
+        Assert.Equal(2, Coin(CoinDef.SHOP));
+    }
+}
