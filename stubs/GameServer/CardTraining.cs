@@ -1,7 +1,8 @@
 // J4: card training: add exp, rank up, skill up, passive skill up, plus, refresh and its choice,
-// glow. Each checks its needs against the record and GameConfig as the client's panels show them
-// (CardRankUpGap/Cost/Need, CardSkillUpCost/Need, CardPSk*, CardPlus*, CardGlowTemplate), pays,
-// changes the card and answers with the card as it now is, the items and the parameters.
+// glow, weapon exchange (weapons are J6's record, Weapons.cs). Each checks its needs against the
+// record and GameConfig as the client's panels show them (CardRankUpGap/Cost/Need,
+// CardSkillUpCost/Need, CardPSk*, CardPlus*, CardGlowTemplate), pays, changes the card and answers
+// with the card as it now is, the items and the parameters.
 // Items are found in ItemTemplate by type and value, as the client finds them.
 using System.Text.Json.Nodes;
 
@@ -53,7 +54,7 @@ static partial class Game
             List<int> ids = c.L("sac");
             if (Secret(c, "verify") != (c.I("ID") + ids.Count).ToString()) return Error(8, "verify mismatch");
             var sac = ids.Distinct().Select(id => c.P.Cards.Find(x => x.id == id)).ToList();
-            int cost = ConfigList("CardPSkUpCost", 0)[0], max = ConfigList("CardPSkMax", 0)[0], gap = Math.Max(1, ConfigList("CardPSkUpExpGap", 1)[0]);
+            int cost = Num("CardPSkUpCost"), max = Num("CardPSkMax"), gap = Math.Max(1, Num("CardPSkUpExpGap"));
             if (k == null || k.generation >= max || ids.Count == 0 || ids.Count > 5 || sac.Any(x => !Free(c.P, x, k)) || c.P.Coin["GameCoin"] < cost)
                 return Ok("CardPSkillUpResponse", new { success = false, same = 0 });
             int same = sac.Count(x => x.template == k.template || x.template == PSKUP_SP), exp = sac.Sum(x => At(ConfigList("CardPSkUpExpByInborn", 0), Inborn(x)));
@@ -74,8 +75,8 @@ static partial class Game
         {
             Card k = c.P.Cards.Find(x => x.id == c.I("ID")), sac = c.P.Cards.Find(x => x.id == c.I("Sac"));
             if (Secret(c, "verify") != (c.I("ID") + c.I("Sac")).ToString()) return Error(8, "verify mismatch");
-            int item = ItemOf(REFRESH_CARD, null), items = k == null ? 0 : (k.plus + 1) * ConfigList("CardPlusItemNeedAmount", 1)[0];
-            if (k == null || sac == null || k.plus >= ConfigList("CardPlusMax", 0)[0] || !Free(c.P, sac, k) || (sac.template != k.template && sac.template != PLUS_SP)
+            int item = ItemOf(REFRESH_CARD, null), items = k == null ? 0 : (k.plus + 1) * Num("CardPlusItemNeedAmount");
+            if (k == null || sac == null || k.plus >= Num("CardPlusMax") || !Free(c.P, sac, k) || (sac.template != k.template && sac.template != PLUS_SP)
                 || c.P.Coin["GameCoin"] < At(ConfigList("CardPlusCost", 0), k.plus) || c.P.Items.GetValueOrDefault(item) < items)
                 return Error(31, "this card cannot be plussed so");
             AddCoin(c.P, 1, -At(ConfigList("CardPlusCost", 0), k.plus));
@@ -127,12 +128,32 @@ static partial class Game
             c.P.Ver[CARD]++;
             return Multi(CardReply(c.P, k.id), Ok("SyncParamResponse", Param(c.P)));
         });
+        // weaponid -1 takes the card's weapon off; else a weapon no other card holds goes on the
+        // card (its old one comes off). Answered with the card, each weapon and card changed.
+        On("WeaponExchangeRequest", c =>
+        {
+            Card k = c.P.Cards.Find(x => x.id == c.I("cardid"));
+            int id = c.I("weaponid");
+            Weapon w = c.P.Weapons.Find(x => x.m_id == id), old = k == null || k.eqs.Length == 0 ? null : c.P.Weapons.Find(x => x.m_id == k.eqs[0]);
+            if (k == null || (id != -1 && (w == null || (w.m_usecard != -1 && w.m_usecard != k.id))))
+                return Ok("WeaponExchangeResponse", new { success = false });
+            if (old != null) old.m_usecard = -1;
+            if (w != null) w.m_usecard = k.id;
+            k.eqs = w == null ? new int[0] : new[] { w.m_id };
+            c.P.Ver[CARD]++;
+            c.P.Ver[WEAPON]++;
+            var replies = new List<Reply> { Ok("WeaponExchangeResponse", new { success = true }), CardReply(c.P, k.id) };
+            replies.AddRange(new[] { old, w }.Where(x => x != null).Distinct().Select(x => WeaponReply(c.P, x.m_id)));
+            return Multi(replies.ToArray());
+        });
     }
 
     static int Inborn(Card k) { return (int?)Template("PlayerTemplate", k.template)?["m_InBorn"] ?? 0; }
 
     // The exp a card's rank stops at: CardRankUpGap[rank] * (inborn + 1).
     static int Cap(Card k) { return At(ConfigList("CardRankUpGap", 0), k.rank) * (Inborn(k) + 1); }
+
+    static int Num(string key) { return (int?)Config?[key] ?? 0; }
 
     static List<double> Doubles(string key) { return Config?[key] is JsonArray a ? a.Select(n => (double)n).ToList() : new List<double> { 0 }; }
 
