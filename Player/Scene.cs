@@ -206,6 +206,7 @@ namespace Player
             ["SweepChoiceWindows.SubItemIcon"] = "1*", ["SweepChoiceWindows.CostString"] = "2*", ["SweepResult.m_items"] = "3*", ["SweepItem.piece"] = "2*",
             ["SweepResult.m_level"] = "1*", ["SweepResult.m_maxTP"] = "1*", ["SweepResult.m_ap"] = "2*", ["SweepResult.m_cost"] = "2*", ["SweepResult.m_friend"] = "2*",
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
+            ["ReliveDialog.halting"] = "~", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
@@ -384,7 +385,7 @@ namespace Player
                 if (part == "null") continue;
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
-                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
+                if (Unit(t) || part != null && t.IsAbstract && typeof(Component).IsAssignableFrom(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
                 if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;
                 if (t == typeof(string)) v = "";
