@@ -104,4 +104,30 @@ public class StageTests
         Assert.True(Warned());
         Assert.Equal(2, Coin(CoinDef.SHOP));
     }
+
+    // J18 as far as the first commit joins it: the prepared battle opens the battle scene; a wave
+    // set in the monster slots loses HP under a hero's faith attack (150% on the weak faith, 50%
+    // on the strong one); a reborn goes through the server for the shop coins.
+    [Fact]
+    public void PreparedBattleOpensAndMonstersTakeDamageAndRebornIsPaid()
+    {
+        using var game = new GameHost("Batt");
+        OpenGroup(game);
+        game.Run("call StageManager OnClick 11");
+        Assert.True(game.WaitFor(() => GameHost.Find<FriendManager>().gameObject.activeInHierarchy));
+        game.Run("call PartyManager GoBattle");
+        Assert.True(game.WaitFor(() => BattleData.Ins != null && MonsterTeam.Ins != null), "battle scene");
+
+        MonsterTeam.Ins.InitWave(new List<WaveMonsterInfo> { new WaveMonsterInfo { MonsterId = 1 } });
+        MonsterUI mob = MonsterTeam.Ins.AllAliveMob[0];
+        Assert.Equal(300, mob.HP);
+        MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.YELLOW, CharRace.HUMAN, 100));
+        Assert.Equal(150, mob.HP);
+        MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.GREEN, CharRace.HUMAN, 100));
+        Assert.Equal(100, mob.HP);
+
+        int shop = Coin(CoinDef.SHOP);
+        game.Run("call ReliveDialog Reborn");
+        Assert.True(game.WaitFor(() => Coin(CoinDef.SHOP) == shop - DataManager.Config.RebornCoin), "reborn paid");
+    }
 }
