@@ -207,7 +207,7 @@ namespace Player
             ["SweepResult.m_level"] = "1*", ["SweepResult.m_maxTP"] = "1*", ["SweepResult.m_ap"] = "2*", ["SweepResult.m_cost"] = "2*", ["SweepResult.m_friend"] = "2*",
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
             ["ReliveDialog.halting"] = "~", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
-            ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", // J18: the monster slots
+            ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", // J18: the monster slots
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }

@@ -112,14 +112,7 @@ public class StageTests
     public void PreparedBattleOpensAndMonstersTakeDamageAndRebornIsPaid()
     {
         using var game = new GameHost("Batt");
-        OpenGroup(game);
-        game.Run("call StageManager OnClick 11");
-        Assert.True(game.WaitFor(() => GameHost.Find<FriendManager>().gameObject.activeInHierarchy));
-        game.Run("call PartyManager GoBattle");
-        Assert.True(game.WaitFor(() => BattleData.Ins != null && MonsterTeam.Ins != null), "battle scene");
-
-        MonsterTeam.Ins.InitWave(new List<WaveMonsterInfo> { new WaveMonsterInfo { MonsterId = 1 } });
-        MonsterUI mob = MonsterTeam.Ins.AllAliveMob[0];
+        MonsterUI mob = EnterBattle(game);
         Assert.Equal(300, mob.HP);
         MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.YELLOW, CharRace.HUMAN, 100));
         Assert.Equal(150, mob.HP);
@@ -129,5 +122,40 @@ public class StageTests
         int shop = Coin(CoinDef.SHOP);
         game.Run("call ReliveDialog Reborn");
         Assert.True(game.WaitFor(() => Coin(CoinDef.SHOP) == shop - DataManager.Config.RebornCoin), "reborn paid");
+    }
+
+    // Stage 11 prepared with no helper; the battle scene holds a wave of one monster (template 1:
+    // RED, 300 HP, 50 attack, no defence).
+    static MonsterUI EnterBattle(GameHost game)
+    {
+        OpenGroup(game);
+        game.Run("call StageManager OnClick 11");
+        Assert.True(game.WaitFor(() => GameHost.Find<FriendManager>().gameObject.activeInHierarchy));
+        game.Run("call PartyManager GoBattle");
+        Assert.True(game.WaitFor(() => BattleData.Ins != null && MonsterTeam.Ins != null), "battle scene");
+        MonsterTeam.Ins.InitWave(new List<WaveMonsterInfo> { new WaveMonsterInfo { MonsterId = 1 } });
+        return MonsterTeam.Ins.AllAliveMob[0];
+    }
+
+    // A monster aura lasts its rounds (counted down by the aura round note); a monster's hit
+    // comes off the team's HP.
+    [Fact]
+    public void MonsterAuraLastsItsRoundsAndMonsterHitsTheTeam()
+    {
+        using var game = new GameHost("Aura");
+        MonsterUI mob = EnterBattle(game);
+        mob.AddAura(new MobDmgReduce(1, mob, 40, ""));
+        MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.BLUE, CharRace.HUMAN, 100));
+        Assert.Equal(240, mob.HP);
+        EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.AURA_NEXT_ROUND);
+        Assert.False(mob.AuraMgr.HasAura(MobAuraType.DMG_REDUCE));
+        MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.BLUE, CharRace.HUMAN, 100));
+        Assert.Equal(140, mob.HP);
+
+        BattleData.Ins.SetMax(BStat.HP, 1000);
+        BattleData.Ins.ForceSetHP(1000);
+        mob.SendDmg();
+        Assert.True(ConditionHelper.LastHurtDmg > 0);
+        Assert.Equal(1000 - ConditionHelper.LastHurtDmg, BattleData.Ins.Cur(BStat.HP));
     }
 }
