@@ -107,7 +107,7 @@ public class StageTests
 
     // J18 as far as the first commit joins it: the prepared battle opens the battle scene; a wave
     // set in the monster slots loses HP under a hero's faith attack (150% on the weak faith, 50%
-    // on the strong one); a reborn goes through the server for the shop coins.
+    // on the strong one); a reborn and a play-again go through the server.
     [Fact]
     public void PreparedBattleOpensAndMonstersTakeDamageAndRebornIsPaid()
     {
@@ -122,6 +122,11 @@ public class StageTests
         int shop = Coin(CoinDef.SHOP);
         game.Run("call ReliveDialog Reborn");
         Assert.True(game.WaitFor(() => Coin(CoinDef.SHOP) == shop - DataManager.Config.RebornCoin), "reborn paid");
+
+        int ap = Coin(CoinDef.AP), statistic = BattleLogManager.Ins.statisticId;
+        game.Run("call PlayAgain WantToPlay");
+        Assert.True(game.WaitFor(() => BattleLogManager.Ins.statisticId > statistic), "played again");
+        Assert.Equal(ap - 5, Coin(CoinDef.AP));
     }
 
     // Stage 11 prepared with no helper; the battle scene holds a wave of one monster (template 1:
