@@ -27,7 +27,8 @@ namespace Player
                 "RoleParamManager GlobalTimer ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager " +
                 "NetworkErrorResponse",
                 "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp", "FBSpeedInit",
-                "UI Root=UIPanel: LoginUITrigger+Animator" },
+                "UI Root=UIPanel: LoginUITrigger+Animator",
+                "ShareResourceRoot/GoogleMobileAdsManager" }, // J22: the ads' manager, its ad unit set
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
                 "CardBagManager ~CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
@@ -54,6 +55,8 @@ namespace Player
             // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
+            // J8: the draw's animator steps.
+            ["DrawManager.m_drawone"] = "DrawAnimatorTrigger.OpenDrawOne", ["DrawManager.m_drawten"] = "DrawAnimatorTrigger.OpenDrawTen", ["DrawManager.m_drawagain"] = "DrawAnimatorTrigger.DrawAgain",
             ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
         };
 
@@ -61,7 +64,7 @@ namespace Player
         // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
-        // serializable class or array, enums by name (a UIWarningMsg's, a DesName's texts); "Type" → the components
+        // serializable class or array, enums by name (a DesName's texts); "Type" → the components
         // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
@@ -117,11 +120,13 @@ namespace Player
             // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
             ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
             // J21: settings, help pages, sign-in bonus, back key
-            ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
-            ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
             ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
+            ["GoogleMobileAdsManager.m_interstitialUnitId"] = "interstitial", // J22
+            ["HintBox.m_boards"] = "4*", ["HintBox.m_waitSecond"] = "2", ["HintBox.m_flipSecond"] = "0.5", // J23: the hint box's four boards
             // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
+            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons; the weapon
+            // screen's lists; the bag row's four button looks; warnings with the texts the tables hold.
             ["BagManager.TabPrefab"] = "~UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
             ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
             ["WeaponBagManager.m_enchantNumInMain"] = "4*", ["WeaponBagManager.m_enchantNumInStrong"] = "4*", ["WeaponBagManager.m_slotList"] = "3*",
@@ -130,6 +135,9 @@ namespace Player
             ["WeaponBagManager.m_strongStoneItemList"] = "2*", ["WeaponBagManager.m_coverOnStrongStone"] = "2*", ["WeaponBagManager.m_strongStoneName"] = "2*",
             ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
             ["BagUnit.m_btnSpriteByType"] = "4*", ["BagUnit.m_pieceObj"] = "2*",
+            ["BagManager.m_expandItemNotEnoughMsg"] = Msg("CHARGE_CHECK_Title", "NOT_ENOUGH"), ["BagManager.m_expandItemLimitMsg"] = Msg("ERROR", "FULL"),
+            ["WeaponBagManager.m_expendWeaponLimitMsg"] = Msg("ERROR", "FULL"), ["WeaponBagManager.m_enchantMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
+            ["WeaponBagManager.m_strongMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"), ["WeaponBagManager.m_evolveMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
             ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
             ["ShopManager.m_refreshLabel"] = "3*", ["ShopManager.m_shopcoinNumber"] = "1*", ["ShopUnit.m_pieceObj"] = "2*", ["ShopUnit.m_buyDesc"] = "2*",
@@ -197,12 +205,7 @@ namespace Player
             ["GardenUpgradeManager.nextCapacity"] = "3*", ["GardenUpgradeManager.curCapacity"] = "3*", ["GardenUpgradeManager.curItemTween"] = "3*",
             ["PartyManager.m_toggleMembers"] = "5*",
             // J17: stages (AP at 2 shop coins, as the server sells it), sweep window and result.
-            ["StageManager.m_coinPerAP"] = "2", ["StageManager.m_sweepWindows"] = "~SweepChoiceWindows", ["StageManager.m_sweepResult"] = "~SweepResult", ["StageManager.m_apNotEnough"] = Msg("STAGE_TITLE", "AP_LOW_ITEM"), ["StageManager.m_recoverApMsg"] = Msg("STAGE_TITLE", "AP_BUY"),
-            ["StageManager.m_recoverApNotEnoughMsg"] = Msg("STAGE_TITLE", "AP_BUY_LOW"), ["StageManager.m_shopCoinNotEnough"] = Msg("STAGE_TITLE", "NOT_ENOUGH"),
-            ["StageManager.m_recoverSuccess"] = Msg("STAGE_TITLE", "AP_BOUGHT"), ["StageManager.m_recoverFailed"] = Msg("STAGE_TITLE", "AP_BUY_FAIL"),
-            ["StageManager.m_keyNotEnough"] = Msg("STAGE_TITLE", "NOT_ENOUGH"), ["StageManager.m_cardFullMsg"] = Msg("STAGE_TITLE", "FULL"),
-            ["StageManager.m_itemFullMsg"] = Msg("STAGE_TITLE", "FULL"), ["StageManager.m_weaponFullMsg"] = Msg("STAGE_TITLE", "FULL"),
-            ["SweepChoiceWindows.m_noSweepMsg"] = Msg("STAGE_TITLE", "NO_SWEEP_TICKET"), ["SweepChoiceWindows.m_noAPMsg"] = Msg("STAGE_TITLE", "AP_LOW"),
+            ["StageManager.m_coinPerAP"] = "2", ["StageManager.m_sweepWindows"] = "~SweepChoiceWindows", ["StageManager.m_sweepResult"] = "~SweepResult",
             ["SweepChoiceWindows.SubItemIcon"] = "1*", ["SweepChoiceWindows.CostString"] = "2*", ["SweepResult.m_items"] = "3*", ["SweepItem.piece"] = "2*",
             ["SweepResult.m_level"] = "1*", ["SweepResult.m_maxTP"] = "1*", ["SweepResult.m_ap"] = "2*", ["SweepResult.m_cost"] = "2*", ["SweepResult.m_friend"] = "2*",
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
@@ -384,6 +387,8 @@ namespace Player
                 object v = f.GetValue(target);
                 string part = Part(target.GetType(), "." + f.Name);
                 if (part == "null") continue;
+                // J23: a warning box's texts (no entry here): SystemMsg's NOTICE and "<Owner>.<field>".
+                if (part == null && t.Name == "UIWarningMsg") part = Msg("NOTICE", f.DeclaringType.Name + "." + f.Name);
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                 if (Unit(t) || part != null && t.IsAbstract && typeof(Component).IsAssignableFrom(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
