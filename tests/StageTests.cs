@@ -9,7 +9,17 @@ public class StageTests
 
     static int Have(int a_item) { return ItemManager.Ins.GetItems().Find(x => x.template == a_item).count; }
 
-    static bool Warned() { return GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic")?.gameObject.activeSelf == true; }
+    static MessageBox Box() { return GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic")?.GetComponent<MessageBox>(); }
+
+    static bool Warned() { return Box()?.gameObject.activeSelf == true; }
+
+    // A tap on the shown message box's yes (or, with one button, its OK) button.
+    static void Yes(GameHost game, bool a_one = false)
+    {
+        Assert.True(Warned());
+        EventDelegate.Execute((a_one ? Box().m_sure : Box().m_accept).GetComponent<UIButton>().onClick);
+        game.Frames(0.3);
+    }
 
     static void GiveTickets(GameHost game, int n)
     {
@@ -90,16 +100,18 @@ public class StageTests
         game.Run("call StageManager OnSweep 11\ncall StageManager.m_sweepWindows OnMax\ncall StageManager.m_sweepWindows OnAccept");
         Assert.True(game.WaitFor(() => Coin(CoinDef.AP) == 1), "sweeps spend the AP");
         Assert.Equal(10, Coin(CoinDef.SHOP));
-        game.Run("call StageManager OnClick 11\ncall WarningBoxLine2 Accept");
+        game.Run("call StageManager OnClick 11");
+        Yes(game);
         Assert.True(game.WaitFor(() => Coin(CoinDef.AP) == 5), "AP bought");
         Assert.Equal(2, Coin(CoinDef.SHOP));
         game.Frames(0.5);
-        game.Run("call WarningBoxLine2 Accept");
+        Yes(game, true);
         Assert.True(game.WaitFor(() => BattleLogManager.Ins.BattleID == 11 && GameHost.Find<FriendManager>().gameObject.activeInHierarchy), "the click replayed");
 
         game.Run("call MainUIAnimTrigger OpenStage\ncall StageManager OnSweep 11\ncall StageManager.m_sweepWindows OnAccept");
         Assert.True(game.WaitFor(() => Coin(CoinDef.AP) == 0), "one more sweep");
-        game.Run("call StageManager OnClick 11\ncall WarningBoxLine2 Accept");
+        game.Run("call StageManager OnClick 11");
+        Yes(game);
         game.Frames(0.5);
         Assert.True(Warned());
         Assert.Equal(2, Coin(CoinDef.SHOP));
