@@ -210,7 +210,7 @@ namespace Player
             ["SweepResult.m_level"] = "1*", ["SweepResult.m_maxTP"] = "1*", ["SweepResult.m_ap"] = "2*", ["SweepResult.m_cost"] = "2*", ["SweepResult.m_friend"] = "2*",
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
             ["ReliveDialog.halting"] = "~", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
-            ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", // J18: the monster slots
+            ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // J18: the monster slots
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
@@ -459,7 +459,7 @@ namespace Player
             go.transform.SetParent(owner.transform, false);
             if (part != null && part.StartsWith("~")) go.SetActive(false);
             var spec = (part ?? "").TrimStart('~').Split('/');
-            var types = spec[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t);
+            var types = spec[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t.IsAbstract ? null : t);
             foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform))) Add(go, pt, null);
             foreach (var ch in spec.Skip(1).SelectMany(s => s.Split(',')))
             {

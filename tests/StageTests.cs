@@ -119,7 +119,8 @@ public class StageTests
 
     // J18 as far as the first commit joins it: the prepared battle opens the battle scene; a wave
     // set in the monster slots loses HP under a hero's faith attack (150% on the weak faith, 50%
-    // on the strong one); a reborn and a play-again go through the server.
+    // on the strong one); the deck's banner follows the tap and round notes; a reborn and a
+    // play-again go through the server.
     [Fact]
     public void PreparedBattleOpensAndMonstersTakeDamageAndRebornIsPaid()
     {
@@ -130,6 +131,13 @@ public class StageTests
         Assert.Equal(150, mob.HP);
         MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.GREEN, CharRace.HUMAN, 100));
         Assert.Equal(100, mob.HP);
+
+        var marquee = GameHost.Find<DeckMarquee>();
+        EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.TAP_CARD_GOOD);
+        Assert.True(marquee.gameObject.activeSelf);
+        Assert.Equal("GOOD", marquee.m_sprite.spriteName);
+        EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.BEGIN_ROUND);
+        Assert.False(marquee.gameObject.activeSelf);
 
         int shop = Coin(CoinDef.SHOP);
         game.Run("call ReliveDialog Reborn");
@@ -150,6 +158,7 @@ public class StageTests
         Assert.True(game.WaitFor(() => GameHost.Find<FriendManager>().gameObject.activeInHierarchy));
         game.Run("call PartyManager GoBattle");
         Assert.True(game.WaitFor(() => BattleData.Ins != null && MonsterTeam.Ins != null), "battle scene");
+        game.Frames(0.2);
         MonsterTeam.Ins.InitWave(new List<WaveMonsterInfo> { new WaveMonsterInfo { MonsterId = 1 } });
         return MonsterTeam.Ins.AllAliveMob[0];
     }
