@@ -184,4 +184,22 @@ public class StageTests
         Assert.True(ConditionHelper.LastHurtDmg > 0);
         Assert.Equal(1000 - ConditionHelper.LastHurtDmg, BattleData.Ins.Cur(BStat.HP));
     }
+
+    // A card picked for a slot of the second team is sent when the party page is left, and the
+    // server keeps it (a new sync of the party brings it back).
+    [Fact]
+    public void TeamMemberIsSentWhenThePartyPageIsLeft()
+    {
+        using var game = new GameHost("Team");
+        var party = GameHost.Find<PartyManager>();
+        game.Run("call MainUIAnimTrigger OpenParty\ncall PartyManager OnSelectGroup Party2\ncall PartyManager OnSelectMember Member6");
+        party.OnSelectBack(CardManager.Ins.GetCard(2));
+        Assert.Equal(2, TeamManager.Ins.GetTeamSlot(1)[0]);
+        int svn = TeamManager.Ins.m_data.SVN;
+        game.Run("call MainUIAnimTrigger BackToMainMenu");
+        Assert.True(game.WaitFor(() => TeamManager.Ins.m_data.SVN > svn), "party sent");
+        TeamManager.Ins.m_data.party.slot2 = null;
+        UnityWebRequest.Instance.Post(new QueryPartyRequest());
+        Assert.True(game.WaitFor(() => TeamManager.Ins.m_data.party.slot2?.FirstOrDefault() == 2), "party kept");
+    }
 }
