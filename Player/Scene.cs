@@ -55,6 +55,7 @@ namespace Player
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
             ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
+            ["PlayerGround_Match.m_countDown.onTick"] = "PlayerGround_Match.OnCountTick", // J19: memory, then play time, runs out
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
@@ -195,6 +196,16 @@ namespace Player
             ["PartyManager.m_onSpriteName"] = "2*", ["PartyManager.m_offSpriteName"] = "2*", ["PartyManager.m_groupMask"] = "5*",
             ["GardenUpgradeManager.nextCapacity"] = "3*", ["GardenUpgradeManager.curCapacity"] = "3*", ["GardenUpgradeManager.curItemTween"] = "3*",
             ["PartyManager.m_toggleMembers"] = "5*",
+            // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
+            // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
+            ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",
+            ["PlayGroundManager.exitCheckMsg"] = Msg("PLAYGROUND_EXIT_TITLE", "PLAYGROUND_EXIT_SURE"),
+            ["PlayerGround_Match.Widgth"] = "4", ["PlayerGround_Match.Height"] = "4", ["PlayerGround_Match.Item"] = "2",
+            ["PlayerGround_Match.Powers"] = "[4,4,4,4]", ["PlayerGround_Match.Colors"] = "[4,4,4,3,1]",
+            ["PlayerGround_Match.m_cardPrefab"] = "~MatchCard", ["PlayerGround_Match.m_itemPrefab"] = "~MatchItem", ["PlayerGround_Match.m_rewardPrefab"] = "~MatchReward",
+            ["MatchReward.m_prefab"] = "~SignUnit", ["PlayerGround_Match.m_memoryTween"] = "TweenAlpha", ["PlayerGround_Match.m_playTween"] = "TweenAlpha",
+            ["PlayerGround_Match.m_comboTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultRunNumber"] = "4*",
+            ["PlayerGround_Match.m_timeLabelObjs"] = "2*", ["PlayerGround_Match.m_gameOverAndRestart"] = Msg("MATCH_GIVEUP_TITLE", "MATCH_GIVEUP_SURE"),
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
@@ -373,7 +384,7 @@ namespace Player
                 if (part == "null") continue;
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
-                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
+                if (Unit(t) || part != null && t.IsAbstract && typeof(Component).IsAssignableFrom(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
                 if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;
                 if (t == typeof(string)) v = "";

@@ -1,0 +1,62 @@
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// J19 mini-game (the match game) and J20 tutorial.
+public class PlayTests
+{
+    // The playground entered from the main menu, its memory and play times short for the test.
+    static PlayerGround_Match Enter(GameHost game, int a_playTime)
+    {
+        game.Run("call PlayGroundEntry EnterMatch");
+        Assert.True(game.WaitFor(() => GameHost.Find<PlayerGround_Match>() != null));
+        game.Frames(0.3);
+        var match = GameHost.Find<PlayerGround_Match>();
+        match.MemoryTime = 1;
+        match.TotalTime = a_playTime;
+        return match;
+    }
+
+    static void Start(GameHost game, PlayerGround_Match match)
+    {
+        game.Run("call PlayerGround_Match Restart");
+        Assert.True(game.WaitFor(() => match.Phase == MatchPhase.Play, 10));
+    }
+
+    static List<MatchCard> Cards() { return Object.FindObjectsOfType(typeof(MatchCard)).Cast<MatchCard>().Where(c => c.gameObject.activeSelf && c.Stat == MatchCardStat.Hide).ToList(); }
+
+    // Taps two cards as the player does and lets the pair be judged.
+    static void Tap(GameHost game, MatchCard a, MatchCard b)
+    {
+        a.OnClick();
+        b.OnClick();
+        game.Frames(1.3);
+    }
+
+    static PlayGroundScore Score() { return PlayGroundDataManager.Ins.GetScore(PlayGroundType.Match); }
+
+    [Fact]
+    public void MatchGameRunsItsPhasesAndSendsTheScore()
+    {
+        using var game = new GameHost("Pia");
+        var match = Enter(game, 4);
+        Assert.Equal(MatchPhase.Init, match.Phase);
+        Assert.Equal(16, Object.FindObjectsOfType(typeof(MatchCard)).Cast<MatchCard>().Count());
+        Start(game, match);
+
+        var cards = Cards();
+        Assert.Equal(16, cards.Count);
+        var a = cards.First(x => cards.Any(y => y != x && x.IsCombo(y)));
+        var b = cards.First(y => y != a && a.IsCombo(y));
+        Tap(game, a, b);
+        int points = 2 + (a.UData.UColor == UNOColor.FOUR ? 5 : 0) + (b.UData.UColor == UNOColor.FOUR ? 5 : 0);
+        Assert.Equal(MatchCardStat.Take, a.Stat);
+        Assert.Equal(1, match.CurCombo);
+        Assert.Equal(points, match.CurScore);
+
+        // Time runs out: the combo is banked and the score goes to the server, which keeps it as today's best.
+        Assert.True(game.WaitFor(() => match.Phase == MatchPhase.End, 10));
+        Assert.True(game.WaitFor(() => Score().dailyMax == points + 1));
+        Assert.True(match.m_startBtn.activeSelf);
+    }
+}
