@@ -59,7 +59,7 @@ namespace Player
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
-        // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows;
+        // (N*: an array or list of N such objects, "A;B": by turns; "~": inactive, a prefab the code copies and shows;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
         // serializable class or array, enums by name (a UIWarningMsg's, a DesName's texts); "Type" → the components
@@ -206,6 +206,17 @@ namespace Player
             ["MatchReward.m_prefab"] = "~SignUnit", ["PlayerGround_Match.m_memoryTween"] = "TweenAlpha", ["PlayerGround_Match.m_playTween"] = "TweenAlpha",
             ["PlayerGround_Match.m_comboTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultRunNumber"] = "4*",
             ["PlayerGround_Match.m_timeLabelObjs"] = "2*", ["PlayerGround_Match.m_gameOverAndRestart"] = Msg("MATCH_GIVEUP_TITLE", "MATCH_GIVEUP_SURE"),
+            // J20 tutorial: the tutorial's parts beside its update center; its steps (NormalOrder bits: T1 the starting card
+            // chosen, T2 the first battle fought) show an object, unlock a button and set an animator value as they are done.
+            ["NewbieUpdateCenter"] = "NewbieInitCard+NewbieGoBattle+NewbieProgress+NewbieSkip",
+            ["NewbieUpdateCenter.m_list"] = "3*NewbieObjectControl;NewbieButtonControl;NewbieAnimatorControl+Animator",
+            ["NewbieObjectControl.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T1\"}]", ["NewbieObjectControl.m_objs"] = "1*",
+            ["NewbieButtonControl.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T2\"}]", ["NewbieButtonControl.m_buttons"] = "1*",
+            ["NewbieAnimatorControl.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T1\"}]",
+            ["NewbieAnimatorControl.m_fitEvent"] = "{\"m_type\":\"Int\",\"m_paramName\":\"Step\",\"param\":1}", ["NewbieAnimatorControl.m_notfitEvent"] = "{\"m_type\":\"Int\",\"m_paramName\":\"Step\",\"param\":0}",
+            ["NewbieInitCard.m_checkMsg"] = Msg("NEWBIE_CARD_TITLE", "NEWBIE_CARD_SURE"), ["NewbieGoBattle.stageId"] = "11", ["NewbieGoBattle.waveIds"] = "[1]",
+            ["NewbieProgress.m_value"] = "2", ["NewbieProgress.m_bSave"] = "true", ["NewbieProgress.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T1\"}]",
+            ["NewbieSkip.m_conditions"] = "[{\"m_type\":\"NormalOrder\",\"mask\":3}]", ["NewbieSkip.m_bSave"] = "true",
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
@@ -390,7 +401,7 @@ namespace Player
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? New(e, owner, chain) ?? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1).Split(';')[i % (part.Count(ch => ch == ';') + 1)], target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? New(e, owner, chain) ?? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
                     var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
                     v = l;

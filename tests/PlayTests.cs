@@ -59,4 +59,39 @@ public class PlayTests
         Assert.True(game.WaitFor(() => Score().dailyMax == points + 1));
         Assert.True(match.m_startBtn.activeSelf);
     }
+
+    static NewbieActiveControl Control(int i) { return GameHost.Find<NewbieUpdateCenter>().m_list[i]; }
+
+    static int Mask() { return NewbieDataManager.Ins.GetNewbieMask(NewbieMaskType.NormalOrder); }
+
+    static void Accept(GameHost game) { GameHost.Find<WarningBoxLine2>().AcceptResponse(); game.Frames(1); }
+
+    [Fact]
+    public void TutorialStepsSwitchWithTheirConditionsAndTheFirstBattleStarts()
+    {
+        using var game = new GameHost("Nina");
+        var shown = ((NewbieObjectControl)Control(0)).m_objs[0];
+        var button = ((NewbieButtonControl)Control(1)).m_buttons[0];
+        var animator = ((NewbieAnimatorControl)Control(2)).m_animator;
+        Assert.False(shown.activeSelf);
+        Assert.False(button.isEnabled);
+        Assert.Equal(0, animator.GetInteger("Step"));
+
+        // The starting card: the second of the list, confirmed; the server gives it and the step is marked.
+        int cards = CardManager.Ins.GetCards().Count;
+        game.Run("call NewbieInitCard Show\ncall NewbieInitCard OnClickRight\ncall NewbieInitCard OnClickSelect");
+        Accept(game);
+        Assert.True(game.WaitFor(() => Mask() == 1));
+        Assert.True(shown.activeSelf);
+        Assert.Equal(1, animator.GetInteger("Step"));
+        Assert.False(button.isEnabled);
+        Assert.True(game.WaitFor(() => CardManager.Ins.GetCards().Count == cards + 1));
+        Assert.Equal(2, CardManager.Ins.GetCards().Last().template);
+
+        // The scripted first battle: a stranger is asked for, then the battle stage with its stage and waves.
+        game.Run("call NewbieGoBattle Excute2");
+        Assert.True(game.WaitFor(() => IntervalCamera.Instance.stageName == "Battle"));
+        Assert.Equal(11, BattleLogManager.Ins.BattleID);
+        Assert.Equal(new List<int> { 1 }, BattleLogManager.Ins.m_data.WaveIds);
+    }
 }

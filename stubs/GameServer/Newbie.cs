@@ -1,0 +1,33 @@
+// J20: the tutorial. The steps' masks are kept as the client syncs them (Login.cs answers the query
+// and the sync). The starting card chosen in the tutorial (an index into GameConfig's InitCardIds and
+// InitCardAttributes) is given once, with the new card; a second choice or an index out of the list
+// fails. The scripted first battle's helper is a stranger: other players who are not friends, the
+// last logged in first (unless the stages' area answers LoadStranger itself).
+static partial class Game
+{
+    const int STRANGERS = 5;
+
+    static partial void Newbie()
+    {
+        On("NewbieCardRequest", c =>
+        {
+            int select = c.I("select");
+            List<int> ids = ConfigList("InitCardIds", 1), attrs = ConfigList("InitCardAttributes", 0);
+            if (c.P.NewbieCardTaken || select < 0 || select >= ids.Count) return new { success = false };
+            c.P.NewbieCardTaken = true;
+            Card card = AddCard(c.P, ids[select], select < attrs.Count ? attrs[select] : 0);
+            return Multi(Ok("NewbieCardResponse", new { success = true }), CardReply(c.P, card.id));
+        });
+        if (!handlers.ContainsKey("LoadStrangerRequest"))
+            On("LoadStrangerRequest", c => new
+            {
+                list = players.Values.Where(q => q != c.P && !c.P.Friends.ContainsKey(q))
+                    .OrderByDescending(q => q.LastLogin ?? q.RegisterDate).Take(STRANGERS).Select(q => FriendOf(c.P, q))
+            });
+    }
+}
+
+partial class Player
+{
+    public bool NewbieCardTaken;
+}
