@@ -94,4 +94,97 @@ public class PlayTests
         Assert.Equal(11, BattleLogManager.Ins.BattleID);
         Assert.Equal(new List<int> { 1 }, BattleLogManager.Ins.m_data.WaveIds);
     }
+
+    [Fact]
+    public void PauseAndRowItemsStopTheClockAndRevealARow()
+    {
+        using var game = new GameHost("Pete");
+        var match = Enter(game, 60);
+        Start(game, match);
+
+        game.Run("call PlayerGround_Match OnPause");
+        Assert.Equal(MatchPhase.Pause, match.Phase);
+        Assert.False(match.m_countDown.Doing);
+        game.Run("call PlayerGround_Match OnItem");
+        Assert.Equal(MatchPhase.Pause, match.Phase);
+        game.Run("call PlayerGround_Match OnPause");
+        Assert.Equal(MatchPhase.Play, match.Phase);
+        Assert.True(match.m_countDown.Doing);
+
+        game.Run("call PlayerGround_Match OnItem");
+        Assert.Equal(MatchPhase.Item, match.Phase);
+        Assert.True(match.ItemRoot.activeSelf);
+        Assert.False(match.m_countDown.Doing);
+        game.Run("call MatchItem OnClick");
+        Assert.Equal(MatchPhase.Play, match.Phase);
+        Assert.Equal(1, match.m_curItem.Number);
+        var row = Object.FindObjectsOfType(typeof(MatchCard)).Cast<MatchCard>().Where(c => c.Pos.y == 0).ToList();
+        Assert.Equal(4, row.Count);
+        Assert.All(row, c => Assert.False(c.UData.Strong));
+        Assert.All(Cards(), c => Assert.NotEqual(0, c.Pos.y));
+
+        // With no row item left the item button does nothing.
+        game.Run("call PlayerGround_Match OnItem\ncall MatchItem OnClick\ncall PlayerGround_Match OnItem");
+        Assert.Equal(0, match.m_curItem.Number);
+        Assert.Equal(MatchPhase.Play, match.Phase);
+    }
+
+    [Fact]
+    public void GivingUpAsksFirstAndAScoreNotAboveTheBestIsNotSent()
+    {
+        using var game = new GameHost("Gus");
+        var match = Enter(game, 2);
+        Start(game, match);
+        game.Run("call PlayerGround_Match GameOverAndRestart");
+        Assert.Equal(MatchPhase.Play, match.Phase);
+        Accept(game);
+        Assert.Equal(MatchPhase.GiveUp, match.Phase);
+        Assert.True(match.m_startBtn.activeSelf);
+        Assert.Equal(0, match.CurScore);
+
+        // A round with no pair taken scores nothing: the warning-free end sends no score.
+        var log = new StringWriter();
+        var out0 = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Start(game, match);
+            Assert.True(game.WaitFor(() => match.Phase == MatchPhase.End, 10));
+            game.Frames(1);
+        }
+        finally { Console.SetOut(out0); }
+        Assert.DoesNotContain("UpdatePlayGroundScoreRequest", log.ToString());
+        Assert.Equal(0, Score().dailyMax);
+    }
+
+    // The server keeps today's best and sends each day tier's gift when a new best first passes it;
+    // the reward rows mark the day tiers reached and light the week band the total is in.
+    [Fact]
+    public void DayTiersPayOnceAndRewardRowsFollowTheScore()
+    {
+        using var game = new GameHost("Tia");
+        var match = Enter(game, 60);
+        int gifts = GiftManager.Ins.GetGifts().Count;
+        UnityWebRequest.Instance.Post(new UpdatePlayGroundScoreRequest { gameType = PlayGroundType.Match, score = 150 });
+        Assert.True(game.WaitFor(() => Score().dailyMax == 150));
+        UnityWebRequest.Instance.Post(new UpdatePlayGroundScoreRequest { gameType = PlayGroundType.Match, score = 120 });
+        game.Frames(1);
+        Assert.Equal(150, Score().dailyMax);
+        UnityWebRequest.Instance.Post(new GiftListRequest());
+        Assert.True(game.WaitFor(() => GiftManager.Ins.GetGifts().Count == gifts + 1));
+        Assert.Contains(GiftManager.Ins.GetGifts(), g => g.index[0] == 3);
+
+        var day = match.RewardRootNormal.GetComponentsInChildren<MatchReward>(true).Single();
+        var week = match.RewardRootWeek.GetComponentsInChildren<MatchReward>(true).Single();
+        day.UpdateScore(99);
+        Assert.False(day.m_get.activeSelf);
+        day.UpdateScore(150);
+        Assert.True(day.m_get.activeSelf);
+        Assert.True(day.m_mask.activeSelf);
+        week.UpdateScore(150);
+        Assert.True(week.m_mask.activeSelf);
+        week.UpdateScore(1000);
+        Assert.False(week.m_mask.activeSelf);
+        Assert.False(week.m_get.activeSelf);
+    }
 }
