@@ -187,4 +187,72 @@ public class PlayTests
         Assert.False(week.m_mask.activeSelf);
         Assert.False(week.m_get.activeSelf);
     }
+
+    [Fact]
+    public void SkippingMarksTheStepsAndTheServerKeepsThem()
+    {
+        using var game = new GameHost("Sid");
+        game.Run("call NewbieSkip Excute");
+        Assert.Equal(3, Mask());
+        Assert.True(((NewbieObjectControl)Control(0)).m_objs[0].activeSelf);
+        Assert.True(((NewbieButtonControl)Control(1)).m_buttons[0].isEnabled);
+        game.Frames(1);
+        NewbieDataManager.Ins.ResetData();
+        Assert.Equal(0, Mask());
+        NewbieDataManager.Ins.Query();
+        Assert.True(game.WaitFor(() => Mask() == 3));
+    }
+
+    [Fact]
+    public void AStepWaitsForItsConditionAndTheCardIsGivenOnce()
+    {
+        using var game = new GameHost("Ada");
+        var log = new StringWriter();
+        var out0 = Console.Out;
+        Console.SetOut(log);
+        try { game.Run("call NewbieProgress Excute"); game.Frames(0.5); }
+        finally { Console.SetOut(out0); }
+        Assert.Equal(0, Mask());
+        Assert.DoesNotContain("SyncNewbieRequest", log.ToString());
+
+        int cards = CardManager.Ins.GetCards().Count;
+        game.Run("call NewbieInitCard OnClickSure");
+        Assert.True(game.WaitFor(() => CardManager.Ins.GetCards().Count == cards + 1));
+        Assert.Equal(1, Mask());
+        game.Run("call NewbieInitCard OnClickSure");
+        game.Frames(1.5);
+        Assert.Equal(cards + 1, CardManager.Ins.GetCards().Count);
+
+        game.Run("call NewbieProgress Excute");
+        Assert.Equal(3, Mask());
+        Assert.True(((NewbieButtonControl)Control(1)).m_buttons[0].isEnabled);
+
+        // The first battle without a helper: GameConfig's stage and waves.
+        game.Run("call NewbieGoBattle Excute");
+        Assert.Equal(11, BattleLogManager.Ins.BattleID);
+        Assert.Equal(-1, BattleLogManager.Ins.FriendID);
+        Assert.Equal("Battle", IntervalCamera.Instance.stageName);
+    }
+
+    [Fact]
+    public void ConditionsNeedTheLevelAndAOnceControlSwitchesOnlyOnce()
+    {
+        using var game = new GameHost("Ona");
+        var t1 = new NewbieCondition { m_type = NewbieMaskType.NormalOrder, mask = Int32bitMask.T1 };
+        NewbieDataManager.Ins.SetNewbieMask(NewbieMaskType.NormalOrder, 0, false);
+        Assert.True(NewbieConditionTest.Test(t1));
+        t1.accountLevel = UserProfileManager.Ins.Rank + 1;
+        Assert.False(NewbieConditionTest.Test(t1));
+
+        var control = (NewbieObjectControl)Control(0);
+        Assert.True(control.m_objs[0].activeSelf);
+        control.m_bOnce = true;
+        control.NotNeed.Add(new NewbieCondition { m_type = NewbieMaskType.UIEnable1, mask = Int32bitMask.T1 });
+        NewbieDataManager.Ins.SetNewbieMask(NewbieMaskType.UIEnable1, 0, false);
+        Assert.False(control.m_objs[0].activeSelf);
+        Assert.False(control.enabled);
+        control.NotNeed.Clear();
+        NewbieDataManager.Ins.SetNewbieMask(NewbieMaskType.UIEnable1, 1, false);
+        Assert.False(control.m_objs[0].activeSelf);
+    }
 }
