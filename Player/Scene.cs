@@ -70,7 +70,7 @@ namespace Player
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             // beside a type
-            ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
+            ["BaseDialog.showTween"] = "TweenAlpha", ["DialogCaller.quitHint"] = "~QuitGameHint", ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
             ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
             ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             // warnings, message boxes and the loading panel
@@ -384,6 +384,8 @@ namespace Player
                 if (part == null && t.Name == "UIWarningMsg") part = Msg("NOTICE", f.DeclaringType.Name + "." + f.Name);
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
+                // An abstract component field (a dialog's tween) takes the concrete type its Parts entry names.
+                if (part != null && !Unit(t) && typeof(Component).IsAssignableFrom(t) && PartType(part, target.GetType()) is Type pt && t.IsAssignableFrom(pt)) t = pt;
                 if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
                 if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;

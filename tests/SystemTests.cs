@@ -213,4 +213,20 @@ public class SystemTests
         try { Assert.Equal(string.Empty, NetworkCore.SendRequest("{\"protocol\":\"TouchServerRequest\"}")); }
         finally { NetworkCore.serverURL = url; }
     }
+
+    [Fact]
+    public void QuitHintPausesTheGameAndBackResumesAndCallsBack()
+    {
+        using var game = new GameHost("Qin");
+        game.Run("call Application LoadLevel Battle");
+        game.Frames(0.5);
+        var hint = GameHost.Find<DialogCaller>().quitHint;
+        bool back = false;
+        hint.onHide = () => back = true;
+        game.Run("call DialogCaller.quitHint Show");
+        Assert.Equal(0f, Time.timeScale);
+        game.Run("call DialogCaller.quitHint Back");
+        Assert.True(game.WaitFor(() => back && !hint.gameObject.activeSelf, 5));
+        Assert.True(Time.timeScale > 0f);
+    }
 }
