@@ -27,7 +27,8 @@ namespace Player
                 "RoleParamManager GlobalTimer ObraRoManager BillingCenter iabWrapper UniWebViewManager BackButtonCenter BGMManager SoundManager " +
                 "NetworkErrorResponse",
                 "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp", "FBSpeedInit",
-                "UI Root=UIPanel: LoginUITrigger+Animator" },
+                "UI Root=UIPanel: LoginUITrigger+Animator",
+                "ShareResourceRoot/GoogleMobileAdsManager" }, // J22: the ads' manager, its ad unit set
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
                 "CardBagManager ~CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
@@ -54,6 +55,8 @@ namespace Player
             // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
+            // J8: the draw's animator steps.
+            ["DrawManager.m_drawone"] = "DrawAnimatorTrigger.OpenDrawOne", ["DrawManager.m_drawten"] = "DrawAnimatorTrigger.OpenDrawTen", ["DrawManager.m_drawagain"] = "DrawAnimatorTrigger.DrawAgain",
             ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
             ["PlayerGround_Match.m_countDown.onTick"] = "PlayerGround_Match.OnCountTick", // J19: memory, then play time, runs out
         };
@@ -62,13 +65,13 @@ namespace Player
         // (N*: an array or list of N such objects, "A;B": by turns; "~": inactive, a prefab the code copies and shows;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
-        // serializable class or array, enums by name (a UIWarningMsg's, a DesName's texts); "Type" → the components
+        // serializable class or array, enums by name (a DesName's texts); "Type" → the components
         // every object carrying Type has beside it (what it GetComponents). A type's entries hold for
         // its subclasses; "$0" names the first type argument of the owner's generic base class.
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             // beside a type
-            ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
+            ["BaseDialog.showTween"] = "TweenAlpha", ["DialogCaller.quitHint"] = "~QuitGameHint", ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
             ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
             ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             // warnings, message boxes and the loading panel
@@ -91,6 +94,7 @@ namespace Player
             ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*",
             // J3/J4: the card bag (its sort menu: a toggle, then one button per sort method) and the card training panels.
             ["CardBagManager.SortCount"] = "14", ["CardBagManager.SortPrefab"] = "~UIButton+UISprite+Animator/Arrow=UISprite,0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton,5=UIButton,6=UIButton,7=UIButton,8=UIButton,9=UIButton,10=UIButton,11=UIButton,12=UIButton,13=UIButton",
+            ["CardBagManager.m_expandCardNotEnoughMsg"] = Msg("ERROR", "NOT_ENOUGH"), ["CardBagManager.m_expandCardLimitMsg"] = Msg("ERROR", "FULL"),
             ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
             ["CardBagManager.m_functionLevel"] = "3*", ["CardBagManager.m_functionPlus"] = "3*", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units",
             ["CardUnit.stars"] = "6*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",
@@ -117,11 +121,13 @@ namespace Player
             // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
             ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
             // J21: settings, help pages, sign-in bonus, back key
-            ["SettingManager.ReDownloadSureMsg"] = Msg("REDOWNLOAD_TITLE", "REDOWNLOAD_SURE"), ["BackButtonCenter.m_exitMsg"] = Msg("EXIT_TITLE", "EXIT_SURE"),
-            ["GetKPManager.m_successMsg"] = Msg("KP_TITLE", "KP_TAKEN"),
             ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
+            ["GoogleMobileAdsManager.m_interstitialUnitId"] = "interstitial", // J22
+            ["HintBox.m_boards"] = "4*", ["HintBox.m_waitSecond"] = "2", ["HintBox.m_flipSecond"] = "0.5", // J23: the hint box's four boards
             // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
+            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons; the weapon
+            // screen's lists; the bag row's four button looks; warnings with the texts the tables hold.
             ["BagManager.TabPrefab"] = "~UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
             ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
             ["WeaponBagManager.m_enchantNumInMain"] = "4*", ["WeaponBagManager.m_enchantNumInStrong"] = "4*", ["WeaponBagManager.m_slotList"] = "3*",
@@ -130,6 +136,9 @@ namespace Player
             ["WeaponBagManager.m_strongStoneItemList"] = "2*", ["WeaponBagManager.m_coverOnStrongStone"] = "2*", ["WeaponBagManager.m_strongStoneName"] = "2*",
             ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
             ["BagUnit.m_btnSpriteByType"] = "4*", ["BagUnit.m_pieceObj"] = "2*",
+            ["BagManager.m_expandItemNotEnoughMsg"] = Msg("CHARGE_CHECK_Title", "NOT_ENOUGH"), ["BagManager.m_expandItemLimitMsg"] = Msg("ERROR", "FULL"),
+            ["WeaponBagManager.m_expendWeaponLimitMsg"] = Msg("ERROR", "FULL"), ["WeaponBagManager.m_enchantMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
+            ["WeaponBagManager.m_strongMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"), ["WeaponBagManager.m_evolveMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
             ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
             ["ShopManager.m_refreshLabel"] = "3*", ["ShopManager.m_shopcoinNumber"] = "1*", ["ShopUnit.m_pieceObj"] = "2*", ["ShopUnit.m_buyDesc"] = "2*",
@@ -199,13 +208,12 @@ namespace Player
             // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
             ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",
-            ["PlayGroundManager.exitCheckMsg"] = Msg("PLAYGROUND_EXIT_TITLE", "PLAYGROUND_EXIT_SURE"),
             ["PlayerGround_Match.Widgth"] = "4", ["PlayerGround_Match.Height"] = "4", ["PlayerGround_Match.Item"] = "2",
             ["PlayerGround_Match.Powers"] = "[4,4,4,4]", ["PlayerGround_Match.Colors"] = "[4,4,4,3,1]",
             ["PlayerGround_Match.m_cardPrefab"] = "~MatchCard", ["PlayerGround_Match.m_itemPrefab"] = "~MatchItem", ["PlayerGround_Match.m_rewardPrefab"] = "~MatchReward",
             ["MatchReward.m_prefab"] = "~SignUnit", ["PlayerGround_Match.m_memoryTween"] = "TweenAlpha", ["PlayerGround_Match.m_playTween"] = "TweenAlpha",
             ["PlayerGround_Match.m_comboTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultRunNumber"] = "4*",
-            ["PlayerGround_Match.m_timeLabelObjs"] = "2*", ["PlayerGround_Match.m_gameOverAndRestart"] = Msg("MATCH_GIVEUP_TITLE", "MATCH_GIVEUP_SURE"),
+            ["PlayerGround_Match.m_timeLabelObjs"] = "2*",
             // J20 tutorial: the tutorial's parts beside its update center; its steps (NormalOrder bits: T1 the starting card
             // chosen, T2 the first battle fought) show an object, unlock a button and set an animator value as they are done.
             ["NewbieUpdateCenter"] = "NewbieInitCard+NewbieGoBattle+NewbieProgress+NewbieSkip",
@@ -214,7 +222,7 @@ namespace Player
             ["NewbieButtonControl.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T2\"}]", ["NewbieButtonControl.m_buttons"] = "1*",
             ["NewbieAnimatorControl.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T1\"}]",
             ["NewbieAnimatorControl.m_fitEvent"] = "{\"m_type\":\"Int\",\"m_paramName\":\"Step\",\"param\":1}", ["NewbieAnimatorControl.m_notfitEvent"] = "{\"m_type\":\"Int\",\"m_paramName\":\"Step\",\"param\":0}",
-            ["NewbieInitCard.m_checkMsg"] = Msg("NEWBIE_CARD_TITLE", "NEWBIE_CARD_SURE"), ["NewbieGoBattle.stageId"] = "11", ["NewbieGoBattle.waveIds"] = "[1]",
+            ["NewbieGoBattle.stageId"] = "11", ["NewbieGoBattle.waveIds"] = "[1]",
             ["NewbieProgress.m_value"] = "2", ["NewbieProgress.m_bSave"] = "true", ["NewbieProgress.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T1\"}]",
             ["NewbieSkip.m_conditions"] = "[{\"m_type\":\"NormalOrder\",\"mask\":3}]", ["NewbieSkip.m_bSave"] = "true",
         };
@@ -393,9 +401,13 @@ namespace Player
                 object v = f.GetValue(target);
                 string part = Part(target.GetType(), "." + f.Name);
                 if (part == "null") continue;
+                // J23: a warning box's texts (no entry here): SystemMsg's NOTICE and "<Owner>.<field>".
+                if (part == null && t.Name == "UIWarningMsg") part = Msg("NOTICE", f.DeclaringType.Name + "." + f.Name);
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
-                if (Unit(t) || part != null && t.IsAbstract && typeof(Component).IsAssignableFrom(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
+                // An abstract component field (a dialog's tween) takes the concrete type its Parts entry names.
+                if (part != null && !Unit(t) && typeof(Component).IsAssignableFrom(t) && PartType(part, target.GetType()) is Type pt && t.IsAssignableFrom(pt)) t = pt;
+                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
                 if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;
                 if (t == typeof(string)) v = "";

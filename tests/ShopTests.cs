@@ -85,6 +85,7 @@ public class ShopTests
         using var game = NewPlayer();
         Assert.Equal(2, TempDataManager.Ins.m_secretUnit.Count);
         var shop = GameHost.Find<ShopManager>();
+        Assert.Equal(2, shop.ReuseViews[1].Count);
         Assert.InRange(shop.m_updateTime.m_totalSecond, 10700, 10800);
         for (int i = 1; i <= 3; i++)
         {
@@ -114,6 +115,8 @@ public class ShopTests
     {
         using var game = NewPlayer();
         game.Run("call ShopManager Tab 3\ncall VipManager OnPre");
+        var shop = GameHost.Find<ShopManager>();
+        Assert.True(shop.Views[3].activeSelf && shop.m_subObjs[3].activeSelf && !shop.Views[0].activeSelf);
         var vip = GameHost.Find<VipManager>();
         Assert.Equal(1, vip.m_showVip[0].Number);
         Assert.False(vip.m_leftRight[0].isEnabled);
@@ -172,12 +175,16 @@ public class ShopTests
         game.Run("call DrawManager CoinDraw\ncall DrawManager SetDrawOne");
         Assert.Equal("Draw one card for 5 gems?", Box.LineText1);
         Yes();
+        var anim = GameHost.Find<DrawAnimatorTrigger>().m_anim;
+        Assert.Equal((int)DrawAnimatorTrigger.UIPage.DRAWONEMSG, anim.GetInteger("UIPage"));
         Assert.True(game.WaitFor(() => CardManager.Ins.GetCards().Count == 4));
         var card = CardManager.Ins.GetCards()[3];
         var draw = GameHost.Find<DrawManager>();
         Assert.Equal(5, Coin(CoinDef.SHOP));
         Assert.True(game.WaitFor(() => draw.m_haveCoin.Number == 5));
         Assert.True(game.WaitFor(() => draw.m_icons[0].GetComponent<UISprite>().spriteName == card.GetPlayerTemplate().m_iconImage.ToString()));
+        game.Run("call DrawManager NextEffectProcess");
+        Assert.Equal(22, anim.GetInteger("EffectProcess"));
     }
 
     [Fact]

@@ -2,6 +2,7 @@
 // KP_Time ("HH:mm", today) and KP_delay_seconds: window i can be taken once a day, while now is
 // between its start and start + delay; the taken windows are the bits of QuerySignResponse.kp.
 // A take adds KP_BONUS keys. A finished ad (ADReturnRequest.type) is counted in the record.
+using System.Text.Json.Nodes;
 
 partial class Player
 {
@@ -16,20 +17,18 @@ static partial class Game
 
     static partial void Settings()
     {
-        // Replaces Login.cs's answer, whose kp was the key count rather than the taken windows.
-        On("QuerySignRequest", c => Sign(c.P));
         On("GetKPRequest", c =>
         {
             int i = c.I("index"), taken = KpTaken(c.P);
             var times = Config?["KP_Time"]?.AsArray().Select(n => (string)n).ToList() ?? new List<string>();
-            int delay = (int?)Config?["KP_delay_seconds"] ?? 0;
+            double delay = (double?)Config?["KP_delay_seconds"] ?? 0;
             bool due = i >= 0 && i < times.Count && DateTime.TryParse(times[i], out DateTime start)
                 && DateTime.Now >= start && (DateTime.Now - start).TotalSeconds <= delay && (taken & (1 << i)) == 0;
             if (!due) return Ok("GetKPResponse", new { success = false });
             c.P.KpTaken = taken | (1 << i);
             c.P.Coin["KP"] += KP_BONUS;
             c.P.Ver[PARAM]++;
-            return Multi(Ok("GetKPResponse", new { success = true }), Ok("QuerySignResponse", Sign(c.P)), Ok("SyncParamResponse", Param(c.P)));
+            return Multi(Ok("GetKPResponse", new { success = true }), Ok("SyncParamResponse", Param(c.P)), SignReply(c.P));
         });
         On("ADReturnRequest", c =>
         {
@@ -43,10 +42,5 @@ static partial class Game
     {
         if (p.KpDay != DateTime.Today) { p.KpDay = DateTime.Today; p.KpTaken = 0; }
         return p.KpTaken;
-    }
-
-    static object Sign(Player p)
-    {
-        return new { continueSign = 0, continueTake = 0, monthSign = 0, monthTake = 0, advanceTake = false, oncardTake = false, vipTake = false, kp = KpTaken(p) };
     }
 }
