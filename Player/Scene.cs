@@ -58,10 +58,11 @@ namespace Player
             // J8: the draw's animator steps.
             ["DrawManager.m_drawone"] = "DrawAnimatorTrigger.OpenDrawOne", ["DrawManager.m_drawten"] = "DrawAnimatorTrigger.OpenDrawTen", ["DrawManager.m_drawagain"] = "DrawAnimatorTrigger.DrawAgain",
             ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
+            ["PlayerGround_Match.m_countDown.onTick"] = "PlayerGround_Match.OnCountTick", // J19: memory, then play time, runs out
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
-        // (N*: an array or list of N such objects; "~": inactive, a prefab the code copies and shows;
+        // (N*: an array or list of N such objects, "A;B": by turns; "~": inactive, a prefab the code copies and shows;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
         // serializable class or array, enums by name (a DesName's texts); "Type" → the components
@@ -70,7 +71,7 @@ namespace Player
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             // beside a type
-            ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
+            ["BaseDialog.showTween"] = "TweenAlpha", ["DialogCaller.quitHint"] = "~QuitGameHint", ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
             ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
             ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             // warnings, message boxes and the loading panel
@@ -211,6 +212,26 @@ namespace Player
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
             ["ReliveDialog.halting"] = "~", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
             ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // J18: the monster slots
+            // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
+            // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
+            ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",
+            ["PlayerGround_Match.Widgth"] = "4", ["PlayerGround_Match.Height"] = "4", ["PlayerGround_Match.Item"] = "2",
+            ["PlayerGround_Match.Powers"] = "[4,4,4,4]", ["PlayerGround_Match.Colors"] = "[4,4,4,3,1]",
+            ["PlayerGround_Match.m_cardPrefab"] = "~MatchCard", ["PlayerGround_Match.m_itemPrefab"] = "~MatchItem", ["PlayerGround_Match.m_rewardPrefab"] = "~MatchReward",
+            ["MatchReward.m_prefab"] = "~SignUnit", ["PlayerGround_Match.m_memoryTween"] = "TweenAlpha", ["PlayerGround_Match.m_playTween"] = "TweenAlpha",
+            ["PlayerGround_Match.m_comboTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultRunNumber"] = "4*",
+            ["PlayerGround_Match.m_timeLabelObjs"] = "2*",
+            // J20 tutorial: the tutorial's parts beside its update center; its steps (NormalOrder bits: T1 the starting card
+            // chosen, T2 the first battle fought) show an object, unlock a button and set an animator value as they are done.
+            ["NewbieUpdateCenter"] = "NewbieInitCard+NewbieGoBattle+NewbieProgress+NewbieSkip",
+            ["NewbieUpdateCenter.m_list"] = "3*NewbieObjectControl;NewbieButtonControl;NewbieAnimatorControl+Animator",
+            ["NewbieObjectControl.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T1\"}]", ["NewbieObjectControl.m_objs"] = "1*",
+            ["NewbieButtonControl.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T2\"}]", ["NewbieButtonControl.m_buttons"] = "1*",
+            ["NewbieAnimatorControl.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T1\"}]",
+            ["NewbieAnimatorControl.m_fitEvent"] = "{\"m_type\":\"Int\",\"m_paramName\":\"Step\",\"param\":1}", ["NewbieAnimatorControl.m_notfitEvent"] = "{\"m_type\":\"Int\",\"m_paramName\":\"Step\",\"param\":0}",
+            ["NewbieGoBattle.stageId"] = "11", ["NewbieGoBattle.waveIds"] = "[1]",
+            ["NewbieProgress.m_value"] = "2", ["NewbieProgress.m_bSave"] = "true", ["NewbieProgress.Need"] = "[{\"m_type\":\"NormalOrder\",\"mask\":\"T1\"}]",
+            ["NewbieSkip.m_conditions"] = "[{\"m_type\":\"NormalOrder\",\"mask\":3}]", ["NewbieSkip.m_bSave"] = "true",
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
@@ -392,12 +413,15 @@ namespace Player
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                 if (Unit(t) || part != null && t.IsAbstract && typeof(Component).IsAssignableFrom(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
+                // An abstract component field (a dialog's tween) takes the concrete type its Parts entry names.
+                if (part != null && !Unit(t) && typeof(Component).IsAssignableFrom(t) && PartType(part, target.GetType()) is Type pt && t.IsAssignableFrom(pt)) t = pt;
+                if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 int n = part != null && part.Contains('*') ? int.Parse(part.Substring(0, part.IndexOf('*'))) : 0;
                 if (v != null && !(n > 0 && ((IList)v).Count == 0)) continue;
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1), target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? New(e, owner, chain) ?? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1).Split(';')[i % (part.Count(ch => ch == ';') + 1)], target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? New(e, owner, chain) ?? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
                     var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
                     v = l;
