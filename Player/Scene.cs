@@ -412,7 +412,6 @@ namespace Player
                 if (part == null && t.Name == "UIWarningMsg") part = Msg("NOTICE", f.DeclaringType.Name + "." + f.Name);
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }
-                if (Unit(t) || part != null && t.IsAbstract && typeof(Component).IsAssignableFrom(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
                 // An abstract component field (a dialog's tween) takes the concrete type its Parts entry names.
                 if (part != null && !Unit(t) && typeof(Component).IsAssignableFrom(t) && PartType(part, target.GetType()) is Type pt && t.IsAssignableFrom(pt)) t = pt;
                 if (Unit(t)) { if (!(v as Object)) f.SetValue(target, Child(owner, f.Name, t) ?? (part == null ? Lookup(t, owner) : null) ?? Blank(t, f.Name, owner, chain, part, target.GetType())); continue; }
@@ -483,7 +482,7 @@ namespace Player
             go.transform.SetParent(owner.transform, false);
             if (part != null && part.StartsWith("~")) go.SetActive(false);
             var spec = (part ?? "").TrimStart('~').Split('/');
-            var types = spec[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t.IsAbstract ? null : t);
+            var types = spec[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t);
             foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform))) Add(go, pt, null);
             foreach (var ch in spec.Skip(1).SelectMany(s => s.Split(',')))
             {

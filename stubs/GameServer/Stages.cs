@@ -8,7 +8,7 @@ using System.Text.Json.Nodes;
 
 static partial class Game
 {
-    const int AP_PRICE = 2, STRANGERS = 2, STAGE_TICKET = 3, DROP_ITEM = 0, DROP_ENCHANT = 1;
+    const int AP_PRICE = 2, STAGE_STRANGERS = 2, STAGE_TICKET = 3, DROP_ITEM = 0, DROP_ENCHANT = 1;
     static int s_statistic;
 
     static partial void Stages()
@@ -18,7 +18,7 @@ static partial class Game
         On("LoadStrangerRequest", c => new
         {
             list = players.Values.Where(q => q != c.P && !c.P.Friends.ContainsKey(q))
-                .OrderByDescending(q => q.LastLogin ?? q.RegisterDate).Take(STRANGERS).Select(q => FriendOf(c.P, q))
+                .OrderByDescending(q => q.LastLogin ?? q.RegisterDate).Take(STAGE_STRANGERS).Select(q => FriendOf(c.P, q))
         });
         On("StageSweepRequest", c =>
         {
