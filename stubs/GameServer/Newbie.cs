@@ -5,7 +5,6 @@
 // last logged in first (unless the stages' area answers LoadStranger itself).
 static partial class Game
 {
-    const int STRANGERS = 5;
 
     static partial void Newbie()
     {
@@ -18,12 +17,6 @@ static partial class Game
             Card card = AddCard(c.P, ids[select], select < attrs.Count ? attrs[select] : 0);
             return Multi(Ok("NewbieCardResponse", new { success = true }), CardReply(c.P, card.id));
         });
-        if (!handlers.ContainsKey("LoadStrangerRequest"))
-            On("LoadStrangerRequest", c => new
-            {
-                list = players.Values.Where(q => q != c.P && !c.P.Friends.ContainsKey(q))
-                    .OrderByDescending(q => q.LastLogin ?? q.RegisterDate).Take(STRANGERS).Select(q => FriendOf(c.P, q))
-            });
     }
 }
 
