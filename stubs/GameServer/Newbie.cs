@@ -1,8 +1,7 @@
 // J20: the tutorial. The steps' masks are kept as the client syncs them (Login.cs answers the query
 // and the sync). The starting card chosen in the tutorial (an index into GameConfig's InitCardIds and
 // InitCardAttributes) is given once, with the new card; a second choice or an index out of the list
-// fails. The scripted first battle's helper is a stranger: other players who are not friends, the
-// last logged in first (unless the stages' area answers LoadStranger itself).
+// fails. The scripted first battle's helper is a stranger (Stages.cs answers LoadStranger).
 static partial class Game
 {
 
