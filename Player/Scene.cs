@@ -40,8 +40,9 @@ namespace Player
                 "UI Root/CardBagFilter", // J3: the one filter the card bag and the card panels share
                 "UI Root/GardenPanel: GardenManager" }, // J15: the panel the garden's views show and hide (their parent's parent)
             ["Battle"] = new[] {
-                "BattleSceneManager: BattleData BattleFormula MonsterTeam",
-                "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ReliveDialog PlayAgain PassBonus" },
+                "BattleSceneManager: BattleData BattleFormula MonsterTeam PSCaller",
+                "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ~ReliveDialog PlayAgain PassBonus PhaseOneDeck",
+                "BattleLogic" }, // J18: starts the battle once the others have started
             ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
         };
 
@@ -212,6 +213,7 @@ namespace Player
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
             ["ReliveDialog.halting"] = "~", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
             ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // J18: the monster slots
+            ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // J18: the hand's cards, the shake on a critical hit
             // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
             ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",

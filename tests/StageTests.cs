@@ -117,16 +117,97 @@ public class StageTests
         Assert.Equal(2, Coin(CoinDef.SHOP));
     }
 
-    // J18 as far as the first commit joins it: the prepared battle opens the battle scene; a wave
-    // set in the monster slots loses HP under a hero's faith attack (150% on the weak faith, 50%
-    // on the strong one); the deck's banner follows the tap and round notes; a reborn and a
-    // play-again go through the server.
+    // J18 from the party screen: the battle scene sets up the prepared first wave (one monster of
+    // template 1: RED, 300 HP) and deals a hand; red cards (the starting cards are red heroes)
+    // tapped up to the round's AP end the round as perfect, the heroes hit the monster and, with
+    // the wave cleared, the second wave (templates 1 and 2) comes into the slots. The heroes'
+    // passive skill reacts to the perfect round (PSCaller's DO_PERFECT_ACTION) while its conditions
+    // hold (a combo of ten, the team's HP at half or more): each hero adds a shield of a tenth of
+    // the team's HP; under half, nothing.
     [Fact]
-    public void PreparedBattleOpensAndMonstersTakeDamageAndRebornIsPaid()
+    public void TappedCardsMakeTheHeroesAttackAndTheirSkillsReact()
     {
-        using var game = new GameHost("Batt");
+        using var game = new GameHost("Taps");
+        for (int i = 0; i < 40; i++)
+        {
+            UNOEnv.Ins.AddWaitingColor(UNOColor.RED, false);
+        }
+        PassiveSkillTemplate ps = DataManager.instance.GetStorage<PassiveSkillTemplateStorage>().GetAt(1);
+        var combo = new ConditionComboCount { m_threshold = 10, m_compare = CompareDef.MORE_EQUAL_THAN };
+        var hp = new ConditionHP { m_threshold = 50, m_compare = CompareDef.MORE_EQUAL_THAN };
+        ps.triggers.Add(new TriggerSetting { beginTiming = PSNote.DO_PERFECT_ACTION, conds = new List<SkillConditionBase> { combo, hp } });
+        ps.m_instantEffects.Add(new InstantEffectSetting { m_timing = PSNote.DO_PERFECT_ACTION, m_effects = new InstantShieldFromTeamHP { hpPct = 10 } });
+
         MonsterUI mob = EnterBattle(game);
         Assert.Equal(300, mob.HP);
+        int shield = 3 * Mathf.RoundToInt(BattleData.Ins.Max(BStat.HP) / 10f);
+        TapAll(game);
+        Assert.Equal("PERFECT", GameHost.Find<DeckMarquee>().m_sprite.spriteName);
+        // Each hero's hit: its ATK times the ten red cards (more when critical).
+        Assert.True(ConditionHelper.MaxDmgToMob >= 10 * BattleData.Ins.AllHero[0].Final(HeroParamDef.ATK));
+        Assert.Equal(1, BattleData.Ins.Cur(BStat.WAVE_IDX));
+        Assert.Equal(new List<int> { 300, 1000 }, MonsterTeam.Ins.AllAliveMob.ConvertAll(m => m.HP));
+        Assert.False(BattleData.Ins.IsTapEnd);
+        Assert.Equal(shield, BattleData.Ins.Cur(BStat.SHIELD));
+
+        BattleData.Ins.ForceSetHP(BattleData.Ins.Max(BStat.HP) / 2 - 1);
+        TapAll(game);
+        Assert.Equal("PERFECT", GameHost.Find<DeckMarquee>().m_sprite.spriteName);
+        Assert.Equal(shield, BattleData.Ins.Cur(BStat.SHIELD));
+    }
+
+    static void TapAll(GameHost game)
+    {
+        for (int i = 0; i < BattleData.Ins.Max(BStat.AP); i++)
+        {
+            game.Run("call UNOCardForTap OnClick");
+        }
+    }
+
+    // A card that does not follow the last one breaks the combo and ends the taps at once; a hero
+    // with no card of its faith does not attack. The monster counts its rounds down and then hits
+    // the team; a team without HP is offered a reborn, which the server charges, and the battle
+    // goes on with full HP. Play-again prepares the stage anew.
+    [Fact]
+    public void BrokenComboEndsTheRoundAndMonsterHitsUntilRebornIsPaid()
+    {
+        using var game = new GameHost("Batt");
+        for (int i = 0; i < 40; i++)
+        {
+            UNOEnv.Ins.AddWaitingColor(UNOColor.GREEN, false);
+        }
+        MonsterUI mob = EnterBattle(game);
+        var deck = GameHost.Find<PhaseOneDeck>();
+        BattleData.Ins.ForceSetHP(1);
+        BreakCombo(game, deck);
+        // The round is over (the monster has one round left) and the next has begun with no AP taken.
+        Assert.Equal("BREAK OFF", GameHost.Find<DeckMarquee>().m_sprite.spriteName);
+        Assert.Equal(2, ConditionHelper.WaveRound);
+        Assert.Equal(0, BattleData.Ins.Cur(BStat.AP));
+        Assert.Equal(300, mob.HP);
+        Assert.False(BattleData.Ins.IsDead);
+        BreakCombo(game, deck);
+        Assert.True(game.WaitFor(() => GameHost.Find<ReliveDialog>().Showing), "reborn offered");
+        Assert.True(BattleData.Ins.IsDead);
+
+        int shop = Coin(CoinDef.SHOP);
+        game.Run("call ReliveDialog Reborn");
+        Assert.True(game.WaitFor(() => Coin(CoinDef.SHOP) == shop - DataManager.Config.RebornCoin), "reborn paid");
+        Assert.True(game.WaitFor(() => BattleData.Ins.IsFull(BStat.HP) && deck.gameObject.activeSelf), "battle goes on");
+
+        int ap = Coin(CoinDef.AP), statistic = BattleLogManager.Ins.statisticId;
+        game.Run("call PlayAgain WantToPlay");
+        Assert.True(game.WaitFor(() => BattleLogManager.Ins.statisticId > statistic), "played again");
+        Assert.Equal(ap - 5, Coin(CoinDef.AP));
+    }
+
+    // A wave set in the monster slots loses HP under a hero's faith attack (150% on the weak
+    // faith, 50% on the strong one); the deck's banner follows the tap and round notes.
+    [Fact]
+    public void FaithDecidesTheDamageAndTheBannerFollowsTheNotes()
+    {
+        using var game = new GameHost("Faith");
+        MonsterUI mob = EnterBattle(game);
         MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.YELLOW, CharRace.HUMAN, 100));
         Assert.Equal(150, mob.HP);
         MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.GREEN, CharRace.HUMAN, 100));
@@ -138,28 +219,26 @@ public class StageTests
         Assert.Equal("GOOD", marquee.m_sprite.spriteName);
         EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.BEGIN_ROUND);
         Assert.False(marquee.gameObject.activeSelf);
-
-        int shop = Coin(CoinDef.SHOP);
-        game.Run("call ReliveDialog Reborn");
-        Assert.True(game.WaitFor(() => Coin(CoinDef.SHOP) == shop - DataManager.Config.RebornCoin), "reborn paid");
-
-        int ap = Coin(CoinDef.AP), statistic = BattleLogManager.Ins.statisticId;
-        game.Run("call PlayAgain WantToPlay");
-        Assert.True(game.WaitFor(() => BattleLogManager.Ins.statisticId > statistic), "played again");
-        Assert.Equal(ap - 5, Coin(CoinDef.AP));
     }
 
-    // Stage 11 prepared with no helper; the battle scene holds a wave of one monster (template 1:
-    // RED, 300 HP, 50 attack, no defence).
+    // A green card (first taps are always a combo), then a blue one of another power.
+    static void BreakCombo(GameHost game, PhaseOneDeck deck)
+    {
+        game.Run("call UNOCardForTap OnClick");
+        var card = GameHost.Find<UNOCardForTap>();
+        card.UData = new UNOData { UColor = UNOColor.BLUE, Power = deck.m_hintCard.UData.Power == UNOPower.UNO_SWORD ? UNOPower.UNO_GIFT : UNOPower.UNO_SWORD };
+        game.Run("call UNOCardForTap OnClick");
+    }
+
+    // Stage 11 prepared with no helper; the battle scene starts on its first wave.
     static MonsterUI EnterBattle(GameHost game)
     {
         OpenGroup(game);
         game.Run("call StageManager OnClick 11");
         Assert.True(game.WaitFor(() => GameHost.Find<FriendManager>().gameObject.activeInHierarchy));
         game.Run("call PartyManager GoBattle");
-        Assert.True(game.WaitFor(() => BattleData.Ins != null && MonsterTeam.Ins != null), "battle scene");
+        Assert.True(game.WaitFor(() => MonsterTeam.Ins != null && MonsterTeam.Ins.AllAliveMob.Count == 1), "battle scene");
         game.Frames(0.2);
-        MonsterTeam.Ins.InitWave(new List<WaveMonsterInfo> { new WaveMonsterInfo { MonsterId = 1 } });
         return MonsterTeam.Ins.AllAliveMob[0];
     }
 

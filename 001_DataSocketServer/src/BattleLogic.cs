@@ -1,10 +1,166 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
-/// Battle flow called from outside the battle screens.
+/// The battle's flow. When the battle scene starts, the prepared stage (BattleLogManager), the
+/// battle team with its skills and the first wave are set up and a round begins: the deck is dealt
+/// and the taps fill the AP. When the deck ends the taps, the heroes attack with the cards of their
+/// faith, the auras count a round and the living monsters count down and act. A cleared wave brings the next
+/// one and the last one cleared wins; a team without HP loses and is offered a reborn.
 /// </summary>
-public class BattleLogic
+public class BattleLogic : MonoBehaviour
 {
+    /// <summary>
+    /// The taps of a round (the AP maximum) unless the stage lets the player choose them.
+    /// </summary>
+    public int roundAP = 10;
+    public ReliveDialog reliveDialog;
+
+    List<PSExecutorEx> psExes = new List<PSExecutorEx>();
+
     static BattleLogic ins;
-    public static BattleLogic Ins { get { return ins ?? (ins = new BattleLogic()); } }
+    public static BattleLogic Ins { get { return ins; } }
+
+    void Awake()
+    {
+        ins = this;
+    }
+
+    void Start()
+    {
+        EnumEventListener<WhatsUpNote>.Ins.WriteNote(WhatsUpNote.END_ROUND, EndRound);
+        EnumEventListener<WhatsUpNote>.Ins.WriteNote(WhatsUpNote.ROUND_NEXT, BeginRound);
+        LoadBattle();
+    }
+
+    void OnDestroy()
+    {
+        EnumEventListener<WhatsUpNote>.Ins.EraseNote(WhatsUpNote.END_ROUND, EndRound);
+        EnumEventListener<WhatsUpNote>.Ins.EraseNote(WhatsUpNote.ROUND_NEXT, BeginRound);
+        reliveDialog = null;
+        psExes = null;
+        if (ins == this)
+        {
+            ins = null;
+        }
+    }
+
+    void LoadBattle()
+    {
+        BattleData data = BattleData.Ins;
+        ConditionHelper.GameInit();
+        data.StageT = DataManager.instance.GetStorage<LittleStageTemplateStorage>().GetAt(BattleLogManager.Ins.LittleStageId);
+        EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.LOAD_SCENE);
+
+        int hp = 0;
+        List<int> slot = TeamManager.Ins.GetTeamSlot(TeamManager.Ins.m_data.battleTeamId);
+        for (int i = 0; i < slot.Count; ++i)
+        {
+            if (slot[i] <= 0)
+            {
+                continue;
+            }
+            CardPacket card = CardManager.Ins.GetCard(slot[i]);
+            CharAbility ability = card.GetCharAttr().TotalAbility;
+            HeroParam hero = new HeroParam(i, card.GetPlayerTemplate(), (HeroFaith)card.attribute, ability, card.sklv, card.pskill);
+            data.AllHero.Add(hero);
+            hp += ability.Param[(int)PlayerParam.P_HP];
+            if (hero.ASTemplate != null)
+            {
+                new ASExecutor(hero, null);
+            }
+            if (hero.PSTemplate != null)
+            {
+                // The skills' effects are not shown: the scene has no hero board.
+                psExes.Add(new PSExecutorEx(hero, () => { }, open => { }));
+            }
+        }
+        data.SetMax(BStat.HP, hp);
+        data.ForceSetHP(hp);
+        data.SetMax(BStat.AP, BattleLogManager.Ins.CustomAP > 0 ? BattleLogManager.Ins.CustomAP : roundAP);
+
+        data.SetCur(BStat.WAVE_IDX, 0);
+        EnumEventListener<PSNote>.Ins.Call(PSNote.BEGIN_GAME);
+        EnterWave();
+        BeginRound();
+    }
+
+    void EnterWave()
+    {
+        ConditionHelper.WaveReset();
+        int waveId = BattleLogManager.Ins.m_data.WaveIds[BattleData.Ins.Cur(BStat.WAVE_IDX)];
+        MonsterTeam.Ins.InitWave(DataManager.instance.GetStorage<WaveTemplateStorage>().GetAt(waveId).m_monsters);
+    }
+
+    /// <summary>
+    /// Also what a reborn goes on with (ROUND_NEXT).
+    /// </summary>
+    void BeginRound(params object[] objs)
+    {
+        ConditionHelper.RoundReset();
+        BattleData.Ins.AllHero.ForEach(hero => hero.PastRound());
+        psExes.ForEach(ps => ps.PastRound());
+        BattleData.Ins.IsTapEnd = false;
+        BattleData.Ins.SetCur(BStat.AP, 0);
+        BattleUIManager.Ins.UpdateMaxAP();
+        EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.BEGIN_ROUND);
+        EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.TIMER_START);
+        EnumEventListener<PSNote>.Ins.Call(PSNote.BEGIN_ROUND);
+    }
+
+    void EndRound(params object[] objs)
+    {
+        EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.TIMER_STOP);
+        EnumEventListener<PSNote>.Ins.Call(PSNote.BEFORE_HERO_ATTACK);
+        foreach (HeroParam hero in BattleData.Ins.AllHero)
+        {
+            // A hero without a card of its faith this round does not attack.
+            if (hero.TimeAtk > 0 && MonsterTeam.Ins.AllAliveMob.Count > 0)
+            {
+                hero.DoAttack = true;
+                MonsterTeam.Ins.ReceiveAtkDisplay(new HeroNormalAtk(hero));
+            }
+        }
+        EnumEventListener<PSNote>.Ins.Call(PSNote.AFTER_HERO_ATTACK);
+        EnumEventListener<PSNote>.Ins.Call(PSNote.END_ROUND);
+        EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.AURA_NEXT_ROUND);
+        StartCoroutine(MonstersAct());
+    }
+
+    IEnumerator MonstersAct()
+    {
+        foreach (MonsterUI mob in new List<MonsterUI>(MonsterTeam.Ins.AllAliveMob))
+        {
+            mob.CountRound();
+            mob.DoAction();
+            while (mob.DoingAction)
+            {
+                yield return null;
+            }
+            mob.ResetRound();
+        }
+
+        if (BattleData.Ins.IsDead)
+        {
+            EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.PLAYER_LOSE);
+            reliveDialog.Show();
+        }
+        else if (MonsterTeam.Ins.AllAliveMob.Count > 0)
+        {
+            BeginRound();
+        }
+        else if (BattleData.Ins.Cur(BStat.WAVE_IDX) + 1 < BattleLogManager.Ins.m_data.WaveIds.Count)
+        {
+            BattleData.Ins.SetCur(BStat.WAVE_IDX, BattleData.Ins.Cur(BStat.WAVE_IDX) + 1);
+            EnterWave();
+            BeginRound();
+        }
+        else
+        {
+            EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.PLAYER_WIN);
+        }
+    }
 
     /// <summary>
     /// After a paid reborn: the team comes back with full HP and the battle goes on with the next

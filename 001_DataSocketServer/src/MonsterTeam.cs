@@ -42,7 +42,7 @@ public class MonsterTeam : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the wave's monsters in the first slots, in order, and hides the other slots.
+    /// Puts the wave's monsters in the first slots, in order, shows them and hides the other slots.
     /// </summary>
     public void InitWave(List<WaveMonsterInfo> wave)
     {
@@ -53,6 +53,7 @@ public class MonsterTeam : MonoBehaviour
             if (i < wave.Count)
             {
                 m_mobs[i].InitMonster(i, wave[i]);
+                m_mobs[i].AnimBorn();
                 waveMobs.Add(m_mobs[i]);
             }
             else
