@@ -41,7 +41,7 @@ namespace Player
                 "UI Root/GardenPanel: GardenManager" }, // J15: the panel the garden's views show and hide (their parent's parent)
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam PSCaller",
-                "UI Root=UIPanel: BattleUIManager ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ~ReliveDialog PlayAgain PassBonus PhaseOneDeck",
+                "UI Root=UIPanel: BattleUIManager UIEffectCenter ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ~ReliveDialog ~PlayAgain ~PassBonus ~ResultItemList PhaseOneDeck",
                 "BattleLogic" }, // J18: starts the battle once the others have started
             ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
         };
@@ -56,6 +56,7 @@ namespace Player
             // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
+            ["UserProfileManager.apCountDown.tickIntervalSecond"] = "300", // J2: an AP comes back every AP_SECONDS (the server's)
             // J8: the draw's animator steps.
             ["DrawManager.m_drawone"] = "DrawAnimatorTrigger.OpenDrawOne", ["DrawManager.m_drawten"] = "DrawAnimatorTrigger.OpenDrawTen", ["DrawManager.m_drawagain"] = "DrawAnimatorTrigger.DrawAgain",
             ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
@@ -213,7 +214,8 @@ namespace Player
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
             ["ReliveDialog.halting"] = "~", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
             ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // J18: the monster slots
-            ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // J18: the hand's cards, the shake on a critical hit
+            ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // J18: the hand's cards, the shake on a critical hit,
+            ["DropItemList.itemPrefab"] = "~ResultDropBase", ["PassBonus.tween"] = "TweenScale", ["PlayAgain.adLoading"] = "~", // the result's gifts
             // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
             ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",

@@ -30,10 +30,10 @@ public class StageTests
 
     // The stage list opens on the root group; group 1 shows its first main stage only (12 opens
     // when 11 is cleared).
-    static void OpenGroup(GameHost game)
+    static void OpenGroup(GameHost game, int a_shown = 1)
     {
         game.Run("call MainUIAnimTrigger OpenStage\ncall StageManager OnClick 1");
-        Assert.Equal(1, GameHost.Find<StageManager>().ReuseViews[0].Count);
+        Assert.Equal(a_shown, GameHost.Find<StageManager>().ReuseViews[0].Count);
     }
 
     [Fact]
@@ -154,6 +154,19 @@ public class StageTests
         TapAll(game);
         Assert.Equal("PERFECT", GameHost.Find<DeckMarquee>().m_sprite.spriteName);
         Assert.Equal(shield, BattleData.Ins.Cur(BStat.SHIELD));
+
+        // The last wave cleared: the server pays the stage's drops (item 101 and a stone) and, on its
+        // first win, the first-pass bonus; the result shows them and offers to play again; stage 12
+        // opens.
+        int items = Have(101);
+        Assert.True(game.WaitFor(() => GameHost.Find<PlayAgain>().gameObject.activeSelf), "result");
+        Assert.Equal(items + 2, Have(101));
+        Assert.Equal(2, GameHost.Find<ResultItemList>().GetComponentsInChildren<ResultDropBase>().Length);
+        Assert.True(GameHost.Find<PassBonus>().firstPassTitle.activeSelf);
+        Assert.True(GateDataManager.Ins.GetGate(11).m_success);
+        game.Run("call PlayAgain ToMain");
+        Assert.True(game.WaitFor(() => GameHost.Find<StageManager>()?.ReuseViews.Count > 0), "main menu");
+        OpenGroup(game, 2);
     }
 
     static void TapAll(GameHost game)

@@ -7,7 +7,8 @@ using UnityEngine;
 /// battle team with its skills and the first wave are set up and a round begins: the deck is dealt
 /// and the taps fill the AP. When the deck ends the taps, the heroes attack with the cards of their
 /// faith, the auras count a round and the living monsters count down and act. A cleared wave brings the next
-/// one and the last one cleared wins; a team without HP loses and is offered a reborn.
+/// one; when the last one is cleared the server is told and the result shows its drops, the first-pass
+/// bonus and the play-again choice. A team without HP loses and is offered a reborn.
 /// </summary>
 public class BattleLogic : MonoBehaviour
 {
@@ -16,8 +17,14 @@ public class BattleLogic : MonoBehaviour
     /// </summary>
     public int roundAP = 10;
     public ReliveDialog reliveDialog;
+    public ResultItemPreLoader resultLoader;
+    public ResultItemList resultList;
+    public PassBonus passBonus;
+    public PlayAgain playAgain;
 
     List<PSExecutorEx> psExes = new List<PSExecutorEx>();
+    List<TempDropItem> drops;
+    List<TempDropItem> firstDrops;
 
     static BattleLogic ins;
     public static BattleLogic Ins { get { return ins; } }
@@ -38,7 +45,12 @@ public class BattleLogic : MonoBehaviour
     {
         EnumEventListener<WhatsUpNote>.Ins.EraseNote(WhatsUpNote.END_ROUND, EndRound);
         EnumEventListener<WhatsUpNote>.Ins.EraseNote(WhatsUpNote.ROUND_NEXT, BeginRound);
+        WebResponseDispatcher.UnRegister(OPCode.BATTLE_END_RESPONSE, BattleEndResponse);
         reliveDialog = null;
+        resultLoader = null;
+        resultList = null;
+        passBonus = null;
+        playAgain = null;
         psExes = null;
         if (ins == this)
         {
@@ -159,7 +171,67 @@ public class BattleLogic : MonoBehaviour
         else
         {
             EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.PLAYER_WIN);
+            WebResponseDispatcher.Register(OPCode.BATTLE_END_RESPONSE, BattleEndResponse);
+            BattleEndRequest req = new BattleEndRequest();
+            req.attack = ConditionHelper.MaxDmgToMob;
+            req.heal = ConditionHelper.MaxHeal;
+            req.cus_ap = BattleLogManager.Ins.CustomAP;
+            req.statisticId = BattleLogManager.Ins.statisticId;
+            UnityWebRequest.Instance.Post(req);
         }
+    }
+
+    void BattleEndResponse(string jsonText)
+    {
+        WebResponseDispatcher.UnRegister(OPCode.BATTLE_END_RESPONSE, BattleEndResponse);
+        BattleEndResponse res = JsonConverter.ToObject<BattleEndResponse>(jsonText);
+        drops = ToDropItems(res.item);
+        firstDrops = ToDropItems(res.firstitem);
+        resultLoader.AddLoadList(drops);
+        resultLoader.AddLoadList(firstDrops);
+        resultLoader.onLoadComplete = ShowResult;
+        resultLoader.Load();
+    }
+
+    /// <summary>
+    /// One gift a drop; game coins are not gifts.
+    /// </summary>
+    static List<TempDropItem> ToDropItems(List<DropData> list)
+    {
+        List<TempDropItem> items = new List<TempDropItem>();
+        foreach (DropData d in list)
+        {
+            if (d.m_type == DropType.GAME)
+            {
+                continue;
+            }
+            TempDropItem item = new TempDropItem();
+            item.itemType = d.m_type == DropType.ITEM ? DropItemType.NORMAL_ITEM : d.m_type == DropType.ENCHANT ? DropItemType.ENCHANT_STONE : DropItemType.CASH;
+            item.templateId = d.m_id;
+            items.Add(item);
+        }
+        return items;
+    }
+
+    void ShowResult()
+    {
+        resultList.onEnd = ShowBonus;
+        resultList.Show(drops);
+    }
+
+    void ShowBonus()
+    {
+        if (firstDrops.Count > 0)
+        {
+            passBonus.Show(firstDrops, BonusType.FIRST_PASS);
+        }
+        playAgain.Show(BackToMain);
+    }
+
+    void BackToMain()
+    {
+        IntervalCamera.Instance.stageName = "MainUI";
+        IntervalCamera.Instance.SetEnable(true, true);
     }
 
     /// <summary>

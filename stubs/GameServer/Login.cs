@@ -61,7 +61,7 @@ static partial class Game
         On("QueryCardAllRequest", c => new { SVN = c.P.Ver[CARD], list = c.P.Cards.Select(Compress) });
         On("QueryCardCheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[CARD], c.P.Cards) });
         On("QueryCardSingleRequest", c => CardReply(c.P, c.I("ID")));
-        foreach (var (request, response, ver) in new[] { ("QueryGateAll", "QueryStage", GATE), ("QueryRandomItemAll", "QueryRandomItem", ITEM) })
+        foreach (var (request, response, ver) in new[] { ("QueryRandomItemAll", "QueryRandomItem", ITEM) })
         {
             On(request + "Request", c => new { SVN = c.P.Ver[ver], list = new object[0] });
             On(response + "CheckSumRequest", c => new { checksum = CheckSum(c.P.Ver[ver], new object[0]) });

@@ -37,23 +37,7 @@ static partial class Game
             int exp = cost * 10;
             AddExp(c.P, exp);
             var drops = new List<object>();
-            for (int i = 0; i < n; i++)
-                foreach (JsonNode g in st["drop_group"]?.AsArray() ?? new JsonArray())
-                    foreach (JsonNode d in Template("DropItemGroupTemplate", (int)g["m_id"])?["m_item"]?.AsArray() ?? new JsonArray())
-                    {
-                        int type = EnumOf(d["drop_type"], new[] { "ITEM", "ENCHANT", "CASH", "GAME" }), id = (int)d["drop_id"];
-                        if (type == DROP_ITEM) AddItem(c.P, id, 1);
-                        else if (type == DROP_ENCHANT)
-                        {
-                            var stones = Template("EnchantGroupTemplate", id)?["stone_id"]?.AsArray();
-                            if (stones == null || stones.Count == 0) continue;
-                            id = (int)stones[System.Random.Shared.Next(stones.Count)];
-                            c.P.Stones.Add(new Stone { m_id = c.P.NextId++, m_template = id, m_value = 1 });
-                            c.P.Ver[ENCHANT]++;
-                        }
-                        else continue;
-                        drops.Add(new { m_type = type, m_id = id, count = 1, randomvalue = 0 });
-                    }
+            for (int i = 0; i < n; i++) drops.AddRange(PayDrops(c.P, st));
             c.P.Ver[PARAM]++;
             return Multi(Ok("SyncParamResponse", Param(c.P)), ItemAll(c.P), Ok("QueryEnchantStoneAllResponse", new { SVN = c.P.Ver[ENCHANT], list = c.P.Stones }),
                 Ok("QuerySweepResponse", new { sweep = SweepsToday(c.P) }), Ok("StageSweepResponse", new { Success = true, item = drops, exp, coinTP = 0, bAd = false }));
@@ -81,11 +65,35 @@ static partial class Game
             Player f = players.Values.FirstOrDefault(q => q.InviteCode == c.I("friendID"));
             if (f != null && c.P.Friends.TryGetValue(f, out Relation r)) { r.UseDate = Now(); r.Used++; c.P.Ver[FRIEND]++; }
             c.P.Battle = c.I("stageid");
+            c.P.Statistic = ++s_statistic;
             return Multi(Ok("SyncParamResponse", Param(c.P)), Ok("PrepareBattleResponse", new
             {
-                wavelist = st["wave_group_id"]?.AsArray().Select(w => (int)w) ?? Enumerable.Empty<int>(), paramver = c.P.Ver[PARAM], statisticId = ++s_statistic
+                wavelist = st["wave_group_id"]?.AsArray().Select(w => (int)w) ?? Enumerable.Empty<int>(), paramver = c.P.Ver[PARAM], statisticId = c.P.Statistic
             }));
         });
+    }
+
+    // Every drop of the stage's drop groups, paid (an enchant group gives one of its stones).
+    static List<object> PayDrops(Player p, JsonNode st)
+    {
+        var drops = new List<object>();
+        foreach (JsonNode g in st["drop_group"]?.AsArray() ?? new JsonArray())
+            foreach (JsonNode d in Template("DropItemGroupTemplate", (int)g["m_id"])?["m_item"]?.AsArray() ?? new JsonArray())
+            {
+                int type = EnumOf(d["drop_type"], new[] { "ITEM", "ENCHANT", "CASH", "GAME" }), id = (int)d["drop_id"];
+                if (type == DROP_ITEM) AddItem(p, id, 1);
+                else if (type == DROP_ENCHANT)
+                {
+                    var stones = Template("EnchantGroupTemplate", id)?["stone_id"]?.AsArray();
+                    if (stones == null || stones.Count == 0) continue;
+                    id = (int)stones[System.Random.Shared.Next(stones.Count)];
+                    p.Stones.Add(new Stone { m_id = p.NextId++, m_template = id, m_value = 1 });
+                    p.Ver[ENCHANT]++;
+                }
+                else continue;
+                drops.Add(new { m_type = type, m_id = id, count = 1, randomvalue = 0 });
+            }
+        return drops;
     }
 
     static int SweepsToday(Player p)
@@ -106,6 +114,6 @@ static partial class Game
 
 partial class Player
 {
-    public int Sweeps, Battle;
+    public int Sweeps, Battle, Statistic;
     public DateTime SweepDay;
 }
