@@ -6,9 +6,9 @@ using UnityEngine;
 /// The battle's flow. When the battle scene starts, the prepared stage (BattleLogManager), the
 /// battle team with its skills and the first wave are set up and a round begins: the deck is dealt
 /// and the taps fill the AP. When the deck ends the taps, the heroes attack with the cards of their
-/// faith, the auras count a round and the living monsters count down and act. A cleared wave brings the next
-/// one; when the last one is cleared the server is told and the result shows its drops, the first-pass
-/// bonus and the play-again choice. A team without HP loses and is offered a reborn.
+/// faith, the auras count a round and the living monsters count down and act. A cleared wave brings
+/// the next one; when the last one is cleared the server is told and the result shows its drops,
+/// the first-pass bonus and the play-again choice. A team without HP loses and is offered a reborn.
 /// </summary>
 public class BattleLogic : MonoBehaviour
 {
