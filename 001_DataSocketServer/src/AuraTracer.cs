@@ -252,16 +252,5 @@ public abstract class AuraTracer
         this.activeRound = activeRound;
     }
 
-    /// <summary>
-    /// Rebuilds the aura; nothing happens when the caster is gone.
-    /// </summary>
-    public void Recover()
-    {
-        if (Caster != null)
-        {
-            Apply();
-        }
-    }
-
     protected abstract void Apply();
 }

@@ -87,12 +87,6 @@ public sealed class BigStageTemplateStorage
 }
 
 [Serializable]
-public class BindBigStageTemplate
-    : BindTemplateObject<BigStageTemplate>
-{
-}
-
-[Serializable]
 public struct StageOpenWay
 {
     public StageStyle style;

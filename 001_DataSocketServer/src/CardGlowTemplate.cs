@@ -21,9 +21,3 @@ public sealed class CardGlowTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindCardGlowTemplate
-    : BindTemplateObject<CardGlowTemplate>
-{
-}

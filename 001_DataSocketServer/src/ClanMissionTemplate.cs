@@ -31,12 +31,6 @@ public sealed class ClanMissionTemplateStorage
 }
 
 [Serializable]
-public class BindClanMissionTemplate
-    : BindTemplateObject<ClanMissionTemplate>
-{
-}
-
-[Serializable]
 public struct ClanMissionItem
 {
     public ClanMissionItemType itemType;

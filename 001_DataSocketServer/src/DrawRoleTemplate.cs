@@ -20,9 +20,3 @@ public sealed class DrawRoleTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindDrawRoleTemplate
-    : BindTemplateObject<DrawRoleTemplate>
-{
-}

@@ -23,9 +23,3 @@ public sealed class DrawTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindDrawTemplate
-    : BindTemplateObject<DrawTemplate>
-{
-}

@@ -21,9 +21,3 @@ public sealed class DropItemGroupTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindDropItemGroupTemplate
-    : BindTemplateObject<DropItemGroupTemplate>
-{
-}

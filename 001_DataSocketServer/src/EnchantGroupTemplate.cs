@@ -21,9 +21,3 @@ public sealed class EnchantGroupTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindEnchantGroupTemplate
-    : BindTemplateObject<EnchantGroupTemplate>
-{
-}

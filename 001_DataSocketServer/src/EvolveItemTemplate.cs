@@ -23,9 +23,3 @@ public sealed class EvolveItemTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindEvolveItemTemplate
-    : BindTemplateObject<EvolveItemTemplate>
-{
-}

@@ -26,9 +26,3 @@ public sealed class GardenTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindGardenTemplate
-    : BindTemplateObject<GardenTemplate>
-{
-}

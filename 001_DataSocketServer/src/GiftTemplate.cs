@@ -26,9 +26,3 @@ public sealed class GiftTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindGiftTemplate
-    : BindTemplateObject<GiftTemplate>
-{
-}

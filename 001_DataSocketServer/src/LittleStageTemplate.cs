@@ -33,12 +33,6 @@ public sealed class LittleStageTemplateStorage
     }
 }
 
-[Serializable]
-public class BindLittleStageTemplate
-    : BindTemplateObject<LittleStageTemplate>
-{
-}
-
 /// <summary>
 /// A stage that lets the player pick the AP to spend from selections.
 /// </summary>

@@ -61,9 +61,3 @@ public sealed class MissionTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindMissionTemplate
-    : BindTemplateObject<MissionTemplate>
-{
-}

@@ -8,6 +8,4 @@ public enum PlayerParam
     P_RESTORE,
     P_CRT,
     P_CRTDMG,
-    P_TIME,
-    P_ANGER,
 }

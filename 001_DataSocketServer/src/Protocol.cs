@@ -4,5 +4,4 @@
 public enum Protocol
 {
     http,
-    https,
 }

@@ -22,9 +22,3 @@ public sealed class TipTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindTipTemplate
-    : BindTemplateObject<TipTemplate>
-{
-}

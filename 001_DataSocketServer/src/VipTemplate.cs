@@ -20,9 +20,3 @@ public sealed class VipTemplateStorage
         yield return LoadSetting();
     }
 }
-
-[Serializable]
-public class BindVipTemplate
-    : BindTemplateObject<VipTemplate>
-{
-}

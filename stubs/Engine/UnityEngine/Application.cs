@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+    public enum ThreadPriority { Normal = 2, High = 4 }
 
     public static class Application
     {

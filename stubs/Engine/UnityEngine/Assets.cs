@@ -93,21 +93,6 @@ namespace UnityEngine
                 if (o.name == name && type.IsInstanceOfType(o)) return o;
             return null;
         }
-
-        public static Object[] LoadAll(string path)
-        {
-            var r = new List<Object>();
-            string full = Path.Combine(s_Root, path);
-            var files = Directory.Exists(full) ? Directory.GetFiles(full) : FindFile(path) is string f ? new[] { f } : new string[0];
-            foreach (var file in files)
-            {
-                string n = Path.GetFileNameWithoutExtension(file);
-                var bytes = File.ReadAllBytes(file);
-                if (file.EndsWith(".json") && Assets.FindType(n) != null) r.AddRange(Assets.Build(n, bytes));
-                else r.Add(Assets.Text(n, bytes));
-            }
-            return r.ToArray();
-        }
     }
 
     // A bundle is one data file: a JSON array for the type its name gives, or a JSON object {"<TypeName>": [...], ...}.

@@ -41,21 +41,13 @@ namespace UnityEngine
         internal System.Reflection.MethodInfo[] m_Msgs;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            var m = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return EngineLoop.StartCoroutine(this, (IEnumerator)EngineLoop.Call(this, m, value), methodName);
-        }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.m_Method == methodName); }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
         // Called as this.Invoke(name, argument, delay): the method gets the argument when the delay is up.
         public void Invoke(string methodName, object argument, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f, 1, argument); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
     }
 

@@ -10,8 +10,6 @@ namespace UnityEngine
         public bool GetBool(string name) { return m_Params.TryGetValue(name, out var v) && v is bool b && b; }
         public void SetInteger(string name, int value) { m_Params[name] = value; }
         public int GetInteger(string name) { return m_Params.TryGetValue(name, out var v) && v is int i ? i : 0; }
-        public void SetFloat(string name, float value) { m_Params[name] = value; }
-        public float GetFloat(string name) { return m_Params.TryGetValue(name, out var v) && v is float f ? f : 0f; }
         // No state machine runs, so a trigger stays set until Rebind.
         public void SetTrigger(string name) { m_Params[name] = true; }
         public void Rebind() { m_Params.Clear(); }
@@ -42,6 +40,5 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width, height;
     }
 }

@@ -14,6 +14,5 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
         internal TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-        public byte[] bytes { get { return m_Bytes; } }
     }
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return m_Task.IsCompleted; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? m_Error : null; } }
         public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
         public string text { get { return isDone && m_Bytes != null ? Encoding.UTF8.GetString(m_Bytes) : ""; } }

@@ -32,7 +32,7 @@ public class UIScrollBar : UISlider
 
 public class UIInput : MonoBehaviour
 {
-    public enum InputType { Standard, AutoCorrect, Password }
+    public enum InputType { Standard, Password }
 
     public UILabel label;
     public InputType inputType;

@@ -22,7 +22,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-    public enum ShowCondition { Always, OnlyIfNeeded, WhenDragging }
+    public enum ShowCondition { OnlyIfNeeded }
     public delegate void OnDragNotification();
 
     public UIScrollBar horizontalScrollBar;

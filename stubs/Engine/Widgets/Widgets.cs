@@ -18,7 +18,7 @@ public class UIWidget : MonoBehaviour
 
 public class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+    public enum Type { Simple, Sliced }
 
     public Type type;
     public float fillAmount = 1f;
@@ -43,7 +43,7 @@ public class UITexture : UIBasicSprite
 
 public class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline, Outline8 }
+    public enum Effect { None }
 
     public string text = "";
     public int fontSize = 16;
