@@ -69,6 +69,11 @@ namespace Player
         {
             if (t == typeof(string)) return s;
             if (t.IsEnum) return Enum.Parse(t, s, true);
+            if (t == typeof(Vector2) || t == typeof(Vector3)) // "x,y[,z]"
+            {
+                var v = s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                return t == typeof(Vector2) ? new Vector2(v[0], v[1]) : (object)new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
+            }
             if (!t.IsPrimitive) return Resolve(s);
             return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }

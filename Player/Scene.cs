@@ -43,7 +43,7 @@ namespace Player
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam PSCaller",
                 "UI Root=UIPanel: BattleUIManager UIEffectCenter ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ~ReliveDialog ~PlayAgain ~PassBonus ~ResultItemList PhaseOneDeck",
                 "BattleLogic" }, // J18: starts the battle once the others have started
-            ["PlayGround"] = new[] { "UI Root=UIPanel: PlayGroundManager PlayerGround_Match" },
+            ["PlayGround"] = new[] { "UI Root=UIPanel: Camera PlayGroundManager PlayerGround_Match MagicPlane" }, // J19: the UI camera the pointer goes through, the games
         };
 
         // Event fields the scene wires to a method of another object: "Type.field" → "Type.Method"
@@ -64,7 +64,7 @@ namespace Player
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
-        // (N*: an array or list of N such objects, "A;B": by turns; "~": inactive, a prefab the code copies and shows;
+        // (N*: an array or list of N such objects, "A;B": by turns; "@Type": the stage's object carrying Type; "~": inactive, a prefab the code copies and shows;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
         // serializable class or array, enums by name (a DesName's texts); "Type" → the components
@@ -218,13 +218,16 @@ namespace Player
             ["DropItemList.itemPrefab"] = "~ResultDropBase", ["PassBonus.tween"] = "TweenScale", ["PlayAgain.adLoading"] = "~", // the result's gifts
             // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
-            ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",
+            ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*@PlayerGround_Match;@MagicPlane;", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",
             ["PlayerGround_Match.Widgth"] = "4", ["PlayerGround_Match.Height"] = "4", ["PlayerGround_Match.Item"] = "2",
             ["PlayerGround_Match.Powers"] = "[4,4,4,4]", ["PlayerGround_Match.Colors"] = "[4,4,4,3,1]",
             ["PlayerGround_Match.m_cardPrefab"] = "~MatchCard", ["PlayerGround_Match.m_itemPrefab"] = "~MatchItem", ["PlayerGround_Match.m_rewardPrefab"] = "~MatchReward",
             ["MatchReward.m_prefab"] = "~SignUnit", ["PlayerGround_Match.m_memoryTween"] = "TweenAlpha", ["PlayerGround_Match.m_playTween"] = "TweenAlpha",
             ["PlayerGround_Match.m_comboTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultRunNumber"] = "4*",
             ["PlayerGround_Match.m_timeLabelObjs"] = "2*",
+            // J19 MagicPlane: the board's widget and the collider it turns off while scoring, a cell prefab 100 pixels wide that flips and shines.
+            ["MagicPlane"] = "UIWidget+BoxCollider2D", ["MagicPlane.prefab"] = "~MagicCell", ["MagicCell.cellSize"] = "100",
+            ["MagicCell.flipTween"] = "TweenScale", ["MagicCell.shineTween"] = "TweenAlpha",
             // J20 tutorial: the tutorial's parts beside its update center; its steps (NormalOrder bits: T1 the starting card
             // chosen, T2 the first battle fought) show an object, unlock a button and set an animator value as they are done.
             ["NewbieUpdateCenter"] = "NewbieInitCard+NewbieGoBattle+NewbieProgress+NewbieSkip",
@@ -482,6 +485,7 @@ namespace Player
         static object Blank(Type t, string name, Component owner, Type[] chain, string part = null, Type of = null)
         {
             if (chain.Contains(t) || chain.Length > 4) return null;
+            if (part != null && part.StartsWith("@")) return Lookup(FindType(part.Substring(1)), owner) is Component at ? (t == typeof(GameObject) ? at.gameObject : (object)at) : null;
             var go = new GameObject(name);
             go.transform.SetParent(owner.transform, false);
             if (part != null && part.StartsWith("~")) go.SetActive(false);

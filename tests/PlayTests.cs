@@ -255,4 +255,47 @@ public class PlayTests
         NewbieDataManager.Ins.SetNewbieMask(NewbieMaskType.UIEnable1, 1, false);
         Assert.False(control.m_objs[0].activeSelf);
     }
+    // J19 MagicPlane: the pointer and drags typed as the engine's input sends them (the UI camera is pixel-perfect,
+    // the screen's centre the board's corner; cells are 100 pixels).
+    [Fact]
+    public void MagicPlaneDragsMoveRowsAndColumnsAndFullLinesScore()
+    {
+        using var game = new GameHost("Mia");
+        game.Run("call PlayGroundEntry EnterMagicPlane");
+        Assert.True(game.WaitFor(() => GameHost.Find<MagicPlane>() != null));
+        game.Frames(0.3);
+        var plane = GameHost.Find<MagicPlane>();
+        Assert.False(GameHost.Find<PlayerGround_Match>().gameObject.activeSelf);
+        var cells = plane.GetComponentsInChildren<MagicCell>(true).Where(c => c != plane.prefab).ToList();
+        Assert.Equal(16, cells.Count);
+        Assert.Equal(16, cells.Select(c => c.Row * 4 + c.Col).Distinct().Count());
+        Func<List<(int, int)>> grid = () => cells.Select(c => (c.Col, c.Row)).ToList();
+        var before = grid();
+
+        // A press on row 1 and a drag of 130 pixels to the right: the row moves one column (the last wraps) and settles.
+        game.Run("call Input set_mousePosition 610,790\ncall MagicPlane OnDrag 30,5\ncall MagicPlane OnDrag 100,0\ncall MagicPlane OnDragEnd");
+        for (int i = 0; i < 16; i++) Assert.Equal(before[i].Item2 == 1 ? ((before[i].Item1 + 1) % 4, 1) : before[i], grid()[i]);
+        Assert.Single(cells.Select(c => c.transform.localPosition - new Vector3(c.Col * 100, c.Row * 100)).Distinct());
+
+        // Column 0 dragged down a cell; then a drag equal on both axes moves nothing.
+        before = grid();
+        game.Run("call Input set_mousePosition 410,690\ncall MagicPlane OnDrag 0,-100\ncall MagicPlane OnDragEnd");
+        for (int i = 0; i < 16; i++) Assert.Equal(before[i].Item1 == 0 ? (0, (before[i].Item2 + 3) % 4) : before[i], grid()[i]);
+        before = grid();
+        game.Run("call MagicPlane OnDrag 20,20\ncall MagicPlane OnDrag -40,40\ncall MagicPlane OnDragEnd");
+        Assert.Equal(before, grid());
+
+        // Row 0 one colour, column 0 one power, no other line: both score (they share a cell), their cells get new data.
+        foreach (var c in cells)
+            c.UData = new UNOData { UColor = (UNOColor)(1 << (c.Row == 0 ? 0 : (c.Row + c.Col) % 4)), Power = (UNOPower)(c.Col == 0 ? 0 : (c.Row + c.Col) % 4) };
+        var lines = cells.Where(c => c.Row == 0 || c.Col == 0).ToList();
+        var old = lines.Select(c => c.UData).ToList();
+        game.Run("call MagicPlane Calc");
+        Assert.False(plane.collider2D.enabled);
+        Assert.True(game.WaitFor(() => plane.collider2D.enabled, 10));
+        Assert.True(int.Parse(plane.scoreLabel.text) >= 2);
+        Assert.NotEqual(old, lines.Select(c => c.UData).ToList());
+        game.Run("call MagicPlane Restart");
+        Assert.Equal("0", plane.scoreLabel.text);
+    }
 }

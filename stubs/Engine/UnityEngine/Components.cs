@@ -17,7 +17,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 1f;
+        // A pixel-perfect UI camera: a world unit is a screen pixel, as the UI Root here is not scaled.
+        public float orthographicSize = Screen.height / 2f;
         public int cullingMask = -1;
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
