@@ -99,6 +99,7 @@ namespace Player
             ["CardBagManager.m_expandCardNotEnoughMsg"] = Msg("ERROR", "NOT_ENOUGH"), ["CardBagManager.m_expandCardLimitMsg"] = Msg("ERROR", "FULL"),
             ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
             ["CardBagManager.m_functionLevel"] = "3*", ["CardBagManager.m_functionPlus"] = "3*", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units",
+            ["CardUnit.m_btnName"] = "2*", ["CardUnit.m_btnNameDes"] = "2*", // J17: a bag card's replace and remove buttons, when a party place picks
             ["CardUnit.stars"] = "6*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",
             ["CardAllInfo.m_arrows"] = "2*", ["CardInfoManager.m_allInfoPrefab"] = "~CardAllInfo", ["CardInfoManager.m_panels"] = "10*", ["CardInfoManager.m_btn_close_pos"] = "2*",
             ["CardInfoManager.m_train_from_stat"] = "7*", ["CardInfoManager.m_train_to_stat"] = "7*", ["CardInfoManager.m_train_expSlider_tween"] = "2*",
@@ -111,7 +112,8 @@ namespace Player
             ["CardInfoManager.m_fromWpStat"] = "7*", ["CardInfoManager.m_toWpStat"] = "7*", ["CardInfoManager.m_wpTargetYesNo"] = "2*", ["CardInfoManager.m_wpTargetEnchant"] = "3*",
             ["CardInfoManager.m_wpButtonName"] = "2*", ["CardInfoManager.m_wpButtonNameDes"] = "2*", ["CardInfoManager.m_wpItemPrefab"] = "~CardEquipItem",
             ["CardInfoManager.m_fromWpFit"] = "TweenAlpha", ["CardInfoManager.m_toWpFit"] = "TweenAlpha",
-            ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = "7*",
+            ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = Names("MainUI", "PARAM_MAX_HP", "PARAM_ATK", "PARAM_HEAL", "PARAM_CRT", "PARAM_CRT_DMG", "PARAM_TIME", "PARAM_ANGER"),
+            ["CardInfoManager.m_glowDefaultBtnMsg"] = Des("MainUI", "GLOW_DEFAULT"), // J4: a glow slot not chosen yet, a glow's stats (ParamDef order)
             ["CardInfoManager.m_glowItemPrefab"] = "UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
             ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
             ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
@@ -122,6 +124,8 @@ namespace Player
             ["FriendUnit.m_btnSprite"] = "8*", ["FriendUnit.m_btnLabelDes"] = "8*",
             // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
             ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
+            ["MailUnit.m_friendMsg"] = Des("MainUI", "MAIL_FRIEND"), ["FriendManager.m_FBInviteMsg"] = Msg("NOTICE", "FriendManager.m_FBInviteMsg", "FB_INVITE_GIFT"),
+            ["FriendManager.m_FBAcceptName"] = Des("MainUI", "FB_ACCEPT"), ["ClanCreateManager.m_createSureMsg"] = Msg("NOTICE", "ClanCreateManager.m_createSureMsg", "CLAN_CREATE_NOTE"),
             // J21: settings, help pages, sign-in bonus, back key
             ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
@@ -139,6 +143,8 @@ namespace Player
             ["WeaponBagManager.m_strongStoneDesc"] = "2*", ["WeaponBagManager.m_wpItemPrefab"] = "~WeaponCutItem",
             ["BagUnit.m_btnSpriteByType"] = "4*", ["BagUnit.m_pieceObj"] = "2*",
             ["BagManager.m_expandItemNotEnoughMsg"] = Msg("CHARGE_CHECK_Title", "NOT_ENOUGH"), ["BagManager.m_expandItemLimitMsg"] = Msg("ERROR", "FULL"),
+            ["BagManager.m_useBoxCheckMsg"] = Msg("NOTICE", "BagManager.m_useBoxCheckMsg", "BOX_KEY_USE"), ["BagManager.m_boxAgain"] = Des("MainUI", "BOX_AGAIN"),
+            ["BagManager.m_piecePost"] = Des("MainUI", "PIECE_POST"), ["BagManager.m_soulPost"] = Des("MainUI", "SOUL_POST"),
             ["WeaponBagManager.m_expendWeaponLimitMsg"] = Msg("ERROR", "FULL"), ["WeaponBagManager.m_enchantMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             ["WeaponBagManager.m_strongMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"), ["WeaponBagManager.m_evolveMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
@@ -178,8 +184,9 @@ namespace Player
             ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
             ["MissionUIManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
             ["GalleryManager.m_leftRight"] = "2*", ["GalleryManager.m_takefavMsg"] = Msg("FAV_TAKE_TITLE", "FAV_TAKE"),
+            ["GalleryManager.raceNames"] = Names("MainUI", "RACE_HUMAN", "RACE_GOD", "RACE_ELF"),
             ["GalleryUnit.raceNames"] = "[" + string.Join(",", new[] { "RACE_HUMAN", "RACE_GOD", "RACE_ELF" }.Select(k => Des("MainUI", k))) + "]",
-            ["FaithManager.m_tabs"] = "3*", ["FaithManager.m_plusAtk"] = "4*", ["FaithManager.m_minAtk"] = "4*", ["FaithManager.m_relationName"] = "2*",
+            ["FaithManager.m_tabs"] = "3*", ["FaithManager.m_plusAtk"] = "4*", ["FaithManager.m_minAtk"] = "4*", ["FaithManager.m_relationName"] = Names("MainUI", "FAITH_PLUS", "FAITH_MINUS"),
             ["FaithManager.m_paramDefName"] = "7*", ["FaithManager.m_stat"] = "7*", ["FaithManager.m_totalSlider"] = "4*", ["FaithManager.m_curTotal"] = "4*",
             ["FaithManager.m_maxTotal"] = "4*", ["FaithManager.m_lvTotal"] = "4*", ["FaithManager.m_lvName"] = "4*", ["FaithManager.m_totalEffects"] = "16*",
             ["FaithManager.m_faithItemPrefab"] = "~FaithItem", ["FaithManager.m_performLabel"] = "TweenAlpha",
@@ -197,7 +204,7 @@ namespace Player
             ["GardenUpgradeManager.buildTitleObj"] = "3*", ["GardenUpgradeManager.feedbackObj"] = "3*", ["GardenUpgradeManager.feedbackTime"] = "3*",
             // J16: fusion rooms (three rooms) and the fusion panel
             ["RoomManager.m_units"] = "3*", ["RoomManager.btnLabelName"] = "4*", ["RoomManager.m_buySlotMsg"] = Msg("ROOM_EXPAND_TITLE", "ROOM_EXPAND"),
-            ["RoomManager.m_finishCostMsg"] = Msg("ROOM_FINISH_TITLE", "ROOM_FINISH"), ["RoomManager.m_getCardMsg"] = Msg("ROOM_TAKE_TITLE", "ROOM_TAKE"),
+            ["RoomManager.m_finishCostMsg"] = Msg("ROOM_FINISH_TITLE", "ROOM_FINISH"), ["RoomManager.m_getCardMsg"] = Msg("ROOM_TAKE_TITLE", "ROOM_TAKE", "ROOM_TAKE_MUTATION"),
             ["CombineManager.m_cardIcons"] = "2*", ["CombineManager.m_itemIcons"] = "5*", ["CombineManager.m_leftStats"] = "8*", ["CombineManager.m_rightStats"] = "8*",
             ["CombineManager.m_leftNameRaceAndPassive"] = "3*", ["CombineManager.m_rightNameRaceAndPassive"] = "3*", ["CombineManager.m_leftLockObj"] = "9*",
             ["CombineManager.m_rightLockObj"] = "9*", ["CombineManager.m_pcts"] = "2*", ["CombineManager.btnLabelName"] = "3*",
@@ -240,7 +247,8 @@ namespace Player
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
         static string Bill(string title, string content) { return "{\"title\":" + Des("Billing", title) + ",\"content\":" + Des("Billing", content) + "}"; } // J7/J8
-        static string Msg(string title, string content) { return "{\"title\":" + Des("SystemMsg", title) + ",\"content\":" + Des("SystemMsg", content) + "}"; }
+        static string Msg(string title, string content, string sub = null) { return "{\"title\":" + Des("SystemMsg", title) + ",\"content\":" + Des("SystemMsg", content) + (sub == null ? "" : ",\"sub_content\":" + Des("SystemMsg", sub)) + "}"; }
+        static string Names(string category, params string[] tags) { return "[" + string.Join(",", tags.Select(k => Des(category, k))) + "]"; } // a DesName array's texts
         static readonly System.Text.Json.JsonSerializerOptions JsonValue = new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
         public static string Server = "http://127.0.0.1:5080/";

@@ -229,4 +229,23 @@ public class SystemTests
         Assert.True(game.WaitFor(() => back && !hint.gameObject.activeSelf, 5));
         Assert.True(Time.timeScale > 0f);
     }
+
+    // Every text the screens and their prefabs name (their warnings' and labels' table keys) is in
+    // the shipped tables.
+    [Fact]
+    public void EveryTextTheScreensNameIsInTheTables()
+    {
+        using var game = new GameHost("Tex");
+        var missing = new List<string>();
+        void Check(string a_where, object a_text)
+        {
+            if (a_text is UIWarningMsg m) { Check(a_where, m.title); Check(a_where, m.content); Check(a_where, m.sub_content); }
+            else if (a_text is IEnumerable<DesName> l) foreach (var d in l) Check(a_where, d);
+            else if (a_text is DesName d && d.m_nameStrTag != "" && StringTableManager.Instance.GetString(d.m_category, d.m_nameStrTag) == "")
+                missing.Add(a_where + ": " + d.m_category + " " + d.m_nameStrTag);
+        }
+        foreach (var c in Player.Scene.Objects.SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>(true)).Distinct())
+            foreach (var f in Player.Scene.Fields(c.GetType())) Check(c.GetType().Name + "." + f.Name, f.GetValue(c));
+        Assert.Empty(missing);
+    }
 }

@@ -40,7 +40,7 @@ public class PrepareBattleRequest
 
 	public void AddHero(int cardId)
 	{
-		if (-1 > cardId)
+		if (-1 >= cardId)
 			return;
 
 		CardPacket card = CardManager.Ins.GetCard(cardId);
