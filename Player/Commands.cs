@@ -78,8 +78,9 @@ namespace Player
         {
             object o = Scene.Find(target) != null || target.Contains('.') ? Resolve(target) : null;
             var type = o?.GetType() ?? Scene.FindType(target) ?? throw new ArgumentException("No " + target + " in the scene");
-            var m = type.GetMethods(All).FirstOrDefault(x => x.Name == method && (o != null || x.IsStatic) && Fits(x, args.Length))
-                ?? throw new ArgumentException("No " + type.Name + "." + method + " taking " + args.Length + " arguments");
+            MethodInfo m = null;
+            for (var t = type; m == null && t != null; t = t.BaseType) m = t.GetMethods(All).FirstOrDefault(x => x.Name == method && (o != null || x.IsStatic) && Fits(x, args.Length));
+            if (m == null) throw new ArgumentException("No " + type.Name + "." + method + " taking " + args.Length + " arguments");
             var ps = m.GetParameters();
             var values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
             var r = m.Invoke(m.IsStatic ? null : o, values);

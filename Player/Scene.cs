@@ -38,7 +38,7 @@ namespace Player
                 "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
                 "MainUIAnimTrigger/TweenSync=TweenAlpha",
                 "UI Root/CardBagFilter", // J3: the one filter the card bag and the card panels share
-                "UI Root/GardenPanel: GardenManager" }, // J15: the panel the garden's views show and hide (their parent's parent)
+                "UI Root/GardenManager" }, // J15: the garden
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam PSCaller",
                 "UI Root=UIPanel: BattleUIManager UIEffectCenter ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ~ReliveDialog ~PlayAgain ~PassBonus ~ResultItemList PhaseOneDeck",
@@ -64,7 +64,8 @@ namespace Player
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
-        // (N*: an array or list of N such objects, "A;B": by turns; "~": inactive, a prefab the code copies and shows;
+        // (N*: an array or list of N such objects, "A;B": by turns; "~": inactive, a prefab the code copies (the copies
+        // come out active, as a prefab is saved) or a part of the scene hidden until the code shows it;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
         // serializable class or array, enums by name (a DesName's texts); "Type" → the components
@@ -99,7 +100,7 @@ namespace Player
             ["CardBagManager.m_expandCardNotEnoughMsg"] = Msg("ERROR", "NOT_ENOUGH"), ["CardBagManager.m_expandCardLimitMsg"] = Msg("ERROR", "FULL"),
             ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
             ["CardBagManager.m_functionLevel"] = "3*", ["CardBagManager.m_functionPlus"] = "3*", ["CardBagFilter.m_filterPrefab"] = "~Animator/Units",
-            ["CardUnit.stars"] = "6*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",
+            ["CardUnit.stars"] = "6*", ["CardUnit.m_btnName"] = "2*", ["CardUnit.m_btnNameDes"] = "2*", ["CardAllInfo.stars"] = "6*", ["CardAllInfo.m_stat"] = "7*", ["CardAllInfo.m_skTitle"] = "2*", ["CardAllInfo.m_skDes"] = "3*",
             ["CardAllInfo.m_arrows"] = "2*", ["CardInfoManager.m_allInfoPrefab"] = "~CardAllInfo", ["CardInfoManager.m_panels"] = "10*", ["CardInfoManager.m_btn_close_pos"] = "2*",
             ["CardInfoManager.m_train_from_stat"] = "7*", ["CardInfoManager.m_train_to_stat"] = "7*", ["CardInfoManager.m_train_expSlider_tween"] = "2*",
             ["CardInfoManager.m_rankup_item_icon"] = "1*", ["CardInfoManager.m_rankup_cur"] = "1*", ["CardInfoManager.m_rankup_need"] = "1*", ["CardInfoManager.m_rankup_item_over"] = "1*",
@@ -184,8 +185,8 @@ namespace Player
             ["FaithManager.m_maxTotal"] = "4*", ["FaithManager.m_lvTotal"] = "4*", ["FaithManager.m_lvName"] = "4*", ["FaithManager.m_totalEffects"] = "16*",
             ["FaithManager.m_faithItemPrefab"] = "~FaithItem", ["FaithManager.m_performLabel"] = "TweenAlpha",
             ["FaithManager.m_favFullMsg"] = Msg("FAV_FULL_TITLE", "FAV_FULL"), ["FaithManager.m_faithGiveCheckMsg"] = Msg("FAV_GIVE_TITLE", "FAV_GIVE"),
-            // J15: the garden (three sites and the base house)
-            ["GardenManager.m_views"] = "3*", ["GardenManager.m_titles"] = "3*", ["GardenManager.m_curLevel"] = "3*", ["GardenManager.m_curExp"] = "3*",
+            // J15: the garden (three sites and the base house; each site's view in its own container, its parent's parent, which Apply shows)
+            ["GardenManager.m_views"] = "3*Site>Frame>", ["GardenManager.m_titles"] = "3*", ["GardenManager.m_curLevel"] = "3*", ["GardenManager.m_curExp"] = "3*",
             ["GardenManager.m_maxExp"] = "3*", ["GardenManager.m_expBar"] = "3*", ["GardenManager.m_use"] = "3*", ["GardenManager.useSpriteName"] = "9*",
             ["GardenManager.m_gardenUnitPrefab"] = "~GardenUnit", ["GardenUnit.btnLabelName"] = "6*", ["GardenUnit.btnLabelNameDes"] = "6*",
             ["GardenUnit.needLabelName"] = "3*", ["GardenUnit.m_member"] = "4*", ["GardenUnit.m_timeLabelObj"] = "2*",
@@ -477,14 +478,19 @@ namespace Player
             return own ? own : Objects.FirstOrDefault(c => c && t.IsInstanceOfType(c));
         }
 
-        // A blank object named after the field under its owner, carrying a component of the type, its
-        // own fields filled the same way; none for a type already on the chain (no loops).
+        // A blank object named after the field under its owner ("Outer>Inner>…": under new containers of
+        // those names, its parent's parent and its parent), carrying a component of the type, its own
+        // fields filled the same way; none for a type already on the chain (no loops).
         static object Blank(Type t, string name, Component owner, Type[] chain, string part = null, Type of = null)
         {
             if (chain.Contains(t) || chain.Length > 4) return null;
+            var holder = owner.transform;
+            var outer = (part ?? "").Split('>');
+            part = part == null ? null : outer[^1];
+            foreach (var c in outer.SkipLast(1)) { var g = new GameObject(c); g.transform.SetParent(holder, false); holder = g.transform; }
             var go = new GameObject(name);
-            go.transform.SetParent(owner.transform, false);
-            if (part != null && part.StartsWith("~")) go.SetActive(false);
+            go.transform.SetParent(holder, false);
+            if (part != null && part.StartsWith("~")) EngineLoop.MarkPrefab(go);
             var spec = (part ?? "").TrimStart('~').Split('/');
             var types = spec[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t);
             foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform))) Add(go, pt, null);

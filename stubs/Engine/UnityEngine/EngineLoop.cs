@@ -50,6 +50,12 @@ namespace UnityEngine
             Application.sceneBuilder?.Invoke(name);
         }
 
+        /// <summary>
+        /// The start's stand-in for a prefab (an asset, not a scene object): the object is kept inactive
+        /// where it is, so it does not run, and Instantiate's copies of it come out active, as it was saved.
+        /// </summary>
+        public static void MarkPrefab(GameObject go) { go.SetActive(false); go.m_Prefab = true; }
+
         /// <summary>Destroys every object and clears all pending work and the clock (for tests).</summary>
         public static void Reset()
         {

@@ -7,7 +7,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
-        internal bool m_Active = true, m_KeepOnLoad;
+        internal bool m_Active = true, m_KeepOnLoad, m_Prefab;
         readonly Transform m_Transform;
         public int layer;
         public string tag = "Untagged";

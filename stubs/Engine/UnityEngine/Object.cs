@@ -1,4 +1,4 @@
-// Stand-in for the engine's Object: name, destroyed-equals-null, Instantiate (deep copy), Destroy.
+// Stand-in for the engine's Object: name, destroyed-equals-null, Instantiate (deep copy; a prefab's copy comes out active), Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,6 +66,7 @@ namespace UnityEngine
             }
             var pairs = new List<(Component, Component)>();
             GameObject root = CloneTree(src, map, pairs);
+            if (root.m_Prefab) { root.m_Prefab = false; root.m_Active = true; } // a prefab's copy comes out as it was saved
             root.name = src.name + "(Clone)";
             root.transform.m_LocalPosition = src.transform.position;
             root.transform.m_LocalRotation = src.transform.rotation;
@@ -79,7 +80,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, false);
             map[src] = go;
-            go.layer = src.layer; go.tag = src.tag; go.m_Active = src.m_Active;
+            go.layer = src.layer; go.tag = src.tag; go.m_Active = src.m_Active; go.m_Prefab = src.m_Prefab;
             Transform st = src.transform, t = go.transform;
             map[st] = t;
             t.m_LocalPosition = st.m_LocalPosition; t.m_LocalRotation = st.m_LocalRotation; t.m_LocalScale = st.m_LocalScale;
