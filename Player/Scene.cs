@@ -64,8 +64,9 @@ namespace Player
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
-        // (N*: an array or list of N such objects, "A;B": by turns; "~": inactive, a prefab the code copies (the copies
-        // come out active, as a prefab is saved) or a part of the scene hidden until the code shows it;
+        // (N*: an array or list of N such objects, "A;B": by turns; "~": a prefab the code copies, an asset: inactive, so
+        // it does not run, its copies active, as it was saved; "-": a part of the scene kept inactive until the code shows
+        // it, or a template it copies in place, its copies inactive as it is;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
         // or "null" to leave the field empty, or a number's or text's value, or a JSON value ({…} or […]) of a
         // serializable class or array, enums by name (a DesName's texts); "Type" → the components
@@ -74,7 +75,7 @@ namespace Player
         public static readonly Dictionary<string, string> Parts = new Dictionary<string, string>
         {
             // beside a type
-            ["BaseDialog.showTween"] = "TweenAlpha", ["DialogCaller.quitHint"] = "~QuitGameHint", ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
+            ["BaseDialog.showTween"] = "TweenAlpha", ["DialogCaller.quitHint"] = "-QuitGameHint", ["TweenSpriteNumEx"] = "SpriteNumberEx", ["BindAtlasLoader"] = "UISprite", ["BindTextureLoader"] = "UITexture",
             ["Particle2DAnimation"] = "UISprite", ["SetLabelString"] = "UILabel", ["UITalkingLabel"] = "UILabel", ["TweenSlider"] = "UISlider",
             ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             // warnings, message boxes and the loading panel
@@ -89,7 +90,7 @@ namespace Player
             ["SpriteTime.m_seconds"] = "2*", ["SpriteTime.m_minutes"] = "2*", ["SpriteTime.m_hours"] = "2*",
             // list screens: tabs, views and units
             ["ReuseListBoard`2.TagCount"] = "6", ["ReuseListBoard`2.TabLabelNames"] = "6*", ["ReuseListBoard`2.PanelAlter"] = "6*",
-            ["ReuseListBoard`2.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ReuseListBoard`2.ViewPrefab"] = "~$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
+            ["ReuseListBoard`2.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["ReuseListBoard`2.ViewPrefab"] = "-$0", ["ReuseListBoard`2.UnitPrefab"] = "~$0$0",
             ["ReuseListBoard`2.SellPrefab"] = "~UIButton+SetLabelString", ["ReuseListBoard`2.ExpanPrefab"] = "~UIButton+SetLabelString",
             ["ReuseListBoard`2.SortPrefab"] = "null", ["CardBagFilter.m_filterPrefab"] = "~Animator", ["CardBagFilter.m_filterUnitPrefab"] = "~CardFilterUnit+TweenPosition",
             // main menu screens
@@ -119,10 +120,10 @@ namespace Player
             ["GardenUpgradeManager.UpgradeName"] = "2*", // (J15's page, read on every item change the card panels make)
             ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
             // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
-            ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
+            ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
             ["FriendUnit.m_btnSprite"] = "8*", ["FriendUnit.m_btnLabelDes"] = "8*",
             // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
-            ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
+            ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "-UIButton+SetLabelString/Tip",
             // J21: settings, help pages, sign-in bonus, back key
             ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
@@ -131,7 +132,7 @@ namespace Player
             // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
             // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons; the weapon
             // screen's lists; the bag row's four button looks; warnings with the texts the tables hold.
-            ["BagManager.TabPrefab"] = "~UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
+            ["BagManager.TabPrefab"] = "-UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
             ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
             ["WeaponBagManager.m_enchantNumInMain"] = "4*", ["WeaponBagManager.m_enchantNumInStrong"] = "4*", ["WeaponBagManager.m_slotList"] = "3*",
             ["WeaponBagManager.m_slotFrame"] = "3*", ["WeaponBagManager.m_enchantPlayEffect"] = "3*", ["WeaponBagManager.m_evolveitems"] = "5*BindAtlasLoader",
@@ -143,7 +144,7 @@ namespace Player
             ["WeaponBagManager.m_expendWeaponLimitMsg"] = Msg("ERROR", "FULL"), ["WeaponBagManager.m_enchantMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             ["WeaponBagManager.m_strongMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"), ["WeaponBagManager.m_evolveMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
-            ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
+            ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
             ["ShopManager.m_refreshLabel"] = "3*", ["ShopManager.m_shopcoinNumber"] = "1*", ["ShopUnit.m_pieceObj"] = "2*", ["ShopUnit.m_buyDesc"] = "2*",
             ["VipManager.m_leftRight"] = "2*", ["VipManager.m_curVip"] = "1*", ["VipManager.m_curCharge"] = "1*", ["VipManager.m_needCharge"] = "1*", ["VipManager.m_showVip"] = "1*",
             ["SignManager.m_panels"] = "5*", ["SignManager.m_views"] = "5*", ["SignManager.m_tabs"] = "5*", ["SignManager.m_tips"] = "5*",
@@ -166,18 +167,18 @@ namespace Player
             // J10, J11: the clan screens and chat.
             ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderName"] = "3*", ["ClanDataManager.leaderSpriteName"] = "3*", ["ClanDataManager.inviteName"] = "4*",
             ["ClanManager.Prefab"] = "6*~",
-            ["ClanCreateManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanCreateManager.m_subPanels"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
+            ["ClanCreateManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["ClanCreateManager.m_subPanels"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
             ["ClanCreateManager.createCondition"] = "3*", ["ClanCreateManager.searchBtn"] = "2*", ["ClanCreateManager.m_searchTitles"] = "2*",
-            ["ClanHallManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["ClanHallManager.SortPrefab"] = "~Animator+UISprite+UIButton/Arrow=UISprite",
+            ["ClanHallManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["ClanHallManager.SortPrefab"] = "~Animator+UISprite+UIButton/Arrow=UISprite",
             ["ClanHallManager.m_subPanels"] = "4*", ["ClanHallManager.m_noPanels"] = "4*",
             ["ClanHallManager.m_infoEditButton"] = "2*", ["ClanHallManager.m_infoInput"] = "2*BoxCollider2D", ["ClanHallManager.m_changeInviteBtn"] = "2*", ["ClanHallManager.m_dedication"] = "2*",
             ["ClanHallManager.m_lvupLevel"] = "2*", ["ClanHallManager.m_lvupMemberMax"] = "2*", ["ClanHallManager.m_lvupMissionMax"] = "2*", ["ClanHallManager.m_lvupRouletteMax"] = "2*",
             ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
             ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
-            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "~", ["ClanGuildUnit.btnName"] = "3*", ["ClanGuildUnit.btnSpriteName"] = "3*",
+            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "-", ["ClanGuildUnit.btnName"] = "3*", ["ClanGuildUnit.btnSpriteName"] = "3*",
             // J13, J14: a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
             ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
-            ["MissionUIManager.TabPrefab"] = "~UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "~UIButton+SetLabelString/Tip",
+            ["MissionUIManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "-UIButton+SetLabelString/Tip",
             ["GalleryManager.m_leftRight"] = "2*", ["GalleryManager.m_takefavMsg"] = Msg("FAV_TAKE_TITLE", "FAV_TAKE"),
             ["GalleryUnit.raceNames"] = "[" + string.Join(",", new[] { "RACE_HUMAN", "RACE_GOD", "RACE_ELF" }.Select(k => Des("MainUI", k))) + "]",
             ["FaithManager.m_tabs"] = "3*", ["FaithManager.m_plusAtk"] = "4*", ["FaithManager.m_minAtk"] = "4*", ["FaithManager.m_relationName"] = "2*",
@@ -209,14 +210,14 @@ namespace Player
             ["GardenUpgradeManager.nextCapacity"] = "3*", ["GardenUpgradeManager.curCapacity"] = "3*", ["GardenUpgradeManager.curItemTween"] = "3*",
             ["PartyManager.m_toggleMembers"] = "5*",
             // J17: stages (AP at 2 shop coins, as the server sells it), sweep window and result.
-            ["StageManager.m_coinPerAP"] = "2", ["StageManager.m_sweepWindows"] = "~SweepChoiceWindows", ["StageManager.m_sweepResult"] = "~SweepResult",
+            ["StageManager.m_coinPerAP"] = "2", ["StageManager.m_sweepWindows"] = "-SweepChoiceWindows", ["StageManager.m_sweepResult"] = "-SweepResult",
             ["SweepChoiceWindows.SubItemIcon"] = "1*", ["SweepChoiceWindows.CostString"] = "2*", ["SweepResult.m_items"] = "3*", ["SweepItem.piece"] = "2*",
             ["SweepResult.m_level"] = "1*", ["SweepResult.m_maxTP"] = "1*", ["SweepResult.m_ap"] = "2*", ["SweepResult.m_cost"] = "2*", ["SweepResult.m_friend"] = "2*",
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
-            ["ReliveDialog.halting"] = "~", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
+            ["ReliveDialog.halting"] = "-", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
             ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // J18: the monster slots
             ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // J18: the hand's cards, the shake on a critical hit,
-            ["DropItemList.itemPrefab"] = "~ResultDropBase", ["PassBonus.tween"] = "TweenScale", ["PlayAgain.adLoading"] = "~", // the result's gifts
+            ["DropItemList.itemPrefab"] = "~ResultDropBase", ["PassBonus.tween"] = "TweenScale", ["PlayAgain.adLoading"] = "-", // the result's gifts
             // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
             ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",
@@ -491,7 +492,8 @@ namespace Player
             var go = new GameObject(name);
             go.transform.SetParent(holder, false);
             if (part != null && part.StartsWith("~")) EngineLoop.MarkPrefab(go);
-            var spec = (part ?? "").TrimStart('~').Split('/');
+            else if (part != null && part.StartsWith("-")) go.SetActive(false);
+            var spec = (part ?? "").TrimStart('~', '-').Split('/');
             var types = spec[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(n => PartType(n, of)).Append(t);
             foreach (var pt in types.Where(x => x != null && x != typeof(GameObject) && x != typeof(Transform))) Add(go, pt, null);
             foreach (var ch in spec.Skip(1).SelectMany(s => s.Split(',')))
