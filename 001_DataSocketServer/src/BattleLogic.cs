@@ -9,6 +9,8 @@ using UnityEngine;
 /// faith, the auras count a round and the living monsters count down and act. A cleared wave brings
 /// the next one; when the last one is cleared the server is told and the result shows its drops,
 /// the first-pass bonus and the play-again choice. A team without HP loses and is offered a reborn.
+/// A tapped hero launches its skill when the team's qi (one a round) covers its cooldown, else shows
+/// its status; the helper's passive skill plays beside the team's.
 /// </summary>
 public class BattleLogic : MonoBehaviour
 {
@@ -21,6 +23,12 @@ public class BattleLogic : MonoBehaviour
     public ResultItemList resultList;
     public PassBonus passBonus;
     public PlayAgain playAgain;
+    /// <summary>
+    /// The hero board: a place for each team position, and the helper's.
+    /// </summary>
+    public List<HeroUI> heroes;
+    public HeroStatusDialog heroStatus;
+    public BuddyUI buddy;
 
     List<PSExecutorEx> psExes = new List<PSExecutorEx>();
     List<TempDropItem> drops;
@@ -38,6 +46,8 @@ public class BattleLogic : MonoBehaviour
     {
         EnumEventListener<WhatsUpNote>.Ins.WriteNote(WhatsUpNote.END_ROUND, EndRound);
         EnumEventListener<WhatsUpNote>.Ins.WriteNote(WhatsUpNote.ROUND_NEXT, BeginRound);
+        EnumEventListener<WhatsUpNote>.Ins.WriteNote(WhatsUpNote.CLICK_LAUNCH_SKILL, LaunchSkill);
+        EnumEventListener<WhatsUpNote>.Ins.WriteNote(WhatsUpNote.OPEN_SKILL_DIALOG, OpenSkillDialog);
         LoadBattle();
     }
 
@@ -45,12 +55,17 @@ public class BattleLogic : MonoBehaviour
     {
         EnumEventListener<WhatsUpNote>.Ins.EraseNote(WhatsUpNote.END_ROUND, EndRound);
         EnumEventListener<WhatsUpNote>.Ins.EraseNote(WhatsUpNote.ROUND_NEXT, BeginRound);
+        EnumEventListener<WhatsUpNote>.Ins.EraseNote(WhatsUpNote.CLICK_LAUNCH_SKILL, LaunchSkill);
+        EnumEventListener<WhatsUpNote>.Ins.EraseNote(WhatsUpNote.OPEN_SKILL_DIALOG, OpenSkillDialog);
         WebResponseDispatcher.UnRegister(OPCode.BATTLE_END_RESPONSE, BattleEndResponse);
         reliveDialog = null;
         resultLoader = null;
         resultList = null;
         passBonus = null;
         playAgain = null;
+        heroes = null;
+        heroStatus = null;
+        buddy = null;
         psExes = null;
         if (ins == this)
         {
@@ -65,7 +80,7 @@ public class BattleLogic : MonoBehaviour
         data.StageT = DataManager.instance.GetStorage<LittleStageTemplateStorage>().GetAt(BattleLogManager.Ins.LittleStageId);
         EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.LOAD_SCENE);
 
-        int hp = 0;
+        int hp = 0, qi = 0;
         List<int> slot = TeamManager.Ins.GetTeamSlot(TeamManager.Ins.m_data.battleTeamId);
         for (int i = 0; i < slot.Count; ++i)
         {
@@ -78,17 +93,28 @@ public class BattleLogic : MonoBehaviour
             HeroParam hero = new HeroParam(i, card.GetPlayerTemplate(), (HeroFaith)card.attribute, ability, card.sklv, card.pskill);
             data.AllHero.Add(hero);
             hp += ability.Param[(int)PlayerParam.P_HP];
+            heroes[i].heroParam = hero;
             if (hero.ASTemplate != null)
             {
-                new ASExecutor(hero, null);
+                heroes[i].asExe = new ASExecutor(hero, null);
+                qi = Mathf.Max(qi, hero.ASTemplate.coolDownRound);
             }
             if (hero.PSTemplate != null)
             {
-                // The skills' effects are not shown: the scene has no hero board.
+                // The hero board shows no skill effects.
                 psExes.Add(new PSExecutorEx(hero, () => { }, open => { }));
             }
         }
+        // The helper (FriendId -1: none) is its template with the skill level of its packet.
+        FriendPacket friend = FriendDataManager.Ins.GetBuddyPacket(BattleLogManager.Ins.FriendID);
+        if (friend.template > 0)
+        {
+            PlayerTemplate template = DataManager.instance.GetStorage<PlayerTemplateStorage>().GetAt(friend.template);
+            data.BuddyParam = new HeroParam(slot.Count, template, HeroFaith.NONE, template.m_initAbility, friend.sklv, friend.sklv);
+        }
+        buddy.Load();
         data.SetMax(BStat.HP, hp);
+        data.SetMax(BStat.QI, qi);
         data.ForceSetHP(hp);
         data.SetMax(BStat.AP, BattleLogManager.Ins.CustomAP > 0 ? BattleLogManager.Ins.CustomAP : roundAP);
 
@@ -113,6 +139,8 @@ public class BattleLogic : MonoBehaviour
         ConditionHelper.RoundReset();
         BattleData.Ins.AllHero.ForEach(hero => hero.PastRound());
         psExes.ForEach(ps => ps.PastRound());
+        buddy.RoundProgress();
+        BattleData.Ins.AddQi(1);
         BattleData.Ins.IsTapEnd = false;
         BattleData.Ins.SetCur(BStat.AP, 0);
         BattleUIManager.Ins.UpdateMaxAP();
@@ -138,6 +166,26 @@ public class BattleLogic : MonoBehaviour
         EnumEventListener<PSNote>.Ins.Call(PSNote.END_ROUND);
         EnumEventListener<WhatsUpNote>.Ins.Call(WhatsUpNote.AURA_NEXT_ROUND);
         StartCoroutine(MonstersAct());
+    }
+
+    /// <summary>
+    /// A tapped hero's ready skill: its hits go to the monsters as the normal attack's do.
+    /// </summary>
+    void LaunchSkill(params object[] objs)
+    {
+        ASExecutor asExe = ((HeroUI)objs[0]).asExe;
+        List<AtkToMob> atks = asExe.PrepareLaunch();
+        if (atks != null)
+        {
+            atks.ForEach(MonsterTeam.Ins.ReceiveAtkDisplay);
+        }
+        asExe.LaunchEffect();
+    }
+
+    void OpenSkillDialog(params object[] objs)
+    {
+        heroStatus.hero = (HeroUI)objs[0];
+        heroStatus.Show();
     }
 
     IEnumerator MonstersAct()
