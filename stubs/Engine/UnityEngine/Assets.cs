@@ -1,6 +1,7 @@
 // Stand-in for the engine's Resources and AssetBundle, reading the project's data form:
 // a JSON array of objects (keys = public or [SerializeField] field names) per file, the type named by the file;
-// any other file is a TextAsset.
+// a field holding a ScriptableObject (an asset saved with the template, often of an abstract type) is a JSON
+// object whose "$type" names its concrete class; any other file is a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +14,25 @@ namespace UnityEngine
 {
     static class Assets
     {
-        static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
+        static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter(), new AssetConverter() } };
+
+        // A saved asset reference inside a template: {"$type": "<concrete class>", fields...}, at any depth.
+        sealed class AssetConverter : JsonConverterFactory
+        {
+            public override bool CanConvert(Type t) { return typeof(ScriptableObject).IsAssignableFrom(t); }
+            public override JsonConverter CreateConverter(Type t, JsonSerializerOptions o) { return (JsonConverter)Activator.CreateInstance(typeof(Converter<>).MakeGenericType(t)); }
+            sealed class Converter<T> : JsonConverter<T> where T : class
+            {
+                public override T Read(ref Utf8JsonReader reader, Type t, JsonSerializerOptions o)
+                {
+                    var e = JsonElement.ParseValue(ref reader);
+                    if (e.ValueKind != JsonValueKind.Object) return null;
+                    var type = e.TryGetProperty("$type", out var n) ? FindType(n.GetString()) : t;
+                    return type != null && t.IsAssignableFrom(type) && !type.IsAbstract ? (T)(object)Fill(type, e) : null;
+                }
+                public override void Write(Utf8JsonWriter w, T v, JsonSerializerOptions o) { throw new NotSupportedException(); }
+            }
+        }
 
         internal static Type FindType(string name)
         {
