@@ -294,4 +294,32 @@ public class StageTests
         UnityWebRequest.Instance.Post(new QueryPartyRequest());
         Assert.True(game.WaitFor(() => TeamManager.Ins.m_data.party.slot2?.FirstOrDefault() == 2), "party kept");
     }
+
+    // A tapped hero whose skill is not ready shows its status (its stats and cooldown); the team
+    // gains a qi a round, and at the third (the starting card's cooldown) a tap launches the skill:
+    // its hit goes to the monster and the qi is spent, so the skill waits its cooldown again.
+    [Fact]
+    public void TappedHeroLaunchesItsReadySkillOrShowsItsStatus()
+    {
+        using var game = new GameHost("Skill");
+        for (int i = 0; i < 40; i++)
+        {
+            UNOEnv.Ins.AddWaitingColor(UNOColor.GREEN, false);
+        }
+        MonsterUI mob = EnterBattle(game);
+        BattleLogic logic = GameHost.Find<BattleLogic>();
+        HeroUI hero = logic.heroes[0];
+        game.Run("call BattleLogic.heroes[0] OnClick");
+        Assert.True(logic.heroStatus.Showing);
+        Assert.Equal("3", logic.heroStatus.cdRound.text);
+        Assert.Equal(hero.heroParam.Final(HeroParamDef.ATK).ToString(), logic.heroStatus.statAtk.toLabel.text);
+        game.Run("call HeroStatusDialog Close");
+
+        BreakCombo(game, GameHost.Find<PhaseOneDeck>());
+        BreakCombo(game, GameHost.Find<PhaseOneDeck>());
+        Assert.True(game.WaitFor(() => hero.asExe.CanLaunch()), "skill ready");
+        game.Run("call BattleLogic.heroes[0] OnClick");
+        Assert.True(mob.HP < 300);
+        Assert.False(hero.asExe.CanLaunch());
+    }
 }
