@@ -121,23 +121,17 @@ public class StageTests
     // template 1: RED, 300 HP) and deals a hand; red cards (the starting cards are red heroes)
     // tapped up to the round's AP end the round as perfect, the heroes hit the monster and, with
     // the wave cleared, the second wave (templates 1 and 2) comes into the slots. The heroes'
-    // passive skill reacts to the perfect round (PSCaller's DO_PERFECT_ACTION) while its conditions
-    // hold (a combo of ten, the team's HP at half or more): each hero adds a shield of a tenth of
-    // the team's HP; under half, nothing.
+    // passive skill (the shipped data) reacts to the perfect round (PSCaller's DO_PERFECT_ACTION)
+    // while its conditions hold (a combo of ten, the team's HP at half or more): each hero adds a
+    // shield of a tenth of the team's HP; under half, nothing.
     [Fact]
     public void TappedCardsMakeTheHeroesAttackAndTheirSkillsReact()
     {
         using var game = new GameHost("Taps");
-        for (int i = 0; i < 40; i++)
+        for (int i = 0; i < 60; i++)
         {
             UNOEnv.Ins.AddWaitingColor(UNOColor.RED, false);
         }
-        PassiveSkillTemplate ps = DataManager.instance.GetStorage<PassiveSkillTemplateStorage>().GetAt(1);
-        var combo = new ConditionComboCount { m_threshold = 10, m_compare = CompareDef.MORE_EQUAL_THAN };
-        var hp = new ConditionHP { m_threshold = 50, m_compare = CompareDef.MORE_EQUAL_THAN };
-        ps.triggers.Add(new TriggerSetting { beginTiming = PSNote.DO_PERFECT_ACTION, conds = new List<SkillConditionBase> { combo, hp } });
-        ps.m_instantEffects.Add(new InstantEffectSetting { m_timing = PSNote.DO_PERFECT_ACTION, m_effects = new InstantShieldFromTeamHP { hpPct = 10 } });
-
         MonsterUI mob = EnterBattle(game);
         Assert.Equal(300, mob.HP);
         int shield = 3 * Mathf.RoundToInt(BattleData.Ins.Max(BStat.HP) / 10f);
@@ -169,7 +163,7 @@ public class StageTests
         OpenGroup(game, 2);
     }
 
-    static void TapAll(GameHost game)
+    internal static void TapAll(GameHost game)
     {
         for (int i = 0; i < BattleData.Ins.Max(BStat.AP); i++)
         {
@@ -235,7 +229,7 @@ public class StageTests
     }
 
     // A green card (first taps are always a combo), then a blue one of another power.
-    static void BreakCombo(GameHost game, PhaseOneDeck deck)
+    internal static void BreakCombo(GameHost game, PhaseOneDeck deck)
     {
         game.Run("call UNOCardForTap OnClick");
         var card = GameHost.Find<UNOCardForTap>();
@@ -244,7 +238,7 @@ public class StageTests
     }
 
     // Stage 11 prepared with no helper; the battle scene starts on its first wave.
-    static MonsterUI EnterBattle(GameHost game)
+    internal static MonsterUI EnterBattle(GameHost game)
     {
         OpenGroup(game);
         game.Run("call StageManager OnClick 11");

@@ -2,9 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Picks the monsters an aura or talent of a monster goes to.
+/// Picks the monsters an aura or talent of a monster goes to. The base picks the monster itself.
 /// </summary>
-public abstract class MobTarget : ScriptableObject
+public class MobTarget : ScriptableObject
 {
-    public abstract List<MonsterUI> TargetList(MonsterUI mob);
+    public virtual List<MonsterUI> TargetList(MonsterUI mob)
+    {
+        return new List<MonsterUI> { mob };
+    }
 }

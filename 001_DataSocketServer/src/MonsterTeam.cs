@@ -42,7 +42,8 @@ public class MonsterTeam : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the wave's monsters in the first slots, in order, shows them and hides the other slots.
+    /// Puts the wave's monsters in the first slots, in order, shows them (each with its talents and
+    /// preemptive acts) and hides the other slots.
     /// </summary>
     public void InitWave(List<WaveMonsterInfo> wave)
     {
@@ -54,6 +55,7 @@ public class MonsterTeam : MonoBehaviour
             {
                 m_mobs[i].InitMonster(i, wave[i]);
                 m_mobs[i].AnimBorn();
+                m_mobs[i].DoPreemptiveAction();
                 waveMobs.Add(m_mobs[i]);
             }
             else

@@ -1,0 +1,18 @@
+/// <summary>
+/// A hero aura that raises one of the hero's values (HeroParam.Final) by a percentage.
+/// </summary>
+[System.Serializable]
+public class HeroParamAuraCreator : HeroAuraCreator
+{
+    public HeroParamDef param;
+    public float pct;
+
+    public override HeroAura Create(HeroParam srcHero)
+    {
+        return new HeroParamAura()
+        {
+            param = param,
+            pct = pct
+        };
+    }
+}
