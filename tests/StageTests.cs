@@ -289,9 +289,9 @@ public class StageTests
         Assert.True(game.WaitFor(() => TeamManager.Ins.m_data.party.slot2?.FirstOrDefault() == 2), "party kept");
     }
 
-    // A tapped hero whose skill is not ready shows its status (its stats and cooldown); the team
-    // gains a qi a round, and at the third (the starting card's cooldown) a tap launches the skill:
-    // its hit goes to the monster and the qi is spent, so the skill waits its cooldown again.
+    // A tapped hero whose skill is not ready shows its status (its stats and cooldown); at the
+    // round's end the three heroes' passive skill gives a qi each, which covers the cooldown (3), and
+    // a tap launches the skill: its hit goes to the monster and the qi is spent, so the skill waits.
     [Fact]
     public void TappedHeroLaunchesItsReadySkillOrShowsItsStatus()
     {
@@ -309,11 +309,33 @@ public class StageTests
         Assert.Equal(hero.heroParam.Final(HeroParamDef.ATK).ToString(), logic.heroStatus.statAtk.toLabel.text);
         game.Run("call HeroStatusDialog Close");
 
-        BreakCombo(game, GameHost.Find<PhaseOneDeck>());
+        Assert.False(hero.asExe.CanLaunch());
         BreakCombo(game, GameHost.Find<PhaseOneDeck>());
         Assert.True(game.WaitFor(() => hero.asExe.CanLaunch()), "skill ready");
         game.Run("call BattleLogic.heroes[0] OnClick");
         Assert.True(mob.HP < 300);
         Assert.False(hero.asExe.CanLaunch());
+    }
+
+    // A stranger chosen as the helper fights beside the team, built from its packet (its leader
+    // card's template and skill level): its passive skill reacts to a perfect round as the three
+    // heroes' do, so the shield is four tenths of the team's HP.
+    [Fact]
+    public void HelpersPassiveSkillActsBesideTheTeam()
+    {
+        using (new GameHost("Buddy")) { }
+        using var game = new GameHost("Helped");
+        for (int i = 0; i < 40; i++)
+        {
+            UNOEnv.Ins.AddWaitingColor(UNOColor.RED, false);
+        }
+        OpenGroup(game);
+        game.Run("call StageManager OnClick 11");
+        Assert.True(game.WaitFor(() => FriendDataManager.Ins.GetStrangers().Count > 0), "helpers");
+        game.Run("call FriendManager OnBattleClick StageManager.fplist[0]\ncall PartyManager GoBattle");
+        Assert.True(game.WaitFor(() => MonsterTeam.Ins != null && MonsterTeam.Ins.AllAliveMob.Count == 1), "battle scene");
+        Assert.True(GameHost.Find<BattleLogic>().buddy.gameObject.activeSelf);
+        TapAll(game);
+        Assert.Equal(4 * Mathf.RoundToInt(BattleData.Ins.Max(BStat.HP) / 10f), BattleData.Ins.Cur(BStat.SHIELD));
     }
 }

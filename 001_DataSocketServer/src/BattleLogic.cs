@@ -9,8 +9,8 @@ using UnityEngine;
 /// faith, the auras count a round and the living monsters count down and act. A cleared wave brings
 /// the next one; when the last one is cleared the server is told and the result shows its drops,
 /// the first-pass bonus and the play-again choice. A team without HP loses and is offered a reborn.
-/// A tapped hero launches its skill when the team's qi (one a round) covers its cooldown, else shows
-/// its status; the helper's passive skill plays beside the team's.
+/// A tapped hero launches its skill when the team's qi (up to the highest cooldown) covers its
+/// cooldown, else shows its status; the helper's passive skill plays beside the team's.
 /// </summary>
 public class BattleLogic : MonoBehaviour
 {
@@ -140,7 +140,6 @@ public class BattleLogic : MonoBehaviour
         BattleData.Ins.AllHero.ForEach(hero => hero.PastRound());
         psExes.ForEach(ps => ps.PastRound());
         buddy.RoundProgress();
-        BattleData.Ins.AddQi(1);
         BattleData.Ins.IsTapEnd = false;
         BattleData.Ins.SetCur(BStat.AP, 0);
         BattleUIManager.Ins.UpdateMaxAP();
