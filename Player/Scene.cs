@@ -215,8 +215,8 @@ namespace Player
             ["ReliveDialog.halting"] = "~", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
             ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // J18: the monster slots
             ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // J18: the hand's cards, the shake on a critical hit,
-            ["BattleLogic.heroes"] = "5*", ["BattleLogic.heroStatus"] = "~HeroStatusDialog", // J18: the hero board's places (a team's five) and a hero's status
             ["DropItemList.itemPrefab"] = "~ResultDropBase", ["PassBonus.tween"] = "TweenScale", ["PlayAgain.adLoading"] = "~", // the result's gifts
+            ["BattleLogic.heroes"] = "5*", ["BattleLogic.heroStatus"] = "~HeroStatusDialog", // J18: the hero board's places (a team's five) and a hero's status
             // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
             ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",
