@@ -237,7 +237,8 @@ public class StageTests
         game.Run("call UNOCardForTap OnClick");
     }
 
-    // Stage 11 prepared with no helper; the battle scene starts on its first wave.
+    // Stage 11 prepared with no helper; the battle scene starts on its first wave, whose monster
+    // has put on its talent.
     internal static MonsterUI EnterBattle(GameHost game)
     {
         OpenGroup(game);
@@ -246,6 +247,7 @@ public class StageTests
         game.Run("call PartyManager GoBattle");
         Assert.True(game.WaitFor(() => MonsterTeam.Ins != null && MonsterTeam.Ins.AllAliveMob.Count == 1), "battle scene");
         game.Frames(0.2);
+        Assert.True(game.WaitFor(() => !MonsterTeam.Ins.AllAliveMob[0].DoingAction), "talent");
         return MonsterTeam.Ins.AllAliveMob[0];
     }
 

@@ -28,7 +28,8 @@ namespace UnityEngine
                     var e = JsonElement.ParseValue(ref reader);
                     if (e.ValueKind != JsonValueKind.Object) return null;
                     var type = e.TryGetProperty("$type", out var n) ? FindType(n.GetString()) : t;
-                    return type != null && t.IsAssignableFrom(type) && !type.IsAbstract ? (T)(object)Fill(type, e) : null;
+                    if (type == null || !t.IsAssignableFrom(type) || type.IsAbstract) throw new JsonException("no " + t.Name + " class named " + (n.ValueKind == JsonValueKind.String ? n.GetString() : t.Name));
+                    return (T)(object)Fill(type, e);
                 }
                 public override void Write(Utf8JsonWriter w, T v, JsonSerializerOptions o) { throw new NotSupportedException(); }
             }

@@ -50,10 +50,11 @@ namespace UnityEngine
             Application.sceneBuilder?.Invoke(name);
         }
 
-        /// <summary>Destroys every object and clears all pending work and the clock (for tests).</summary>
+        /// <summary>Destroys every object (those made while destroying too) and clears all pending work and the clock (for tests).</summary>
         public static void Reset()
         {
-            foreach (var go in s_Objects.ToArray()) if (go.transform.m_Parent == null) DestroyNow(go);
+            for (var left = s_Objects.FindAll(go => go.transform.m_Parent == null); left.Count > 0; left = s_Objects.FindAll(go => !go.m_Destroyed && go.transform.m_Parent == null))
+                left.ForEach(DestroyNow);
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear(); s_PendingLevel = null;
             Application.quitRequested = false;
             Time.ResetClock();
