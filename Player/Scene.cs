@@ -64,8 +64,7 @@ namespace Player
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
-        // (N*: an array or list of N such objects, "A;B": by turns; "@Type": the stage's object carrying Type; "~": inactive, a prefab the code copies and shows;
-        // (N*: an array or list of N such objects, "A;B": by turns; "~": a prefab the code copies, an asset: inactive, so
+        // (N*: an array or list of N such objects, "A;B": by turns; "@Type": the stage's object carrying Type; "~": a prefab the code copies, an asset: inactive, so
         // it does not run, its copies active, as it was saved; "-": a part of the scene kept inactive until the code shows
         // it, or a template it copies in place, its copies inactive as it is;
         // "…/Name=Type+Type,Name.Child=…": children (and theirs) of those names carrying those components),
@@ -225,6 +224,7 @@ namespace Player
             ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // J18: the monster slots
             ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // J18: the hand's cards, the shake on a critical hit,
             ["DropItemList.itemPrefab"] = "~ResultDropBase", ["PassBonus.tween"] = "TweenScale", ["PlayAgain.adLoading"] = "-", // the result's gifts
+            ["BattleLogic.heroes"] = "5*", ["BattleLogic.heroStatus"] = "-HeroStatusDialog", // J18: the hero board's places (a team's five) and a hero's status
             // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
             ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*@PlayerGround_Match;@MagicPlane;", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",

@@ -303,4 +303,54 @@ public class StageTests
         game.Run("call CardBagManager OnBtnClick CardManager.m_data.m_cards[2]");
         Assert.Equal(CardManager.Ins.m_data.m_cards[2].id, TeamManager.Ins.GetTeamSlot(0)[3]);
     }
+
+    // A tapped hero whose skill is not ready shows its status (its stats and cooldown); at the
+    // round's end the three heroes' passive skill gives a qi each, which covers the cooldown (3), and
+    // a tap launches the skill: its hit goes to the monster and the qi is spent, so the skill waits.
+    [Fact]
+    public void TappedHeroLaunchesItsReadySkillOrShowsItsStatus()
+    {
+        using var game = new GameHost("Skill");
+        for (int i = 0; i < 40; i++)
+        {
+            UNOEnv.Ins.AddWaitingColor(UNOColor.GREEN, false);
+        }
+        MonsterUI mob = EnterBattle(game);
+        BattleLogic logic = GameHost.Find<BattleLogic>();
+        HeroUI hero = logic.heroes[0];
+        game.Run("call BattleLogic.heroes[0] OnClick");
+        Assert.True(logic.heroStatus.Showing);
+        Assert.Equal("3", logic.heroStatus.cdRound.text);
+        Assert.Equal(hero.heroParam.Final(HeroParamDef.ATK).ToString(), logic.heroStatus.statAtk.toLabel.text);
+        game.Run("call HeroStatusDialog Close");
+
+        Assert.False(hero.asExe.CanLaunch());
+        BreakCombo(game, GameHost.Find<PhaseOneDeck>());
+        Assert.True(game.WaitFor(() => hero.asExe.CanLaunch()), "skill ready");
+        game.Run("call BattleLogic.heroes[0] OnClick");
+        Assert.True(mob.HP < 300);
+        Assert.False(hero.asExe.CanLaunch());
+    }
+
+    // A stranger chosen as the helper fights beside the team, built from its packet (its leader
+    // card's template and skill level): its passive skill reacts to a perfect round as the three
+    // heroes' do, so the shield is four tenths of the team's HP.
+    [Fact]
+    public void HelpersPassiveSkillActsBesideTheTeam()
+    {
+        using (new GameHost("Buddy")) { }
+        using var game = new GameHost("Helped");
+        for (int i = 0; i < 40; i++)
+        {
+            UNOEnv.Ins.AddWaitingColor(UNOColor.RED, false);
+        }
+        OpenGroup(game);
+        game.Run("call StageManager OnClick 11");
+        Assert.True(game.WaitFor(() => FriendDataManager.Ins.GetStrangers().Count > 0), "helpers");
+        game.Run("call FriendManager OnBattleClick StageManager.fplist[0]\ncall PartyManager GoBattle");
+        Assert.True(game.WaitFor(() => MonsterTeam.Ins != null && MonsterTeam.Ins.AllAliveMob.Count == 1), "battle scene");
+        Assert.True(GameHost.Find<BattleLogic>().buddy.gameObject.activeSelf);
+        TapAll(game);
+        Assert.Equal(4 * Mathf.RoundToInt(BattleData.Ins.Max(BStat.HP) / 10f), BattleData.Ins.Cur(BStat.SHIELD));
+    }
 }
