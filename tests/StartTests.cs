@@ -12,14 +12,12 @@ public class StartTests
         game.Run("call MainUIAnimTrigger OpenParty\ncall PartyManager OnSelectMember Member3\ncall CardBagManager.ReuseViews[0] OnBtnClick 1");
         Assert.Equal(new List<int> { 3, 2, 1 }, TeamManager.Ins.GetTeamSlot(0).GetRange(0, 3));
 
-        // A fusion takes a card whose growth was rolled (a stat at or above the refresh mask) and its passive skill.
-        var cards = CardManager.Ins.GetCards();
-        var card = cards.Find(k => k.id == 2);
-        card.lstat = new[] { Define.CARD_REFRESH_MASK };
-        card.pskill = 1;
-        cards[cards.FindIndex(k => k.id == 2)] = card;
-        game.Run("call MainUIAnimTrigger OpenCombine\ncall CombineManager OnClickLeftCard\nwait 0.3\ncall CardBagManager.ReuseViews[0] OnBtnClick 2");
-        Assert.Equal(card.GetPlayerTemplate().m_name.Name, GameHost.Find<CombineManager>().m_leftNameRaceAndPassive[0].GetComponent<UILabel>().text);
+        // A fusion takes a card whose growth was rolled by a refresh card bought in the shop, in a room bought for it.
+        game.Run("call ShopManager OnBuy 8\ncall ShopCountChoiceWindows OnAccept\nwait 1\ncall CardBagManager.ReuseViews[0] OnBtnClick 2\ncall CardBagManager OnFuncTrainClick\ncall CardInfoManager OnRefreshClick\nwait 1\ncall CardInfoManager OnRefreshAcceptSure");
+        Assert.True(game.WaitFor(() => CardBagFilter.Filter_Full(CardManager.Ins.GetCard(2), 0)), "rolled");
+        game.Run("call MainUIAnimTrigger OpenCombine\ncall RoomManager.m_units[0] OnClickBtn\ncall WarningBoxLine2 Accept\nwait 1\ncall RoomManager.m_units[0] OnClickBtn\ncall CombineManager OnClickLeftCard\nwait 0.3\ncall CardBagManager.ReuseViews[0] OnBtnClick 2");
+        Assert.Equal(CardManager.Ins.GetCard(2).GetPlayerTemplate().m_name.Name, GameHost.Find<CombineManager>().m_leftNameRaceAndPassive[0].GetComponent<UILabel>().text);
+        Assert.Equal(1000, GameHost.Find<CombineManager>().m_cost.Number);
         Assert.False(GameHost.Find<CardBagManager>().m_bOuter);
     }
 
@@ -48,9 +46,9 @@ public class StartTests
         var info = GardenDataManager.Ins.GetGardenInfo;
         game.Run("call GardenUpgradeManager OpenGarden GARDEN\ncall GardenUpgradeManager OnClickBuild");
         Assert.True(game.WaitFor(() => info().subLevel[0] == 1), "first site");
-        GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = ObraRoManager.Ins.user_id, ["item"] = "401", ["count"] = "1000" });
-        ItemManager.Ins.QueryItem(401);
-        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(401) == 1000));
+        // A later site takes wood from the shop and 1000 coins, with the sign-in gift's.
+        game.Run("call SignManager OnBtnClick Month\ncall SignManager OnTakeClick 0\nwait 1\ncall ShopManager OnBuy 9\ncall ShopCountChoiceWindows OnAccept");
+        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(401) == 1));
         game.Run("call GardenUpgradeManager OpenGarden ORCHARD\ncall GardenUpgradeManager OnClickBuild");
         Assert.True(game.WaitFor(() => info().subLevel[1] == 1), "second site");
 
