@@ -284,9 +284,9 @@ public class ProgressTests
         game.Frames(1);
         Assert.True(GardenDataManager.Ins.GetGardens().Exists(g => g.template == 1));
 
-        // The base house: 1000 wood a level.
-        Give(401, 1000);
-        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(401) == 1000));
+        // The base house: a wood a level.
+        Give(401, 1);
+        Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(401) == 1));
         var upgrade = GameHost.Find<GardenUpgradeManager>();
         game.Run("call GardenUpgradeManager OpenBaseHouse");
         Assert.True(upgrade.btnUpgrade.isEnabled);
