@@ -128,7 +128,7 @@ namespace Player
             ["FriendManager.m_FBAcceptName"] = Des("MainUI", "FB_ACCEPT"), ["ClanCreateManager.m_createSureMsg"] = Msg("NOTICE", "ClanCreateManager.m_createSureMsg", "CLAN_CREATE_NOTE"),
             ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "-UIButton+SetLabelString/Tip",
             // J21: settings, help pages, sign-in bonus, back key
-            ["GetKPManager.m_infoName"] = "[" + string.Join(",", new[] { "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED" }.Select(k => Des("MainUI", k))) + "]",
+            ["GetKPManager.m_infoName"] = Names("MainUI", "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED"),
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
             ["GoogleMobileAdsManager.m_interstitialUnitId"] = "interstitial", // J22
             ["HintBox.m_boards"] = "4*", ["HintBox.m_waitSecond"] = "2", ["HintBox.m_flipSecond"] = "0.5", // J23: the hint box's four boards
@@ -186,7 +186,7 @@ namespace Player
             ["MissionUIManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "-UIButton+SetLabelString/Tip",
             ["GalleryManager.m_leftRight"] = "2*", ["GalleryManager.m_takefavMsg"] = Msg("FAV_TAKE_TITLE", "FAV_TAKE"),
             ["GalleryManager.raceNames"] = Names("MainUI", "RACE_HUMAN", "RACE_GOD", "RACE_ELF"),
-            ["GalleryUnit.raceNames"] = "[" + string.Join(",", new[] { "RACE_HUMAN", "RACE_GOD", "RACE_ELF" }.Select(k => Des("MainUI", k))) + "]",
+            ["GalleryUnit.raceNames"] = Names("MainUI", "RACE_HUMAN", "RACE_GOD", "RACE_ELF"),
             ["FaithManager.m_tabs"] = "3*", ["FaithManager.m_plusAtk"] = "4*", ["FaithManager.m_minAtk"] = "4*", ["FaithManager.m_relationName"] = Names("MainUI", "FAITH_PLUS", "FAITH_MINUS"),
             ["FaithManager.m_paramDefName"] = "7*", ["FaithManager.m_stat"] = "7*", ["FaithManager.m_totalSlider"] = "4*", ["FaithManager.m_curTotal"] = "4*",
             ["FaithManager.m_maxTotal"] = "4*", ["FaithManager.m_lvTotal"] = "4*", ["FaithManager.m_lvName"] = "4*", ["FaithManager.m_totalEffects"] = "16*",

@@ -8,10 +8,7 @@ public class BattleTests
     // Green cards: the red heroes never attack, the rounds end on the broken combo.
     static MonsterUI EnterBattle(GameHost game)
     {
-        for (int i = 0; i < 40; i++)
-        {
-            UNOEnv.Ins.AddWaitingColor(UNOColor.GREEN, false);
-        }
+        StageTests.Deal(UNOColor.GREEN);
         return StageTests.EnterBattle(game);
     }
 

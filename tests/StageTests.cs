@@ -128,10 +128,7 @@ public class StageTests
     public void TappedCardsMakeTheHeroesAttackAndTheirSkillsReact()
     {
         using var game = new GameHost("Taps");
-        for (int i = 0; i < 60; i++)
-        {
-            UNOEnv.Ins.AddWaitingColor(UNOColor.RED, false);
-        }
+        Deal(UNOColor.RED, 60);
         MonsterUI mob = EnterBattle(game);
         Assert.Equal(300, mob.HP);
         int shield = 3 * Mathf.RoundToInt(BattleData.Ins.Max(BStat.HP) / 10f);
@@ -179,10 +176,7 @@ public class StageTests
     public void BrokenComboEndsTheRoundAndMonsterHitsUntilRebornIsPaid()
     {
         using var game = new GameHost("Batt");
-        for (int i = 0; i < 40; i++)
-        {
-            UNOEnv.Ins.AddWaitingColor(UNOColor.GREEN, false);
-        }
+        Deal(UNOColor.GREEN);
         MonsterUI mob = EnterBattle(game);
         var deck = GameHost.Find<PhaseOneDeck>();
         BattleData.Ins.ForceSetHP(1);
@@ -235,6 +229,15 @@ public class StageTests
         var card = GameHost.Find<UNOCardForTap>();
         card.UData = new UNOData { UColor = UNOColor.BLUE, Power = deck.m_hintCard.UData.Power == UNOPower.UNO_SWORD ? UNOPower.UNO_GIFT : UNOPower.UNO_SWORD };
         game.Run("call UNOCardForTap OnClick");
+    }
+
+    // The next cards dealt, all of one colour.
+    internal static void Deal(UNOColor a_color, int a_count = 40)
+    {
+        for (int i = 0; i < a_count; i++)
+        {
+            UNOEnv.Ins.AddWaitingColor(a_color, false);
+        }
     }
 
     // Stage 11 prepared with no helper; the battle scene starts on its first wave, whose monster
@@ -311,10 +314,7 @@ public class StageTests
     public void TappedHeroLaunchesItsReadySkillOrShowsItsStatus()
     {
         using var game = new GameHost("Skill");
-        for (int i = 0; i < 40; i++)
-        {
-            UNOEnv.Ins.AddWaitingColor(UNOColor.GREEN, false);
-        }
+        Deal(UNOColor.GREEN);
         MonsterUI mob = EnterBattle(game);
         BattleLogic logic = GameHost.Find<BattleLogic>();
         HeroUI hero = logic.heroes[0];
@@ -340,10 +340,7 @@ public class StageTests
     {
         using (new GameHost("Buddy")) { }
         using var game = new GameHost("Helped");
-        for (int i = 0; i < 40; i++)
-        {
-            UNOEnv.Ins.AddWaitingColor(UNOColor.RED, false);
-        }
+        Deal(UNOColor.RED);
         OpenGroup(game);
         game.Run("call StageManager OnClick 11");
         Assert.True(game.WaitFor(() => FriendDataManager.Ins.GetStrangers().Count > 0), "helpers");
