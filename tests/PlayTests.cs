@@ -255,6 +255,7 @@ public class PlayTests
         NewbieDataManager.Ins.SetNewbieMask(NewbieMaskType.UIEnable1, 1, false);
         Assert.False(control.m_objs[0].activeSelf);
     }
+
     // J19 MagicPlane: the pointer and drags typed as the engine's input sends them (the UI camera is pixel-perfect,
     // the screen's centre the board's corner; cells are 100 pixels).
     [Fact]

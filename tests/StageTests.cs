@@ -160,7 +160,7 @@ public class StageTests
         OpenGroup(game, 2);
     }
 
-    internal static void TapAll(GameHost game)
+    static void TapAll(GameHost game)
     {
         for (int i = 0; i < BattleData.Ins.Max(BStat.AP); i++)
         {
@@ -292,19 +292,6 @@ public class StageTests
         TeamManager.Ins.m_data.party.slot2 = null;
         UnityWebRequest.Instance.Post(new QueryPartyRequest());
         Assert.True(game.WaitFor(() => TeamManager.Ins.m_data.party.slot2?.FirstOrDefault() == 2), "party kept");
-    }
-
-    // An empty place reads as a card of template 0, which costs nothing: the bag opens on the team's
-    // whole cost, and the card tapped there takes the place.
-    [Fact]
-    public void EmptyPartyPlaceOpensTheCardBagAndTakesTheTappedCard()
-    {
-        using var game = new GameHost("Slot");
-        var bag = GameHost.Find<CardBagManager>();
-        game.Run("call MainUIAnimTrigger OpenParty\ncall PartyManager OnSelectMember Member4");
-        Assert.Equal(GameHost.Find<PartyManager>().m_totalCost.Number, bag.m_curTeamCostNumber.Number);
-        game.Run("call CardBagManager OnBtnClick CardManager.m_data.m_cards[2]");
-        Assert.Equal(CardManager.Ins.m_data.m_cards[2].id, TeamManager.Ins.GetTeamSlot(0)[3]);
     }
 
     // A tapped hero whose skill is not ready shows its status (its stats and cooldown); at the

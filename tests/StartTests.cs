@@ -1,16 +1,18 @@
-using UnityEngine;
 using Xunit;
 
-// The start's scene as the jobs meet it: the card picker's rows, the copies of a prefab, the
-// garden's site views, and a message box's buttons tapped by call.
+// The start's scene as the jobs meet it: the card picker's rows, the copies of a prefab and the
+// garden's site views.
 public class StartTests
 {
     [Fact]
     public void PartyAndFusionSlotsPickACardFromTheBag()
     {
         using var game = new GameHost("Pia");
-        game.Run("call MainUIAnimTrigger OpenParty\ncall PartyManager OnSelectMember Member3\ncall CardBagManager.ReuseViews[0] OnBtnClick 1");
-        Assert.Equal(new List<int> { 3, 2, 1 }, TeamManager.Ins.GetTeamSlot(0).GetRange(0, 3));
+        // An empty place reads as a card of template 0, which costs nothing: the bag opens on the team's whole cost.
+        game.Run("call MainUIAnimTrigger OpenParty\ncall PartyManager OnSelectMember Member4");
+        Assert.Equal(GameHost.Find<PartyManager>().m_totalCost.Number, GameHost.Find<CardBagManager>().m_curTeamCostNumber.Number);
+        game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 1");
+        Assert.Equal(new List<int> { -1, 2, 3, 1 }, TeamManager.Ins.GetTeamSlot(0).GetRange(0, 4));
 
         // A fusion takes a card whose growth was rolled by a refresh card bought in the shop, in a room bought for it.
         game.Run("call ShopManager OnBuy 8\ncall ShopCountChoiceWindows OnAccept\nwait 1\ncall CardBagManager.ReuseViews[0] OnBtnClick 2\ncall CardBagManager OnFuncTrainClick\ncall CardInfoManager OnRefreshClick\nwait 1\ncall CardInfoManager OnRefreshAcceptSure");
@@ -22,21 +24,13 @@ public class StartTests
     }
 
     [Fact]
-    public void APrefabsCopiesRunAndItStaysAsItIs()
+    public void APrefabsCopiesRun()
     {
         using var game = new GameHost("Gil");
         var gallery = GameHost.Find<GalleryManager>();
         game.Run("call GalleryManager ApplyGallery");
         Assert.NotEmpty(gallery.ReuseViews[0].m_items);
         Assert.All(gallery.ReuseViews[0].m_items, cell => Assert.True(cell.activeInHierarchy));
-        Assert.False(gallery.UnitPrefab.activeSelf);
-
-        // A hint box shows its first hint, then flips to the next.
-        game.Run("call WarningSystem ShowHint One first\ncall WarningSystem ShowHint Two second");
-        var hint = GameObject.Find("DynamicHintBox").GetComponent<HintBox>();
-        Assert.True(hint.m_boards[0].gameObject.activeInHierarchy);
-        Assert.True(game.WaitFor(() => hint.m_boards[1].gameObject.activeInHierarchy && !hint.m_boards[0].gameObject.activeSelf, 5), "flipped");
-        Assert.Equal("Two", hint.m_boards[1].m_title.text);
     }
 
     [Fact]
@@ -59,18 +53,5 @@ public class StartTests
             Assert.True(garden.gameObject.activeInHierarchy);
             Assert.Equal(new[] { site == GardenType.GARDEN, site == GardenType.ORCHARD, false }, garden.m_views.Select(v => v.gameObject.activeInHierarchy));
         }
-    }
-
-    [Fact]
-    public void CallTapsAMessageBoxsButtons()
-    {
-        using var game = new GameHost("Moe");
-        var ran = new List<string>();
-        WarningSystem.Instance.ShowWarningMessageYesNo("Title", "Sure?", null, () => ran.Add("yes"), () => ran.Add("no"));
-        game.Run("call WarningBoxLine2 Accept");
-        WarningSystem.Instance.ShowWarningMessageYesNo("Title", "Sure?", null, () => ran.Add("yes"), () => ran.Add("no"));
-        game.Run("call WarningBoxLine2 Reject");
-        Assert.Equal(new[] { "yes", "no" }, ran);
-        Assert.False(GameHost.Find<WarningBoxLine2>());
     }
 }

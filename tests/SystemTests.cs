@@ -178,6 +178,8 @@ public class SystemTests
         Tap(box.m_reject);
         Assert.Equal(new[] { "no" }, ran);
         Assert.False(box.gameObject.activeSelf);
+        WarningSystem.Instance.ShowWarningMessageYesNo("Title", "Sure?", null, () => ran.Add("yes"), () => ran.Add("no"));
+        Tap(box.m_accept);
 
         // The one-button boxes: retry, and a plain message whose second line is cleared.
         WarningSystem.Instance.ShowWarningMessageRetry(TextCategory.SystemMsg, "ERROR", TextCategory.SystemMsg, "NOT_SYNC", a_accept: () => ran.Add("retry"));
@@ -186,17 +188,20 @@ public class SystemTests
         WarningSystem.Instance.ShowWarningMessage(TextCategory.SystemMsg, "ERROR", TextCategory.ErrorCode, "3");
         Assert.Equal(("Error", "The name must be 1 to 8 characters.", "OK"), (Text(box.m_title.Find("Label")), Text(box.m_line1), Text(box.m_sure.Find("Label"))));
         Tap(box.m_sure);
-        Assert.Equal(new[] { "no", "retry" }, ran);
+        Assert.Equal(new[] { "no", "yes", "retry" }, ran);
 
         // A screen's own warning: its scene texts are NOTICE and "<Owner>.<field>".
         WarningSystem.Instance.ShowWarningMessage(GameHost.Find<CardBagManager>().m_skFullsMsg);
         Assert.Equal(("Notice", "The skill is already at its highest level."), (Text(box.m_title.Find("Label")), Text(box.m_line1)));
 
-        // A hint shows on its board.
+        // A hint shows on its board, then the box flips to the next hint.
         WarningSystem.Instance.ShowHint(TextCategory.SystemMsg, "ERROR", TextCategory.SystemMsg, "NOT_SYNC");
+        WarningSystem.Instance.ShowHint("Two", "second");
         var hint = GameObject.Find("UI Root").transform.Find("DynamicHintBox").GetComponent<HintBox>();
         var board = hint.m_boards[0];
         Assert.Equal(("Error", "Data is out of date. Please try again."), (board.m_title.text, board.m_content.text));
+        Assert.True(game.WaitFor(() => hint.m_boards[1].gameObject.activeInHierarchy && !board.gameObject.activeSelf, 5), "flipped");
+        Assert.Equal("Two", hint.m_boards[1].m_title.text);
     }
 
     [Fact]

@@ -1,13 +1,14 @@
-/// <summary>
-/// Adds its percentage to the hero's aura set (a HeroParamAuraSet) while it is active.
-/// </summary>
 public class HeroParamAura : HeroAura
 {
     public HeroParamDef param;
     public float pct;
 
+    public HeroParamAura() {}
+
     protected override void Begin()
     {
+        // Adds the percentage to the hero's aura set (a HeroParamAuraSet) while it is active; End
+        // takes the same amount off.
         ((HeroParamAuraSet)auraSet).heroParams[(int)param] += pct;
     }
 
@@ -20,4 +21,5 @@ public class HeroParamAura : HeroAura
     {
         return pct > 0;
     }
+
 }

@@ -1,12 +1,15 @@
-/// <summary>
-/// A hero aura that raises one of the hero's values (HeroParam.Final) by a percentage.
-/// </summary>
 [System.Serializable]
 public class HeroParamAuraCreator : HeroAuraCreator
 {
+
     public HeroParamDef param;
     public float pct;
 
+    public HeroParamAuraCreator() { }
+
+    /// <summary>
+    /// A hero aura that raises one of the hero's values (HeroParam.Final) by the inspector percentage.
+    /// </summary>
     public override HeroAura Create(HeroParam srcHero)
     {
         return new HeroParamAura()
@@ -15,4 +18,5 @@ public class HeroParamAuraCreator : HeroAuraCreator
             pct = pct
         };
     }
+
 }
