@@ -87,7 +87,7 @@ static partial class Game
     static Player NewPlayer(string id, string name)
     {
         var p = new Player { UserId = id, Nickname = name, Password = Random(12), RegisterDate = Now() };
-        do p.InviteCode = System.Random.Shared.Next(1, 1000000000); while (players.Values.Any(x => x.InviteCode == p.InviteCode));
+        do p.InviteCode = System.Random.Shared.Next(100000000, 1000000000); while (players.Values.Any(x => x.InviteCode == p.InviteCode));
         foreach (var (k, v) in new[] { ("AP", MaxAP(1)), ("FP", 0), ("TP", 100 + 10), ("GP", 0), ("KP", 5), ("PP", 0), ("GameCoin", 1000), ("ShopCoin", 10), ("Soul", 0), ("Iron", 0) })
             p.Coin[k] = v;
         List<int> ids = ConfigList("InitCardIds", 1), attrs = ConfigList("InitCardAttributes", 0);

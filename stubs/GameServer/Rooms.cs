@@ -1,4 +1,4 @@
-// J16: fusion rooms. A fusion takes two free cards into a free room below RoomSize, with a
+// J16: fusion rooms. A fusion takes two free cards (Free) into a free room below RoomSize, with a
 // percentage item (a COMBINE item of value 0, MItems[1]) and optional side and time items, for
 // (highest generation + 1) * COMBINE_COST_BASE coins; it runs CombineTimeMin minutes less the time
 // item's TIME_REDUCE rule. Taking it gives a card of the left card's template and attribute, one
@@ -37,8 +37,8 @@ static partial class Game
             List<int> m = c.L("MItems"), items = c.L("LItems").Concat(c.L("RItems")).Concat(m).Where(i => i >= 0).ToList();
             int cost = l == null || r == null ? 0 : (Math.Max(l.generation, r.generation) + 1) * COMBINE_COST_BASE;
             JsonNode pct = m.Count > 1 && m[1] >= 0 ? Template("ItemTemplate", m[1]) : null;
-            if (index < 0 || index >= p.RoomSize || p.Rooms.Exists(x => x.id == index) || l == null || r == null || l == r
-                || (l.flag & BUSY) != 0 || (r.flag & BUSY) != 0 || pct == null || EnumOf(pct["m_itemType"], ItemTypes) != COMBINE || ((int?)pct["value"] ?? 0) != 0
+            if (index < 0 || index >= p.RoomSize || p.Rooms.Exists(x => x.id == index) || !Free(p, l, r) || !Free(p, r, l)
+                || pct == null || EnumOf(pct["m_itemType"], ItemTypes) != COMBINE || ((int?)pct["value"] ?? 0) != 0
                 || items.Any(i => EnumOf(Template("ItemTemplate", i)?["m_itemType"], ItemTypes) != COMBINE) || items.GroupBy(i => i).Any(g => p.Items.GetValueOrDefault(g.Key) < g.Count())
                 || p.Coin["GameCoin"] < cost)
                 return Error(19, "cannot start the fusion");

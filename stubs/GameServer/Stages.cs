@@ -102,12 +102,13 @@ static partial class Game
         return p.Sweeps;
     }
 
-    // Player exp; the rank rises while the exp reaches GameConfig's PlayerRankExp for it.
+    // Player exp; the rank rises while the exp reaches GameConfig's PlayerRankExp[Rank - 1], as the
+    // client reads what a rank needs.
     static void AddExp(Player p, int exp)
     {
         List<int> need = ConfigList("PlayerRankExp", int.MaxValue);
         p.Exp += exp;
-        while (p.Rank < need.Count && p.Exp >= need[p.Rank]) p.Rank++;
+        while (p.Rank <= need.Count && p.Exp >= need[p.Rank - 1]) p.Rank++;
         p.Ver[PARAM]++;
     }
 }
