@@ -337,25 +337,35 @@ public class ProgressTests
         Passives();
         rooms.m_units[0].OnClickBtn();
         Assert.True(rooms.m_combineObj.activeSelf);
-        combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(1));
-        combine.OnClickRightCardReturn(CardManager.Ins.GetCard(2));
+        combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(2));
+        Assert.Equal("God", combine.m_leftNameRaceAndPassive[1].GetComponent<UILabel>().text);
+        combine.OnClickRightCardReturn(CardManager.Ins.GetCard(3));
         // Without the percentage item nothing is sent.
         Assert.False(combine.m_btnStart.isEnabled);
         combine.OnClickStart();
         game.Frames(1);
         Assert.Empty(TempDataManager.Ins.m_rooms);
 
+        // Cards in a team are refused with the server's message; out of the team they fuse.
         Give(108, 1);
         Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(108) == 1));
         rooms.m_units[0].OnClickBtn();
-        combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(1));
-        combine.OnClickRightCardReturn(CardManager.Ins.GetCard(2));
+        combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(2));
+        combine.OnClickRightCardReturn(CardManager.Ins.GetCard(3));
+        combine.OnClickParamValueReturn(108);
+        combine.OnClickStart();
+        Assert.True(game.WaitFor(() => Box() != null), "refused");
+        Assert.Empty(TempDataManager.Ins.m_rooms);
+        game.Run("call WarningBoxLine2 Accept\ncall MainUIAnimTrigger OpenParty\ncall PartyManager OnClaerGroup Party1\ncall WarningBoxLine2 Accept\ncall MainUIAnimTrigger BackToMainMenu\nwait 1");
+        rooms.m_units[0].OnClickBtn();
+        combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(2));
+        combine.OnClickRightCardReturn(CardManager.Ins.GetCard(3));
         combine.OnClickParamValueReturn(108);
         Assert.Equal(1000, combine.m_cost.Number);
         Assert.True(combine.m_btnStart.isEnabled);
         combine.OnClickStart();
         Assert.True(game.WaitFor(() => TempDataManager.Ins.m_rooms.Count == 1 && UserProfileManager.Ins.GetCoin(CoinDef.GAME) == 0), "fusion started");
-        Assert.True(game.WaitFor(() => (CardManager.Ins.GetCard(1).flag & 32) != 0 && ItemManager.Ins.GetItemAmount(108) == 0));
+        Assert.True(game.WaitFor(() => (CardManager.Ins.GetCard(2).flag & 32) != 0 && ItemManager.Ins.GetItemAmount(108) == 0));
         Assert.True(rooms.m_units[0].m_on.activeSelf);
 
         // Review, then finish early for two shop coins.
@@ -365,7 +375,7 @@ public class ProgressTests
         combine.OnClickStart();
         TapAccept();
         Assert.True(game.WaitFor(() => TempDataManager.Ins.m_rooms.Count == 0 && CardManager.Ins.GetCards().Exists(k => k.generation == 1)), "fusion taken");
-        Assert.DoesNotContain(CardManager.Ins.GetCards(), k => k.id == 1 || k.id == 2);
+        Assert.DoesNotContain(CardManager.Ins.GetCards(), k => k.id == 2 || k.id == 3);
         Assert.True(game.WaitFor(() => UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == 3 && !rooms.m_units[0].m_on.activeSelf));
     }
 }

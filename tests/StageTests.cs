@@ -21,10 +21,10 @@ public class StageTests
         game.Frames(0.3);
     }
 
-    static void GiveTickets(GameHost game, int n)
+    // Stage tickets bought in the shop.
+    static void BuyTickets(GameHost game, int n)
     {
-        GameHost.Post("test/give", new Dictionary<string, string> { ["user"] = UserProfileManager.Ins.Account, ["item"] = "107", ["count"] = n.ToString() });
-        UnityWebRequest.Instance.Post(new QueryItemAllRequest());
+        game.Run("call ShopManager OnBuy 10" + string.Concat(Enumerable.Repeat("\ncall ShopCountChoiceWindows OnAdd", n - 1)) + "\ncall ShopCountChoiceWindows OnAccept");
         Assert.True(game.WaitFor(() => Have(107) >= n));
     }
 
@@ -62,7 +62,7 @@ public class StageTests
     public void SweepPaysOutAndSpendsTicketsAndAP()
     {
         using var game = new GameHost("Swee");
-        GiveTickets(game, 3);
+        BuyTickets(game, 3);
         OpenGroup(game);
         int ap = Coin(CoinDef.AP);
         game.Run("call StageManager OnSweep 11\ncall StageManager.m_sweepWindows OnAdd\ncall StageManager.m_sweepWindows OnAccept");
@@ -72,6 +72,7 @@ public class StageTests
         Assert.Equal(2, Have(101));
         Assert.Equal(100, UserProfileManager.Ins.Exp);
         Assert.Equal(2, UserProfileManager.Ins.Rank);
+        Assert.Equal(300, GameHost.Find<StageManager>().m_sweepResult.m_maxExp.Number);
         Assert.Equal(100, GameHost.Find<StageManager>().m_sweepResult.m_earnExp.Number);
     }
 
@@ -95,7 +96,7 @@ public class StageTests
     public void MissingAPIsBoughtWithShopCoinsOrRefused()
     {
         using var game = new GameHost("Apbu");
-        GiveTickets(game, 11);
+        BuyTickets(game, 11);
         OpenGroup(game);
         game.Run("call StageManager OnSweep 11\ncall StageManager.m_sweepWindows OnMax\ncall StageManager.m_sweepWindows OnAccept");
         Assert.True(game.WaitFor(() => Coin(CoinDef.AP) == 1), "sweeps spend the AP");
