@@ -80,7 +80,8 @@ namespace Player
             ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             // warnings, message boxes and the loading panel
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
-            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["MessageBox.m_btnDes"] = "[" + Des("Resource_SystemMsg", "BTN_YES") + "," + Des("Resource_SystemMsg", "BTN_NO") + "," + Des("Resource_SystemMsg", "BTN_RETRY") + "]",
+            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["UnityWebRequest.m_retry_msg"] = Builtin("NOTICE", "UnityWebRequest.m_retry_msg"), ["UnityWebRequest.m_retry_fail_msg"] = Builtin("NOTICE", "UnityWebRequest.m_retry_fail_msg"),
+            ["MessageBox.m_btnDes"] = "[" + Des("Resource_SystemMsg", "BTN_YES") + "," + Des("Resource_SystemMsg", "BTN_NO") + "," + Des("Resource_SystemMsg", "BTN_RETRY") + "]",
             ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel",
             ["MessageBox.m_sure"] = "UIButton/Label=UILabel", ["MessageBox.m_title"] = "/Label=UILabel",
             ["MessageBox.m_picture"] = "/Sprite=BindAtlasLoader", ["WarningBoxLine1.m_line1"] = "UILabel", ["WarningBoxLine2.m_line2"] = "UILabel",
@@ -122,7 +123,9 @@ namespace Player
             ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
             // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
             ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
-            ["FriendUnit.m_btnSprite"] = "8*", ["FriendUnit.m_btnLabelDes"] = "8*",
+            ["FriendUnit.m_btnSprite"] = "8*",
+            ["FriendUnit.m_btnLabelDes"] = Names("MainUI", "FRIEND_CANCEL", "FRIEND_INVITE", "FRIEND_HELPER", "FRIEND_GIFT", "FRIEND_GIFTED", "FRIEND_ACCEPT", "FRIEND_DELETE", "FRIEND_REJECT"),
+            ["FriendUnit.buttonSingle"] = "objButtonSingle>", ["FriendUnit.buttonAccept"] = "objButtonAccept>", ["FriendUnit.buttonReject"] = "objButtonReject>", // each under the part the row shows or hides
             // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
             ["MailUnit.m_friendMsg"] = Des("MainUI", "MAIL_FRIEND"), ["FriendManager.m_FBInviteMsg"] = Msg("NOTICE", "FriendManager.m_FBInviteMsg", "FB_INVITE_GIFT"),
             ["FriendManager.m_FBAcceptName"] = Des("MainUI", "FB_ACCEPT"), ["ClanCreateManager.m_createSureMsg"] = Msg("NOTICE", "ClanCreateManager.m_createSureMsg", "CLAN_CREATE_NOTE"),
@@ -170,7 +173,11 @@ namespace Player
             ["DrawManager.m_drawTenMsg"] = Bill("DRAW", "DRAW_TEN"), ["DrawManager.m_drawFailNotEnoughMsg"] = Bill("DRAW", "DRAW_NOT_ENOUGH"), ["DrawManager.m_cardFullMsg"] = Bill("DRAW", "CARD_FULL"),
             ["SignManager.m_takeSuccessMsg"] = Bill("SIGN", "SIGN_TAKEN"), ["SignManager.m_takeFailMsg"] = Bill("SIGN", "SIGN_FAIL"),
             // J10, J11: the clan screens and chat.
-            ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderName"] = "3*", ["ClanDataManager.leaderSpriteName"] = "3*", ["ClanDataManager.inviteName"] = "4*",
+            ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderSpriteName"] = "3*",
+            // a member's role (ClanHallManager's order), the invite types (ClanInviteType's), a clan row's apply button (VERIFY, FREE or PASSWORD, applied)
+            ["ClanDataManager.leaderName"] = Names("MainUI", "CLAN_LEADER", "CLAN_SUB_LEADER", "CLAN_MEMBER"),
+            ["ClanDataManager.inviteName"] = Names("MainUI", "CLAN_INVITE_FREE", "CLAN_INVITE_VERIFY", "CLAN_INVITE_PASSWORD", "CLAN_INVITE_CLOSE"),
+            ["ClanGuildUnit.btnName"] = Names("MainUI", "CLAN_APPLY", "CLAN_JOIN", "CLAN_APPLIED"),
             ["ClanManager.Prefab"] = "6*~",
             ["ClanCreateManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["ClanCreateManager.m_subPanels"] = "3*", ["ClanCreateManager.m_noPanels"] = "3*",
             ["ClanCreateManager.createCondition"] = "3*", ["ClanCreateManager.searchBtn"] = "2*", ["ClanCreateManager.m_searchTitles"] = "2*",
@@ -180,12 +187,11 @@ namespace Player
             ["ClanHallManager.m_lvupLevel"] = "2*", ["ClanHallManager.m_lvupMemberMax"] = "2*", ["ClanHallManager.m_lvupMissionMax"] = "2*", ["ClanHallManager.m_lvupRouletteMax"] = "2*",
             ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
             ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
-            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "-", ["ClanGuildUnit.btnName"] = "3*", ["ClanGuildUnit.btnSpriteName"] = "3*",
+            ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "-", ["ClanGuildUnit.btnSpriteName"] = "3*",
             // J13, J14: a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
             ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
             ["MissionUIManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "-UIButton+SetLabelString/Tip",
             ["GalleryManager.m_leftRight"] = "2*", ["GalleryManager.m_takefavMsg"] = Msg("FAV_TAKE_TITLE", "FAV_TAKE"),
-            ["GalleryManager.raceNames"] = Names("MainUI", "RACE_HUMAN", "RACE_GOD", "RACE_ELF"),
             ["GalleryUnit.raceNames"] = Names("MainUI", "RACE_HUMAN", "RACE_GOD", "RACE_ELF"),
             ["FaithManager.m_tabs"] = "3*", ["FaithManager.m_plusAtk"] = "4*", ["FaithManager.m_minAtk"] = "4*", ["FaithManager.m_relationName"] = Names("MainUI", "FAITH_PLUS", "FAITH_MINUS"),
             ["FaithManager.m_paramDefName"] = "7*", ["FaithManager.m_stat"] = "7*", ["FaithManager.m_totalSlider"] = "4*", ["FaithManager.m_curTotal"] = "4*",
@@ -215,6 +221,7 @@ namespace Player
             ["PartyManager.m_onSpriteName"] = "2*", ["PartyManager.m_offSpriteName"] = "2*", ["PartyManager.m_groupMask"] = "5*",
             ["GardenUpgradeManager.nextCapacity"] = "3*", ["GardenUpgradeManager.curCapacity"] = "3*", ["GardenUpgradeManager.curItemTween"] = "3*",
             ["PartyManager.m_toggleMembers"] = "5*",
+            ["PartyManager.m_members"] = "25*", ["PartyManager.m_faithColor"] = "4*", // J17: the party page's places (five teams of five), ATK's colour by faith
             // J17: stages (AP at 2 shop coins, as the server sells it), sweep window and result.
             ["StageManager.m_coinPerAP"] = "2", ["StageManager.m_sweepWindows"] = "-SweepChoiceWindows", ["StageManager.m_sweepResult"] = "-SweepResult",
             ["SweepChoiceWindows.SubItemIcon"] = "1*", ["SweepChoiceWindows.CostString"] = "2*", ["SweepResult.m_items"] = "3*", ["SweepItem.piece"] = "2*",
@@ -252,6 +259,7 @@ namespace Player
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
         static string Bill(string title, string content) { return "{\"title\":" + Des("Billing", title) + ",\"content\":" + Des("Billing", content) + "}"; } // J7/J8
+        static string Builtin(string title, string content) { return "{\"title\":" + Des("Resource_SystemMsg", title) + ",\"content\":" + Des("Resource_SystemMsg", content) + "}"; } // J23: a box the start shows before the download
         static string Msg(string title, string content, string sub = null) { return "{\"title\":" + Des("SystemMsg", title) + ",\"content\":" + Des("SystemMsg", content) + (sub == null ? "" : ",\"sub_content\":" + Des("SystemMsg", sub)) + "}"; }
         static string Names(string category, params string[] tags) { return "[" + string.Join(",", tags.Select(k => Des(category, k))) + "]"; } // a DesName array's texts
         static readonly System.Text.Json.JsonSerializerOptions JsonValue = new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
@@ -437,7 +445,7 @@ namespace Player
                 if (t == typeof(string)) v = "";
                 else if (e != null)
                 {
-                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1).Split(';')[i % (part.Count(ch => ch == ';') + 1)], target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? New(e, owner, chain) ?? Activator.CreateInstance(e) : New(e, owner, chain)).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Unit(e) ? Blank(e, f.Name + i, owner, chain, part.Substring(part.IndexOf('*') + 1).Split(';')[i % (part.Count(ch => ch == ';') + 1)], target.GetType()) : e == typeof(string) ? "" : e.IsValueType ? New(e, owner, chain, f.Name + i) ?? Activator.CreateInstance(e) : New(e, owner, chain, f.Name + i)).ToArray();
                     var l = t.IsArray ? Array.CreateInstance(e, items.Length) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < items.Length; i++) if (t.IsArray) l[i] = items[i]; else l.Add(items[i]);
                     v = l;
@@ -447,11 +455,13 @@ namespace Player
             }
         }
 
-        // A serializable class's new object, its fields filled the same way.
-        static object New(Type t, Component owner, Type[] chain)
+        // A serializable class's new object, its fields filled the same way; a list's item (named) with
+        // objects of its own gets them under a holder of its name.
+        static object New(Type t, Component owner, Type[] chain, string item = null)
         {
             if (!Plain(t) || chain.Contains(t) || t.IsClass && t.GetConstructor(Type.EmptyTypes) == null) return null;
             var v = Activator.CreateInstance(t);
+            if (item != null && Fields(t).Any(x => Unit(x.FieldType))) { var holder = new GameObject(item); holder.transform.SetParent(owner.transform, false); owner = holder.transform; }
             Fill(v, owner, chain.Append(t).ToArray());
             return v;
         }
