@@ -109,6 +109,7 @@ public class ClanTests : IDisposable
         Create(game, "Knights");
         int knights = Data.id;
         Assert.Equal(ClanMemberPermission.MASTER, Data.permission);
+        Assert.Equal("Leader", GameHost.Find<ClanHallManager>().m_leader.label.text);
         Assert.Equal("Knights", GameHost.Find<ClanManager>().m_guildName.text);
         Assert.Equal(gold - 500, UserProfileManager.Ins.GetCoin(CoinDef.GAME));
         Assert.Equal(shop - 5, UserProfileManager.Ins.GetCoin(CoinDef.SHOP));
@@ -193,7 +194,9 @@ public class ClanTests : IDisposable
         // A clan that verifies: the application waits in the second list and is taken back.
         game.Run("call ClanCreateManager OnSearchByPlayer " + bob.Code);
         Assert.True(game.WaitFor(() => ClanDataManager.Ins.GetPublicGuild().Count == 1 && ClanDataManager.Ins.GetPublicGuild()[0].name == "Wolves"));
-        Units<ClanGuildUnit>(create.ReuseViews[1]).Single().OnAccept();
+        var wolves = Units<ClanGuildUnit>(create.ReuseViews[1]).Single();
+        Assert.Equal(("By approval", "Apply"), (wolves.inviteTypeLabel.label.text, wolves.btnLabel.label.text));
+        wolves.OnAccept();
         Assert.True(game.WaitFor(() => Data.status == ClanMemberStatus.INAPPLY && create.ReuseViews[2].Count == 1));
         Assert.DoesNotContain(create.ReuseViews[1].m_list, g => g.name == "Wolves");
         Units<ClanGuildUnit>(create.ReuseViews[2]).Single().OnAccept();

@@ -266,6 +266,7 @@ public class ProgressTests
         Assert.True(game.WaitFor(() => GardenDataManager.Ins.GetGardens().Count == 0));
         BuildAndCrop(game, garden, 1, 2);
         Assert.Equal(2, Info().useCount[0]);
+        Assert.Equal((0, 2), (garden.m_use[0].m_cur.Number, garden.m_use[1].m_cur.Number));
         game.Run("call GardenManager OnClickGain 1");
         TapAccept();
         Assert.True(game.WaitFor(() => GardenDataManager.Ins.GetGardens().Count == 0 && UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == 0));

@@ -69,6 +69,7 @@ public class SocialTests : IDisposable
         using (var game = Join(bob, "Bob"))
         {
             Assert.Contains(Tab(3), f => f.id == annCode && f.name == "Ann" && f.state == (int)FriendState.NONE);
+            Assert.Equal("Add friend", GameHost.Find<FriendManager>().ReuseViews[3].m_items[0].GetComponent<FriendUnit>().labelSingle.label.text);
             game.Run("call FriendManager OnSearch " + annCode.ToString("D9"));
             Assert.True(game.WaitFor(() => Tab(3).Count == 1 && Tab(3)[0].id == annCode));
             game.Run("call FriendManager OnAccept " + annCode);

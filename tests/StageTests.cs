@@ -286,6 +286,7 @@ public class StageTests
         game.Run("call MainUIAnimTrigger OpenParty\ncall PartyManager OnSelectGroup Party2\ncall PartyManager OnSelectMember Member6");
         party.OnSelectBack(CardManager.Ins.GetCard(2));
         Assert.Equal(2, TeamManager.Ins.GetTeamSlot(1)[0]);
+        Assert.Equal(CardManager.Ins.GetCard(2).GetCharAttr().TotalAbility.Param[1], party.m_members[5].m_atk.Number);
         int svn = TeamManager.Ins.m_data.SVN;
         game.Run("call MainUIAnimTrigger BackToMainMenu");
         Assert.True(game.WaitFor(() => TeamManager.Ins.m_data.SVN > svn), "party sent");
