@@ -43,7 +43,7 @@ public class MonsterTeam : MonoBehaviour
 
     /// <summary>
     /// Puts the wave's monsters in the first slots, in order, shows them (each with its talents and
-    /// preemptive acts) and hides the other slots.
+    /// preemptive acts; a monster that dies stops acting) and hides the other slots.
     /// </summary>
     public void InitWave(List<WaveMonsterInfo> wave)
     {
@@ -54,6 +54,7 @@ public class MonsterTeam : MonoBehaviour
             if (i < wave.Count)
             {
                 m_mobs[i].InitMonster(i, wave[i]);
+                m_mobs[i].onDead = mob => mob.GoDie();
                 m_mobs[i].AnimBorn();
                 m_mobs[i].DoPreemptiveAction();
                 waveMobs.Add(m_mobs[i]);

@@ -602,14 +602,12 @@ public class MonsterUI : MonoBehaviour
 		}
 		mobExeQueue = aiExe.ExeQueue;
 
-		if (mobExeQueue.Count > 0)
+		// A queue already running (an instant reaction's) takes these acts in turn, so a second
+		// coroutine is never started.
+		if (!doingAction && mobExeQueue.Count > 0)
 		{
 			doingAction = true;
 			StartCoroutine(DoAIActs());
-		}
-		else
-		{
-			doingAction = false;
 		}
 	}
 
