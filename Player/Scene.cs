@@ -225,6 +225,7 @@ namespace Player
             ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // J18: the hand's cards, the shake on a critical hit,
             ["DropItemList.itemPrefab"] = "~ResultDropBase", ["PassBonus.tween"] = "TweenScale", ["PlayAgain.adLoading"] = "-", // the result's gifts
             ["BattleLogic.heroes"] = "5*", ["BattleLogic.heroStatus"] = "-HeroStatusDialog", // J18: the hero board's places (a team's five) and a hero's status
+            ["DialogCaller.inviteFriend"] = "-", // J18: what a given-up battle shows
             // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
             ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*@PlayerGround_Match;@MagicPlane;", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",

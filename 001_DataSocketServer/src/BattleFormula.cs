@@ -64,7 +64,7 @@ public class BattleFormula : MonoBehaviour
     /// Attack times the cards of the hero's faith: ATK 100 with 3 normal and 1 strong card at 200
     /// percent gives 500.
     /// </summary>
-    public int HeroAtk(HeroParam hero)
+    public int HeroAtk(HeroParam hero, float atk)
     {
         int pct = strongPct;
         foreach (int add in strongAddUpPct)
@@ -72,7 +72,7 @@ public class BattleFormula : MonoBehaviour
             pct += add;
         }
         float times = NormalHitCount(hero.Faith) + StrongHitCount(hero.Faith) * pct / 100f;
-        return Mathf.RoundToInt(hero.Final(HeroParamDef.ATK) * times);
+        return Mathf.RoundToInt(atk * times);
     }
 
     void ResetRound(params object[] objs)

@@ -24,7 +24,7 @@ public class BattleLogic : MonoBehaviour
     public PassBonus passBonus;
     public PlayAgain playAgain;
     /// <summary>
-    /// The hero board: a place for each team position, and the helper's.
+    /// The hero board: a place for each team position, hidden where the team has no hero.
     /// </summary>
     public List<HeroUI> heroes;
     public HeroStatusDialog heroStatus;
@@ -86,6 +86,7 @@ public class BattleLogic : MonoBehaviour
         {
             if (slot[i] <= 0)
             {
+                heroes[i].gameObject.SetActive(false);
                 continue;
             }
             CardPacket card = CardManager.Ins.GetCard(slot[i]);
@@ -109,8 +110,10 @@ public class BattleLogic : MonoBehaviour
         FriendPacket friend = FriendDataManager.Ins.GetBuddyPacket(BattleLogManager.Ins.FriendID);
         if (friend.template > 0)
         {
-            PlayerTemplate template = DataManager.instance.GetStorage<PlayerTemplateStorage>().GetAt(friend.template);
-            data.BuddyParam = new HeroParam(slot.Count, template, HeroFaith.NONE, template.m_initAbility, friend.sklv, friend.sklv);
+            PlayerTemplate template =
+                DataManager.instance.GetStorage<PlayerTemplateStorage>().GetAt(friend.template);
+            data.BuddyParam = new HeroParam(slot.Count, template, HeroFaith.NONE,
+                template.m_initAbility, friend.sklv, friend.sklv);
         }
         buddy.Load();
         data.SetMax(BStat.HP, hp);

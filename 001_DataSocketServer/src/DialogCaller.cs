@@ -10,7 +10,7 @@ public class DialogCaller : MonoBehaviour
 
     public MonsterInfoDialog mobInfo;
     public QuitGameHint quitHint;
-    public BaseDialog inviteFriend;
+    public InviteFriendDialog inviteFriend;
     public GameObject simpleHint;
     public UILabel simpleHintText;
 

@@ -99,11 +99,12 @@ public class HeroParam
     }
 
     /// <summary>
-    /// This round's attack, from the cards of this hero's faith tapped so far.
+    /// This round's attack, from the cards of this hero's faith tapped so far, on the card's ATK: a
+    /// normal hit adds the auras' percentages itself (HeroNormalAtk).
     /// </summary>
     public int TimeAtk
     {
-        get { return BattleFormula.Ins.HeroAtk(this); }
+        get { return BattleFormula.Ins.HeroAtk(this, Base(HeroParamDef.ATK)); }
     }
 
     /// <summary>

@@ -16,7 +16,8 @@ public class HeroUI : MonoBehaviour
     /// </summary>
     public void OnClick()
     {
-        EnumEventListener<WhatsUpNote>.Ins.Call(asExe != null && asExe.CanLaunch() ? WhatsUpNote.CLICK_LAUNCH_SKILL : WhatsUpNote.OPEN_SKILL_DIALOG, this);
+        EnumEventListener<WhatsUpNote>.Ins.Call(asExe != null && asExe.CanLaunch()
+            ? WhatsUpNote.CLICK_LAUNCH_SKILL : WhatsUpNote.OPEN_SKILL_DIALOG, this);
     }
 
     void OnDestroy()

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The attack of an active skill. Prepare makes the attacks; PrepareWrapper adds the setting's
 /// before and after work to each. The base makes one attack of the caster's faith and this
-/// round's attack on the setting's targets.
+/// round's attack, with the caster's auras, on the setting's targets.
 /// </summary>
 public class SkillAtkBase : ScriptableObject
 {
@@ -22,6 +22,7 @@ public class SkillAtkBase : ScriptableObject
     protected virtual List<AtkToMob> Prepare(AtkSetting setting, HeroParam owner)
     {
         HeroFaith target = setting.targetFaith != null ? setting.targetFaith.GetFaith(owner.Faith) : HeroFaith.NONE;
-        return new List<AtkToMob> { new HeroFaithAtk(owner.Faith, owner.CRace, owner.TimeAtk, setting.mobCount, target) };
+        int atk = BattleFormula.Ins.HeroAtk(owner, owner.Final(HeroParamDef.ATK));
+        return new List<AtkToMob> { new HeroFaithAtk(owner.Faith, owner.CRace, atk, setting.mobCount, target) };
     }
 }
