@@ -60,4 +60,36 @@ public class BattleTests
         MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.BLUE, CharRace.HUMAN, 100));
         Assert.Equal(100, mob.HP);
     }
+
+    // A monster that dies acts no more: the first wave's, killed past half its HP (where it strikes
+    // back), does not strike back from its slot once the second wave's monsters stand there.
+    [Fact]
+    public void ADeadMonsterActsNoMore()
+    {
+        using var game = new GameHost("Dead");
+        EnterBattle(game);
+        int max = BattleData.Ins.Max(BStat.HP);
+        MonsterTeam.Ins.ReceiveAtkDisplay(new HeroFaithAtk(HeroFaith.BLUE, CharRace.HUMAN, 300));
+        StageTests.BreakCombo(game, GameHost.Find<PhaseOneDeck>());
+        Assert.True(game.WaitFor(() => MonsterTeam.Ins.AllAliveMob.Count == 2), "second wave");
+        game.Frames(1);
+        Assert.Equal(max, BattleData.Ins.Cur(BStat.HP));
+    }
+
+    // The passive skill's hero aura (ATK +50%) counts once in a hit: with a red card tapped, a red
+    // hero's normal hit on the red monster and its skill's hit are the ATK its status shows.
+    [Fact]
+    public void AHeroAuraCountsOnceInAHit()
+    {
+        using var game = new GameHost("AuraHit");
+        StageTests.Deal(UNOColor.RED);
+        MonsterUI mob = StageTests.EnterBattle(game);
+        HeroParam hero = BattleData.Ins.AllHero[0];
+        int atk = Mathf.RoundToInt(hero.Final(HeroParamDef.ATK));
+        game.Run("call UNOCardForTap OnClick");
+        Assert.Equal(atk, new HeroNormalAtk(hero).TestDmg(mob));
+        BattleData.Ins.AddQi(BattleData.Ins.Max(BStat.QI));
+        game.Run("call BattleLogic.heroes[0] OnClick");
+        Assert.Equal(300 - atk, mob.HP);
+    }
 }

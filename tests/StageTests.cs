@@ -309,7 +309,8 @@ public class StageTests
 
     // A tapped hero whose skill is not ready shows its status (its stats and cooldown); at the
     // round's end the three heroes' passive skill gives a qi each, which covers the cooldown (3), and
-    // a tap launches the skill: its hit goes to the monster and the qi is spent, so the skill waits.
+    // a tap launches the skill: its hit goes to the monster (the least a hit deals, 1: no card of the
+    // hero's faith tapped this round) and the qi is spent, so the skill waits.
     [Fact]
     public void TappedHeroLaunchesItsReadySkillOrShowsItsStatus()
     {
@@ -328,7 +329,7 @@ public class StageTests
         BreakCombo(game, GameHost.Find<PhaseOneDeck>());
         Assert.True(game.WaitFor(() => hero.asExe.CanLaunch()), "skill ready");
         game.Run("call BattleLogic.heroes[0] OnClick");
-        Assert.True(mob.HP < 300);
+        Assert.Equal(299, mob.HP);
         Assert.False(hero.asExe.CanLaunch());
     }
 
