@@ -202,6 +202,11 @@ public class BattleLogic : MonoBehaviour
             }
             mob.ResetRound();
         }
+        // A strike-back the hits set off (even of a monster killed since) lands before the outcome.
+        while (MonsterTeam.Ins.AnyMobActing)
+        {
+            yield return null;
+        }
 
         if (BattleData.Ins.IsDead)
         {

@@ -90,6 +90,14 @@ public class MonsterTeam : MonoBehaviour
     }
 
     /// <summary>
+    /// Whether a monster of this wave, living or not, is still in its acts.
+    /// </summary>
+    public bool AnyMobActing
+    {
+        get { return waveMobs.Exists(mob => mob.DoingAction); }
+    }
+
+    /// <summary>
     /// Null when no monster of this wave stands at pos.
     /// </summary>
     public MonsterUI GetMobByPos(int pos)
