@@ -43,7 +43,7 @@ public class MonsterTeam : MonoBehaviour
 
     /// <summary>
     /// Puts the wave's monsters in the first slots, in order, shows them (each with its talents and
-    /// preemptive acts) and hides the other slots.
+    /// preemptive acts; a monster that dies stops acting) and hides the other slots.
     /// </summary>
     public void InitWave(List<WaveMonsterInfo> wave)
     {
@@ -54,6 +54,7 @@ public class MonsterTeam : MonoBehaviour
             if (i < wave.Count)
             {
                 m_mobs[i].InitMonster(i, wave[i]);
+                m_mobs[i].onDead = mob => mob.GoDie();
                 m_mobs[i].AnimBorn();
                 m_mobs[i].DoPreemptiveAction();
                 waveMobs.Add(m_mobs[i]);
@@ -86,6 +87,14 @@ public class MonsterTeam : MonoBehaviour
     public bool AnyMobDead
     {
         get { return waveMobs.Exists(mob => !mob.Alive); }
+    }
+
+    /// <summary>
+    /// Whether a monster of this wave, living or not, is still in its acts.
+    /// </summary>
+    public bool AnyMobActing
+    {
+        get { return waveMobs.Exists(mob => mob.DoingAction); }
     }
 
     /// <summary>
