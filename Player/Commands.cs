@@ -78,11 +78,12 @@ namespace Player
             return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>What a button wired to that method does: calls it on the stage's component (or the type's static method).</summary>
+        /// <summary>What a button wired to that method does: calls it on the stage's component (or the type's static method); a hidden one is out of reach.</summary>
         public static void Call(string target, string method, params string[] args)
         {
             object o = Scene.Find(target) != null || target.Contains('.') ? Resolve(target) : null;
             var type = o?.GetType() ?? Scene.FindType(target) ?? throw new ArgumentException("No " + target + " in the scene");
+            if (o is Component shown && !shown.gameObject.activeInHierarchy) { Console.WriteLine(target + " is hidden: a tap does not reach it"); return; }
             MethodInfo m = null;
             for (var t = type; m == null && t != null; t = t.BaseType) m = t.GetMethods(All).FirstOrDefault(x => x.Name == method && (o != null || x.IsStatic) && Fits(x, args.Length));
             if (m == null) throw new ArgumentException("No " + type.Name + "." + method + " taking " + args.Length + " arguments");

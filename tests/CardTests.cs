@@ -60,7 +60,7 @@ public class CardTests
         game.Run("call CardBagFilter BtnClear");
         Assert.Equal(3, bag.ReuseViews[2].Count);
 
-        game.Run("call CardBagManager.ReuseViews[0] OnBtnClick 2\ncall CardBagManager OnLockClick");
+        game.Run("call CardBagManager Tab 0\ncall CardBagManager.ReuseViews[0] OnBtnClick 2\ncall CardBagManager OnLockClick");
         Assert.True(game.WaitFor(() => (Card(2).flag & 0x08) != 0));
 
         // The first cards are the team; two new ones are sold.

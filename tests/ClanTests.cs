@@ -121,15 +121,13 @@ public class ClanTests : IDisposable
         dan.Send("ApplyGuildRequest", new JsonObject { ["guildid"] = Data.id, ["password"] = dan.Secret("") });
         game.Run("call ClanDataManager QueryCheckSum");
         Assert.True(game.WaitFor(() => ClanDataManager.Ins.GetMember(true).Count == 1));
-        game.Run("call ClanHallManager.ReuseViews[3] OnAccept " + dan.Code);
+        game.Run("call ClanHallManager Tab 3\ncall ClanHallManager.ReuseViews[3] OnAccept " + dan.Code);
         Assert.True(game.WaitFor(() => Data.count == 2 && ClanDataManager.Ins.GetMember(false).Exists(m => m.name == "Dan") && ClanDataManager.Ins.GetMember(true).Count == 0));
 
         // Dan's card in the hall: made sub-leader, then leader.
-        var window = GameHost.Find<ClanHallManager>().m_memberInfoWindow;
-        window.Apply(ClanDataManager.Ins.GetMember(false).Find(m => m.id == dan.Code));
-        game.Run("call ClanHallManager.m_memberInfoWindow OnTransferSubLeaderSure");
+        game.Run("call ClanHallManager Tab 1\ncall ClanHallManager.ReuseViews[1] OnAccept " + dan.Code + "\ncall ClanHallManager.m_memberInfoWindow OnTransferSubLeaderSure");
         Assert.True(game.WaitFor(() => Data.sub_leaders.Contains(dan.Code)));
-        game.Run("call ClanHallManager.m_memberInfoWindow OnTransferLeaderSure");
+        game.Run("call ClanHallManager.ReuseViews[1] OnAccept " + dan.Code + "\ncall ClanHallManager.m_memberInfoWindow OnTransferLeaderSure");
         Assert.True(game.WaitFor(() => Data.leader == dan.Code && Data.permission == ClanMemberPermission.NONE));
 
         // No longer the leader, Ann may leave.
@@ -139,7 +137,7 @@ public class ClanTests : IDisposable
         Assert.False(GameHost.Find<ClanManager>().mainBtn[0].gameObject.activeSelf);
 
         // Applying again so soon after leaving: the warning shows and nothing is sent.
-        var posts = Posts(game, () => game.Run("call ClanCreateManager.ReuseViews[1] OnAccept " + knights + " VERIFY"));
+        var posts = Posts(game, () => game.Run("call MainUIAnimTrigger OpenClanCreate\ncall ClanCreateManager Tab 1\ncall ClanCreateManager.ReuseViews[1] OnAccept " + knights + " VERIFY"));
         Assert.DoesNotContain("ApplyGuildRequest", posts);
         Assert.NotNull(GameHost.Find<WarningBoxLine2>());
     }

@@ -59,7 +59,7 @@ public class ItemTests
         Assert.True(game.WaitFor(() => Have(101) == 1));
         Assert.True(game.WaitFor(() => Coin(CoinDef.AP) == ap + 20));
 
-        game.Run("call BagManager Sell\ncall BagManager.ReuseViews[1] OnSell 1 true 20\ncall BagManager OnSell");
+        game.Run("call BagManager Tab 1\ncall BagManager Sell\ncall BagManager.ReuseViews[1] OnSell 1 true 20\ncall BagManager OnSell");
         Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold + 20));
         Assert.DoesNotContain(ItemManager.Ins.GetItems(), x => x.template == 201);
         Assert.Equal(0, bag.ReuseViews[1].Count);

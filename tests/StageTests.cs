@@ -198,7 +198,7 @@ public class StageTests
         Assert.True(game.WaitFor(() => BattleData.Ins.IsFull(BStat.HP) && deck.gameObject.activeSelf), "battle goes on");
 
         int ap = Coin(CoinDef.AP), statistic = BattleLogManager.Ins.statisticId;
-        game.Run("call PlayAgain WantToPlay");
+        GameHost.Find<PlayAgain>().WantToPlay();
         Assert.True(game.WaitFor(() => BattleLogManager.Ins.statisticId > statistic), "played again");
         Assert.Equal(ap - 5, Coin(CoinDef.AP));
     }

@@ -228,7 +228,7 @@ public class SystemTests
         var hint = GameHost.Find<DialogCaller>().quitHint;
         bool back = false;
         hint.onHide = () => back = true;
-        game.Run("call DialogCaller.quitHint Show");
+        hint.Show();
         Assert.Equal(0f, Time.timeScale);
         game.Run("call DialogCaller.quitHint Back");
         Assert.True(game.WaitFor(() => back && !hint.gameObject.activeSelf, 5));
