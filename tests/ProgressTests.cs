@@ -316,14 +316,6 @@ public class ProgressTests
         Assert.True(game.WaitFor(() => (System.DateTime.Now - Info().feedbackDate[0]).TotalHours < 1), "the next round starts");
     }
 
-    // The fusion panel shows each card's passive skill; the server stand-in's cards come without one
-    // (pskill 0, no such index), so cards 1 and 2 take index 1 here.
-    static void Passives()
-    {
-        var cards = CardManager.Ins.GetCards();
-        for (int i = 0; i < cards.Count; i++) if (cards[i].id <= 2) { var k = cards[i]; k.pskill = 1; cards[i] = k; }
-    }
-
     [Fact]
     public void FusionStartsFinishesAndItsRoomFrees()
     {
@@ -335,7 +327,6 @@ public class ProgressTests
         TapAccept();
         Assert.True(game.WaitFor(() => UserProfileManager.Ins.RoomSize == 1 && UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == 5), "room bought");
 
-        Passives();
         rooms.m_units[0].OnClickBtn();
         Assert.True(rooms.m_combineObj.activeSelf);
         combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(2));
@@ -370,7 +361,6 @@ public class ProgressTests
         Assert.True(rooms.m_units[0].m_on.activeSelf);
 
         // Review, then finish early for two shop coins.
-        Passives();
         rooms.m_units[0].OnClickInfo();
         Assert.True(combine.m_btnStart.isEnabled);
         combine.OnClickStart();
