@@ -80,7 +80,7 @@ namespace Player
             ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             // warnings, message boxes and the loading panel
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
-            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["UnityWebRequest.m_retry_msg"] = Builtin("NOTICE", "UnityWebRequest.m_retry_msg"), ["UnityWebRequest.m_retry_fail_msg"] = Builtin("NOTICE", "UnityWebRequest.m_retry_fail_msg"),
+            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["UnityWebRequest.m_retry_msg"] = Box("Resource_SystemMsg", "NOTICE", "UnityWebRequest.m_retry_msg"), ["UnityWebRequest.m_retry_fail_msg"] = Box("Resource_SystemMsg", "NOTICE", "UnityWebRequest.m_retry_fail_msg"), // J23: the retry box shows before the download: the built-in table
             ["MessageBox.m_btnDes"] = "[" + Des("Resource_SystemMsg", "BTN_YES") + "," + Des("Resource_SystemMsg", "BTN_NO") + "," + Des("Resource_SystemMsg", "BTN_RETRY") + "]",
             ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel",
             ["MessageBox.m_sure"] = "UIButton/Label=UILabel", ["MessageBox.m_title"] = "/Label=UILabel",
@@ -259,9 +259,9 @@ namespace Player
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
-        static string Bill(string title, string content) { return "{\"title\":" + Des("Billing", title) + ",\"content\":" + Des("Billing", content) + "}"; } // J7/J8
-        static string Builtin(string title, string content) { return "{\"title\":" + Des("Resource_SystemMsg", title) + ",\"content\":" + Des("Resource_SystemMsg", content) + "}"; } // J23: a box the start shows before the download
-        static string Msg(string title, string content, string sub = null) { return "{\"title\":" + Des("SystemMsg", title) + ",\"content\":" + Des("SystemMsg", content) + (sub == null ? "" : ",\"sub_content\":" + Des("SystemMsg", sub)) + "}"; }
+        static string Bill(string title, string content) { return Box("Billing", title, content); } // J7/J8
+        static string Msg(string title, string content, string sub = null) { return Box("SystemMsg", title, content, sub); }
+        static string Box(string category, string title, string content, string sub = null) { return "{\"title\":" + Des(category, title) + ",\"content\":" + Des(category, content) + (sub == null ? "" : ",\"sub_content\":" + Des(category, sub)) + "}"; }
         static string Names(string category, params string[] tags) { return "[" + string.Join(",", tags.Select(k => Des(category, k))) + "]"; } // a DesName array's texts
         static readonly System.Text.Json.JsonSerializerOptions JsonValue = new System.Text.Json.JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
