@@ -349,6 +349,8 @@ public class ProgressTests
         Assert.True(game.WaitFor(() => Box() != null), "refused");
         Assert.Empty(TempDataManager.Ins.m_rooms);
         game.Run("call WarningBoxLine2 Accept\ncall MainUIAnimTrigger OpenParty\ncall PartyManager OnClaerGroup Party1\ncall WarningBoxLine2 Accept\ncall MainUIAnimTrigger BackToMainMenu\nwait 1");
+        // The bag's last tapped card goes in the fusion.
+        game.Run("call MainUIAnimTrigger OpenCardBag\ncall CardBagManager.ReuseViews[0] OnBtnClick 3\ncall MainUIAnimTrigger BackToMainMenu\nwait 1");
         rooms.m_units[0].OnClickBtn();
         combine.OnClickLeftCardReturn(CardManager.Ins.GetCard(2));
         combine.OnClickRightCardReturn(CardManager.Ins.GetCard(3));
@@ -368,5 +370,7 @@ public class ProgressTests
         Assert.True(game.WaitFor(() => TempDataManager.Ins.m_rooms.Count == 0 && CardManager.Ins.GetCards().Exists(k => k.generation == 1)), "fusion taken");
         Assert.DoesNotContain(CardManager.Ins.GetCards(), k => k.id == 2 || k.id == 3);
         Assert.True(game.WaitFor(() => UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == 3 && !rooms.m_units[0].m_on.activeSelf));
+        game.Run("call MainUIAnimTrigger OpenCardBag\ncall CardBagManager OnEnterPanel");
+        Assert.Equal(CardManager.Ins.GetCards().Count, GameHost.Find<CardBagManager>().m_curSize.Number);
     }
 }

@@ -706,7 +706,7 @@ public class CardBagManager : ReuseListBoard<CardView, CardPacket>
     {
         // Reloads the packet by id so the panel reflects fresh data, and finds its position in the
         // first view for the neighbour previews.
-        if (m_curId > 0)
+        if (m_curId > 0 && CardManager.Ins.ExistCard(m_curId))
         {
             m_curPacket = CardManager.Ins.GetCard(m_curId);
             m_curCardIndex = ReuseViews[0].m_list
