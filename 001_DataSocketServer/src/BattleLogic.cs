@@ -283,7 +283,7 @@ public class BattleLogic : MonoBehaviour
         playAgain.Show(BackToMain);
     }
 
-    void BackToMain()
+    public void BackToMain()
     {
         IntervalCamera.Instance.stageName = "MainUI";
         IntervalCamera.Instance.SetEnable(true, true);

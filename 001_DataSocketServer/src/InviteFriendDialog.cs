@@ -13,7 +13,6 @@ public class InviteFriendDialog : BaseDialog
     public void Close()
     {
         Hide();
-        IntervalCamera.Instance.stageName = "MainUI";
-        IntervalCamera.Instance.SetEnable(true, true);
+        BattleLogic.Ins.BackToMain();
     }
 }
