@@ -81,6 +81,18 @@ public class AchievementManager : ProtectDataManager<AchData>
         {
             m_data.Achs = new List<AchEntry>();
         }
+        if (m_data.LockEquip == null)
+        {
+            m_data.LockEquip = new List<int>();
+        }
+        if (m_data.LockPlayer == null)
+        {
+            m_data.LockPlayer = new List<int>();
+        }
+        if (m_data.LockTeamSlot == null)
+        {
+            m_data.LockTeamSlot = new List<int>();
+        }
 
         if (dirty)
         {
@@ -165,8 +177,7 @@ public class AchievementManager : ProtectDataManager<AchData>
     }
     
     /// <summary>
-    /// The Lock lists are not set up in EnsureInit, so these lookups need the loaded data to hold
-    /// them.
+    /// The Lock lists are set up in EnsureInit when the loaded data does not hold them.
     /// </summary>
     public bool IsLockEquip( int id )
     {
