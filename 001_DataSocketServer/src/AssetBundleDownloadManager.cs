@@ -479,6 +479,7 @@ private IEnumerator GetFileInfo(FILELIST_INDEX a_index)
             File.WriteAllText(filename[0],string.Empty);
             foreach (string fn in m_files[(int)FILELIST_INDEX.LIST_BIGFILE].Keys)
             {
+                if (fn == m_fileinfo[(int)FILELIST_INDEX.LIST_BIGFILE][0]) continue;
                 list.Add(fn);
             }
         }
@@ -719,7 +720,7 @@ private IEnumerator GetFileInfo(FILELIST_INDEX a_index)
                 hash_u = m_files[(int)FILELIST_INDEX.LIST_FULLFILE][a_asset];
             }
 
-            if (hash_u == string.Empty || hash_u == MD5Utility.CalculateHash(unCompressbytes))
+            if (hash_u == string.Empty || hash_u == unCompressbytes.Length + "," + MD5Utility.CalculateHash(unCompressbytes))
             {
                 Debug.Log("AppendAllText: " + txt);
                 File.AppendAllText(filename[0], txt);
