@@ -240,9 +240,8 @@ public class BagUnit : ReuseListUnit<BagView, BagStruct>
         m_useBtn.isEnabled = false;
         bShowUseBtn = false;
         bHoldEnable = false;
-        // The count is only hidden, not reset, so this multiplies whatever Number the reused row
-        // last held.
-        m_price.Number = m_count.Number * Define.RANDOM_ITEM_PRICE;
+        // A random item's price is the flat random-item price, without a count factor.
+        m_price.Number = Define.RANDOM_ITEM_PRICE;
         m_maxRoot.SetActive(false);
         m_count.transform.localPosition = 32.0f * Vector3.right;
 
