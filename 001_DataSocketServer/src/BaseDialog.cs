@@ -20,12 +20,13 @@ public abstract class BaseDialog : MonoBehaviour
 
     public void Show()
     {
-        // Returns early when already active, so ShowStuff side effects such as pausing run only
-        // once per opening.
-        if (Showing)
+        // Returns early when already active and not hiding, so ShowStuff side effects such as
+        // pausing run only once per opening.
+        if (Showing && !IsInvoking("Disable"))
         {
             return;
         }
+        CancelInvoke("Disable");
 
         ShowStuff();
         gameObject.SetActive(true);
