@@ -851,7 +851,8 @@ public class CardInfoManager : MonoBehaviour
 			});
 			// Drops the trailing ", " left after the last entry; an empty option list gives an
 			// empty string.
-			SB.Remove(SB.Length - 2, 2);
+			if (SB.Length >= 2)
+				SB.Remove(SB.Length - 2, 2);
 		}
 		return SB.ToString();
 	}
