@@ -378,7 +378,7 @@ public class ClanHallManager : ReuseListBoard<ClanMemberView, ClanMemberPacket>
     public void OnChangeInvite_Sure()
     {
         // A password invite with an empty input is not sent.
-        if (m_curInviteType == ClanInviteType.PASSWORD && m_passwordInput.value == string.Empty)
+        if (m_curInviteType == ClanInviteType.PASSWORD && m_passwordInput.label.text == string.Empty)
         {
             return;
         }
