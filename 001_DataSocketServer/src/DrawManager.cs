@@ -126,9 +126,9 @@ public class DrawManager : MonoBehaviour
         DrawTemplateStorage storage = DataManager.instance.GetStorage<DrawTemplateStorage>();
         DrawTemplate draw = storage.GetAt(draw_id);
 
-        // draw is dereferenced here before the null check below, so a missing template fails on
-        // this line.
-        m_eventTimeLabel.text = draw.m_desc;
+        // The label is only set when a template exists for draw_id.
+        if (draw != null)
+            m_eventTimeLabel.text = draw.m_desc;
 
         if (draw != null)
 	    {
