@@ -20,7 +20,6 @@ public class FavAllIn {
         m_left = new List<int>();
     }
     ~FavAllIn() {
-        m_count.Clear();
         m_count = null;
         m_amount.Clear();
         m_amount = null;
