@@ -304,6 +304,10 @@ public class FriendManager : ReuseListBoard<FriendView, FriendPacket>
 			return;
 		}
 		List<int> list = new List<int>();
+		foreach (FriendPacket packet in packets)
+		{
+			list.Add(packet.id);
+		}
 		FriendDataManager.Ins.SendGift(list);
 	}
 
