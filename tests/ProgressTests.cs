@@ -251,6 +251,8 @@ public class ProgressTests
         Assert.True(game.WaitFor(() => ItemManager.Ins.GetItemAmount(101) == 1 && !GardenDataManager.Ins.GetGardens().Exists(g => g.template == 1)), "gained");
         Assert.True(game.WaitFor(() => UserProfileManager.Ins.GetCoin(CoinDef.SHOP) == shop - Define.GARDEN_REFRESH_COST));
         Assert.Equal(110, Info().subExp[0]);
+        // Level 1 runs from GardenExpNeed[0] to [1]: 10 of its 100 shown.
+        Assert.True(game.WaitFor(() => (garden.m_curExp[0].Number, garden.m_maxExp[0].Number) == (10, 100)));
         Assert.True(game.WaitFor(() => (CardManager.Ins.GetCard(1).flag & 0x10) == 0), "the card is free again");
         Assert.Equal(MissionState.CLEAR, MissionManager.Ins.GetMission(6).m_missionState);
     }

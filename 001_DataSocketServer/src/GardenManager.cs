@@ -115,7 +115,8 @@ public class GardenManager : MonoBehaviour
             // Example: subExp 150, GardenExpNeed[subLevel-1] = 100, so 50 is shown.
             m_curExp[i].Number = Define.MAX_GARDEN_SUBLEVEL <= info.subLevel[i] ? 0 
                  : info.subLevel[i] > 0 ? info.subExp[i] - DataManager.Config.GardenExpNeed[info.subLevel[i] - 1] : info.subExp[i];
-            m_maxExp[i].Number = Define.MAX_GARDEN_SUBLEVEL <= info.subLevel[i] ? 0 : DataManager.Config.GardenExpNeed[info.subLevel[i]];
+            m_maxExp[i].Number = Define.MAX_GARDEN_SUBLEVEL <= info.subLevel[i] ? 0
+                 : info.subLevel[i] > 0 ? DataManager.Config.GardenExpNeed[info.subLevel[i]] - DataManager.Config.GardenExpNeed[info.subLevel[i] - 1] : DataManager.Config.GardenExpNeed[info.subLevel[i]];
             // Skipped when max is 0 (max sublevel), so the division never runs on zero and the bar
             // keeps its last fill.
             if (m_maxExp[i].Number > 0)
