@@ -91,12 +91,19 @@ public abstract class HeroAura
     }
 
     /// <summary>
-    /// Cancel always calls End, whatever the state; HeroAuraSet.Add only cancels an old aura that
-    /// is active.
+    /// Cancel calls End only when the aura is active, otherwise it just marks it dead;
+    /// HeroAuraSet.Add only cancels an old aura that is active.
     /// </summary>
     public void Cancel()
     {
-        CallEnd();
+        if (curLife == AuraLife.ACTIVE)
+        {
+            CallEnd();
+        }
+        else
+        {
+            curLife = AuraLife.DEAD;
+        }
     }
     public void PastRound()
     {
