@@ -49,7 +49,7 @@ public class HintBox : MonoBehaviour
         m_hints.Clear();
 	}
 
-	private void FixedUpdate()
+	private void Update()
 	{
 		switch (m_state)
 		{
