@@ -7,7 +7,7 @@ public class InstantEffectList {
     public List<InstantEffect> effs;
 
     public void Execute(HeroParam owner, int idx) {
-        if (effs == null || idx < 0) {
+        if (effs == null || effs.Count == 0 || idx < 0) {
             return;
         }
         // A value past the end clamps to the last entry, and a negative value runs nothing.
