@@ -229,4 +229,17 @@ public class SocialTests : IDisposable
         game.Run("call MailManager OnTake true " + Gifts[0].id);
         Assert.True(Warned());
     }
+
+    [Fact]
+    public void FullWeaponStorageStopsTheClaim()
+    {
+        string eve = Name("eve");
+        using (Join(eve, "Eve")) { }
+        Gift(eve, "[2]", "[1]", "[" + (Define.WEAPON_SIZE_DEFAULT + 1) + "]");
+        using var game = Join(eve);
+        // One gift of more weapons than the storage holds: the take warns and sends nothing.
+        Assert.DoesNotContain("Post ", Log(game, "call MailManager OnTake true " + Gifts[0].id));
+        Assert.True(Warned());
+        Assert.Single(Gifts);
+    }
 }

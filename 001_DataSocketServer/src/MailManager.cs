@@ -119,7 +119,7 @@ public class MailManager : ReuseListBoard<MailView, GiftPacket>
         GiftPacket gift = GiftManager.Ins.GetGifts().Find(content => content.id == a_id && content.bCustom == a_bCustom);
 
         // x = cards, y = item kinds not yet owned, z = item entries, w = weapons.
-        Vector3 count = GetCountFromPacket(gift);
+        Vector4 count = GetCountFromPacket(gift);
 
         if (CardManager.Ins.IsOverCardSize((int)count.x))
         {
@@ -130,6 +130,12 @@ public class MailManager : ReuseListBoard<MailView, GiftPacket>
         if (ItemManager.Ins.IsOverBagSize((int)count.y))
         {
             WarningSystem.Instance.ShowWarningMessage(m_itemFullMsg);
+            return;
+        }
+
+        if (WeaponManager.Ins.IsOverWeaponSize((int)count.w))
+        {
+            WarningSystem.Instance.ShowWarningMessage(m_weaponFullMsg);
             return;
         }
 
