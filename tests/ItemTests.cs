@@ -222,6 +222,29 @@ public class ItemTests
         Assert.True(game.WaitFor(() => Coin(CoinDef.GAME) == gold - 550));
     }
 
+    // The check after the yes: a full weapon whose evolve items were all spent on strengthening
+    // shows the evolve warning (the yes's own box closes first), and nothing is sent.
+    [Fact]
+    public void EvolveWithoutItsItemsWarnsAfterTheYes()
+    {
+        using var game = new GameHost("Ole");
+        int id = int.Parse(Give("weapon", "1"));
+        Give("item", "301", "count", "10");
+        Fetch(game);
+        game.Run("call WeaponBagManager.ReuseViews[0] OnBtnClick " + id + "\ncall WeaponBagManager CheckToStrong\ncall WeaponBagManager CheckToStrongStone");
+        for (int i = 0; i < 10; i++) game.Run("call WeaponBagManager AddStone 0");
+        game.Run("call WeaponBagManager SetSelectStrongStone\ncall WeaponBagManager CheckStrong");
+        Yes(game);
+        Assert.True(game.WaitFor(() => Weapon(id).m_sharktime == 100 && ItemManager.Ins.GetItemAmount(301) == 0));
+        game.Frames(1.2);
+        game.Run("call WeaponBagManager CheckEvolveBtn\ncall WeaponBagManager check_evolve");
+        Assert.True(GameHost.Find<WeaponBagManager>().m_evolveBtn.isEnabled);
+        Yes(game);
+        Assert.True(Warned(), "evolve warning shown");
+        game.Frames(1);
+        Assert.Equal(0, Weapon(id).m_evolvetime);
+    }
+
     [Fact]
     public void EnchantNeedsASlotThenSetsTheStone()
     {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Callback run when a box button is pressed; it runs before the box hides and drops its callbacks.
+/// Callback run when a box button is pressed; an accept callback runs after the box hides and drops
+/// its callbacks, a reject callback before.
 /// </summary>
 public delegate void MessageResponse();
 
@@ -296,13 +297,14 @@ public class MessageBox : MonoBehaviour
 
 	void Accept()
 	{
-		if(AcceptResponse != null)
-			AcceptResponse();
+		MessageResponse response = AcceptResponse;
+		// Runs before the response, so a response that opens a new box on this same panel keeps
+		// it shown.
+		Sure();
+		if(response != null)
+			response();
 		else 
 			Debug.Log("press accept");
-		// Runs after the response, so a response that opens a new box on this same panel has it
-		// hidden at once.
-		Sure();
 	}
 
 	void Reject()
