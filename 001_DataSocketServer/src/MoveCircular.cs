@@ -21,9 +21,8 @@ public class MoveCircular : MoveParticle2DBase
 		// Radians per second; the direction enum is cast to int to flip the sign. A zero
 		// m_roundSec gives an infinite speed.
 		m_speed = MyMathf.TWO_PI / m_setting.m_roundSec * (int)m_setting.m_direction;
-		// The start angle in degrees is divided by 360, not converted to radians, so 360 gives 1
-		// radian.
-		m_angle = m_setting.m_startAngle.CalcVal(timeFactor) / 360;
+		// The start angle in degrees is converted to radians.
+		m_angle = m_setting.m_startAngle.CalcVal(timeFactor) * Mathf.Deg2Rad;
 		m_pivot = (Vector2)transform.localPosition;
 		UpdatePos(0f);
 	}

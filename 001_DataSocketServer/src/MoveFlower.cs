@@ -26,7 +26,7 @@ public class MoveFlower : MoveParticle2DBase
 		// Example: a round of 1 s with 10 petals gives 0.1 s per petal. A zero m_petalNum divides
 		// by zero.
 		m_onePetalTime = m_setting.m_roundSec / m_setting.m_petalNum;
-		m_angle = m_setting.m_startAngle.CalcVal(timeFactor) / 360;
+		m_angle = m_setting.m_startAngle.CalcVal(timeFactor) * Mathf.Deg2Rad;
 		UpdatePos(0f);
 	}
 
