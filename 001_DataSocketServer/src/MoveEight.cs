@@ -26,7 +26,7 @@ public class MoveEight : MoveParticle2DBase
 		m_pivotOffset = (Vector2)(Vector3.up * 2 * m_setting.m_yScale);
 		// Twice the circle speed so both loops together take one m_roundSec.
 		m_speed = MyMathf.TWO_PI / m_setting.m_roundSec * 2;
-		m_angle = m_setting.m_startAngle.CalcVal(timeFactor) / 360;
+		m_angle = m_setting.m_startAngle.CalcVal(timeFactor) * Mathf.Deg2Rad;
 		m_invert = false;
 		UpdatePos(0f);
 	}
@@ -55,10 +55,10 @@ public class MoveEight : MoveParticle2DBase
 		// loop.
 		pointToPivot.y -= m_pivotOffset.y / 2;
 
-		// Negating both axes mirrors the whole shape around the origin, including the pivot, not
-		// just the direction of travel.
-		pointToPivot.x = pointToPivot.x * (int)m_setting.m_direction;
-		pointToPivot.y = pointToPivot.y * (int)m_setting.m_direction;
+		// Negating both offsets from the pivot turns the figure about its crossing point, which
+		// reverses the direction of travel while keeping the figure in place.
+		pointToPivot.x = m_pivot.x + (pointToPivot.x - m_pivot.x) * (int)m_setting.m_direction;
+		pointToPivot.y = m_pivot.y + (pointToPivot.y - m_pivot.y) * (int)m_setting.m_direction;
 
 		transform.localPosition = new Vector3(pointToPivot.x, pointToPivot.y, 1);
 	}
