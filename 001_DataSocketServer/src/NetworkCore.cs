@@ -30,12 +30,16 @@ public class NetworkCore : MonoBehaviour
 		
 		try
 		{
-			Stream request_stream = request.GetRequestStream ();
-			request_stream.Write (sendData, 0, sendData.Length);
+			using (Stream request_stream = request.GetRequestStream ())
+			{
+				request_stream.Write (sendData, 0, sendData.Length);
+			}
 			
-			StreamReader reader = new StreamReader(request.GetResponse ().GetResponseStream (), System.Text.Encoding.UTF8);
-			
-			return reader.ReadToEnd ();
+			using (WebResponse response = request.GetResponse ())
+			using (StreamReader reader = new StreamReader(response.GetResponseStream (), System.Text.Encoding.UTF8))
+			{
+				return reader.ReadToEnd ();
+			}
 			
 		}
 		catch
@@ -47,7 +51,7 @@ public class NetworkCore : MonoBehaviour
 	static byte[] MakePacket(string a_Request)
 	{
 		// The request goes as a single form field named commandLine.
-		return System.Text.Encoding.UTF8.GetBytes("commandLine=" + a_Request);
+		return System.Text.Encoding.UTF8.GetBytes("commandLine=" + System.Uri.EscapeDataString(a_Request));
 	}
 
 	public static string serverURL = "http://192.168.170.160:8080/networkHandler.php";
