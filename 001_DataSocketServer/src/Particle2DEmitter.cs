@@ -63,9 +63,10 @@ public class Particle2DEmitter : ReplayMono
 
 	void Update()
 	{
-		// Once stopped, onFinished fires every frame from then on.
+		// Once stopped, onFinished fires once.
 		if (m_die)
 		{
+			m_die = false;
 			if (onFinished != null) onFinished();
 		}
 
