@@ -198,6 +198,9 @@ public class PassiveHeroAuraSetting : AuraSetting
 
     public override void Cancel(HeroParam owner, int psId)
     {
+        if (m_target == null)
+            return;
+
         var targets = m_target.TargetList(owner);
         string groupId = MakeGroupId(owner);
         string tagId = MakeTagId(owner, psId);
