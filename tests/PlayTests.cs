@@ -53,11 +53,18 @@ public class PlayTests
         Assert.Equal(MatchCardStat.Take, a.Stat);
         Assert.Equal(1, match.CurCombo);
         Assert.Equal(points, match.CurScore);
+        var open = Cards()[0];
+        open.OnClick();
 
         // Time runs out: the combo is banked and the score goes to the server, which keeps it as today's best.
         Assert.True(game.WaitFor(() => match.Phase == MatchPhase.End, 10));
         Assert.True(game.WaitFor(() => Score().dailyMax == points + 1));
         Assert.True(match.m_startBtn.activeSelf);
+
+        // The card left open at the end is not kept pending: in the next round a tap shows it.
+        Start(game, match);
+        open.OnClick();
+        Assert.Equal(MatchCardStat.Show, open.Stat);
     }
 
     static NewbieActiveControl Control(int i) { return GameHost.Find<NewbieUpdateCenter>().m_list[i]; }

@@ -183,6 +183,7 @@ public class PlayerGround_Match : MonoBehaviour {
         ShowScore(false);
         m_startBtn.SetActive(false);
         m_curLeft.Clear();
+        m_curMatch.Clear();
 
         m_resultRunNumber.ForEach(content => { content.ForceValue(0); });
 
@@ -240,6 +241,7 @@ public class PlayerGround_Match : MonoBehaviour {
         m_cards.ForEach(content => {
             content.SetStat(MatchCardStat.Show);
         });
+        CancelInvoke("OnTapHandle");
         m_countDown.Stop();
         m_timer.TotalSecond = 0;
         m_timeBar.Value = 1.0f;
@@ -301,6 +303,7 @@ public class PlayerGround_Match : MonoBehaviour {
     }
 
     private void GiveUp() {
+        CancelInvoke("OnTapHandle");
         m_countDown.Stop();
         m_timer.TotalSecond = 0;
         m_timeBar.Value = 1.0f;
