@@ -221,7 +221,7 @@ public class FaithManager : MonoBehaviour {
 		m_nextRank.Number = Mathf.Min(m_curRank.Number + 1, Define.FAV_MAX);
 		m_targetTex.LoadBindTexture(playerTemplate.m_InfoImage);
 		m_targetTex.transform.localScale = playerTemplate.m_InfoReverse ? reverseScale : Vector3.one;
-		if (playerTemplate.m_bind_favEffect != null) {
+		if (playerTemplate.m_bind_favEffect != null && playerTemplate.m_bind_favEffect.Get() != null) {
 			// Preview of the bonus gained at the next rank; it is hidden when zero.
 			m_nextEffectNum.Number = playerTemplate.m_bind_favEffect.Get().GetCurValue(rank + 1);
 			if (m_nextEffectNum.Number > 0) {

@@ -112,7 +112,7 @@ public class PlayerTemplate : CharTemplate
 
     public CharAbility GetFavEffect(int a_index)
     {
-        if (m_bind_favEffect == null || m_bind_favEffect.Get().m_effect.Count <= a_index)
+        if (m_bind_favEffect == null || m_bind_favEffect.Get() == null || m_bind_favEffect.Get().m_effect.Count <= a_index)
             return new CharAbility();
 
         return m_bind_favEffect.Get().m_effect[a_index];
