@@ -86,7 +86,8 @@ public class ReuseListGrid<TUnit,TPacket> : ReuseListViewBase<TPacket>, IReuseLi
 	}
 
 	/// <summary>
-	/// Sort ends in Apply, which clears m_list_state, so every item's state is reset.
+	/// Sort runs Apply, which clears m_list_state, so every item's state is reset; Page(0) then
+	/// shows the current page again.
 	/// </summary>
 	public void Sort(int a_method, bool a_bReverse)
 	{
@@ -96,6 +97,7 @@ public class ReuseListGrid<TUnit,TPacket> : ReuseListViewBase<TPacket>, IReuseLi
 		}
 		m_list.Sort(m_sortMethods[a_method]);
 		Apply(m_list);
+		Page(0);
 	}
 
 	public bool GetSortReverse(int a_index)
