@@ -194,7 +194,8 @@ public class ReuseListView<TUnit, TPacket> : ReuseListViewBase<TPacket>, IReuseL
             mIgnoreCallbacks = true;
             // Converts the cursor back to a 0..1 bar value. Runs only in Update after a drag has
             // been detected, not every frame from OnScrollBar.
-            m_scrollBar.value = (float)((Mathf.Clamp(scrollCursor, m_iDragMin, m_iDragMax)) - m_iDragMin) / (float)(m_iDragMax - m_iDragMin);
+            if (m_scrollBar != null)
+                m_scrollBar.value = (float)((Mathf.Clamp(scrollCursor, m_iDragMin, m_iDragMax)) - m_iDragMin) / (float)(m_iDragMax - m_iDragMin);
             mIgnoreCallbacks = false;
             m_dragDir = DragDIR.none;
         }
@@ -298,6 +299,11 @@ public class ReuseListView<TUnit, TPacket> : ReuseListViewBase<TPacket>, IReuseL
     {
         m_list.Clear();
         m_list_state.Clear();
+        dataTracker.Clear();
+        for (int j = 0; j < m_items.Count; j++)
+        {
+            m_items[j].SetActive(false);
+        }
     }
 
     public void ClearState()
