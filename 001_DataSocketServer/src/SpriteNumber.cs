@@ -100,7 +100,7 @@ public class SpriteNumber : MonoBehaviour
         // Divisor for the highest digit. Example: 3 digits gives 100.
         int pownum = (int)Mathf.Pow(10, m_maxIdx); 
 
-        int finalplace = -1;
+        int finalplace = m_paddingZero ? m_maxIdx : -1;
 
         for (int i = m_maxIdx; i >= 0; --i)
         {
