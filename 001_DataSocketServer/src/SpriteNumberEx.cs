@@ -94,6 +94,7 @@ public class SpriteNumberEx : MonoBehaviour
     void Awake()
     {
         Setup();
+        m_cacheNumber = m_number;
         SetNumber();
         FindUIWidget();
     }
@@ -153,10 +154,9 @@ public class SpriteNumberEx : MonoBehaviour
 
         if(m_useDot == true)
         {
-            // One dot per four digits, though SetPosition places one before every third digit;
-            // with 8 digits there are 2 dots while a 7-digit value would ask for dot index 1 and 8
-            // digits for index 1 too, 10 digits for index 2.
-            int DotCount = m_digitCount / 4;
+            // SetPosition places one dot before every third digit, so the slots beyond the first
+            // need one dot per three; with 8 digits there are 2 dots, with 10 digits 3.
+            int DotCount = (m_digitCount - 1) / 3;
 
             for (int index = 0; index < DotCount; index++)
             {
