@@ -22,6 +22,7 @@ public class StringTable
         if (sheetAssetName == null)
         {
             Debug.LogError(string.Format("String Table {0} - {1} not exist", a_language, a_category.ToString()));
+            m_stringTable = new Hashtable();
             return;
         }
 
@@ -36,14 +37,14 @@ public class StringTable
     {
         string path = Application.persistentDataPath + "/" + string.Format("StringTable/{0}/{1}", a_language, a_category) + ".txt";
 
-        return File.ReadAllText(path);
+        return File.Exists(path) ? File.ReadAllText(path) : null;
     }
 
     string LoadAssetResource(string a_language, string a_category)
     {
         TextAsset loadedObj = Resources.Load(string.Format("StringTable/{0}/{1}", a_language, a_category)) as TextAsset;
 
-        return loadedObj.text;
+        return loadedObj != null ? loadedObj.text : null;
     }
 
     void BuildTable(string a_asset)
