@@ -36,7 +36,7 @@ public class UITalkingLabel : MonoBehaviour {
 		m_fadeIn.enabled = true;	
 		if(!m_bTypeText &&  m_textString != null && m_textString != string.Empty)
 		{
-			StartCoroutine(TypeText());
+			m_typeTextRoutine = StartCoroutine(TypeText());
 		}
 	}
 
@@ -56,10 +56,12 @@ public class UITalkingLabel : MonoBehaviour {
 	public void OnAlphaFinish()
 	{
 		m_bTextFadeIng = false;
-		StopCoroutine("TypeText");
+		StopTypeText();
 		StopCoroutine("WaitForRealSeconds");
+		m_label.text	= string.Empty;
+		m_textForColor	= string.Empty;
 		if(gameObject.activeSelf)
-		StartCoroutine(TypeText());
+		m_typeTextRoutine = StartCoroutine(TypeText());
 	}
 
 	public string Text
@@ -70,16 +72,27 @@ public class UITalkingLabel : MonoBehaviour {
 			m_label.text	= string.Empty;
 			m_textForColor	= string.Empty;
 			m_textString	= value;
-			StopCoroutine("TypeText");
+			StopTypeText();
 			StopCoroutine("WaitForRealSeconds");
 			if(gameObject.activeSelf && gameObject.activeInHierarchy && !m_bTextFadeIng)
 			{
-				StartCoroutine(TypeText());
+				m_typeTextRoutine = StartCoroutine(TypeText());
 			}		
 		}
 	}
 
 	private bool	m_bTypeText;			
+	private Coroutine	m_typeTextRoutine;
+
+	private void	StopTypeText()
+	{
+		if(m_typeTextRoutine != null)
+		{
+			StopCoroutine(m_typeTextRoutine);
+			m_typeTextRoutine = null;
+		}
+		m_bTypeText = false;
+	}
 
 	public 	TweenAlpha	m_fadeIn;
 	public	TweenAlpha	m_fadeOut;

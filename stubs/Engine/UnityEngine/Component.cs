@@ -42,6 +42,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.m_Method == methodName); }
+        public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
         // Called as this.Invoke(name, argument, delay): the method gets the argument when the delay is up.
