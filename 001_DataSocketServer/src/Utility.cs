@@ -16,11 +16,11 @@ public static class Utility{
         if( a_typeName.Contains( "." ) )
         {
             var _strArr = a_typeName.Substring( 0,a_typeName.IndexOf( '.' ) );
-            var _assembly = Assembly.Load( _strArr );
-            if( _assembly == null )
-                return null;
+            Assembly _assembly = null;
+            try { _assembly = Assembly.Load( _strArr ); } catch( Exception ) { }
+            if( _assembly != null )
+                type = _assembly.GetType( a_typeName );
 
-            type = _assembly.GetType( a_typeName );
             if( type != null )
                 return type;
         }
