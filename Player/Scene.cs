@@ -28,7 +28,7 @@ namespace Player
                 "NetworkErrorResponse",
                 "WebResponseDispatcher", "IntervalCamera", "AppsFlyerStartUp", "FBSpeedInit",
                 "UI Root=UIPanel: LoginUITrigger+Animator",
-                "ShareResourceRoot/GoogleMobileAdsManager" }, // J22: the ads' manager, its ad unit set
+                "ShareResourceRoot/GoogleMobileAdsManager" }, // the ads' manager, its ad unit set
             ["MainUI"] = new[] {
                 "UI Root=UIPanel: MainUIManager MainUIAnimTrigger+Animator MainUICacheCenter UIEffectCenter NewbieUpdateCenter " +
                 "CardBagManager ~CardInfoManager BagManager WeaponBagManager WeaponDetailManager WeaponAnimatorTrigger+Animator " +
@@ -37,13 +37,13 @@ namespace Player
                 "FaithManager GardenUpgradeManager CombineManager RoomManager PartyManager StageManager SettingManager " +
                 "HelpManager HelpTipTrigger GetKPManager SignManager PlayGroundEntry",
                 "MainUIAnimTrigger/TweenSync=TweenAlpha",
-                "UI Root/CardBagFilter", // J3: the one filter the card bag and the card panels share
-                "UI Root/GardenManager" }, // J15: the garden
+                "UI Root/CardBagFilter", // the one filter the card bag and the card panels share
+                "UI Root/GardenManager" }, // the garden
             ["Battle"] = new[] {
                 "BattleSceneManager: BattleData BattleFormula MonsterTeam PSCaller",
                 "UI Root=UIPanel: BattleUIManager UIEffectCenter ResultItemPreLoader ItemCardDeck DeckMarquee PassiveSkillShow DialogCaller ~ReliveDialog ~PlayAgain ~PassBonus ~ResultItemList PhaseOneDeck",
-                "BattleLogic" }, // J18: starts the battle once the others have started
-            ["PlayGround"] = new[] { "UI Root=UIPanel: Camera PlayGroundManager PlayerGround_Match MagicPlane" }, // J19: the UI camera the pointer goes through, the games
+                "BattleLogic" }, // starts the battle once the others have started
+            ["PlayGround"] = new[] { "UI Root=UIPanel: Camera PlayGroundManager PlayerGround_Match MagicPlane" }, // the UI camera the pointer goes through, the games
         };
 
         // Event fields the scene wires to a method of another object: "Type.field" → "Type.Method"
@@ -53,14 +53,14 @@ namespace Player
         {
             ["CardManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
             ["WeaponManager.onQueryUpdateDictionary"] = "RoleParamManager.UpdateDictionary",
-            // J7: the secret stock's countdown (its interval: the server's SECRET_SECONDS).
+            // the secret stock's countdown (its interval: the server's SECRET_SECONDS).
             ["ShopManager.m_updateTimeCount.onDisplaySecond"] = "ShopManager.OnDisplaySecond", ["ShopManager.m_updateTimeCount.onTick"] = "ShopManager.OnUpdateTimeTick",
             ["ShopManager.m_updateTimeCount.tickIntervalSecond"] = "10800",
-            ["UserProfileManager.apCountDown.tickIntervalSecond"] = "300", // J2: an AP comes back every AP_SECONDS (the server's)
-            // J8: the draw's animator steps.
+            ["UserProfileManager.apCountDown.tickIntervalSecond"] = "300", // an AP comes back every AP_SECONDS (the server's)
+            // the draw's animator steps.
             ["DrawManager.m_drawone"] = "DrawAnimatorTrigger.OpenDrawOne", ["DrawManager.m_drawten"] = "DrawAnimatorTrigger.OpenDrawTen", ["DrawManager.m_drawagain"] = "DrawAnimatorTrigger.DrawAgain",
-            ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // J10
-            ["PlayerGround_Match.m_countDown.onTick"] = "PlayerGround_Match.OnCountTick", // J19: memory, then play time, runs out
+            ["ClanManager.m_backToMainCallback"] = "MainUIAnimTrigger.BackToMainMenu", // clan
+            ["PlayerGround_Match.m_countDown.onTick"] = "PlayerGround_Match.OnCountTick", // memory, then play time, runs out
         };
 
         // What a field's object carries where a blank one would not do: "Type.field" → "[N*][~]Type+Type…"
@@ -80,7 +80,7 @@ namespace Player
             ["BackButton"] = "SoundPlayBtn+UIButton", ["ReuseListView`2"] = "UIScrollView+UIPanel", ["ReuseListGrid`2"] = "UIGrid",
             // warnings, message boxes and the loading panel
             ["WarningSystem.m_WarningBox"] = "~WarningBoxLine2", ["WarningSystem.m_hintBoxPrefab"] = "~HintBox",
-            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["UnityWebRequest.m_retry_msg"] = Box("Resource_SystemMsg", "NOTICE", "UnityWebRequest.m_retry_msg"), ["UnityWebRequest.m_retry_fail_msg"] = Box("Resource_SystemMsg", "NOTICE", "UnityWebRequest.m_retry_fail_msg"), // J23: the retry box shows before the download: the built-in table
+            ["UnityWebRequest.m_prefab_loading"] = "~UILoading", ["UnityWebRequest.m_retry_msg"] = Box("Resource_SystemMsg", "NOTICE", "UnityWebRequest.m_retry_msg"), ["UnityWebRequest.m_retry_fail_msg"] = Box("Resource_SystemMsg", "NOTICE", "UnityWebRequest.m_retry_fail_msg"), // the retry box shows before the download: the built-in table
             ["MessageBox.m_btnDes"] = "[" + Des("Resource_SystemMsg", "BTN_YES") + "," + Des("Resource_SystemMsg", "BTN_NO") + "," + Des("Resource_SystemMsg", "BTN_RETRY") + "]",
             ["MessageBox.m_accept"] = "UIButton/Label=UILabel", ["MessageBox.m_reject"] = "UIButton/Label=UILabel",
             ["MessageBox.m_sure"] = "UIButton/Label=UILabel", ["MessageBox.m_title"] = "/Label=UILabel",
@@ -97,7 +97,7 @@ namespace Player
             // main menu screens
             ["MainUIManager.m_nickNameLabel"] = "1*", ["VipManager.m_leftRight"] = "2*",
             ["ClanManager.mainBtn"] = "2*", ["ClanManager.m_lvs"] = "4*", ["ClanManager.m_mapTip"] = "4*",
-            // J3/J4: the card bag (its sort menu: a toggle, then one button per sort method) and the card training panels.
+            // the card bag (its sort menu: a toggle, then one button per sort method) and the card training panels.
             ["CardBagManager.SortCount"] = "14", ["CardBagManager.SortPrefab"] = "~UIButton+UISprite+Animator/Arrow=UISprite,0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton,5=UIButton,6=UIButton,7=UIButton,8=UIButton,9=UIButton,10=UIButton,11=UIButton,12=UIButton,13=UIButton",
             ["CardBagManager.m_expandCardNotEnoughMsg"] = Msg("ERROR", "NOT_ENOUGH"), ["CardBagManager.m_expandCardLimitMsg"] = Msg("ERROR", "FULL"),
             ["CardBagManager.m_lockObj"] = "2*", ["CardBagManager.m_functionButton"] = "8*", ["CardBagManager.m_functionIcon"] = "3*",
@@ -115,28 +115,27 @@ namespace Player
             ["CardInfoManager.m_wpButtonName"] = "2*", ["CardInfoManager.m_wpButtonNameDes"] = "2*", ["CardInfoManager.m_wpItemPrefab"] = "~CardEquipItem",
             ["CardInfoManager.m_fromWpFit"] = "TweenAlpha", ["CardInfoManager.m_toWpFit"] = "TweenAlpha",
             ["CardInfoManager.m_glowIndexBtn"] = "3*", ["CardInfoManager.m_glowIndexLabel"] = "3*", ["CardInfoManager.m_glowIndexSprite"] = "3*", ["CardInfoManager.m_glowParamNames"] = Names("MainUI", "PARAM_MAX_HP", "PARAM_ATK", "PARAM_HEAL", "PARAM_CRT", "PARAM_CRT_DMG", "PARAM_TIME", "PARAM_ANGER"),
-            ["CardInfoManager.m_glowDefaultBtnMsg"] = Des("MainUI", "GLOW_DEFAULT"), // J4: a glow slot not chosen yet, a glow's stats (ParamDef order)
+            ["CardInfoManager.m_glowDefaultBtnMsg"] = Des("MainUI", "GLOW_DEFAULT"), // a glow slot not chosen yet, a glow's stats (ParamDef order)
             ["CardInfoManager.m_glowItemPrefab"] = "UIButton+UILabel", ["CardInfoManager.m_glow_effect"] = "3*",
             ["CardInfoManager.m_refresh_curStat"] = "7*", ["CardInfoManager.m_refresh_toStat"] = "7*", ["CardInfoManager.m_refresh_toPt"] = "7*", ["CardInfoManager.m_refresh_keep"] = "7*",
             ["CardInfoManager.m_plus_icon"] = "2*", ["CardInfoManager.m_plus_before_pos"] = "2*", ["CardInfoManager.m_plus_now_next"] = "2*",
-            ["GardenUpgradeManager.UpgradeName"] = "2*", // (J15's page, read on every item change the card panels make)
+            ["GardenUpgradeManager.UpgradeName"] = "2*", // (the garden page, read on every item change the card panels make)
             ["CardInfoManager.m_fromPlusStat"] = "7*", ["CardInfoManager.m_toPlusStat"] = "7*", ["CardInfoManager.m_fromPlusStat2"] = "7*", ["CardInfoManager.m_toPlusStat2"] = "7*",
-            // J9 friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
+            // friends: four tabs (accepted, invited, inviting, search), tabs with their red dot, a sort menu, a row's eight button looks.
             ["FriendManager.TagCount"] = "4", ["FriendManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["FriendManager.SortPrefab"] = "~Animator+UISprite/Arrow",
             ["FriendUnit.m_btnSprite"] = "8*",
             ["FriendUnit.m_btnLabelDes"] = Names("MainUI", "FRIEND_CANCEL", "FRIEND_INVITE", "FRIEND_HELPER", "FRIEND_GIFT", "FRIEND_GIFTED", "FRIEND_ACCEPT", "FRIEND_DELETE", "FRIEND_REJECT"),
             ["FriendUnit.buttonSingle"] = "objButtonSingle>", ["FriendUnit.buttonAccept"] = "objButtonAccept>", ["FriendUnit.buttonReject"] = "objButtonReject>", // each under the part the row shows or hides
-            // J12 mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
+            // mailbox: a tab per GiftType (official, friend, mission, shop), tabs with their red dot.
             ["MailUnit.m_friendMsg"] = Des("MainUI", "MAIL_FRIEND"), ["FriendManager.m_FBInviteMsg"] = Msg("NOTICE", "FriendManager.m_FBInviteMsg", "FB_INVITE_GIFT"),
             ["FriendManager.m_FBAcceptName"] = Des("MainUI", "FB_ACCEPT"), ["ClanCreateManager.m_createSureMsg"] = Msg("NOTICE", "ClanCreateManager.m_createSureMsg", "CLAN_CREATE_NOTE"),
             ["MailManager.TagCount"] = "4", ["MailManager.TabPrefab"] = "-UIButton+SetLabelString/Tip",
-            // J21: settings, help pages, sign-in bonus, back key
+            // settings, help pages, sign-in bonus, back key
             ["GetKPManager.m_infoName"] = Names("MainUI", "KP_OPEN", "KP_DONE", "KP_WAIT", "KP_CLOSED"),
             ["HelpManager.m_tipUnitPrefab"] = "~BindAtlasLoader", ["HelpManager.m_tipUnitPrefab2"] = "~SetLabelString",
-            ["GoogleMobileAdsManager.m_interstitialUnitId"] = "interstitial", // J22
-            ["HintBox.m_boards"] = "4*", ["HintBox.m_waitSecond"] = "2", ["HintBox.m_flipSecond"] = "0.5", // J23: the hint box's four boards
-            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons.
-            // J5, J6: the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons; the weapon
+            ["GoogleMobileAdsManager.m_interstitialUnitId"] = "interstitial", // ads
+            ["HintBox.m_boards"] = "4*", ["HintBox.m_waitSecond"] = "2", ["HintBox.m_flipSecond"] = "0.5", // the hint box's four boards
+            // the bag's tabs carry their tip; the stone filter is its toggle and five filter buttons; the weapon
             // screen's lists; the bag row's four button looks; warnings with the texts the tables hold.
             ["BagManager.TabPrefab"] = "-UIButton+SetLabelString/Tip=UISprite", ["EnchantStoneBoardManager.m_filterCount"] = "5",
             ["EnchantStoneBoardManager.m_filterBtn"] = "UIButton+Animator+UISprite/0=UIButton,1=UIButton,2=UIButton,3=UIButton,4=UIButton",
@@ -151,7 +150,7 @@ namespace Player
             ["BagManager.m_piecePost"] = Des("MainUI", "PIECE_POST"), ["BagManager.m_soulPost"] = Des("MainUI", "SOUL_POST"),
             ["WeaponBagManager.m_expendWeaponLimitMsg"] = Msg("ERROR", "FULL"), ["WeaponBagManager.m_enchantMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
             ["WeaponBagManager.m_strongMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"), ["WeaponBagManager.m_evolveMoneyNotEnough"] = Msg("ERROR", "NOT_ENOUGH"),
-            // J7 shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; J8 draw.
+            // shop (tabs: 0 goods, 1 secret stock, 2 paid, 3 VIP), VIP and sign-in; draw.
             ["ShopManager.TagCount"] = "4", ["ShopManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["ShopManager.m_subObjs"] = "4*",
             ["ShopManager.m_refreshLabel"] = "3*", ["ShopManager.m_shopcoinNumber"] = "1*", ["ShopUnit.m_pieceObj"] = "2*", ["ShopUnit.m_buyDesc"] = "2*",
             ["VipManager.m_leftRight"] = "2*", ["VipManager.m_curVip"] = "1*", ["VipManager.m_curCharge"] = "1*", ["VipManager.m_needCharge"] = "1*", ["VipManager.m_showVip"] = "1*",
@@ -172,7 +171,7 @@ namespace Player
             ["BillingCenter.m_billingTimeOutMsg"] = Bill("BILLING", "BILLING_TIMEOUT"), ["DrawManager.m_drawOneMsg"] = Bill("DRAW", "DRAW_ONE"),
             ["DrawManager.m_drawTenMsg"] = Bill("DRAW", "DRAW_TEN"), ["DrawManager.m_drawFailNotEnoughMsg"] = Bill("DRAW", "DRAW_NOT_ENOUGH"), ["DrawManager.m_cardFullMsg"] = Bill("DRAW", "CARD_FULL"),
             ["SignManager.m_takeSuccessMsg"] = Bill("SIGN", "SIGN_TAKEN"), ["SignManager.m_takeFailMsg"] = Bill("SIGN", "SIGN_FAIL"),
-            // J10, J11: the clan screens and chat.
+            // the clan screens and chat.
             ["ClanDataManager.m_maxChatData"] = "100", ["ClanDataManager.leaderSpriteName"] = "3*",
             // a member's role (ClanHallManager's order), the invite types (ClanInviteType's), a clan row's apply button (VERIFY, FREE or PASSWORD, applied)
             ["ClanDataManager.leaderName"] = Names("MainUI", "CLAN_LEADER", "CLAN_SUB_LEADER", "CLAN_MEMBER"),
@@ -188,7 +187,7 @@ namespace Player
             ["ClanHallManager.m_lvupCloseAtFull"] = "1*", ["ClanHallManager.m_lvupOpenAtFull"] = "1*", ["MemberInfoWindow.m_btns"] = "5*", ["ClanMemberUnit.infos"] = "2*",
             ["ClanDonateView.m_donateUnit"] = "~ClanDonateUnit", ["GuildChatManager.m_autoQueryTime"] = "3", ["GuildChatManager.m_minQueryTime"] = "1", ["GuildChatManager.m_filterTab"] = "3*",
             ["ClanCreateManager.createName"] = "UIInput", ["ClanCreateManager.createInfo"] = "UIInput", ["GuildChatManager.m_comment"] = "UIInput", ["GuildChatManager.m_allChatWindow"] = "-", ["ClanGuildUnit.btnSpriteName"] = "3*",
-            // J13, J14: a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
+            // a tab per mission open type (FROM_START shows with EVENT), per gallery element; tabs carry their red dot
             ["MissionUIManager.TagCount"] = "3", ["GalleryManager.TagCount"] = "4",
             ["MissionUIManager.TabPrefab"] = "-UIButton+SetLabelString/Tip", ["GalleryManager.TabPrefab"] = "-UIButton+SetLabelString/Tip",
             ["GalleryManager.m_leftRight"] = "2*", ["GalleryManager.m_takefavMsg"] = Msg("FAV_TAKE_TITLE", "FAV_TAKE"),
@@ -198,7 +197,7 @@ namespace Player
             ["FaithManager.m_maxTotal"] = "4*", ["FaithManager.m_lvTotal"] = "4*", ["FaithManager.m_lvName"] = "4*", ["FaithManager.m_totalEffects"] = "16*",
             ["FaithManager.m_faithItemPrefab"] = "~FaithItem", ["FaithManager.m_performLabel"] = "TweenAlpha",
             ["FaithManager.m_favFullMsg"] = Msg("FAV_FULL_TITLE", "FAV_FULL"), ["FaithManager.m_faithGiveCheckMsg"] = Msg("FAV_GIVE_TITLE", "FAV_GIVE"),
-            // J15: the garden (three sites and the base house; each site's view in its own container, its parent's parent, which Apply shows)
+            // the garden (three sites and the base house; each site's view in its own container, its parent's parent, which Apply shows)
             ["GardenManager.m_views"] = "3*Site>Frame>", ["GardenManager.m_titles"] = "3*", ["GardenManager.m_curLevel"] = "3*", ["GardenManager.m_curExp"] = "3*",
             ["GardenManager.m_maxExp"] = "3*", ["GardenManager.m_expBar"] = "3*", ["GardenManager.m_use"] = "3*", ["GardenManager.useSpriteName"] = "9*",
             ["GardenManager.m_gardenUnitPrefab"] = "~GardenUnit", ["GardenUnit.btnLabelName"] = "6*", ["GardenUnit.btnLabelNameDes"] = "6*",
@@ -209,7 +208,7 @@ namespace Player
             ["GardenManager.m_gainVIPCoinNotEnough"] = Msg("GARDEN_GAIN_TITLE", "NOT_ENOUGH"), ["GardenManager.m_gainVIPLVNotEnough"] = Msg("GARDEN_GAIN_TITLE", "GARDEN_VIP_LOW"),
             ["GardenUpgradeManager.UpgradeName"] = "2*", ["GardenUpgradeManager.m_mapBtn"] = "4*", ["GardenUpgradeManager.m_mapLabelObj"] = "4*",
             ["GardenUpgradeManager.buildTitleObj"] = "3*", ["GardenUpgradeManager.feedbackObj"] = "3*", ["GardenUpgradeManager.feedbackTime"] = "3*",
-            // J16: fusion rooms (three rooms) and the fusion panel
+            // fusion rooms (three rooms) and the fusion panel
             ["RoomManager.m_units"] = "3*", ["RoomManager.btnLabelName"] = "4*", ["RoomManager.m_buySlotMsg"] = Msg("ROOM_EXPAND_TITLE", "ROOM_EXPAND"),
             ["RoomManager.m_finishCostMsg"] = Msg("ROOM_FINISH_TITLE", "ROOM_FINISH"), ["RoomManager.m_getCardMsg"] = Msg("ROOM_TAKE_TITLE", "ROOM_TAKE", "ROOM_TAKE_MUTATION"),
             ["CombineManager.m_cardIcons"] = "2*", ["CombineManager.m_itemIcons"] = "5*", ["CombineManager.m_leftStats"] = "8*", ["CombineManager.m_rightStats"] = "8*",
@@ -221,19 +220,19 @@ namespace Player
             ["PartyManager.m_onSpriteName"] = "2*", ["PartyManager.m_offSpriteName"] = "2*", ["PartyManager.m_groupMask"] = "5*",
             ["GardenUpgradeManager.nextCapacity"] = "3*", ["GardenUpgradeManager.curCapacity"] = "3*", ["GardenUpgradeManager.curItemTween"] = "3*",
             ["PartyManager.m_toggleMembers"] = "5*",
-            ["PartyManager.m_members"] = "25*", ["PartyManager.m_faithColor"] = "4*", // J17: the party page's places (five teams of five), ATK's colour by faith
-            // J17: stages (AP at 2 shop coins, as the server sells it), sweep window and result.
+            ["PartyManager.m_members"] = "25*", ["PartyManager.m_faithColor"] = "4*", // the party page's places (five teams of five), ATK's colour by faith
+            // stages (AP at 2 shop coins, as the server sells it), sweep window and result.
             ["StageManager.m_coinPerAP"] = "2", ["StageManager.m_sweepWindows"] = "-SweepChoiceWindows", ["StageManager.m_sweepResult"] = "-SweepResult",
             ["SweepChoiceWindows.SubItemIcon"] = "1*", ["SweepChoiceWindows.CostString"] = "2*", ["SweepResult.m_items"] = "3*", ["SweepItem.piece"] = "2*",
             ["SweepResult.m_level"] = "1*", ["SweepResult.m_maxTP"] = "1*", ["SweepResult.m_ap"] = "2*", ["SweepResult.m_cost"] = "2*", ["SweepResult.m_friend"] = "2*",
             ["SweepResult.m_tpLimit"] = "2*", ["SweepResult.m_leftRight"] = "2*",
-            ["ReliveDialog.halting"] = "-", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // J18: the battle dialogs, no reborn pending
-            ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // J18: the monster slots
-            ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // J18: the hand's cards, the shake on a critical hit,
+            ["ReliveDialog.halting"] = "-", ["BaseDialog.showTween"] = "TweenAlpha", ["PlayAgain.showTween"] = "TweenAlpha", // the battle dialogs, no reborn pending
+            ["MonsterTeam.m_mobs"] = "3*", ["MonsterUI.lockOnTween"] = "TweenScale", ["MonsterUI.m_jumpHpPrefab"] = "~JumpNumber", ["MobBuffIconList.m_iconPrefab"] = "~UISprite/Label=UILabel", ["JumpNumber.m_jump"] = "TweenPosition", ["DeckMarquee.m_tween"] = "TweenScale", // the monster slots
+            ["DeckBase.m_cardPrefab"] = "~UNOCardForTap", ["BattleUIManager.m_heavyShake"] = "TweenPosition", // the hand's cards, the shake on a critical hit,
             ["DropItemList.itemPrefab"] = "~ResultDropBase", ["PassBonus.tween"] = "TweenScale", ["PlayAgain.adLoading"] = "-", // the result's gifts
-            ["BattleLogic.heroes"] = "5*", ["BattleLogic.heroStatus"] = "-HeroStatusDialog", // J18: the hero board's places (a team's five) and a hero's status
-            ["DialogCaller.inviteFriend"] = "-", // J18: what a given-up battle shows
-            // J19 mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
+            ["BattleLogic.heroes"] = "5*", ["BattleLogic.heroStatus"] = "-HeroStatusDialog", // the hero board's places (a team's five) and a hero's status
+            ["DialogCaller.inviteFriend"] = "-", // what a given-up battle shows
+            // mini-game: the tap effects beside the manager, a game object per PlayGroundType, a 4x4 board whose
             // Powers and Colors counts add up to 16 (the last colour is the four-colour card), four result count-ups.
             ["PlayGroundManager"] = "UIEffectCenter", ["PlayGroundManager.m_gameObjs"] = "3*@PlayerGround_Match;@MagicPlane;", ["PlayGroundManager.m_wordEffectScale"] = "[1,1,1]",
             ["PlayerGround_Match.Widgth"] = "4", ["PlayerGround_Match.Height"] = "4", ["PlayerGround_Match.Item"] = "2",
@@ -242,10 +241,10 @@ namespace Player
             ["MatchReward.m_prefab"] = "~SignUnit", ["PlayerGround_Match.m_memoryTween"] = "TweenAlpha", ["PlayerGround_Match.m_playTween"] = "TweenAlpha",
             ["PlayerGround_Match.m_comboTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultTween"] = "TweenAlpha", ["PlayerGround_Match.m_resultRunNumber"] = "4*",
             ["PlayerGround_Match.m_timeLabelObjs"] = "2*",
-            // J19 MagicPlane: the board's widget and the collider it turns off while scoring, a cell prefab 100 pixels wide that flips and shines.
+            // MagicPlane: the board's widget and the collider it turns off while scoring, a cell prefab 100 pixels wide that flips and shines.
             ["MagicPlane"] = "UIWidget+BoxCollider2D", ["MagicPlane.prefab"] = "~MagicCell", ["MagicCell.cellSize"] = "100",
             ["MagicCell.flipTween"] = "TweenScale", ["MagicCell.shineTween"] = "TweenAlpha",
-            // J20 tutorial: the tutorial's parts beside its update center; its steps (NormalOrder bits: T1 the starting card
+            // tutorial: the tutorial's parts beside its update center; its steps (NormalOrder bits: T1 the starting card
             // chosen, T2 the first battle fought) show an object, unlock a button and set an animator value as they are done.
             ["NewbieUpdateCenter"] = "NewbieInitCard+NewbieGoBattle+NewbieProgress+NewbieSkip",
             ["NewbieUpdateCenter.m_list"] = "3*NewbieObjectControl;NewbieButtonControl;NewbieAnimatorControl+Animator",
@@ -259,7 +258,7 @@ namespace Player
         };
 
         static string Des(string category, string tag) { return "{\"m_category\":\"" + category + "\",\"m_nameStrTag\":\"" + tag + "\"}"; }
-        static string Bill(string title, string content) { return Box("Billing", title, content); } // J7/J8
+        static string Bill(string title, string content) { return Box("Billing", title, content); } // shop and draw
         static string Msg(string title, string content, string sub = null) { return Box("SystemMsg", title, content, sub); }
         static string Box(string category, string title, string content, string sub = null) { return "{\"title\":" + Des(category, title) + ",\"content\":" + Des(category, content) + (sub == null ? "" : ",\"sub_content\":" + Des(category, sub)) + "}"; }
         static string Names(string category, params string[] tags) { return "[" + string.Join(",", tags.Select(k => Des(category, k))) + "]"; } // a DesName array's texts
@@ -276,7 +275,7 @@ namespace Player
             ["AssetBundleDownloadManager.m_host"] = old => new Uri(Server).Authority,
             ["NetworkCore.serverURL"] = Url,
             ["ObraRo.PageRoot"] = Url,
-            ["UniWebViewManager.baseURL"] = Url, // J22: the announcement page
+            ["UniWebViewManager.baseURL"] = Url, // the announcement page
         };
 
         /// <summary>The components the stage tables made, in order (placeholders aside).</summary>
@@ -434,7 +433,7 @@ namespace Player
                 object v = f.GetValue(target);
                 string part = Part(target.GetType(), "." + f.Name);
                 if (part == "null") continue;
-                // J23: a warning box's texts (no entry here): SystemMsg's NOTICE and "<Owner>.<field>".
+                // A warning box's texts (no entry here): SystemMsg's NOTICE and "<Owner>.<field>".
                 if (part == null && t.Name == "UIWarningMsg") part = Msg("NOTICE", f.DeclaringType.Name + "." + f.Name);
                 if (part != null && (part.StartsWith("{") || part.StartsWith("["))) { f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(part, t, JsonValue)); continue; }
                 if (part != null && (t.IsPrimitive || t == typeof(string))) { f.SetValue(target, Convert.ChangeType(part, t, System.Globalization.CultureInfo.InvariantCulture)); continue; }

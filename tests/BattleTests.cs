@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J18: the skills and monster abilities the shipped data gives the battle of stage 11 (the passive
+// The skills and monster abilities the shipped data gives the battle of stage 11 (the passive
 // skill's perfect-round shield: StageTests.TappedCardsMakeTheHeroesAttackAndTheirSkillsReact).
 public class BattleTests
 {

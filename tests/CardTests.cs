@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J3: card bag; J4: card details and training.
+// Card bag; card details and training.
 public class CardTests
 {
     // A test's own call putting items in this player's bag, then the item list fetched.
@@ -33,7 +33,7 @@ public class CardTests
 
     static bool Warned() { return GameObject.Find("UI Root").transform.Find("Warning_Pannel_Dynamic")?.gameObject.activeSelf == true; }
 
-    // The garden upgrade page (J15) redraws on every item change and throws while the server's
+    // The garden upgrade page redraws on every item change and throws while the server's
     // garden info holds no sites, which stops the client's response loop; it is taken out here.
     static void NoGardenPage(GameHost game) { UnityEngine.Object.Destroy(GameHost.Find<GardenUpgradeManager>()); game.Frames(0.1); }
 

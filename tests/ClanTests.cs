@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J10: clans, J11: clan chat. The game's player joins as the Player does; the other players post to
+// Clans and clan chat. The game's player joins as the Player does; the other players post to
 // the server stand-in themselves, as their own clients would.
 public class ClanTests : IDisposable
 {

@@ -135,7 +135,7 @@ public sealed class GameHost : IDisposable
         return http.PostAsync(Server + a_path, new FormUrlEncodedContent(a_form)).Result.Content.ReadAsStringAsync().Result;
     }
 
-    /// <summary>J1: download, sign in, new-player check, nickname, register and log in, until the main menu is up.</summary>
+    /// <summary>Download, sign in, new-player check, nickname, register and log in, until the main menu is up.</summary>
     public void Register(string a_nickname)
     {
         Run("call LoginUITrigger DoDownload");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J5: item bag; J6: weapons and enchant stones.
+// Item bag; weapons and enchant stones.
 public class ItemTests
 {
     // A test's own call putting items (item, count), a weapon (weapon) or a stone (stone, value) in

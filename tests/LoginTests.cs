@@ -1,6 +1,6 @@
 using Xunit;
 
-// J1: start, content download and login; J2: main menu.
+// Start, content download and login; main menu.
 public class LoginTests
 {
     [Fact]

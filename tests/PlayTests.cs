@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J19 mini-game (the match game) and J20 tutorial.
+// Mini-game (the match game) and tutorial.
 public class PlayTests
 {
     // The playground entered from the main menu, its memory and play times short for the test.
@@ -263,7 +263,7 @@ public class PlayTests
         Assert.False(control.m_objs[0].activeSelf);
     }
 
-    // J19 MagicPlane: the pointer and drags typed as the engine's input sends them (the UI camera is pixel-perfect,
+    // MagicPlane: the pointer and drags typed as the engine's input sends them (the UI camera is pixel-perfect,
     // the screen's centre the board's corner; cells are 100 pixels).
     [Fact]
     public void MagicPlaneDragsMoveRowsAndColumnsAndFullLinesScore()

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13 missions and achievements, J14 gallery and affection, J15 garden, J16 fusion rooms.
+// Missions and achievements, gallery and affection, garden, fusion rooms.
 public class ProgressTests
 {
     const int FLOWER = 105; // a FAV item worth 10 affection

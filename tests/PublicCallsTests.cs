@@ -3,7 +3,7 @@ using System.Text;
 using DataSocketServer;
 using Xunit;
 
-// J24: the public calls return the right result on given input.
+// The public calls return the right result on given input.
 public class PublicCallsTests
 {
     [Fact]

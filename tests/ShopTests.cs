@@ -3,7 +3,7 @@ using FenvaVel;
 using UnityEngine;
 using Xunit;
 
-// J7 shop and billing, J8 draw.
+// Shop and billing, draw.
 public class ShopTests
 {
     // A new player; no purchase is marked paid.
@@ -11,7 +11,7 @@ public class ShopTests
     {
         ObraRo.MarkPaid(null);
         var game = new GameHost("Shopper");
-        // Other jobs' screens are taken off the lists these tests change, so a fault of theirs
+        // Other screens are taken off the lists these tests change, so a fault of theirs
         // cannot stop the response dispatcher here.
         var call = typeof(EventDelegate).GetField("mCallback", BindingFlags.NonPublic | BindingFlags.Instance);
         var mine = new[] { typeof(ShopManager), typeof(VipManager), typeof(SignManager), typeof(DrawManager) };

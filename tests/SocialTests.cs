@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J9 friends and J12 mailbox, between players the server knows; each player's sessions come in
+// Friends and mailbox, between players the server knows; each player's sessions come in
 // turn, and the lists show what the server held at the login.
 public class SocialTests : IDisposable
 {

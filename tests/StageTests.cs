@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// J17: party and stages; J18: battle.
+// Party and stages; battle.
 public class StageTests
 {
     static int Coin(CoinDef a_coin) { return UserProfileManager.Ins.GetCoin(a_coin); }
@@ -118,7 +118,7 @@ public class StageTests
         Assert.Equal(2, Coin(CoinDef.SHOP));
     }
 
-    // J18 from the party screen: the battle scene sets up the prepared first wave (one monster of
+    // From the party screen: the battle scene sets up the prepared first wave (one monster of
     // template 1: RED, 300 HP) and deals a hand; red cards (the starting cards are red heroes)
     // tapped up to the round's AP end the round as perfect, the heroes hit the monster and, with
     // the wave cleared, the second wave (templates 1 and 2) comes into the slots. The heroes'

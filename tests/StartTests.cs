@@ -1,6 +1,6 @@
 using Xunit;
 
-// The start's scene as the jobs meet it: the card picker's rows, the copies of a prefab and the
+// The start's scene as the screens meet it: the card picker's rows, the copies of a prefab and the
 // garden's site views.
 public class StartTests
 {

@@ -2,8 +2,8 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J21 settings, help, sign-in bonus, back key and stamina; J22 ads and announcements; J23 warning
-// boxes; J24 NetworkCore.SendRequest.
+// Settings, help, sign-in bonus, back key and stamina; ads and announcements; warning
+// boxes; NetworkCore.SendRequest.
 public class SystemTests
 {
     static MessageBox Box() { return GameObject.Find("Warning_Pannel_Dynamic")?.GetComponent<MessageBox>(); }

@@ -1,4 +1,4 @@
-// J18: battle. A reborn in a prepared battle takes one REBORN item, or GameConfig's RebornCoin
+// Battle. A reborn in a prepared battle takes one REBORN item, or GameConfig's RebornCoin
 // shop coins; errorMsg names the ErrorCode string of a refusal. A won battle (its statistic id the
 // prepared one's) pays the stage's drops and ap * 10 player exp, as a sweep run does; the stage's
 // first win pays its drops once more as the first-pass bonus. The stage is kept as cleared (its

@@ -1,5 +1,5 @@
-// J4: card training: add exp, rank up, skill up, passive skill up, plus, refresh and its choice,
-// glow, weapon exchange (weapons are J6's record, Weapons.cs). Each checks its needs against the
+// Card training: add exp, rank up, skill up, passive skill up, plus, refresh and its choice,
+// glow, weapon exchange (weapons are Weapons.cs's record). Each checks its needs against the
 // record and GameConfig as the client's panels show them (CardRankUpGap/Cost/Need,
 // CardSkillUpCost/Need, CardPSk*, CardPlus*, CardGlowTemplate), pays, changes the card and answers
 // with the card as it now is, the items and the parameters.

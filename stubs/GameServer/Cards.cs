@@ -1,4 +1,4 @@
-// J3: the card bag: lock, sell, expand (card queries are in Login.cs).
+// The card bag: lock, sell, expand (card queries are in Login.cs).
 static partial class Game
 {
     const int EXPAND_COST = 5, EXPAND_STEP = 5, SIZE_DEFAULT = 50, SIZE_LIMIT = 300;

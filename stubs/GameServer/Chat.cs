@@ -1,4 +1,4 @@
-// J11: the clan chat. Each guild keeps its lines numbered by a version of its own; a poll
+// The clan chat. Each guild keeps its lines numbered by a version of its own; a poll
 // (QueryChatRequest) and a post (PostCommentRequest, which adds the comment first) answer the lines
 // newer than the request's chatVer. System lines (ChatType SYSTEM) are fixed width: the event code
 // and up to three fields, ten characters each, as GuildChatUnit reads them; a member's id stands at

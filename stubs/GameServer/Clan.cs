@@ -1,4 +1,4 @@
-// J10: clans (guilds). The guilds live beside the players; a player's id in them is its invite
+// Clans (guilds). The guilds live beside the players; a player's id in them is its invite
 // code. Create (GameConfig's ClanCreateNeedLevel and ClanCreateCost), search by a clan's or a
 // player's code, recommend, apply (FREE and PASSWORD join at once, VERIFY waits for a leader, CLOSE
 // takes nobody; ClanMaxApply, ClanReapplySeconds), cancel, settings, level up (the hall by

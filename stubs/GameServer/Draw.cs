@@ -1,4 +1,4 @@
-// J8: the card draw. DrawTemplate's first entry is the coin draw (DrawManager.m_coindrawid); any
+// The card draw. DrawTemplate's first entry is the coin draw (DrawManager.m_coindrawid); any
 // later entry is the running draw event. A draw costs DRAW_COST shop coins, ten cost nine times
 // that (the client checks the same), and gives cards of the draw's pictured characters
 // (m_iconR4, m_iconR3) at random, each with its DrawRoleTemplate passive index. Answered with

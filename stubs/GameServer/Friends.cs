@@ -1,4 +1,4 @@
-// J9: friends. A player's id on the friend screens is the invite code. Each relation is held on
+// Friends. A player's id on the friend screens is the invite code. Each relation is held on
 // both sides: an invite makes the inviter INVITING and the other INVITED, an accept makes both
 // ACCEPT, state 0 (reject, delete, cancel) drops it on both sides; a change raises both players'
 // friend version. A friend can be sent one gift a day: the friend gift (GiftTemplate

@@ -1,4 +1,4 @@
-// J14: the gallery and affection: one entry (template, type, value, maxrank, take) per card template
+// The gallery and affection: one entry (template, type, value, maxrank, take) per card template
 // and attribute the player has held, kept after the card goes; giving FAV items raises the value by
 // the items' `value` each (and counts toward GIVEGIFT missions); taking pays FAV_TAKE_SHOP shop coins
 // for each card rank reached and not yet taken.

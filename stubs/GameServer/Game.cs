@@ -1,6 +1,6 @@
 // The game server's requests: one handler per protocol name, each computing its answer from the
-// request and the player's in-memory record. The areas register their handlers in Login.cs (J1),
-// MainMenu.cs (J2), Cards.cs (J3) and Items.cs (J5); each other area implements its partial method
+// request and the player's in-memory record. The areas register their handlers in Login.cs,
+// MainMenu.cs, Cards.cs and Items.cs; each other area implements its partial method
 // below in a file of its own, and adds its record fields in a partial Player there.
 using System.Security.Cryptography;
 using System.Text;

@@ -1,4 +1,4 @@
-// J15: the garden: the base house (Level) and three sites (garden, orchard, archeology) with their
+// The garden: the base house (Level) and three sites (garden, orchard, archeology) with their
 // level, exp, uses and feedback date; gardens of a GardenTemplate planted with m_member cards.
 // Build: the first site is free, later ones cost GameConfig's GardenNewCost (BUILD items by value
 // 0, 1, 2) and GARDEN_BUILD_COST coins; the base house costs GardenLevelUpCost[Level]. A crop takes

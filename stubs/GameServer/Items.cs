@@ -1,4 +1,4 @@
-// J5: the item bag: item list queries, use, sell, expand. Items are read from the data folder's
+// The item bag: item list queries, use, sell, expand. Items are read from the data folder's
 // ItemTemplate (m_itemType, value, values, m_price) and GiftTemplate (m_coins, m_bind_items with
 // m_itemCount, m_bind_chars, m_bind_weapons). Use: COIN gives `value` coins of the CoinDef in
 // values[0]; APEVENT gives `value` AP; ROLE_PIECE and WEAPON_PIECE take `value` pieces and give a

@@ -1,4 +1,4 @@
-// J1: version touch, new-player check, register, login, and the version and data sync that
+// Version touch, new-player check, register, login, and the version and data sync that
 // follows the login.
 using System.Text;
 using System.Text.Json.Nodes;

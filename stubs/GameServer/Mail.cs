@@ -1,4 +1,4 @@
-// J12: the mailbox. A gift is either a GiftTemplate sent by its GiftType (official, friend,
+// The mailbox. A gift is either a GiftTemplate sent by its GiftType (official, friend,
 // mission, shop; icon the sender's id for a friend's) or a custom one listing CustomGiftType
 // entries (coin of CoinDef index, card, weapon or item of template index, or a gift template; count
 // each). A take gives the contents and removes the gifts; no ids at all takes every gift. A test's

@@ -1,4 +1,4 @@
-// J2: the main menu's profile values, rename, leader change and stamina (AP) sync.
+// The main menu's profile values, rename, leader change and stamina (AP) sync.
 static partial class Game
 {
     const int AP_SECONDS = 300; // one AP comes back every five minutes

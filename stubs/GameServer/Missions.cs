@@ -1,4 +1,4 @@
-// J13: missions: the list and its checksum, the date sync (a new day resets the daily missions and
+// Missions: the list and its checksum, the date sync (a new day resets the daily missions and
 // counts the day's login), progress (QueryMissionValueResponse, counted as the client counts it)
 // and claiming a cleared mission's gift. Templates come from the data folder's MissionTemplate.
 using System.Text.Json.Nodes;

@@ -1,4 +1,4 @@
-// J20: the tutorial. The steps' masks are kept as the client syncs them (Login.cs answers the query
+// The tutorial. The steps' masks are kept as the client syncs them (Login.cs answers the query
 // and the sync). The starting card chosen in the tutorial (an index into GameConfig's InitCardIds and
 // InitCardAttributes) is given once, with the new card; a second choice or an index out of the list
 // fails. The scripted first battle's helper is a stranger (Stages.cs answers LoadStranger).

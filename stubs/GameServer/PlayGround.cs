@@ -1,4 +1,4 @@
-// J19: the mini-games' scores. Each game keeps today's best (dailyMax) and the stack of the
+// The mini-games' scores. Each game keeps today's best (dailyMax) and the stack of the
 // earlier days' bests of this week (weeks start on Monday); a new day stacks the last day's best, a
 // new week starts the stack afresh. A new best of the match game passes GameConfig's MatchConfig
 // tiers: each tier reached for the first time today sends its gift to the mailbox (official); a

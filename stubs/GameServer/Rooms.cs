@@ -1,4 +1,4 @@
-// J16: fusion rooms. A fusion takes two free cards (Free) into a free room below RoomSize, with a
+// Fusion rooms. A fusion takes two free cards (Free) into a free room below RoomSize, with a
 // percentage item (a COMBINE item of value 0, MItems[1]) and optional side and time items, for
 // (highest generation + 1) * COMBINE_COST_BASE coins; it runs CombineTimeMin minutes less the time
 // item's TIME_REDUCE rule. Taking it gives a card of the left card's template and attribute, one

@@ -1,4 +1,4 @@
-// J21/J22: the sign-in bonus (keys, KP) and the watched ads. The bonus windows are GameConfig's
+// The sign-in bonus (keys, KP) and the watched ads. The bonus windows are GameConfig's
 // KP_Time ("HH:mm", today) and KP_delay_seconds: window i can be taken once a day, while now is
 // between its start and start + delay; the taken windows are the bits of QuerySignResponse.kp.
 // A take adds KP_BONUS keys. A finished ad (ADReturnRequest.type) is counted in the record.

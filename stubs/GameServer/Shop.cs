@@ -1,4 +1,4 @@
-// J7: the shop (daily counts, the secret stock and its refresh, buying by coin), the sign-in
+// The shop (daily counts, the secret stock and its refresh, buying by coin), the sign-in
 // bonus, and the billing orders. Shop rows are read from ShopTemplate; a row paid for in SHOP
 // coin (CoinDef.SHOP) is a paid item: it is never sold here but ordered through billing, and an
 // order is delivered only when the store's receipt is verified, which this stand-in cannot do

@@ -1,4 +1,4 @@
-// J17: stages. A stage (LittleStageTemplate) costs its ap (or key) a run. A sweep runs it count
+// Stages. A stage (LittleStageTemplate) costs its ap (or key) a run. A sweep runs it count
 // times at once: today's VIP allowance (GameConfig VipSweep) first, then stage sweep tickets
 // (the FREE_REFRESH item of value STAGE, SweepCost a run); each run gives ap (or key) * 10 player
 // exp and every drop of its drop groups (an enchant group gives one of its stones). AP is bought at

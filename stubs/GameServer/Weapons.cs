@@ -1,4 +1,4 @@
-// J6: weapons and enchant stones: the queries of WeaponManager and EnchantStoneManager (they replace
+// Weapons and enchant stones: the queries of WeaponManager and EnchantStoneManager (they replace
 // Login.cs's empty ones), register, sell, cut, evolve, strengthen, enchant, expand. Weapons are read
 // from WeaponTemplate (m_Star, m_slot), evolving from EvolveItemTemplate (by star), prices and
 // limits from GameConfig (WeaponSellPrice, CutIronCount, CutDecrease, CutStrongStone,
