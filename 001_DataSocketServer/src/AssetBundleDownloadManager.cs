@@ -327,7 +327,7 @@ public class AssetBundleDownloadManager : MonoBehaviour
         m_beStarted = true;
 
         Debug.Log("m_cache_folder="+m_cache_folder);
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         GetFileInfoFromServer(FILELIST_INDEX.LIST_ALLFILE);
     }
@@ -516,7 +516,7 @@ private IEnumerator GetFileInfo(FILELIST_INDEX a_index)
             }
             else
             { 
-                Screen.sleepTimeout = (int)SleepTimeout.SystemSetting; 
+                Screen.sleepTimeout = SleepTimeout.SystemSetting; 
                 Debug.LogWarning("there is no ab need to download !");
             }
         }
@@ -564,7 +564,7 @@ private IEnumerator GetFileInfo(FILELIST_INDEX a_index)
         }
         else
         {
-            Screen.sleepTimeout = (int)SleepTimeout.SystemSetting;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             Application.runInBackground = false;
 			Debug.LogWarning("all download task done! ("+m_task_counter+") download ( "+m_downloadtime+" ) decompress ( "+m_decompresstime+" ) io ( "+m_iotime+" )");
 			
@@ -816,7 +816,7 @@ private IEnumerator GetFileInfo(FILELIST_INDEX a_index)
             }
             else
             {
-                Screen.sleepTimeout = (int)SleepTimeout.SystemSetting; 
+                Screen.sleepTimeout = SleepTimeout.SystemSetting; 
                 Debug.LogWarning("there is no ab need to download !");
             }
         }

@@ -173,7 +173,7 @@ public class ClanManager : MonoBehaviour {
          SubSystem[i].SetActive(i == a_type);
       }
       // The back button is hidden on the two root pages, map and create.
-      backBtn.SetActive((int)m_curPage != (int)ClanAnimationType.MAP && m_curPage != ClanAnimationType.CREATE);
+      backBtn.SetActive(m_curPage != ClanAnimationType.MAP && m_curPage != ClanAnimationType.CREATE);
    }
 
    public void OpenPage_Hall()

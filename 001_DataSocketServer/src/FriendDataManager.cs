@@ -193,7 +193,7 @@ public class FriendDataManager : ProtectDataManager<FriendData>
 
             for (int i = 0; i < m_stranger.Count; ++i)
             {
-                FriendPacket Ftmp = (FriendPacket)m_stranger[i];
+                FriendPacket Ftmp = m_stranger[i];
                 Ftmp.applyfrom = ApplyFrom.Normal;
                 // Writing the element back keeps the change whether FriendPacket is a value type
                 // or a reference type.
@@ -216,7 +216,7 @@ public class FriendDataManager : ProtectDataManager<FriendData>
 
             for (int i = 0; i < m_recommand.Count; ++i)
             {
-                FriendPacket Ftmp = (FriendPacket)m_recommand[i];
+                FriendPacket Ftmp = m_recommand[i];
                 Ftmp.applyfrom = ApplyFrom.Normal;
                 m_recommand[i] = Ftmp;
             }

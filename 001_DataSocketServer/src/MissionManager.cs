@@ -117,7 +117,7 @@ public class MissionManager : ProtectDataManager<MissionData>
     {
         if (jsonText.Length > 0)
         {
-            QueryMissionAllResponse info = (QueryMissionAllResponse)JsonConverter.ToObject<QueryMissionAllResponse>(jsonText);
+            QueryMissionAllResponse info = JsonConverter.ToObject<QueryMissionAllResponse>(jsonText);
             if (info != null)
             {
                 m_data.SVN = info.SVN;
@@ -261,7 +261,7 @@ public class MissionManager : ProtectDataManager<MissionData>
 
     public void SyncMissionDateResponse(string jsonString)
     {
-        SyncMissionDateResponse info = (SyncMissionDateResponse)JsonConverter.ToObject<SyncMissionDateResponse>(jsonString);
+        SyncMissionDateResponse info = JsonConverter.ToObject<SyncMissionDateResponse>(jsonString);
         // Keeps only year, month and day, so CompareDate works against midnight.
         DateTime date = new DateTime(info.year, info.month, info.day);
         m_data.synctime = date;
@@ -283,7 +283,7 @@ public class MissionManager : ProtectDataManager<MissionData>
     {
         if (jsonText.Length > 0)
         {
-            QuerySingleMissionResponse info = (QuerySingleMissionResponse)JsonConverter.ToObject<QuerySingleMissionResponse>(jsonText);
+            QuerySingleMissionResponse info = JsonConverter.ToObject<QuerySingleMissionResponse>(jsonText);
             if (info != null)
             {
                 m_data.SVN = info.SVN;
@@ -299,7 +299,7 @@ public class MissionManager : ProtectDataManager<MissionData>
     {
         if (jsonText.Length > 0)
         {
-            QueryMissionCheckSumResponse un = (QueryMissionCheckSumResponse)JsonConverter.ToObject<QueryMissionCheckSumResponse>(jsonText);
+            QueryMissionCheckSumResponse response = JsonConverter.ToObject<QueryMissionCheckSumResponse>(jsonText);
 
             // Rebuilds the full-list response from local data and hashes it; the spaces added
             // after ':' and ',' must match how the server formats the text it hashes, or every
@@ -311,7 +311,7 @@ public class MissionManager : ProtectDataManager<MissionData>
             jsonData = jsonData.Replace(":", ": ");
             jsonData = jsonData.Replace(",", ", ");
 
-            if (un.checksum != MD5Utility.CalculateHash(jsonData))
+            if (response.checksum != MD5Utility.CalculateHash(jsonData))
             {
                 QueryMissionAllRequest t_request = new QueryMissionAllRequest();
                 UnityWebRequest.Instance.Post<QueryMissionAllRequest>(t_request, true);
@@ -328,7 +328,7 @@ public class MissionManager : ProtectDataManager<MissionData>
     {
         if (jsonText.Length > 0)
         {
-            QueryMissionValueResponse info = (QueryMissionValueResponse)JsonConverter.ToObject<QueryMissionValueResponse>(jsonText);
+            QueryMissionValueResponse info = JsonConverter.ToObject<QueryMissionValueResponse>(jsonText);
 
             m_data.SVN = info.SVN;
 

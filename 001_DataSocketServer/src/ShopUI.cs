@@ -861,11 +861,11 @@ public class SignManager : MonoBehaviour
             var response = JsonConverter.ToObject<SignTakeResponse>(jsonText);
             if (response.success)
             {
-                WarningSystem.Instance.ShowWarningMessage(m_takeSuccessMsg, (MessageResponse)null);
+                WarningSystem.Instance.ShowWarningMessage(m_takeSuccessMsg, null);
             }
             else
             {
-                WarningSystem.Instance.ShowWarningMessage(m_takeFailMsg, (MessageResponse)null);
+                WarningSystem.Instance.ShowWarningMessage(m_takeFailMsg, null);
             }
         }
 
