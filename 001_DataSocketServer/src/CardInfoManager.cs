@@ -321,7 +321,7 @@ public class CardInfoManager : MonoBehaviour
 		}
 		m_allInfoBG.SetActive(a_type == CardInfoType.AllInfo);
 		// Close button uses the first position for AllInfo and the second for every other panel.
-		m_btn_close.transform.localPosition = m_btn_close_pos[(int)a_type == 0 ? 0 : 1];
+		m_btn_close.transform.localPosition = m_btn_close_pos[a_type == CardInfoType.AllInfo ? 0 : 1];
 	}
 	#endregion
 

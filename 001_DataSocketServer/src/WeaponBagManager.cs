@@ -411,7 +411,7 @@ public class WeaponBagManager : ReuseListBoard<WeaponView, Weapon>
 
         // The counter turns red at exactly ten selected weapons. No limit on selection size is
         // enforced here.
-        if(m_curSellList.Count == 10)
+        if(m_curSellList.Count == Define.MAX_MULTI_SELECT)
         {
             m_curSellNumber.Color = Color.red;
         }
@@ -534,8 +534,8 @@ public class WeaponBagManager : ReuseListBoard<WeaponView, Weapon>
 
     public void WeaponRegisterResponse(string jsonText)
     {
-        var walf = JsonConverter.ToObject<WeaponRegisterResponse>(jsonText);
-        WeaponManager.Ins.HandleVerSync(walf.ver);
+        var response = JsonConverter.ToObject<WeaponRegisterResponse>(jsonText);
+        WeaponManager.Ins.HandleVerSync(response.ver);
     }
 
     public void SetApplyFromNormal()
@@ -932,7 +932,7 @@ public class WeaponBagManager : ReuseListBoard<WeaponView, Weapon>
 
     public void WeaponEnchantResponse(string jsonText)
     {
-        var walf = JsonConverter.ToObject<WeaponEnchantResponse>(jsonText);
+        var response = JsonConverter.ToObject<WeaponEnchantResponse>(jsonText);
         // nowSlot is used as an index here, so it must not have been reset to -1 between the
         // request and this response.
         m_enchantPlayEffect[nowSlot].PlayEffect();
@@ -1148,8 +1148,8 @@ public class WeaponBagManager : ReuseListBoard<WeaponView, Weapon>
 
     public void WeaponEvolveResponse(string jsonText)
     {
-        var walf = JsonConverter.ToObject<WeaponEvolveResponse>(jsonText);
-        WeaponManager.Ins.HandleVerSync(walf.ver);
+        var response = JsonConverter.ToObject<WeaponEvolveResponse>(jsonText);
+        WeaponManager.Ins.HandleVerSync(response.ver);
     }
 
     public void SetApplyFromEvolve()
@@ -1406,8 +1406,8 @@ public class WeaponBagManager : ReuseListBoard<WeaponView, Weapon>
 
     public void WeaponStrongResponse(string jsonText)
     {
-        var walf = JsonConverter.ToObject<WeaponStrongResponse>(jsonText);
-        if (walf.maxShark==true)
+        var response = JsonConverter.ToObject<WeaponStrongResponse>(jsonText);
+        if (response.maxShark==true)
         {
             WarningSystem.Instance.ShowWarningMessage(m_strongFinished, null);
         }
