@@ -24,7 +24,7 @@ namespace Facebook
         public static string UserId { get; private set; } = "";
         public static string AccessToken { get; private set; } = "";
 
-        public static void Init(InitDelegate onInitComplete, string appId, bool flag1, bool flag2, bool flag3, bool flag4, bool flag5, HideUnityDelegate onHideUnity = null)
+        public static void Init(InitDelegate onInitComplete, string appId, bool cookie, bool logging, bool status, bool xfbml, bool frictionlessRequests, HideUnityDelegate onHideUnity = null)
         {
             IsInitialized = true;
             onInitComplete?.Invoke();
