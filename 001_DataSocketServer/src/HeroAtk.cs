@@ -1,342 +1,253 @@
-using System.Collections.Generic;
 using UnityEngine;
 
-public abstract class AtkToMob
+// 全局变化值的表现
+public class HeroAtk : MonoBehaviour
 {
-	public int hurtEffectId;
-	public Dictionary<MonsterUI, ToMobDmg> hurtLog;
-	public bool counterAtk;
-	
-	protected HeroFaith targetFaith;
-	protected AtkTargetCount targetCount;
+	#region -- public
 
-	protected HeroFaith dmgFaith;
-	protected CharRace dmgRace;
-	protected int oriDmg;
+	public UILabel m_label ;
+	public TweenPosition m_posTween ;
+	public TweenScale m_scaleTween ;
+	public string m_prefix = string.Empty ;
+	public string m_suffix = string.Empty ;
+	public float m_duration ;
 
-	protected int finalDmg;
-	protected int dmgToMob;
-
-	private AtkToMobType atkType;
-
-	private BeforeAtkAttr beforeAttr;
-	private AfterAtkAttr afterAttr;
-	
-	protected abstract void CalcDamage(int inputDmg, MonsterUI mob);
-	protected abstract int TestCalcDamage(int inputDmg, MonsterUI mob);
-
-	public AtkToMob(HeroFaith dmgFaith, CharRace dmgRace, int oriDmg,
-		AtkTargetCount targetCount, HeroFaith targetFaith, AtkToMobType atkType)
+	// 视觉上的跳数
+	public enum JumpType
 	{
-		this.dmgFaith = dmgFaith;
-		this.dmgRace = dmgRace;
-		this.oriDmg = oriDmg;
-		this.targetFaith = targetFaith;
-		this.targetCount = targetCount;
-		this.atkType = atkType;
-
-		hurtEffectId = 0;
-		counterAtk = false;
-		hurtLog = new Dictionary<MonsterUI, ToMobDmg>();
+		BIG,
+		SMALL,
 	}
 
-	~AtkToMob()
+	// 值的显示模式
+	public enum ValueDisplayMode
 	{
-		hurtLog.Clear();
-		hurtLog = null;
-
-		beforeAttr = null;
-		afterAttr = null;
+		INSTANCE,
+		FADE,
 	}
 
-	public AtkToMobType AtkType
-	{
-		get { return atkType; }
-	}
+	#endregion
 
-	public CharRace DmgRace
-	{
-		get { return dmgRace; }
-	}
+	#region -- member
 
-	public AtkTargetCount TargetCount
-	{
-		get { return targetCount; }
-	}
+	#region -- 参数
+	public float bigJumpScale = 1.5f ;
+	public float smallJumpScale = 1.1f ;
+	#endregion
 
-	public HeroFaith TargetFaith
-	{
-		get { return targetFaith; }
-	}
+	#region -- 状态值
+	private int m_oldAtk ;
+	private int m_newAtk ;
+	private float m_time ;
+	private float maxTime ;
+	private int animCount ;
+	private bool m_run ;
+	private JumpType howJump ;
+	private EventDelegate animEnd ;
+	#endregion
 
-	public virtual bool IsCritical()
-	{
-		return false;
-	}
+	#endregion
 
-	public int FinalDmg
-	{
-		get { return finalDmg; }
-	}
+	#region -- function
 
-	public BeforeAtkAttr BeforehandWork
-	{
-		set { beforeAttr = value; }
-	}
+	#region -- 内部
 
-	public AfterAtkAttr AfterwardWork
+	void OnDestroy ()
 	{
-		set { afterAttr = value; }
-	}
-
-	public int CalcMobHp(MonsterUI mob)
-	{
-		int orgDmg = oriDmg;
-		if(beforeAttr != null) {
-			orgDmg = beforeAttr.ChangeDamage(oriDmg, mob);
+		m_label = null ;
+		m_posTween = null ;
+		m_scaleTween = null ;
+		if ( animEnd != null )
+		{
+			animEnd.Clear () ;
+			animEnd = null ;
 		}
-		
-		CalcDamage(orgDmg, mob);
-		// Damage is capped at the monster's current HP before ApplyLockHp, so dmgToMob never
-		// exceeds HP while finalDmg keeps the full uncapped value for display and stats.
-		dmgToMob = mob.ApplyLockHp(Mathf.Min(finalDmg, mob.HP));
-
-		if(afterAttr != null) {
-			afterAttr.DoSomethingBaseOnDamage(finalDmg);
-		}
-		ConditionHelper.SetMaxDmgToMob(finalDmg);
-
-		AddLog(mob);
-		// Returns the HP left after the hit; the monster's HP is not changed here.
-		return mob.HP - dmgToMob;
 	}
 
-	public int TestDmg(MonsterUI mob)
+	void Awake ()
 	{
-		int orgDmg = oriDmg;
-		if(beforeAttr != null) {
-			orgDmg = beforeAttr.ChangeDamage(oriDmg, mob);
-		}
-		return TestCalcDamage(orgDmg, mob);
+		animEnd = new EventDelegate ( AnimEnd ) ;
+		// Each finished scale tween calls AnimEnd, which starts the next jump while animCount is
+		// above zero.
+		m_scaleTween.AddOnFinished ( animEnd ) ;
 	}
 
-	private void AddLog(MonsterUI mob)
+	void Start ()
 	{
-		ToMobDmg dmg;
-		dmg.counterAtk = counterAtk;
-		dmg.isCritical = IsCritical();
-		dmg.dealDmg = dmgToMob;
-		dmg.displayDmg = finalDmg;
-		dmg.effectId = hurtEffectId;
-		dmg.faith = dmgFaith;
-		dmg.atkType = atkType;
-		// Each monster can be logged only once per attack; a second CalcMobHp on the same monster
-		// without clearing hurtLog throws.
-		hurtLog.Add(mob, dmg);
+		ResetAnim () ;
 	}
 
-	public virtual void DisplayDmg()
+	void Update ()
 	{
-		foreach(KeyValuePair<MonsterUI,ToMobDmg> pair in hurtLog) {
-			pair.Key.DisplayHurtHP(pair.Value);
-		}
-		
-		if(IsCritical()) {
-			SoundManager.Ins.Play(DataManager.Config.SEHeroCri);
-		} else {
-			SoundManager.Ins.Play(DataManager.Config.SEHeroAtk);
+		if ( !m_run ) return ;
+
+		// 计算时间
+		m_time += Time.deltaTime ;
+		float r = Mathf.Min ( 1 , m_time / maxTime ) ;
+		// Stops after this frame, which still writes the exact new value.
+		if ( r == 1 )
+		{
+			m_run = false ;
 		}
 
-	}
-}
-
-public class HeroFaithAtk : AtkToMob
-{
-	public HeroFaithAtk(HeroFaith dmgFaith, CharRace dmgRace, int dmg,
-		AtkTargetCount targetCount = AtkTargetCount.ONE,
-		HeroFaith targetFaith = HeroFaith.NONE,
-		AtkToMobType atkType = AtkToMobType.FAITH)
-		: base(dmgFaith, dmgRace, dmg, targetCount, targetFaith, atkType)
-	{
+		// 计算数值
+		float v = Mathf.Lerp ( m_oldAtk , m_newAtk , r ) ;
+		m_label.text = string.Format ( "{0}{1}{2}" , m_prefix , Mathf.RoundToInt ( v ) , m_suffix ) ;
 	}
 
-	protected override void CalcDamage(int inputDmg, MonsterUI mob)
+	#region -- 生命周期 --
+	/// <summary>
+	/// 重置状态
+	/// </summary>
+	public void Reset ()
 	{
-		finalDmg = TestCalcDamage(inputDmg, mob);
-	}
-
-	protected override int TestCalcDamage(int inputDmg, MonsterUI mob)
-	{
-		float faithBonusPct = CalcFaithBonusPct(mob.Faith);
-		// Faith bonus scales before defence; 100 damage against a weak faith at 150 percent gives
-		// 150, then defence is subtracted with a floor of 1.
-		int dmgAfterBonus = Mathf.RoundToInt(inputDmg * faithBonusPct / 100f);
-		dmgAfterBonus = Mathf.Max(dmgAfterBonus - mob.Def, 1);
-		return mob.ApplyDmgReduce(dmgAfterBonus, dmgFaith, dmgRace);
-	}
-
-	protected float CalcFaithBonusPct(HeroFaith targetFaith, float addPct = 0f)
-	{
-		float faithBonusPct = 100f;
-		// Only the favourable matchup gets addPct; the unfavourable one starts from 50 percent and
-		// neither adds nor removes it.
-		if(targetFaith == Define.WeakFaithTo(dmgFaith)) {
-			faithBonusPct = 150f + addPct + CardManager.Ins.FaithAddUpPct(dmgFaith);
-		} else if(targetFaith == Define.StrongFaithTo(dmgFaith)) {
-			faithBonusPct = 50f + CardManager.Ins.FaithAddUpPct(dmgFaith);
-		}
-		return faithBonusPct;
-	}
-}
-
-public class HeroHPPercentAtk : AtkToMob
-{
-	public HeroHPPercentAtk(CharRace dmgRace, int hpPct,
-			AtkTargetCount targetCount,	HeroFaith targetFaith)
-		: base(HeroFaith.NONE, dmgRace, hpPct, targetCount, targetFaith, AtkToMobType.HP_PERCENT)
-	{
-	}
-
-	protected override void CalcDamage(int inputDmg, MonsterUI mob)
-	{
-		finalDmg = TestCalcDamage(inputDmg, mob);
-	}
-
-	protected override int TestCalcDamage(int inputDmg, MonsterUI mob)
-	{
-		// inputDmg is a percentage of the monster's current HP, floored; 7 percent of 1000 HP
-		// gives 70. Defence and damage reduction are not applied.
-		float fDmg = (float)mob.HP * inputDmg / 100f;
-		int dmgAfterBonus = Mathf.FloorToInt(fDmg);
-		// Guarantees at least 1 damage even when HP times percent rounds down to 0.
-		return Mathf.Max(dmgAfterBonus, 1);
-	}
-}
-
-public class HeroNoFaithAtk : AtkToMob
-{
-	public HeroNoFaithAtk(CharRace dmgRace, int dmg,
-		AtkTargetCount targetCount = AtkTargetCount.ONE,
-		HeroFaith targetFaith = HeroFaith.NONE)
-		: base(HeroFaith.NONE, dmgRace, dmg, targetCount, targetFaith, AtkToMobType.NO_FAITH)
-	{
-	}
-
-	protected override void CalcDamage(int inputDmg, MonsterUI mob)
-	{
-		finalDmg = TestCalcDamage(inputDmg, mob);
-	}
-
-	protected override int TestCalcDamage(int inputDmg, MonsterUI mob)
-	{
-		int dmg = Mathf.Max(inputDmg - mob.Def, 1);
-		return mob.ApplyDmgReduce(dmg, dmgFaith, dmgRace);
-	}
-}
-
-public class HeroNormalAtk : HeroFaithAtk
-{
-	private HeroParam heroParam;
-	private bool isCritical;
-	public float criticalDmgAddPct = 0;
-
-	public HeroNormalAtk(HeroParam heroParam)
-		: base(heroParam.Faith, heroParam.CRace, heroParam.TimeAtk, heroParam.AtkMobCount, HeroFaith.NONE, AtkToMobType.NORMAL)
-	{
-		this.heroParam = heroParam;
-	}
-
-	~HeroNormalAtk()
-	{
-		heroParam = null;
+		gameObject.SetActive ( false ) ;
+		m_oldAtk = 0 ;
+		m_newAtk = 0 ;
+		m_time = 0f ;
+		m_run = false ;
 	}
 
 	/// <summary>
-	/// Re-arms a reused instance for a new swing: base damage is recomputed from the hero's current
-	/// attack plus otherAtk, and the log is emptied, since AddLog's Dictionary.Add throws if a
-	/// monster is already logged.
+	/// 设定值,通过跳动
 	/// </summary>
-	public void Launch(int otherAtk)
+	/// <param name="val">目标值</param>
+	/// <param name="jumpCount">跳多少次</param>
+	/// <param name="jumpSec">跳一次要多少时间</param>
+	/// <param name="doJump">跳动方式</param>
+	public void SetValueAndJumpTimes ( int val , float jumpCount , float jumpSec , JumpType doJump)
 	{
-		oriDmg = heroParam.TimeAtk + otherAtk;
-		targetCount = heroParam.AtkMobCount;
-		hurtLog.Clear();
-	}
+		gameObject.SetActive ( true ) ;
 
-	public override bool IsCritical()
-	{
-		return isCritical;
-	}
+		// 获取值
+		m_oldAtk = m_newAtk ;
+		m_newAtk = val ;
 
-	protected override void CalcDamage(int inputDmg, MonsterUI mob)
-	{
-		// need to set before caclDamage
-		ConditionHelper.LastNormalAtk = this;
-        criticalDmgAddPct = 0;
-
-		// Aura bonuses are percentages added on top of 100, so an aura of 20 gives 120 and scales
-		// damage by 1.2.
-		float addAtkPct = heroParam.activeAuras.AddAtkPct(mob) + 100f;
-		float addAtkPct2 = heroParam.passiveAuras.AddAtkPct(mob) + 100f;
-		float faithBonusPct = CalcFaithBonusPct(mob.Faith, heroParam.Final(HeroParamDef.FAITH_ATK_PCT));
-		// All three factors multiply before rounding, e.g. 100 attack with 120, 110 and 150
-		// percent gives 100 * 1.2 * 1.1 * 1.5 = 198.
-		int dmgAfterBonus = Mathf.RoundToInt(inputDmg * addAtkPct / 100f * addAtkPct2 / 100f * faithBonusPct / 100f);
-
-		isCritical = heroParam.IsCritical();
-		if(isCritical) {
-			ConditionHelper.MakeCriHero = heroParam;
-			EnumEventListener<PSNote>.Ins.Call(PSNote.HERO_CRI_ATK);					
-			// criticalDmgAddPct is reset to 0 at the start of this method, so only code reached
-			// between that reset and here can raise it.
-			float criMultipleTimes = 1.5f + (heroParam.Final(HeroParamDef.CRI_DMG_PCT) + criticalDmgAddPct)/100f;
-			// With a 50 crit damage stat the multiplier is 1.5 + 0.5 = 2.0, so 198 becomes 396
-			// before defence.
-			dmgAfterBonus = Mathf.RoundToInt(dmgAfterBonus * criMultipleTimes);
+		// Fewer than one jump would make maxTime shorter than a single tween.
+		if ( jumpCount < 1 )
+		{
+			jumpCount = 1 ;
 		}
-		// Defence is taken off after the crit multiplier, and every hit deals at least 1 before
-		// reduction.
-		finalDmg = Mathf.Max(dmgAfterBonus - mob.Def, 1);
-		finalDmg = mob.ApplyDmgReduce(finalDmg, dmgFaith, dmgRace);
 
-		heroParam.RoundDealAtk += finalDmg;
+		// 设定各种参数
+		m_posTween.duration = jumpSec ;
+		m_scaleTween.duration = m_posTween.duration ;
+		// Counting lasts as long as all jumps together, e.g. 3 jumps of 0.4 s count for 1.2 s.
+		maxTime = jumpCount * jumpSec ;
+		// The first jump starts right here, so only jumpCount - 1 repeats are left for AnimEnd;
+		// 2.6 rounds to 3, giving 2 repeats.
+		animCount = Mathf.RoundToInt ( jumpCount ) - 1 ;
+		howJump = doJump ;
+
+		m_time = 0 ;
+		m_run = true ;
+
+		JumpAnim () ;
 	}
 
-	protected override int TestCalcDamage(int inputDmg, MonsterUI mob)
+	/// <summary>
+	/// 设定值,通过淡入淡出
+	/// </summary>
+	/// <param name="val">目标值</param>
+	/// <param name="mode">表现方式,INSTANCE 瞬间 FADE 淡入淡出</param>
+	/// <param name="doJump">跳动方式</param>
+	public void SetValue ( int val , ValueDisplayMode mode = ValueDisplayMode.FADE , JumpType doJump = JumpType.BIG )
 	{
-		float addAtkPct = heroParam.activeAuras.AddAtkPct(mob) + 100f;
-		float addAtkPct2 = heroParam.passiveAuras.AddAtkPct(mob) + 100f;
-		float faithBonusPct = CalcFaithBonusPct(mob.Faith, heroParam.Final(HeroParamDef.FAITH_ATK_PCT));
-		int dmgAfterBonus = Mathf.RoundToInt(inputDmg * addAtkPct / 100f * addAtkPct2 / 100f * faithBonusPct / 100f);
-		
-		dmgAfterBonus = Mathf.Max(dmgAfterBonus - mob.Def, 1);
-		return mob.ApplyDmgReduce(dmgAfterBonus, dmgFaith, dmgRace);
+		gameObject.SetActive ( true ) ;
+
+		// 获取值
+		m_oldAtk = m_newAtk ;
+		m_newAtk = val ;
+
+		ResetAnim () ;
+
+		howJump = doJump ;
+
+		// INSTANCE starts the clock at the end, so the next Update shows the new value at once.
+		m_time = mode == ValueDisplayMode.FADE ? 0 : m_duration ;
+		m_run = true ;
+
+		JumpAnim () ;
+	}
+	#endregion
+
+	#region -- 获取 --
+	public int Val
+	{
+		get { return m_newAtk ; }
 	}
 
-	public override void DisplayDmg()
+	/// <summary>
+	/// 攻击力字体的颜色
+	/// </summary>
+	/// <value>The color of the text.</value>
+	public HeroFaith TextColor
 	{
-		base.DisplayDmg();
-    }
-}
+		set
+		{
+			m_label.bitmapFont = Define.GetFaithFont ( value ) ;
+		}
+	}
+	#endregion
 
-public class HeroRealAtk : AtkToMob
-{
-	public HeroRealAtk(int dmg,
-		AtkTargetCount targetCount = AtkTargetCount.ONE,
-		HeroFaith targetFaith = HeroFaith.NONE)
-		: base(HeroFaith.NONE, CharRace.NO_CARE, dmg, targetCount, targetFaith, AtkToMobType.REAL)
+	#region -- 动画 --
+
+	/// <summary>
+	/// 播放动画
+	/// </summary>
+	public void PlayAnim ()
 	{
+		ResetAnim () ;
+
+		howJump = JumpType.BIG ;
+		JumpAnim () ;
 	}
 
-	protected override void CalcDamage(int inputDmg, MonsterUI mob)
+	// 跳动
+	void JumpAnim ()
 	{
-		// True damage ignores faith, defence and damage reduction; only the HP cap and ApplyLockHp
-		// in CalcMobHp limit it.
-		finalDmg = inputDmg;
+		switch ( howJump )
+		{
+		case JumpType.BIG :
+			m_posTween.ResetToBeginning () ;
+			m_posTween.PlayForward () ;
+			m_scaleTween.to =  Vector3.one * bigJumpScale ;
+			break ;
+		// SMALL only pulses the scale and leaves the position still.
+		case JumpType.SMALL :
+			m_scaleTween.to = Vector3.one * smallJumpScale ;
+			break ;
+		default:
+			break;
+		}
+
+		m_scaleTween.ResetToBeginning () ;
+		m_scaleTween.PlayForward () ;
+
 	}
 
-	protected override int TestCalcDamage(int inputDmg, MonsterUI mob)
+	// 重置
+	void ResetAnim ()
 	{
-		return inputDmg;
+		m_posTween.duration = m_duration ;
+		m_scaleTween.duration = m_duration ;
+		// Also sets animCount to 0, so a jump series still running stops after its current jump.
+		maxTime = m_duration ;
+		animCount = 0 ;
 	}
+
+	// AnimEnd
+	void AnimEnd ()
+	{
+		if ( animCount > 0 )
+		{
+			animCount -- ;
+			JumpAnim () ;
+		}
+	}
+	#endregion
+
+	#endregion
+
+	#endregion
 }
