@@ -41,12 +41,12 @@ static partial class Game
             q.Ver[FRIEND]++;
             return new { target = FriendOf(c.P, q) };
         });
-        // An empty list sends to every friend who can take one today; answers the count and each
-        // friend's new state (no gift left today).
+        // Sends to each listed friend who can take one today; answers the count and each friend's
+        // new state (no gift left today).
         On("FriendGiftRequest", c =>
         {
             List<int> ids = c.L("targetIDs");
-            var to = c.P.Friends.Where(kv => kv.Value.State == ACCEPT && kv.Value.GiftDate != Today() && (ids.Count == 0 || ids.Contains(kv.Key.InviteCode)))
+            var to = c.P.Friends.Where(kv => kv.Value.State == ACCEPT && kv.Value.GiftDate != Today() && ids.Contains(kv.Key.InviteCode))
                 .Select(kv => kv.Key).ToList();
             foreach (Player q in to)
             {
