@@ -232,6 +232,9 @@ public class ClanTests : IDisposable
         }
         Assert.Equal(200, Data.dedication_total);
         Assert.Equal(20, UserProfileManager.Ins.GetCoin(CoinDef.PP));
+        // PP has no cap (its max is -1), so a regeneration tick adds to it.
+        UserProfileManager.Ins.GeneratePP(5, UserProfileManager.Ins.ppCountDown);
+        Assert.Equal(25, UserProfileManager.Ins.GetCoin(CoinDef.PP));
 
         // 100 coins left for a 200 donation: the warning shows and nothing is sent.
         var posts = Posts(game, () => donate.DoDonateCheck(coin));

@@ -386,7 +386,7 @@ public class MainUIManager : MonoBehaviour
         m_maxPp.Number = UserProfileManager.Ins.GetCoinMax(CoinDef.PP);
         m_maxPp2.Number = UserProfileManager.Ins.GetCoinMax(CoinDef.PP);
 
-        if (m_curPp.Number >= m_maxPp.Number)
+        if (m_maxPp.Number >= 0 && m_curPp.Number >= m_maxPp.Number)
         {
             SetPPTime(0);
         }

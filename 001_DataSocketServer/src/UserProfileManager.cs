@@ -371,16 +371,17 @@ public class UserProfileManager : ProtectDataManager<UserProfile> {
 	/// </summary>
 	public void Gernerate(CoinDef a_type, int a_addCount, CountDown a_countDown)
 	{
-		// Already at or over the max, it does nothing; a balance above the cap is never lowered
-		// here.
-		if( GetCoin(a_type) >= GetCoinMax(a_type) )
+		// A coin with no cap (a negative max) is never full. Already at or over the max, it does
+		// nothing; a balance above the cap is never lowered here.
+		int max = GetCoinMax(a_type) < 0 ? int.MaxValue : GetCoinMax(a_type);
+		if( GetCoin(a_type) >= max )
 			return;
 		
-		int val = System.Math.Min( GetCoin(a_type) + a_addCount, GetCoinMax(a_type) );
+		int val = System.Math.Min( GetCoin(a_type) + a_addCount, max );
 		
 		SetCoin( a_type, val );
 
-		if( val >= GetCoinMax(a_type) )
+		if( val >= max )
 		{
 			a_countDown.Stop();
 		}
@@ -441,7 +442,7 @@ public class UserProfileManager : ProtectDataManager<UserProfile> {
 		SetCoin(CoinDef.PP, pp);
 		Save();
 		
-		if(pp < GetCoinMax(CoinDef.PP))
+		if(pp < GetCoinMax(CoinDef.PP) || GetCoinMax(CoinDef.PP) < 0)
 		{
 			ppCountDown.ForceGo(passedSecond);
 		}
